@@ -1,0 +1,12 @@
+namespace Meldabex.API.Models
+{
+    /// <summary>
+    /// Values are implicit, so inserting a member shifts the integer of every later one.
+    /// </summary>
+    public enum CommentContentType
+    {
+        News,
+        Photo,
+        Video
+    }
+}

@@ -1,0 +1,12 @@
+namespace Meldabex.API.Models
+{
+    /// <summary>
+    /// Values start at 1, so the default zero is not Same, Down or Up.
+    /// </summary>
+    public enum PreviousPlaceType
+    {
+        Same = 1,
+        Down = 2,
+        Up = 3
+    }
+}

@@ -1,0 +1,11 @@
+namespace Meldabex.API.Models
+{
+    /// <summary>
+    /// Short is 0, so an unset duration defaults to Short.
+    /// </summary>
+    public enum TeamCacheDuration
+    {
+        Short,
+        Long
+    }
+}

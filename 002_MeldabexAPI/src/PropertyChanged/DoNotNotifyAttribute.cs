@@ -1,0 +1,8 @@
+using System;
+
+namespace PropertyChanged;
+
+/// <summary>
+/// Internal marker attribute in the PropertyChanged namespace, applied by name.
+/// </summary>
+internal sealed class DoNotNotifyAttribute : Attribute { }

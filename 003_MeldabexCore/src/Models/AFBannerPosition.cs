@@ -1,0 +1,27 @@
+namespace Meldabex.Core.Models
+{
+    /// <summary>
+    /// Unknown is 0, so an unset position reads as Unknown in IAdService.Parameters.
+    /// </summary>
+    public enum AFBannerPosition
+    {
+        Unknown,
+        Splash,
+        Main,
+        Main2,
+        News,
+        News2,
+        Photos,
+        Videos,
+        Media,
+        Media2,
+        MatchInstagram,
+        MatchTwitter,
+        MatchCenterLiveInGame,
+        MatchCenterLiveBeforeGame,
+        MatchCenterСompositionInGame,
+        MatchCenterStatisticsInGame,
+        MatchCenterStatisticsBeforeGame,
+        MatchCenterMainAfterGame
+    }
+}

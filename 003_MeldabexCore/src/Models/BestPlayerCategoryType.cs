@@ -1,0 +1,12 @@
+namespace Meldabex.Core.Models
+{
+    /// <summary>
+    /// Scorer is 0, so an unset category reads as Scorer.
+    /// </summary>
+    public enum BestPlayerCategoryType
+    {
+        Scorer,
+        Assistant,
+        Tackle,
+    }
+}

@@ -1,0 +1,6 @@
+namespace PropertyChanged;
+
+/// <summary>
+/// PropertyChanged.Fody skips change notification for members marked with this attribute.
+/// </summary>
+sealed class DoNotNotifyAttribute : Attribute { }

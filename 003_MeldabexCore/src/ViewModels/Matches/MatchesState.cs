@@ -1,0 +1,11 @@
+namespace Meldabex.Core.ViewModels.Matches
+{
+    /// <summary>
+    /// Schedule is 0, so it is the default state.
+    /// </summary>
+    public enum MatchesState
+    {
+        Schedule,
+        Calendar
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Globalization;
+using MvvmCross.Plugin.Visibility;
+using MvvmCross.UI;
+using Meldabex.API.Models;
+
+namespace Meldabex.Droid.Phone.Converters.Tables
+{
+    public class EuropeTourLogoValueConverter : MvxBaseVisibilityValueConverter<TourStyle>
+    {
+        /// <summary>
+        /// Shows the logo only for ChampionsEurope; every other style collapses it, so it takes no
+        /// layout space.
+        /// </summary>
+        protected override MvxVisibility Convert(TourStyle value, object parameter, CultureInfo culture)
+        {
+            if (value == TourStyle.ChampionsEurope)
+            {
+                return MvxVisibility.Visible;
+            }
+
+            return MvxVisibility.Collapsed;
+        }
+    }
+}
