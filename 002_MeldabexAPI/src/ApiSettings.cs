@@ -8,16 +8,29 @@ namespace Meldabex.API
     /// </summary>
     public static class ApiSettings
     {
+        /// <summary>
+        /// Set (e.g. http://127.0.0.1:5000), MELDABEX_API_HOST takes the place of the scheme and
+        /// host of every address the services call; the path stays. Unset, the addresses stand.
+        /// </summary>
+        private static string Local(string url)
+        {
+            var host = Environment.GetEnvironmentVariable("MELDABEX_API_HOST");
+            if (string.IsNullOrEmpty(host))
+                return url;
+            var path = url.Length == 0 ? "/" : new Uri(url).PathAndQuery;
+            return host.TrimEnd('/') + (url.Length > 0 && !url.EndsWith("/") && path == "/" ? "" : path);
+        }
+
         public static int RequestTimeoutInSeconds { get { return 60; } }
 
-        public static string Host { get { return "https://api.club.example/"; } }
-        public static string PassHost { get { return "https://pass.club.example"; } }
+        public static string Host { get { return Local("https://api.club.example/"); } }
+        public static string PassHost { get { return Local("https://pass.club.example"); } }
         public static string ProfileHost { get { return "https://profile.club.example"; } }
         public static string TicketsHost { get { return "https://tickets.club.example"; } }
         public static string ShopHost { get { return "https://www.shop.club.example"; } }
 
         [Obsolete("Хост https://oauth.club.example/api/v2/ больше недоступен")]
-        public static string AuthHost { get { return string.Empty; } }
+        public static string AuthHost { get { return Local(string.Empty); } }
         public static string UpcomingEvents { get { return ProfileHost + "/upcoming-events"; } }
         public static string TicketsFootball { get { return ProfileHost + "/tickets/football/"; } }
 
@@ -77,8 +90,8 @@ namespace Meldabex.API
         {
             return Host + apiVersion + "/";
         }
-        public static string ArticlesHost { get { return "https://adm.club.example/api/"; } }
-        public static string AnalyticsHost { get { return "https://club.example/RESTAdapter/site/interactions"; } }
+        public static string ArticlesHost { get { return Local("https://adm.club.example/api/"); } }
+        public static string AnalyticsHost { get { return Local("https://club.example/RESTAdapter/site/interactions"); } }
 
         public static string StadiumShopUrl
         {
