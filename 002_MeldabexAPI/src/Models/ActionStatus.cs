@@ -7,6 +7,11 @@ namespace Meldabex.API.Models
     {
         Before,
         After,
-        In
+        In,
+
+        // Longer names of the three statuses: one value each.
+        BeforeGame = Before,
+        AfterGame = After,
+        InGame = In
     }
 }

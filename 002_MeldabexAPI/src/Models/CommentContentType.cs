@@ -7,6 +7,11 @@ namespace Meldabex.API.Models
     {
         News,
         Photo,
-        Video
+        Video,
+
+        // Other names for the three kinds above: one value each.
+        Text = News,
+        PhotoNews = Photo,
+        VideoNews = Video
     }
 }

@@ -6,6 +6,15 @@ namespace Meldabex.API.Models
     public enum DiscountShopsType
     {
         CompanyStores,
-        DiscountShops
+        DiscountShops,
+
+        /// <summary>
+        /// Shops on the map with no discount filter.
+        /// </summary>
+        None,
+
+        // Other names for the two lists above: one value each.
+        OFFICIAL_SHOP = CompanyStores,
+        DiscountCard = DiscountShops
     }
 }

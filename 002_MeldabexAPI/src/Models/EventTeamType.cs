@@ -6,6 +6,8 @@ namespace Meldabex.API.Models
     public enum EventTeamType
     {
         Home,
-        OnTheRoad
+        OnTheRoad,
+        OwnTeam,
+        Opponent
     }
 }

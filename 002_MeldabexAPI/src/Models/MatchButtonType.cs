@@ -14,5 +14,21 @@ namespace Meldabex.API.Models
         Merchandise = 7,
         StadiumScreen = 8,
         TvTranslation = 9,
+
+        /// <summary>
+        /// The button of the user's tickets and orders.
+        /// </summary>
+        YourOrders = YourTickets,
+
+        // Buttons of other versions with no counterpart above.
+        Default = 10,
+        Ticket = 11,
+        Online = 12,
+        Video = 13,
+        LineUp = 14,
+        MatchReview = 15,
+        Match = 16,
+        Clip = 17,
+        TeamResult = 18,
     }
 }

@@ -7,6 +7,9 @@ namespace Meldabex.API.Models
     {
         Instagram,
         Twitter,
-        Swarm
+        Swarm,
+        Online,
+        News,
+        Comments
     }
 }

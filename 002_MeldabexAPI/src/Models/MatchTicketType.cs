@@ -9,6 +9,8 @@ namespace Meldabex.API.Models
         SingleTicket,
         MultipleTickets,
         SingleAbon,
-        MultipleAbons
+        MultipleAbons,
+        Online,
+        ButtonCommon,
     }
 }

@@ -10,6 +10,25 @@ namespace Meldabex.API.Models
         Photo,
         Audio,
         ExternalLink,
-        Blog
+        Blog,
+        Interview,
+        Album,
+        Match,
+        Youtube,
+        CompanyNews,
+        ClubNews,
+        Official,
+        ClubManagerStatement,
+        AcademyNews,
+        Review,
+        Analytics,
+        VideoBroadcast,
+        ExternalVideoNews,
+
+        // Other names for the kinds above: one value each.
+        News = Text,
+        Gallery = Photo,
+        PhotoGalary = Photo,
+        VideoReview = Video
     }
 }

@@ -7,6 +7,9 @@ namespace Meldabex.API.Models
     {
         Player,
         Coach,
-        Manager
+        Manager,
+
+        // Club staff (managers) have no statistics tabs: the same value as Manager.
+        Staff = Manager
     }
 }

@@ -7,6 +7,9 @@ namespace Meldabex.API.Models
     {
         Same = 1,
         Down = 2,
-        Up = 3
+        Up = 3,
+
+        // Another name of Same: the same value.
+        NoChanges = Same
     }
 }

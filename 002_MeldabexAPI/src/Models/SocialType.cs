@@ -8,6 +8,10 @@ namespace Meldabex.API.Models
         Facebook,
         Vkontakte,
         Twitter,
-        Google
+        Google,
+
+        // Short names of Facebook and Vkontakte: one value each.
+        Fb = Facebook,
+        Vk = Vkontakte
     }
 }

@@ -7,6 +7,11 @@ namespace Meldabex.API.Models
     {
         Lost = 1,
         Draw = 2,
-        Win = 3
+        Win = 3,
+
+        // Other names of Lost and Win: the same values.
+        Lose = Lost,
+        Losse = Lost,
+        Victory = Win
     }
 }

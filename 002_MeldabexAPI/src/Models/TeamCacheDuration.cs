@@ -6,6 +6,7 @@ namespace Meldabex.API.Models
     public enum TeamCacheDuration
     {
         Short,
-        Long
+        Long,
+        FiveMinutes
     }
 }

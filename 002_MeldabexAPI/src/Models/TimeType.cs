@@ -12,6 +12,29 @@ namespace Meldabex.API.Models
         Overtime1,
         Overtime2,
         Penalty,
-        Finished
+        Finished,
+
+        // Names other callers use for the same periods.
+        Unknown = NotStarted,
+        Default = NotStarted,
+        FirstHalf = Time1,
+        FirstHalfStarted = Time1,
+        SecondHalf = Time2,
+        // One caller times HalfTime as the second half and ExtraHalfTime as the second extra
+        // period (45 and 105 minutes in).
+        HalfTime = Time2,
+        FirstOvertime = Overtime1,
+        ExtraFirstHalf = Overtime1,
+        SecondOvertime = Overtime2,
+        ExtraHalfTime = Overtime2,
+        ServingPenalty = Penalty,
+        Ended = Finished,
+        NextRoundScheduled = Break,
+
+        // Periods of another version with no counterpart above.
+        Awaits = 8,
+        FirstHalfAdditional = 9,
+        SecondHalfAdditional = 10,
+        AdditionalEstra = 11,
     }
 }

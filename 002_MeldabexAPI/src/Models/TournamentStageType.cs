@@ -6,6 +6,11 @@ namespace Meldabex.API.Models
     public enum TournamentStageType
     {
         Table,
-        List
+        List,
+
+        // Other names of the two stages: a group standing is shown as a table, a schedule as a
+        // list of matches.
+        GroupStanding = Table,
+        Schedule = List
     }
 }

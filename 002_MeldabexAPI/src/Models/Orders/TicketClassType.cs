@@ -32,6 +32,11 @@ namespace Meldabex.API.Models.Orders
         /// Фанатка
         /// </summary>
         [EnumMember(Value = "fan")]
-        Fan
+        Fan,
+
+        /// <summary>
+        /// Другое имя детского билета (то же значение)
+        /// </summary>
+        Child = Kid
     }
 }

@@ -27,5 +27,21 @@ namespace Meldabex.API.Models.Orders
         /// </summary>
         [EnumMember(Value = "BUSINESS")]
         Business,
+
+        /// <summary>
+        /// VIP-ложа
+        /// </summary>
+        Vip,
+
+        /// <summary>
+        /// Разовое мероприятие: место указано трибуной, а не сектором
+        /// </summary>
+        Single,
+
+        /// <summary>
+        /// Другие имена футбола и баскетбола (те же значения)
+        /// </summary>
+        Match = Football,
+        GameBasket = Basketball
     }
 }

@@ -26,6 +26,11 @@ namespace Meldabex.API.Models.Orders
         /// Парковка
         /// </summary>
         [EnumMember(Value = "PARKING")]
-        Parking
+        Parking,
+
+        /// <summary>
+        /// Другое имя абонемента (то же значение)
+        /// </summary>
+        Subscription = Abon
     }
 }

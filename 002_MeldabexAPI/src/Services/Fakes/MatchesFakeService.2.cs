@@ -4,6 +4,11 @@ namespace Meldabex.API.Services.Fakes;
 
 public partial class MatchesFakeService : IMatchesService
 {
+	public Task<List<MatchEvent>> LoadMatchCenterEvents(string id, CancellationToken cancellationToken)
+	{
+		return _realMatchesService.LoadMatchCenterEvents(id, cancellationToken);
+	}
+
 	/// <summary>
 	/// Both teams get the same place, 4, with opposite movement; only the team ids come from the
 	/// loaded match.

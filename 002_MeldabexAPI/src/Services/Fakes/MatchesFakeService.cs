@@ -14,9 +14,11 @@ namespace Meldabex.API.Services.Fakes
     /// Wraps the real matches service: match, closest match and match time are altered to fixed
     /// in-game test states, while every other call is passed straight through unchanged.
     /// </summary>
-    public class MatchesFakeService : IMatchesService
+    public partial class MatchesFakeService : IMatchesService
     {
         private const string HttpsGoogleCom = "https://google.com";
+        private const string HomeTeamLogo = "https://google.com/images/branding/googlelogo/2x/googlelogo_color_272x92dp.png";
+        private const string OnTheRoadTeamLogo = "https://google.com/images/branding/googleg/1x/googleg_standard_color_128dp.png";
 
         private IMatchesService _realMatchesService;
         private static DateTimeOffset? _matchStartTime;

@@ -8,7 +8,6 @@ using Newtonsoft.Json;
 using Meldabex.API.Constants;
 using Meldabex.API.Models;
 using Meldabex.API.Services.ApiCache;
-using Meldabex.API.Services.Interfaces;
 
 namespace Meldabex.API.Services.Implementation
 {

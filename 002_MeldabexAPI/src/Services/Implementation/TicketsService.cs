@@ -5,8 +5,6 @@ using ConnectionBase.Services;
 using Meldabex.API.Models;
 using Meldabex.API.Models.Orders;
 using Meldabex.API.Services.ApiCache;
-using Meldabex.API.Services.ErrorHandling;
-using Meldabex.API.Services.Interfaces;
 
 namespace Meldabex.API.Services.Implementation
 {

@@ -7,7 +7,6 @@ using ConnectionBase.Services;
 using Newtonsoft.Json;
 using Meldabex.API.Models;
 using Meldabex.API.Services.ApiCache;
-using Meldabex.API.Services.Interfaces;
 
 namespace Meldabex.API.Services.Implementation
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using Match = Meldabex.API.Models.Match;
 using System.Threading;
 using System.Threading.Tasks;
 using ConnectionBase.Services;
@@ -12,8 +13,6 @@ using Meldabex.API.Models;
 using Meldabex.API.Models.Orders;
 using Meldabex.API.Models.UserModels;
 using Meldabex.API.Services.ApiCache;
-using Meldabex.API.Services.ErrorHandling;
-using Meldabex.API.Services.Interfaces;
 
 namespace Meldabex.API.Services.Implementation
 {

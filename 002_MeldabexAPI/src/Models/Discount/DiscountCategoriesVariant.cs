@@ -1,0 +1,7 @@
+namespace Meldabex.API.Models
+{
+    public class DiscountCategoriesVariant
+    {
+        public string Name { get; set; }
+    }
+}

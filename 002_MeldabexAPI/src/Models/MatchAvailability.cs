@@ -1,0 +1,7 @@
+namespace Meldabex.API.Models
+{
+    public class MatchAvailability
+    {
+        public bool IsStadiumServicesAvailable { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Meldabex.API.Models
+{
+    public class Image
+    {
+        public string ImageUrl { get; set; }
+    }
+}

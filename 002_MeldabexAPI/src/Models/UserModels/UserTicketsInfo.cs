@@ -1,0 +1,7 @@
+namespace Meldabex.API.Models
+{
+    public class UserTicketsInfo
+    {
+        public bool HasTickets { get; set; }
+    }
+}
