@@ -90,6 +90,10 @@ namespace Meldabex.API.Services
         /// Этап получения access_token из ссылки, полученной при авторизации через почту Google
         /// </summary>
         Task<string> GetGoogleAccessToken(string code, CancellationToken cancellationToken);
+        /// <summary>
+        /// Этап получения access_token по токену социальной сети (provider: "google", ...)
+        /// </summary>
+        Task<string> GetAccessTokenBySocial(string token, string provider, CancellationToken cancellationToken);
 
     }
 }

@@ -1,6 +1,10 @@
 using System;
 using System.Threading;
 using Acr.UserDialogs;
+using ConnectionBase.Exceptions;
+using ConnectionBase.Services;
+using Meldabex.Core.Resources.Global;
+using Microsoft.AppCenter.Crashes;
 using WellaNor.Base.Core.Services.Analytics;
 using MvvmCross;
 using MvvmCross.Logging;
@@ -35,5 +39,27 @@ namespace Meldabex.Core.ViewModels._base
 
 		protected void ShowViewModel(Type vmType)
 			=> NavigationService.Navigate(vmType, null, new CancellationToken());
+
+		/// <summary>
+		/// A failed request tells the user the data could not be loaded; a cancelled one (the
+		/// screen went away) says nothing.
+		/// </summary>
+		public virtual void OnConnectionException(ConnectionException exception)
+		{
+			MvxTrace.ErrorException("Request failed: ", exception);
+			if (exception.Reason != RequestCancelReason.Manual)
+				Mvx.IoCProvider.Resolve<IUserDialogs>().Alert(GlobalResources.FailToLoadData);
+		}
+
+		/// <summary>
+		/// Logs and reports any other failure; a cancelled task is not one.
+		/// </summary>
+		public virtual void OnException(Exception exception)
+		{
+			if (exception is OperationCanceledException)
+				return;
+			MvxTrace.ErrorException("Unexpected error: ", exception);
+			Crashes.TrackError(exception);
+		}
     }
 }
