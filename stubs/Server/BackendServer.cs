@@ -120,6 +120,12 @@ namespace Meldabex.Server
 
         private (int, JToken) Get(string path, Dictionary<string, string> query)
         {
+            if (query.TryGetValue("id", out var owner) && _store.ContainsKey(path + "/" + owner))
+            {
+                // What belongs to one owner (the seasons of team 5) is stored at path/5.
+                path = path + "/" + owner;
+                query.Remove("id");
+            }
             if (!_store.TryGetValue(path, out var stored))
             {
                 return (404, null);
