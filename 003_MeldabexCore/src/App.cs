@@ -3,7 +3,6 @@ using Acr.UserDialogs;
 using WellaNor.Base.Core.Services.Analytics;
 using MvvmCross;
 using MvvmCross.ViewModels;
-using Meldabex.API.Specs.Interfaces;
 using Meldabex.Core.Managers.Podcasts;
 using Meldabex.Core.Resources;
 using Meldabex.Core.Resources.Auth;

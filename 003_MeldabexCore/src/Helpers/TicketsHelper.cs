@@ -33,7 +33,7 @@ namespace Meldabex.Core.Helpers
 						// the exception propagates.
 						try
 							{
-								ott = await authService.GetOneTimeToken(token);
+								ott = await authService.GetOneTimeToken(token, CancellationToken.None);
 							}
 						catch (ConnectionException connectionException) when (onConnectionException != null)
 							{

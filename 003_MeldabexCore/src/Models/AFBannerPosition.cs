@@ -22,6 +22,11 @@ namespace Meldabex.Core.Models
         MatchCenterСompositionInGame,
         MatchCenterStatisticsInGame,
         MatchCenterStatisticsBeforeGame,
-        MatchCenterMainAfterGame
+        MatchCenterMainAfterGame,
+
+        // Bounds of the match-center range that IsFromMatchCenter checks: the first and the last
+        // MatchCenter* position.
+        OverflowPost = MatchCenterLiveInGame,
+        PendingPlayerstat = MatchCenterMainAfterGame
     }
 }

@@ -11,6 +11,20 @@ namespace Meldabex.Core.Models
         ClearAndPush,
         DoubleClearAndPush,
         PresentModal,
-        InsideScreen
+        InsideScreen,
+
+        // Other names the view models use for "no navigation type given": all equal None.
+        NotSet = None,
+        Unknown = None,
+        Default = None,
+        Undefine = None,
+        Undefined = None,
+
+        // The names the Android presenter uses for the same kinds of navigation.
+        Forward = Push,
+        Replace = DoublePush,
+        Clean = ClearAndPush,
+        CleanAndReplace = DoubleClearAndPush,
+        Modal = PresentModal
     }
 }

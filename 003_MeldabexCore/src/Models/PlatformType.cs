@@ -10,6 +10,9 @@ namespace Meldabex.Core.Models
 		iPad,
 		DroidPhone,
 		DroidTablet,
-		WP
+		WP,
+
+		// The name the Android device service uses.
+		Android = DroidPhone
 	}
 }

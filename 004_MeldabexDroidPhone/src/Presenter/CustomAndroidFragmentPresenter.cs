@@ -14,15 +14,12 @@ using MvvmCross.Platforms.Android;
 using MvvmCross.Platforms.Android.Presenters;
 using MvvmCross.Platforms.Android.Views;
 using MvvmCross.Platforms.Android.Views.Fragments;
-using MvvmCross.Views;
 using MvvmCross.ViewModels;
-using Meldabex.Core.Api;
 using Meldabex.Core.Models;
 using Meldabex.Core.ViewModels;
 using Meldabex.Droid.Phone.Base.Interfaces;
 using Meldabex.Droid.Phone.Helpers;
 using Meldabex.Droid.Phone.Presenter;
-using Meldabex.Core.ViewModels._Base;
 
 namespace Meldabex.Droid.Phone.Presenter
 {

@@ -4,10 +4,7 @@ using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.Navigation.EventArguments;
 using MvvmCross.Platforms.Android.Core;
 using MvvmCross.Platforms.Android.Presenters;
-using MvvmCross.Presenters.Attributes;
-using MvvmCross.Presenters.Hints;
 using MvvmCross.ViewModels;
-using Meldabex.Droid.Phone.Services.Loading;
 
 namespace Meldabex.Droid.Phone.Presenter {
     /// <summary>

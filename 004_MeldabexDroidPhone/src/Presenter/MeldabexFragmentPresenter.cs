@@ -13,22 +13,14 @@ using MvvmCross.ViewModels;
 using Meldabex.Core.Messages;
 using Meldabex.Core.Models;
 using Meldabex.Core.Models.PresentationHints;
-using Meldabex.Core.Native_libs;
-using Meldabex.Core.Playmix;
 using Meldabex.Core.ViewModels.Main;
-using Meldabex.Core.ViewModels.Main.Contests.Contest;
 using Meldabex.Droid.Phone.Views;
 using Meldabex.Droid.Phone.Views._base;
 using Meldabex.Droid.Phone.Views.CurrentMatch;
 using Meldabex.Droid.Phone.Views.Matches.Match.Team.VotePlayers;
-using Meldabex.Droid.Phone.Views.Matches.Table;
 using Meldabex.Droid.Phone.Views.Quiz;
-using Meldabex.Droid.Phone.Native_Libs.YandexApi;
 using Meldabex.Droid.Phone.Views.StartBanner;
-using Meldabex.Droid.Phone.Views.Tabs.Menu;
 using Meldabex.Droid.Phone.Views.TabBar;
-using Meldabex.Core.ViewModels._Base;
-using static Meldabex.Core.Playmix.PMRestMethods;
 
 namespace Meldabex.Droid.Phone.Presenter
 {

@@ -13,7 +13,7 @@ namespace Meldabex.Core.Models.Bundles
 				/// The person type is stored as its integer value and the model as JSON. This
 				/// constructor never sets the deeplink-only PersonId and PersonDeepLinkType.
 				/// </summary>
-				public PersonBundle(NavigationType navigationType, string teamId, TeamPlayer model, PersonType personType, bool isMediaEnabled = true) : base(navigationType,
+				public PersonBundle(NavigationType navigationType, string teamId, TeamPlayer model, PersonType personType = PersonType.Player, bool isMediaEnabled = true) : base(navigationType,
 					new Dictionary<string, string>
 						{
 							{nameof(TeamId), teamId},

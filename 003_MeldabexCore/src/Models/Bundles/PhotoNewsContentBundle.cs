@@ -15,7 +15,7 @@ namespace Meldabex.Core.Models.Bundles
 				/// </summary>
 				public PhotoNewsContentBundle(string id, NavigationType navigationType) : base(navigationType, new Dictionary<string, string> {{"id", id}}) { }
 
-				public PhotoNewsContentBundle(PhotoNews currentNews, NavigationType navigationType) : base(navigationType,
+				public PhotoNewsContentBundle(PhotoNews currentNews, NavigationType navigationType = NavigationType.None) : base(navigationType,
 					new Dictionary<string, string> {{nameof(CurrentNewsModelString), JsonConvert.SerializeObject(currentNews)}}) { }
 
 				public string CurrentNewsModelString { get; set; }

@@ -12,7 +12,7 @@ namespace Meldabex.Core.Models.Bundles
 				/// Images travel as JSON and the index as a decimal string. defaultIndex is stored
 				/// as given, with no range check against images.
 				/// </summary>
-				public PhotoViewerBundle(NavigationType navigationType, IEnumerable<Image> images, int defaultIndex, string description, string webUrl)
+				public PhotoViewerBundle(NavigationType navigationType, IEnumerable<Image> images, int defaultIndex = 0, string description = null, string webUrl = null)
 					: base(navigationType, new Dictionary<string, string>
 							{
 								{nameof(ImagesRawString), JsonConvert.SerializeObject(images)},

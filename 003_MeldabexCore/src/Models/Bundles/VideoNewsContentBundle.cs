@@ -13,7 +13,7 @@ namespace Meldabex.Core.Models.Bundles
 				/// Only the literal "id" key is set, matching the deeplink name of NewsID; both
 				/// models stay null.
 				/// </summary>
-				public VideoNewsContentBundle(string id, NavigationType navigationType) : base(navigationType, new Dictionary<string, string> {{"id", id}}) { }
+				public VideoNewsContentBundle(string id, NavigationType navigationType = NavigationType.None) : base(navigationType, new Dictionary<string, string> {{"id", id}}) { }
 
 
 				public string CurrentNewsModelString { get; set; }
@@ -35,7 +35,7 @@ namespace Meldabex.Core.Models.Bundles
 				/// CurrentMediaVideoString, so readers must check both CurrentModel and MediaVideo
 				/// for null.
 				/// </summary>
-				public VideoNewsContentBundle(VideoNews currentNews, NavigationType navigationType) : base(navigationType,
+				public VideoNewsContentBundle(VideoNews currentNews, NavigationType navigationType = NavigationType.None) : base(navigationType,
 					new Dictionary<string, string> {{nameof(CurrentNewsModelString), JsonConvert.SerializeObject(currentNews)}}) { }
 
 				public VideoNewsContentBundle(MediaVideo mediaVideo, NavigationType navigationType) : base(navigationType,

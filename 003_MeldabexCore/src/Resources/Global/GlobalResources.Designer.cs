@@ -329,6 +329,22 @@ namespace Meldabex.Core.Resources.Global
             }
         }
 
+        public static string NewVersionAvailable
+        {
+            get
+            {
+                return ResourceManager.GetString("NewVersionAvailable", resourceCulture);
+            }
+        }
+
+        public static string Update
+        {
+            get
+            {
+                return ResourceManager.GetString("Update", resourceCulture);
+            }
+        }
+
         public static string NoComments
         {
             get

@@ -64,5 +64,11 @@ namespace Meldabex.Core.Resources.PhotoNews {
                 return ResourceManager.GetString("Title", resourceCulture);
             }
         }
+        
+        public static string YourComment {
+            get {
+                return ResourceManager.GetString("YourComment", resourceCulture);
+            }
+        }
     }
 }

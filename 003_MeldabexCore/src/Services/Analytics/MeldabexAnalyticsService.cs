@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using MvvmCross.Logging;
 using Meldabex.API.Models.Analytic;
 using Meldabex.Core.Models;
-using Meldabex.API.Constans;
 using System.Threading;
 
 namespace Meldabex.Core.Services.Analytics

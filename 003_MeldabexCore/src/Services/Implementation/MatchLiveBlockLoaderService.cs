@@ -53,7 +53,7 @@ namespace Meldabex.Core.Services.Implementation
 
         public async Task<LoadedMatchNewsBlocks> LoadNewsBlocksAsync(Match match, CancellationToken token)
         {
-            var matchNews = await _newsService.LoadNewsInCategory(matchId: match.Id, token: token);
+            var matchNews = await _newsService.LoadNewsInCategory(null, 0, null, token, match.Id);
             if (matchNews.IsNullOrEmpty())
                 return LoadedMatchNewsBlocks.Empty();
 

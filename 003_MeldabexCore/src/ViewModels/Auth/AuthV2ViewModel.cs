@@ -8,7 +8,6 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Web;
 using Meldabex.API;
-using Meldabex.API.Exceptions;
 using Meldabex.API.Models;
 using Meldabex.API.Services;
 using Meldabex.Core.Extentions;

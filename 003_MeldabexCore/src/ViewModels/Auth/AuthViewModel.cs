@@ -1,15 +1,12 @@
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.IoC;
-using MvvmCross.Localization;
 using MvvmCross.ViewModels;
 using System;
 using System.Threading.Tasks;
 using Meldabex.API;
-using Meldabex.API.Exceptions;
 using Meldabex.API.Models;
 using Meldabex.API.Services;
-using Meldabex.Core.Commands;
 using Meldabex.Core.Extentions;
 using Meldabex.Core.Messages;
 using Meldabex.Core.Models;

@@ -1,4 +1,3 @@
-using Meldabex.Core.Models.Filter;
 using Meldabex.Core.ViewModels._base;
 
 namespace Meldabex.Core.ViewModels.Filter

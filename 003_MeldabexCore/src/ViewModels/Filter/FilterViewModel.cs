@@ -2,7 +2,6 @@ using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using System;
 using System.Linq;
-using Meldabex.Core.Entities;
 using Meldabex.Core.ViewModels._base;
 
 namespace Meldabex.Core.ViewModels.Filter

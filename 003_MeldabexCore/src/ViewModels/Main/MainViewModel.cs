@@ -15,7 +15,6 @@ using Meldabex.API.Models;
 using Meldabex.API.Services;
 using Meldabex.API.Services.ApiCache;
 using Meldabex.API.Services.Implementation;
-using Meldabex.Core.Extensions;
 using Meldabex.Core.Models;
 using Meldabex.Core.Models.Bundles;
 using Meldabex.Core.Resources;
@@ -37,6 +36,8 @@ using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
 
 namespace Meldabex.Core.ViewModels.Main
 {
+	using News = Meldabex.API.Models.News;
+
 	public sealed class MainViewModel : RefreshViewModel
 	{
 		private const int NEWS_COUNT = 2;

@@ -6,6 +6,9 @@ namespace Meldabex.Core.ViewModels.Matches
     public enum MatchesState
     {
         Schedule,
-        Calendar
+        Calendar,
+
+        // The schedule shown as a list: the same state as Schedule.
+        List = Schedule
     }
 }

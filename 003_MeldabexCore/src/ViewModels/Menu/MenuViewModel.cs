@@ -697,7 +697,7 @@ namespace Meldabex.Core.ViewModels.Menu
         {
             try
             {
-                await SessionService.LoadUserV2();
+                await SessionService.LoadUserV2(CancellationToken.None);
             }
             catch (ConnectionException ce)
             {

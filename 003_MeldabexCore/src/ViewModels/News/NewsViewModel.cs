@@ -3,7 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using ConnectionBase.Attributes;
 using ConnectionBase.Exceptions;
 using MvvmCross;
 using MvvmCross.Commands;
@@ -22,8 +21,6 @@ using Meldabex.Core.ViewModels.News.Items;
 using Meldabex.Core.ViewModels.News.NewsContent;
 using Meldabex.Core.ViewModels.PhotoNews.PhotoNewsContent;
 using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
-using Meldabex.API.Models.AdFox;
-using Meldabex.Core.Repositories.AdFoxRepository;
 
 namespace Meldabex.Core.ViewModels.News
 {

@@ -14,7 +14,6 @@ using Meldabex.Core.Resources.Menu;
 using Meldabex.Core.Services;
 using Meldabex.Core.ViewModels._base;
 using Meldabex.Core.ViewModels.Cabinet;
-using Meldabex.Core.ViewModels.Cabinet.Items.About;
 using Meldabex.Core.ViewModels.Matches.Items;
 using Meldabex.Core.ViewModels.Matches.Match;
 using Meldabex.Core.ViewModels.Media.Items.Podcasts.Items;

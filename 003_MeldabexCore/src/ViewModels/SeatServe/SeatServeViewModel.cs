@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using ConnectionBase.Exceptions;
 using MvvmCross.ViewModels;
+using Meldabex.Core.Extentions;
 using Meldabex.Core.Models;
 using Meldabex.Core.Models.Bundles;
 

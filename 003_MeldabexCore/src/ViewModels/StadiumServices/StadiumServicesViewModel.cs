@@ -4,7 +4,7 @@ using MvvmCross.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using System.Web.Services.Description;
+using Meldabex.API;
 using Meldabex.API.Services;
 using Meldabex.Core.Attributes;
 using Meldabex.Core.Extentions;

@@ -14,7 +14,6 @@ using Meldabex.Core.Extentions;
 using Meldabex.Core.Models;
 using Meldabex.Core.Models.Bundles;
 using Meldabex.Core.Resources.Team;
-using Meldabex.Core.Resources.Team.Person;
 using Meldabex.Core.ViewModels.Frames;
 using Meldabex.Core.ViewModels.Team.Items;
 

@@ -6,7 +6,6 @@ using Android.Graphics.Drawables;
 using Android.Views;
 using Android.Widget;
 using System;
-using Meldabex.Core.Extensions.Dialog;
 using Meldabex.Droid.Phone.Helpers;
 using Meldabex.Droid.Phone.Base.Extentions;
 using Android.App;

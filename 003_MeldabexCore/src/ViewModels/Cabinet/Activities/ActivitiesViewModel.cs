@@ -7,7 +7,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Meldabex.API;
-using Meldabex.API.Exceptions;
 using Meldabex.API.Models;
 using Meldabex.API.Services;
 using Meldabex.Core.Extentions;

@@ -163,7 +163,7 @@ namespace Meldabex.Core.ViewModels.Cabinet.Profile
 
                 OnUnbindCTS = new CancellationTokenSource();
 
-                _publicProfile = await ApiService.LoadPublicProfile(token: OnUnbindCTS.Token);
+                _publicProfile = await ApiService.LoadPublicProfile(_publicProfile.Id, OnUnbindCTS.Token);
 
 
                 SetDataToVM();

@@ -11,7 +11,6 @@ using Meldabex.Core.Services;
 using Xamarin.Essentials;
 using MvvmCross.Navigation;
 using Meldabex.Core.ViewModels.Auth;
-using Meldabex.Core.Exceptions;
 using Meldabex.Core.Models.Bundles;
 using Meldabex.Core.ViewModels.Matches.Match.Pages.Teams.VotePlayers;
 using Meldabex.Core.Models;

@@ -11,6 +11,8 @@ using Meldabex.Core.ViewModels.Main.Items;
 
 namespace Meldabex.Core.ViewModels.Matches.Items
 {
+    using Match = Meldabex.API.Models.Match;
+
     /// <summary>
     /// Each command only raises CommandHandled with the match and a command type; the owner
     /// subscribed to CommandHandled decides what happens.

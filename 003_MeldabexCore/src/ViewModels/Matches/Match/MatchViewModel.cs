@@ -167,7 +167,7 @@ namespace Meldabex.Core.ViewModels.Matches.Match
         {
             SaveBundle = new MvxBundle(parameters.Data);
             var bundle = parameters.ReadAs<MatchBundle>();
-            VmNavigationType = bundle.NavigationType == Models.NavigationType.Unknown ? Models.NavigationType.Push : bundle.NavigationType;
+            VmNavigationType = bundle.NavigationType == Core.Models.NavigationType.Unknown ? Core.Models.NavigationType.Push : bundle.NavigationType;
             _matchId = bundle.MatchId;
             _startMatchTabType = bundle.StartMatchTabType;
             AnalyticsName = "Матчи/Матч-" + (_match?.Id ?? _matchId);
@@ -251,7 +251,7 @@ namespace Meldabex.Core.ViewModels.Matches.Match
             {
                 adfox = new AFBannerFrame
                 {
-                    Position = Models.AFBannerPosition.MatchCenterMainAfterGame
+                    Position = Core.Models.AFBannerPosition.MatchCenterMainAfterGame
                 };
             }
 

@@ -1,12 +1,10 @@
 using System.ComponentModel.DataAnnotations;
-using ConnectionBase.Attributes;
 using MvvmCross;
 using MvvmCross.Commands;
 using Xamarin.Essentials;
 using Meldabex.API.Models;
 using Meldabex.Core.Models;
 using Meldabex.Core.Resources;
-using Meldabex.API.Models.AdFox;
 using System;
 
 namespace Meldabex.Core.ViewModels.News.Items

@@ -10,7 +10,6 @@ using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
 using Xamarin.Essentials;
-using Meldabex.API.Exceptions;
 using Meldabex.API.Models;
 using Meldabex.API.Services;
 using Meldabex.Core.Extentions;

@@ -19,7 +19,6 @@ namespace Meldabex.Core.ViewModels.Cabinet.Settings.Events
     using MvvmCross.Plugin.Messenger;
     using Meldabex.Core.Models;
     using Meldabex.Core.Resources;
-    using Meldabex.Core.ViewModels.Dialogs;
 
     /// <summary>
     /// Lets the fan switch notification events on or off and saves the full event list to the

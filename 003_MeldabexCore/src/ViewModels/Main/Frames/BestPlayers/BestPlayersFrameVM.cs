@@ -8,7 +8,6 @@ using MvvmCross.Commands;
 using System.Threading.Tasks;
 using System;
 using Meldabex.Core.Models.Bundles;
-using Meldabex.Core.ViewModels.Main.Frames.Matchs;
 using Meldabex.Core.ViewModels.Team;
 using Meldabex.Core.Resources.Main;
 

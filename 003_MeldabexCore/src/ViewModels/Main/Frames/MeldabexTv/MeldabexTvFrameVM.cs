@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Meldabex.API.Helpers;
 using Meldabex.Core.Services;
 using Meldabex.Core.Extentions;
 using Meldabex.Core.Models.Bundles;

@@ -4,7 +4,6 @@ using Meldabex.Core.Extentions;
 using Meldabex.Core.Helpers;
 using Meldabex.Core.Models;
 using Meldabex.Core.Models.Bundles;
-using Meldabex.Core.Resources.Cache;
 using Meldabex.Core.Resources.Main;
 using Meldabex.Core.Resources.Matches;
 using Meldabex.Core.ViewModels.Web;

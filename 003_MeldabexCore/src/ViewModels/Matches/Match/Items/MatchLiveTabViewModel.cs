@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Meldabex.API.Models;
-using Meldabex.Core.Comparers;
 using Meldabex.Core.Extentions;
 using Meldabex.Core.Models;
 using Meldabex.Core.Models.Bundles;

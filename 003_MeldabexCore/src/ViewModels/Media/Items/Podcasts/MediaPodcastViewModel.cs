@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using MvvmCross.ViewModels;
 using Meldabex.API.Models.Podcasts;
-using Meldabex.Core.Extensions;
 using Meldabex.Core.Managers.Podcasts;
 using Meldabex.Core.Models;
 using Meldabex.Core.ViewModels.Media.Items.Podcasts.Items;

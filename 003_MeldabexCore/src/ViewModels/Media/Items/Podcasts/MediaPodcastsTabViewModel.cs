@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
-using Meldabex.Core.Extensions;
 using Meldabex.Core.Managers.Podcasts;
 using Meldabex.Core.Models;
 using Meldabex.Core.Resources.Menu;

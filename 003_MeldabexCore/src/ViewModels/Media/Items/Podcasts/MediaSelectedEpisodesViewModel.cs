@@ -8,7 +8,6 @@ using Meldabex.Core.Managers.Podcasts;
 using Meldabex.Core.Models;
 using Meldabex.Core.ViewModels.Filter;
 using Meldabex.Core.ViewModels.Media.Items.Podcasts.Items;
-using Meldabex.Core.ViewModels.Templates;
 using MvxAsyncCommand = MvvmCross.Commands.MvxAsyncCommand;
 
 namespace Meldabex.Core.ViewModels.Media.Items.Podcasts

@@ -7,7 +7,6 @@ using Android.Media;
 using Android.OS;
 using Android.Util;
 using AndroidX.Core.App;
-using Vallelor.Droid.Services.Firebase;
 using Firebase.Messaging;
 using Microsoft.AppCenter.Analytics;
 using Meldabex.Core.Resources.Global;

@@ -96,8 +96,8 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Items.Composition
                 }
                 else
                 {
-                    var cachedHomeTeamGroup = await _teamsService.LoadTeamPlayersWithCacheCheck(Match.Id, Match.HomeTeam.Id);
-                    var cachedOnTheRoadTeamGroup = await _teamsService.LoadTeamPlayersWithCacheCheck(Match.Id, Match.OnTheRoadTeam.Id);
+                    var cachedHomeTeamGroup = await _teamsService.LoadTeamPlayersWithCacheCheck(Match.Id, Match.HomeTeam.Id, TeamCacheDuration.Long);
+                    var cachedOnTheRoadTeamGroup = await _teamsService.LoadTeamPlayersWithCacheCheck(Match.Id, Match.OnTheRoadTeam.Id, TeamCacheDuration.Long);
                     if (isMatchCacheSameWithResponse && cachedHomeTeamGroup.IsCacheSameWithResponse && cachedOnTheRoadTeamGroup.IsCacheSameWithResponse)
                         return;
                     var homeTeamGroup = cachedHomeTeamGroup.Model;

@@ -8,7 +8,6 @@ using Meldabex.API.Models;
 using Meldabex.API.Services;
 using Meldabex.Core.Models;
 using Meldabex.Core.Models.Bundles;
-using Meldabex.Core.Models.NavigationParams;
 using Meldabex.Core.Services;
 using Meldabex.Core.ViewModels._base;
 using Meldabex.Core.ViewModels._base.Frames.MediaContent;

@@ -22,6 +22,30 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Sections.Info
         private MvxObservableCollection<EventItemViewModel> _events;
 
         /// <summary>
+        /// Built anew by MatchViewModel on each load; timeState is the clock of the section it
+        /// replaces, kept while a live match has no MatchTime yet. Winline is never given.
+        /// </summary>
+        public InfoSectionViewModel(API.Models.Match match, EventItemViewModel[] events, string timeState, AFBannerFrame adfox)
+        {
+            _match = match;
+            // The event chips show the match events only: goals, cards, fouls, missed penalties.
+            eventsForVisible = ((EventType[])Enum.GetValues(typeof(EventType))).Where(type => type.IsMatchEvent()).ToArray();
+
+            HomeTeam = new TeamFrame(match.HomeTeam);
+            OnTheRoadTeam = new TeamFrame(match.OnTheRoadTeam);
+            IsOurTeamHomeMatch = match.IsOurTeamHomeMatch;
+            TournamentName = match.TournamentName;
+            Tour = match.Tour;
+            Score = new ScoreFrame(match.Score, match.Status);
+            Status = match.Status;
+            Adfox = adfox;
+
+            SetEvents(events);
+            DateState = GetMatchDateState();
+            TimeState = GetMatchTimeState() ?? timeState;
+        }
+
+        /// <summary>
         /// Only event types in eventsForVisible are kept, and the collection is replaced rather
         /// than changed in place, so bindings see one property change.
         /// </summary>

@@ -10,7 +10,6 @@ using Meldabex.Core.Managers.Podcasts;
 using Meldabex.Core.Resources.Global;
 using Meldabex.Core.ViewModels._base;
 using Meldabex.Core.ViewModels.Filter;
-using Meldabex.Core.ViewModels.Media.Items.Podcasts.EpisodeSection;
 using Meldabex.Core.ViewModels.Parameters;
 using System.Threading;
 using System.Threading.Tasks;

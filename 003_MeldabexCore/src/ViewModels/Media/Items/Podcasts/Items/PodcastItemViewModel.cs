@@ -1,6 +1,5 @@
 using MvvmCross.Commands;
 using Meldabex.API.Models.Podcasts;
-using Meldabex.Core.ViewModels.Media.Items.Podcasts.EpisodeSection;
 using Meldabex.Core.ViewModels.Parameters;
 
 namespace Meldabex.Core.ViewModels.Media.Items.Podcasts.Items

@@ -9,7 +9,15 @@ namespace WellaNor.Base.Core.Models.Analytics
         Started,
         Foreground,
         Background,
-        Finished
+        Finished,
+
+        // The names the Android side uses for the same states.
+        AppEnteredForeground = Foreground,
+        AppEnteredBackground = Background,
+        AppWillTerminate = Finished,
+        WillEnterForeground = Foreground,
+        DidEnterBackground = Background,
+        WillTerminate = Finished
     }
 
     public enum ScreenState

@@ -9,7 +9,6 @@ using MvvmCross.Commands;
 using Meldabex.Core.ViewModels.Matches.Match.Pages.Teams.VotePlayers;
 using Meldabex.Droid.Phone.Base.Listeners;
 using Meldabex.Droid.Phone.Enums;
-using Meldabex.Droid.Phone.Extentions;
 using Meldabex.Droid.Phone.Presenter;
 using Meldabex.Droid.Phone.Views._base;
 

@@ -1,4 +1,4 @@
-using System.StringExtentionsMethods;
+using static System.StringExtentionsMethods;
 using Meldabex.API.Models;
 using Meldabex.Core.ViewModels._base;
 using Meldabex.Core.ViewModels.Frames;

@@ -1,7 +1,6 @@
 using System;
-using System.StringExtentionsMethods;
+using static System.StringExtentionsMethods;
 using MvvmCross.Commands;
-using Meldabex.Core.Resources.Dialogs;
 using Meldabex.Core.Resources.Matches;
 using Meldabex.Core.ViewModels._base;
 

@@ -105,7 +105,7 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Pages.Socials.Items
 					{
 						// Banners are placed among the new posts, about one every ADS_FREQUENCY
 						// posts; the current items are passed in as well.
-						posts.InsertBanners(Items, GetPosition(Type), frequency: ADS_FREQUENCY);
+						posts.InsertBanners(Items, GetPosition(Type), adsFrequency: ADS_FREQUENCY);
 					}
 
 	                // New posts are appended at the end, after what is already loaded.

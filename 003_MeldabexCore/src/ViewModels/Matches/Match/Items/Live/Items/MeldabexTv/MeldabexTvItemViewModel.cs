@@ -4,12 +4,10 @@ using MvvmCross.Commands;
 using Meldabex.API.Models;
 
 using Meldabex.Core.ViewModels._base;
-using Meldabex.Core.ViewModels.Matches.Match.Detail;
 using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
 using Meldabex.Core.Models;
 using Meldabex.Core.Models.Bundles;
 using Meldabex.Core.Services;
-using Meldabex.Core.Services.Common;
 using MvvmCross.Navigation;
 
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MvvmCross;
 using MvvmCross.Commands;
-using Meldabex.API.Models.TeamPersonInfo;
+using Meldabex.API.Models;
 using Meldabex.API.Services;
 using Meldabex.Core.Resources.Team;
 using Meldabex.Core.ViewModels.Team.Person.Models;

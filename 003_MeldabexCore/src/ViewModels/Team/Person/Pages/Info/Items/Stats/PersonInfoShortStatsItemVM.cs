@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Meldabex.API.Models;
-using Meldabex.API.Models.TeamPersonInfo;
 using Meldabex.Core.ViewModels.Team.Person.Models;
 
 namespace Meldabex.Core.ViewModels.Team.Person.Pages.Info.Items.Stats
