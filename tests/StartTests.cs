@@ -1,0 +1,28 @@
+using Meldabex.Core;
+using Meldabex.Core.ViewModels.Main;
+using Meldabex.Core.ViewModels.Onboarding;
+using Xunit;
+
+namespace Meldabex.Tests;
+
+public class StartTests
+{
+    [Fact]
+    public async Task Job01_onboarding_enters_the_app_and_is_not_shown_again()
+    {
+        await using (var app = await AppHarness.Start(onboardingDone: false))
+        {
+            var onboarding = await app.Shown<OnboardingViewModel>();
+            onboarding.ChangeSlideCommand.Execute(2);
+            Assert.Equal(2, onboarding.PageIndex);
+
+            onboarding.Items[2].OpenMainCommand.Execute(null);
+
+            var main = await app.Shown<MainViewModel>();
+            Assert.True(AppSettings.HideOnboarding);
+            Assert.NotEmpty(main.NewsItems);
+        }
+        await using (var again = await AppHarness.Start(onboardingDone: true))
+            Assert.IsType<MainViewModel>(Assert.Single(again.Presenter.Shown));
+    }
+}
