@@ -54,6 +54,8 @@ namespace Meldabex.Example
             var task = viewModel.InitializeTask?.Task;
             if (task != null)
                 await Task.WhenAny(task, Task.Delay(10000));
+            // Loads that Start or ViewAppeared run on the thread pool get a moment to begin.
+            await Task.Delay(200);
             for (var i = 0; i < 100 && viewModel is BasePageViewModel { Loading: true }; i++)
                 await Task.Delay(100);
         }

@@ -129,6 +129,8 @@ public sealed class TestPresenter : IMvxViewPresenter
         var task = viewModel.InitializeTask?.Task;
         if (task != null)
             await Task.WhenAny(task, Task.Delay(10000));
+        // Loads that Start or ViewAppeared run on the thread pool get a moment to begin.
+        await Task.Delay(200);
         for (var i = 0; i < 200 && viewModel is BasePageViewModel { Loading: true }; i++)
             await Task.Delay(50);
     }
