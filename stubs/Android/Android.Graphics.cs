@@ -9,7 +9,7 @@ namespace Android.Graphics
     /// <summary>An ARGB colour.</summary>
     public partial struct Color
     {
-        private readonly int _argb;
+        private int _argb;
 
         public Color(int argb)
         {
@@ -22,7 +22,11 @@ namespace Android.Graphics
 
         public static Color Transparent => new Color(0);
 
-        public byte A => (byte)(_argb >> 24);
+        public byte A
+        {
+            get => (byte)(_argb >> 24);
+            set => _argb = (_argb & 0x00FFFFFF) | (value << 24);
+        }
 
         public byte R => (byte)(_argb >> 16);
 

@@ -29,6 +29,7 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
+        JellyBean = 16,
         Lollipop = 21,
         M = 23,
         N = 24,

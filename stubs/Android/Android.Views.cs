@@ -117,6 +117,7 @@ namespace Android.Views
         {
             child.Parent = this;
             _children.Add(child);
+            OnChildViewAdded(child);
         }
 
         public void RemoveView(View child)

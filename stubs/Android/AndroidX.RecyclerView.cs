@@ -13,7 +13,12 @@ namespace AndroidX.RecyclerView.Widget
 
         public LayoutManager CurrentLayoutManager { get; private set; }
 
-        public void SetLayoutManager(LayoutManager layout) => CurrentLayoutManager = layout;
+        public void SetLayoutManager(LayoutManager layout)
+        {
+            CurrentLayoutManager = layout;
+            if (layout != null)
+                layout.RecyclerView = this;
+        }
 
         public abstract partial class LayoutManager : Java.Lang.Object
         {
@@ -28,9 +33,9 @@ namespace AndroidX.RecyclerView.Widget
             ReverseLayout = reverseLayout;
         }
 
-        public int Orientation { get; }
+        public int Orientation { get; set; }
 
-        public bool ReverseLayout { get; }
+        public bool ReverseLayout { get; set; }
     }
 
     public partial class GridLayoutManager : LinearLayoutManager

@@ -50,12 +50,17 @@ namespace MvvmCross.ViewModels
             return true;
         }
 
-        /// <summary>With maskExceptions an exception from action is written to the console, not thrown.</summary>
+        /// <summary>
+        /// There is no UI thread here: the action runs on the calling thread, but one at a time, as
+        /// actions queued to a main thread would. With maskExceptions an exception from action is
+        /// written to the console, not thrown.
+        /// </summary>
         protected void InvokeOnMainThread(Action action, bool maskExceptions = true)
         {
             try
             {
-                action();
+                lock (MainThreadLock)
+                    action();
             }
             catch (Exception e) when (maskExceptions)
             {
@@ -64,6 +69,8 @@ namespace MvvmCross.ViewModels
         }
 
         protected Task InvokeOnMainThreadAsync(Func<Task> action) => action();
+
+        private static readonly object MainThreadLock = new object();
 
         private static string PropertyName<T>(Expression<Func<T>> property)
         {

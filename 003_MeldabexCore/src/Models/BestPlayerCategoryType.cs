@@ -8,5 +8,8 @@ namespace Meldabex.Core.Models
         Scorer,
         Assistant,
         Tackle,
+        Goals = Scorer,
+        Assists = Assistant,
+        Defenders = Tackle,
     }
 }

@@ -9,7 +9,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.Core.Content;
 using AndroidX.Core.Content.Resources;
-using AndroidX.DrawerLayout.Widget;
 using AndroidX.RecyclerView.Widget;
 using MvvmCross.Base;
 using MvvmCross.Binding.BindingContext;

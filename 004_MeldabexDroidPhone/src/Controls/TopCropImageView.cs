@@ -59,7 +59,7 @@ namespace Meldabex.Droid.Phone.Controls
 			SetupScaleMatrix(Width, Height);
 		}
 
-		public override void SetImageURI(Uri uri)
+		public override void SetImageURI(Android.Net.Uri uri)
 		{
 			base.SetImageURI(uri);
 			SetupScaleMatrix(Width, Height);

@@ -2,7 +2,6 @@ using Android.Graphics;
 using MvvmCross.Converters;
 using System;
 using Android.Views;
-using static Android.Views.GestureDetector;
 using Meldabex.Core.Models;
 
 namespace Meldabex.Droid.Phone.Converters

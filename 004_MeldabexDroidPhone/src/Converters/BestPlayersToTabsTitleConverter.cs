@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Meldabex.Core.ViewModels.Main.Frames.BestPlayers;
-using static Android.Views.GestureDetector;
 
 namespace Meldabex.Droid.Phone.Converters
 {

@@ -19,7 +19,7 @@ namespace Meldabex.Droid.Phone.Converters
                 return Mvx.IoCProvider.Resolve<ILocalizationService>().GetLocalizableString(parameter as string, value);
             }
 
-            return Mvx.IoCProvider.Resolve<ILocalizationService>().GetLocalizableString(null, value);
+            return Mvx.IoCProvider.Resolve<ILocalizationService>().GetLocalizableString((string)null, value);
         }
     }
 }

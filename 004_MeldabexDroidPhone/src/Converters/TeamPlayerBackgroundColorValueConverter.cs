@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using Android.Graphics;
 using MvvmCross.Converters;
-using Meldabex.Core.ViewModels.Teams.Items;
 
 namespace Meldabex.Droid.Phone.Converters
 {

@@ -44,6 +44,7 @@ namespace Meldabex.Core.ViewModels.Cabinet
             Settings,
             Discount,
             Logout,
+            Details = Cabinet, TicketsOrders = Tickets, ShopOrders = Orders, Activities = Activity
         }
     }
 }

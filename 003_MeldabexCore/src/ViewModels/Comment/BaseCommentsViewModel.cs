@@ -180,6 +180,7 @@ namespace Meldabex.Core.ViewModels.Comment
                 // re-enabled so that the new comment is fetched as the next page.
                 if (CommentsItems.IsNullOrEmpty())
                 {
+                    Loading = false;
                     await LoadComments(true);
                 }
                 else

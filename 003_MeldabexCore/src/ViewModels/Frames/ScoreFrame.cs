@@ -16,7 +16,11 @@ namespace Meldabex.Core.ViewModels.Frames
         {
             None = 0,
             HomeTeam = 1,
-            OnTheRoadTeam = 2
+            OnTheRoadTeam = 2,
+            Nobody = None,
+            Undefined = None,
+            First = HomeTeam,
+            Second = OnTheRoadTeam
         }
 
         string _homeTeamScore;

@@ -117,6 +117,10 @@ namespace Meldabex.Core.ViewModels.StadiumServices
 
             try
             {
+                // The V2 session loads only UserV2; the phone is on the user of user/data.
+                if (SessionService.User == null)
+                    await SessionService.LoadUser(OnUnbindCTS.Token);
+
                 var userPhone = SessionService.User.Phone;
 
                 if (string.IsNullOrEmpty(userPhone))

@@ -1,6 +1,7 @@
 using System.Linq.Expressions;
 using Android.Views;
 using Android.Widget;
+using MvvmCross.Platforms.Android.Binding;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using Meldabex.API.Models;
 using Meldabex.Droid.Phone.Converters.Tables;

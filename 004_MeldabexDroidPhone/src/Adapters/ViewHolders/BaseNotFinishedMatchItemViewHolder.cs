@@ -4,6 +4,7 @@ using Android.Widget;
 using AndroidX.CardView.Widget;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.DroidX.RecyclerView.ItemTemplates;
+using MvvmCross.Platforms.Android.Binding;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using Meldabex.Core.ViewModels.Main.Items.ClosestMatch;
 using Meldabex.Droid.Phone.Adapters.TemplateSelectors;

@@ -16,6 +16,8 @@ namespace Meldabex.Droid.Phone.Adapters.ViewHolders
 		{
 		}
 
+		public TViewModel ViewModel => DataContext as TViewModel;
+
 		/// <summary>
 		/// Typed to CardViewHolder&lt;TViewModel&gt;, so binding targets are limited to members
 		/// declared there.

@@ -12,11 +12,9 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Commands;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.DroidX.RecyclerView.ItemTemplates;
-using MvvmCross.Plugin.Color.Platforms.Android;
 using Meldabex.API.Models;
 using Meldabex.Core.Helpers;
 using Meldabex.Core.ViewModels.Main.Items.ClosestMatch;
-using Meldabex.Core.ViewModels.Responses;
 using Meldabex.Droid.Phone.Listeners;
 using Meldabex.Droid.Phone.Views.Matches.Event;
 
@@ -101,6 +99,11 @@ namespace Meldabex.Droid.Phone.Adapters.ViewHolders
             return Color.ParseColor(showClosetMatchDate ? PrimaryBlueColorString : DarkBlueColorString);
         }
 
+        /// <summary>
+        /// The size the card is shown at, as the view model gives it.
+        /// </summary>
+        public ClosestMatchSize ClosestMatchSize { get; set; }
+
         [Obsolete]
         public bool StatsButtonTitleTextSize
         {
@@ -147,11 +150,11 @@ namespace Meldabex.Droid.Phone.Adapters.ViewHolders
             using var set = this.CreateBindingSet<ClosestMatchAfterGameItemViewHolder, ClosestMatchAfterGameItemVm>();
 
             set.Bind(this).For(v => v.ClosestMatchDateTextColor).To(vm => vm.IsToday);
-            set.Bind(this).For(v => v.IsMeldabexLogoOrBestPlayerVisible).To(vm => vm.IsMeldabexLogoVisible);
+            set.Bind(this).For(nameof(IsMeldabexLogoOrBestPlayerVisible)).To(vm => vm.IsMeldabexLogoVisible);
             // Both the logo and best-player flags drive this one setter, so whichever binding
             // fires last wins for that update. A false value does nothing, so once the layout has
             // been widened it stays that way for the life of this holder, even after recycling.
-            set.Bind(this).For(v => v.IsMeldabexLogoOrBestPlayerVisible).To(vm => vm.IsBestPlayerVisible);
+            set.Bind(this).For(nameof(IsMeldabexLogoOrBestPlayerVisible)).To(vm => vm.IsBestPlayerVisible);
 
             set.Bind(StatsButton).For(v => v.BindClick()).To(vm => vm.ShowStatisticCommand);
             set.Bind(StatsButtonTitle).For(v => v.BindText()).To(vm => vm.StatisticTitle);

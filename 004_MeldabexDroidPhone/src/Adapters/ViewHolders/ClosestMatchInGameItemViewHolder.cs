@@ -7,7 +7,6 @@ using MvvmCross.Platforms.Android.Binding;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Presenters;
 using Meldabex.Core.ViewModels.Main.Items.ClosestMatch;
-using Meldabex.Core.ViewModels.Main.Items.Events;
 using Meldabex.Droid.Phone.Base.Extentions;
 using Meldabex.Droid.Phone.Converters;
 using Meldabex.Droid.Phone.Listeners;

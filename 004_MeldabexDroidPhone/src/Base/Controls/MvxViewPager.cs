@@ -1,18 +1,65 @@
+using System.Collections;
+using System.Windows.Input;
 using Android.Content;
-using Android.Views;
+using AndroidX.ViewPager.Widget;
 using Meldabex.Droid.Phone.Base.Controls.BindableViewPager;
 
 namespace Meldabex.Droid.Phone.Base.Controls
 {
     /// <summary>
-    /// Pager whose pages come from an IMvxViewPagerAdapter.
+    /// Pager whose pages come from an IMvxViewPagerAdapter: its items, item click and page layout
+    /// are the adapter's.
     /// </summary>
-    public partial class MvxViewPager : ViewGroup
+    public partial class MvxViewPager : ViewPager
     {
         public MvxViewPager(Context context) : base(context)
         {
         }
 
-        public IMvxViewPagerAdapter Adapter { get; set; }
+        public new IMvxViewPagerAdapter Adapter
+        {
+            get => base.Adapter as IMvxViewPagerAdapter;
+            set => base.Adapter = value as PagerAdapter;
+        }
+
+        public IEnumerable ItemsSource
+        {
+            get => Adapter?.ItemsSource;
+            set
+            {
+                if (Adapter != null)
+                    Adapter.ItemsSource = value;
+            }
+        }
+
+        public ICommand ItemClick
+        {
+            get => Adapter?.ItemClick;
+            set
+            {
+                if (Adapter != null)
+                    Adapter.ItemClick = value;
+            }
+        }
+
+        public int ItemTemplateId
+        {
+            get => Adapter?.ItemTemplateId ?? 0;
+            set
+            {
+                if (Adapter != null)
+                    Adapter.ItemTemplateId = value;
+            }
+        }
+
+        /// <summary>The page shown (CurrentItem).</summary>
+        public int CurrentPageIndex
+        {
+            get => CurrentItem;
+            set => CurrentItem = value;
+        }
+
+        /// <summary>The view model of the page shown.</summary>
+        public object SelectedItem => Adapter?.GetRawItem(CurrentItem);
     }
 }

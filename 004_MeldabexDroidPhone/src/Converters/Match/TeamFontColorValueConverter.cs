@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using Android.Graphics;
 using MvvmCross.Converters;
-using Meldabex.Core.ViewModels.Frames.ScoreFrame;
+using static Meldabex.Core.ViewModels.Frames.ScoreFrame;
 
 namespace Meldabex.Droid.Phone.Converters.Match
 {

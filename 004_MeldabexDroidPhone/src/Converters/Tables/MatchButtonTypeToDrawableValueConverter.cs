@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using Android.Graphics.Drawables;
 using AndroidX.Core.Content.Resources;
-using Google.Android.Material.Snackbar;
 using MvvmCross;
 using MvvmCross.Converters;
 using MvvmCross.Platforms.Android;

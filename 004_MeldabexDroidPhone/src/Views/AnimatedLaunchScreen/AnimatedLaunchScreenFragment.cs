@@ -8,7 +8,6 @@ using AndroidX.RecyclerView.Widget;
 using Meldabex.Droid.Phone.Views._base;
 using Meldabex.Core.ViewModels.AnimatedLaunchScreen;
 using Meldabex.Core.Helpers;
-using AndroidX.CardView.Widget;
 
 namespace Meldabex.Droid.Phone.Views.AnimatedLaunchScreen
 {

@@ -12,10 +12,8 @@ using MvvmCross.Platforms.Android.Binding.Views;
 using Meldabex.Core.Resources.Auth;
 using Meldabex.Core.ViewModels.Auth;
 using Meldabex.Core.ViewModels.Auth.Models;
-using Meldabex.Droid.Phone.Base.Adapters.TemplateSelectors;
 using Meldabex.Droid.Phone.Base.Controls.BindableViewPager;
 using Meldabex.Droid.Phone.Base.Listeners;
-using Meldabex.Droid.Phone.CrossCutting;
 using Meldabex.Droid.Phone.Enums;
 using Meldabex.Droid.Phone.Presenter;
 using Meldabex.Droid.Phone.Views._base;
@@ -24,6 +22,7 @@ using Android.Content;
 using Android.Gms.Auth.Api.SignIn;
 using Android.Gms.Common;
 using Android.Gms.Tasks;
+using Task = Android.Gms.Tasks.Task;
 
 namespace Meldabex.Droid.Phone.Views.Auth
 {

@@ -11,7 +11,6 @@ using AndroidX.Fragment.App;
 using MvvmCross.Platforms.Android.Views.Fragments;
 using MvvmCross.ViewModels;
 using Meldabex.Core.ViewModels.Cabinet;
-using Meldabex.Droid.Phone.Base.Fragment;
 using Meldabex.Droid.Phone.Base.Interfaces;
 using Meldabex.Droid.Phone.Base.Listeners;
 using Meldabex.Droid.Phone.Enums;
@@ -22,8 +21,6 @@ using Meldabex.Droid.Phone.Views.Cabinet.Orders;
 using Meldabex.Droid.Phone.Views.Cabinet.Profile;
 using Meldabex.Droid.Phone.Views.Cabinet.Settings;
 using Meldabex.Droid.Phone.Views.Cabinet.Tickets;
-using Meldabex.Droid.Phone.Views.Orders;
-using Meldabex.Droid.Phone.Views.Orders.Details;
 using Fragment = AndroidX.Fragment.App.Fragment;
 
 namespace Meldabex.Droid.Phone.Views.Cabinet

@@ -8,7 +8,6 @@ using Android.Widget;
 using AndroidX.Fragment.App;
 using MvvmCross.ViewModels;
 using Meldabex.Core.ViewModels.Cabinet;
-using Meldabex.Droid.Phone.Base.Fragment;
 using Meldabex.Droid.Phone.Base.Listeners;
 using Meldabex.Droid.Phone.Controls.ChromeWebView;
 using Android.Webkit;
@@ -20,8 +19,6 @@ using Meldabex.Droid.Phone.Views.Cabinet.Orders;
 using Meldabex.Droid.Phone.Views.Cabinet.Profile;
 using Meldabex.Droid.Phone.Views.Cabinet.Settings;
 using Meldabex.Droid.Phone.Views.Cabinet.Tickets;
-using Meldabex.Droid.Phone.Views.Orders;
-using Meldabex.Droid.Phone.Views.Orders.Details;
 using AndroidX.AppCompat.App;
 
 using Fragment = AndroidX.Fragment.App.Fragment;

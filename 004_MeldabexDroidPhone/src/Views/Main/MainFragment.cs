@@ -15,7 +15,6 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.Platforms.Android.Binding;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
-using MvvmCross.Plugin.Color.Platforms.Android;
 using Meldabex.Core.Services;
 using Meldabex.Core.ViewModels.Main;
 using Meldabex.Core.ViewModels.TabBar.Items;
@@ -424,11 +423,11 @@ namespace Meldabex.Droid.Phone.Views.Main
             // the view tree listener, which fires for any scroll in the window.
             if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
-                Tables.SetOnScrollChangeListener(new OnScrollChangeListener(OnTablesScrolled));
+                Tables.SetOnScrollChangeListener(new Base.Listeners.OnScrollChangeListener(OnTablesScrolled));
             }
             else
             {
-                Tables.ViewTreeObserver.AddOnScrollChangedListener(new OnTreeScrollChangedListener(OnTablesScrolled));
+                Tables.ViewTreeObserver.AddOnScrollChangedListener(new Base.Listeners.OnTreeScrollChangedListener(OnTablesScrolled));
             }
 
             Tables.SetLayoutManager(new LinearLayoutManager(Activity, LinearLayoutManager.Horizontal, false));
@@ -463,11 +462,11 @@ namespace Meldabex.Droid.Phone.Views.Main
             new LinearSnapHelper().AttachToRecyclerView(BestPlayers);
             if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
-                BestPlayers.SetOnScrollChangeListener(new OnScrollChangeListener(OnBestPlayerScrolled));
+                BestPlayers.SetOnScrollChangeListener(new Base.Listeners.OnScrollChangeListener(OnBestPlayerScrolled));
             }            
             else
             {
-                BestPlayers.ViewTreeObserver.AddOnScrollChangedListener(new OnTreeScrollChangedListener(OnBestPlayerScrolled));
+                BestPlayers.ViewTreeObserver.AddOnScrollChangedListener(new Base.Listeners.OnTreeScrollChangedListener(OnBestPlayerScrolled));
             }            
 
             BestPlayers.SetLayoutManager(new LinearLayoutManager(Activity, LinearLayoutManager.Horizontal, false));
@@ -479,11 +478,11 @@ namespace Meldabex.Droid.Phone.Views.Main
             new LinearSnapHelper().AttachToRecyclerView(MeldabexTV);
             if (Build.VERSION.SdkInt >= BuildVersionCodes.M)
             {
-                MeldabexTV.SetOnScrollChangeListener(new OnScrollChangeListener(OnMeldabexTVScrolled));
+                MeldabexTV.SetOnScrollChangeListener(new Base.Listeners.OnScrollChangeListener(OnMeldabexTVScrolled));
             }            
             else
             {
-                MeldabexTV.ViewTreeObserver.AddOnScrollChangedListener(new OnTreeScrollChangedListener(OnMeldabexTVScrolled));
+                MeldabexTV.ViewTreeObserver.AddOnScrollChangedListener(new Base.Listeners.OnTreeScrollChangedListener(OnMeldabexTVScrolled));
             }            
 
             MeldabexTV.SetLayoutManager(new LinearLayoutManager(Activity, LinearLayoutManager.Horizontal, false));

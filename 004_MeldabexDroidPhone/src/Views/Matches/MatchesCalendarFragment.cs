@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Widget;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Views.Fragments;
-using MvvmCross.Plugin.Color.Platforms.Android;
 using Meldabex.Core.Helpers;
 using Meldabex.Core.ViewModels.Matches;
 using Meldabex.Core.ViewModels.Matches.Items;

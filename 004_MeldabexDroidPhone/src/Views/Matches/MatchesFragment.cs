@@ -12,7 +12,6 @@ using MvvmCross.Platforms.Android;
 using Meldabex.Core.ViewModels.Matches;
 using Meldabex.Droid.Phone.Base.Controls.BindableViewPager;
 using Meldabex.Droid.Phone.Base.Listeners;
-using Meldabex.Droid.Phone.Common.ValueConverters;
 using Meldabex.Droid.Phone.Views._base;
 using Meldabex.Droid.Phone.Views.TabBar;
 

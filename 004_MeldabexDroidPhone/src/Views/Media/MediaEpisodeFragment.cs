@@ -10,7 +10,6 @@ using Meldabex.Droid.Phone.Adapters.TemplateSelectors;
 using Meldabex.Droid.Phone.Base.Controls;
 using Meldabex.Droid.Phone.Base.Controls.BindableLinearLayout;
 using Meldabex.Droid.Phone.Base.Controls.GlideLoader;
-using Meldabex.Droid.Phone.Base.Controls.MediaSlidingTabs.Adapters;
 using Meldabex.Droid.Phone.Base.Extentions;
 using Meldabex.Droid.Phone.Base.Fragments;
 using Meldabex.Droid.Phone.Base.Listeners;

@@ -6,7 +6,6 @@ using Meldabex.Core.Extentions;
 using Meldabex.Core.ViewModels.Media;
 using Meldabex.Core.ViewModels.TabBar.Items;
 using Meldabex.Droid.Phone.Base.Controls.SlidingTabs;
-using Meldabex.Droid.Phone.Base.DiffCallbacks;
 using Meldabex.Droid.Phone.Base.Fragments;
 using Meldabex.Droid.Phone.Enums;
 using Meldabex.Droid.Phone.Views._base;

@@ -6,6 +6,7 @@ using Meldabex.Droid.Phone.Base.Fragments;
 using Meldabex.Droid.Phone.Base.Listeners;
 using Meldabex.Droid.Phone.Views._base;
 using MvvmCross.Plugin;
+using MvvmCross.Platforms.Android.Binding;
 using Meldabex.Core.ViewModels.Media.Items.Podcasts.Items;
 using Meldabex.Droid.Phone.Views.ViewHolders.Media.Podcasts;
 

@@ -48,7 +48,7 @@ namespace Meldabex.Droid.Phone.Views.Search
             var searchCategoriesRecyclerView = view.FindViewById<MvxRecyclerView>(Resource.Id.searchCategoriesRecyclerView);
             var searchResultRecyclerView = view.FindViewById<MvxRecyclerView>(Resource.Id.searchResultRecyclerView);
             // Category chips use one layout, keyed by the view model type.
-            searchCategoriesRecyclerView.Adapter = new RecycleViewBindableAdapter(BindingContext);
+            searchCategoriesRecyclerView.Adapter = new RecycleViewBindableAdapter((MvvmCross.Platforms.Android.Binding.BindingContext.IMvxAndroidBindingContext)BindingContext);
             searchCategoriesRecyclerView.ItemTemplateSelector = new TemplateSelector()
                 .AddElement<SearchCategoryViewModel, SearchCategoryViewHolder>(Resource.Layout.item_search_category);
             

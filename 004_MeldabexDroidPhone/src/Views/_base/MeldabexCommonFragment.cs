@@ -25,7 +25,17 @@ namespace Meldabex.Droid.Phone.Views._base
 
         public StatusBarType StatusBarType { get; set; }
 
+        /// <summary>
+        /// The orientation this screen is shown in (e.g. the photo viewer: portrait).
+        /// </summary>
+        public Android.Content.PM.ScreenOrientation DefaultScreenOrientation { get; set; }
+
         public bool HasNotifications { get; set; }
+
+        /// <summary>
+        /// Whether the side menu may be opened over this screen; screens without one turn it off.
+        /// </summary>
+        public bool MenuDrawerAvailable { get; set; } = true;
 
         /// <summary>
         /// Called after HasNotifications changed while the screen is shown; screens with a badge
@@ -33,6 +43,16 @@ namespace Meldabex.Droid.Phone.Views._base
         /// </summary>
         public virtual void NotificationStateChanged()
         {
+        }
+
+        /// <summary>
+        /// Shows or hides the host activity's bottom tab bar (its tabView).
+        /// </summary>
+        protected void ChangeBottomTabBarVisibility(bool visible)
+        {
+            var tabBar = Activity?.FindViewById(Resource.Id.tabView);
+            if (tabBar != null)
+                tabBar.Visibility = visible ? Android.Views.ViewStates.Visible : Android.Views.ViewStates.Gone;
         }
     }
 }

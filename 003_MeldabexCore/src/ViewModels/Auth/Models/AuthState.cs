@@ -8,6 +8,7 @@ namespace Meldabex.Core.ViewModels.Auth.Models
         Default,
         OpenedAuth,
         OpenedRegistration,
-        AuthInProcess
+        AuthInProcess,
+        Hide = Default, SignIn = OpenedAuth, SignUp = OpenedRegistration
     }
 }

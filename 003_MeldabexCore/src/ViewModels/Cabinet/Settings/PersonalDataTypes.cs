@@ -12,6 +12,7 @@ namespace Meldabex.Core.ViewModels.Cabinet.Settings
         Email,
         Phone,
         DOB,
-        Address
+        Address,
+        BirthDate = DOB
     }
 }

@@ -188,7 +188,10 @@ namespace Meldabex.Core.ViewModels.Matches.Match
                     Loading = false;
 
                     await InitTabs();
-                    SelectedTabIndex = 0;
+                    if (_startMatchTabType.HasValue)
+                        ChangeTab(_startMatchTabType.Value);
+                    else
+                        SelectedTabIndex = 0;
 
                     _isInitialized = true;
                 }

@@ -36,6 +36,7 @@ namespace Meldabex.Core.ViewModels.Menu.Models
         Career,
         Search,
         MyTickets,
-        ClubCard
+        ClubCard,
+        HintUser = SignIn
     }
 }

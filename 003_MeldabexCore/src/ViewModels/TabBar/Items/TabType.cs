@@ -11,6 +11,8 @@ namespace Meldabex.Core.ViewModels.TabBar.Items
         News,
         Tables,
         Menu,
-        Media
+        Media,
+        More = Menu,
+        Calendar = Matches
     }
 }

@@ -6,7 +6,6 @@ using Meldabex.Droid.Phone.Base.Controls.GlideLoader;
 using Meldabex.Droid.Phone.Base.Extentions;
 using Meldabex.Droid.Phone.Converters.Match;
 using Meldabex.Droid.Phone.Extensions;
-using static Android.Resource;
 
 namespace Meldabex.Droid.Phone.Adapters.ViewHolders.Event
 {

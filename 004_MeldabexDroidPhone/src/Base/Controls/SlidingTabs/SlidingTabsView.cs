@@ -462,7 +462,7 @@ namespace Meldabex.Droid.Phone.Base.Controls.SlidingTabs
 			{
 				base.OnViewRecycled(holder);
 
-				if(holder is Adapters.ViewHolders.CardViewHolder cardViewHolder)
+				if(holder is Phone.Adapters.ViewHolders.CardViewHolder cardViewHolder)
 				{
 					cardViewHolder.OnViewRecycled();
 				}
@@ -509,7 +509,7 @@ namespace Meldabex.Droid.Phone.Base.Controls.SlidingTabs
 					IHolder.UpdateUI(holder.LayoutPosition == _selectedIndex);
 				}
 
-				if(holder is Adapters.ViewHolders.CardViewHolder cardViewHolder)
+				if(holder is Phone.Adapters.ViewHolders.CardViewHolder cardViewHolder)
 				{
 					cardViewHolder.CurrentPosition = position;
 					// Unsubscribe before subscribing so a recycled holder never ends up with the
@@ -521,7 +521,7 @@ namespace Meldabex.Droid.Phone.Base.Controls.SlidingTabs
 
 			private void CardViewHolderClick(object sender, EventArgs ev)
 			{
-				var holder = sender as Adapters.ViewHolders.CardViewHolder;
+				var holder = sender as Phone.Adapters.ViewHolders.CardViewHolder;
 				OnCardViewClick(GetItem(holder.CurrentPosition));
 			}
 			

@@ -1,4 +1,3 @@
-using AndroidX.DrawerLayout.Widget;
 using Android.OS;
 using Android.Views;
 using Android.Widget;

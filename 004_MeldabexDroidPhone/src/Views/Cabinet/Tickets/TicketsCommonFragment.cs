@@ -8,7 +8,6 @@ using MvvmCross.Platforms.Android.Views.Fragments;
 using MvvmCross.ViewModels;
 using Meldabex.Core.ViewModels.Cabinet.Tickets;
 using Meldabex.Droid.Phone.Base;
-using static Android.Provider.MediaStore;
 
 namespace Meldabex.Droid.Phone.Views.Cabinet.Tickets
 {

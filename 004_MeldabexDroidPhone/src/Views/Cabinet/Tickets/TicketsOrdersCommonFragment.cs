@@ -5,7 +5,6 @@ using MvvmCross.DroidX.RecyclerView;
 using Meldabex.Droid.Phone.Adapters.FlatGroupAdapter;
 using Meldabex.Droid.Phone.Adapters.TemplateSelectors;
 using Meldabex.Droid.Phone.Base.Extentions;
-using Meldabex.Droid.Phone.Views.ViewHolders.Shop;
 using Android.OS;
 
 namespace Meldabex.Droid.Phone.Views.Cabinet.Tickets

@@ -2,7 +2,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
-using MvvmCross.BindingContext;
 using MvvmCross.Platforms.Android;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Views.Fragments;
@@ -10,7 +9,6 @@ using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.ViewModels;
 using Meldabex.Core.ViewModels.Cabinet.Tickets;
 using Meldabex.Droid.Phone.Base;
-using static Android.Provider.MediaStore;
 
 namespace Meldabex.Droid.Phone.Views.Cabinet.Tickets
 {

@@ -7,7 +7,6 @@ using Android.Gms.Maps.Model;
 using AndroidX.Core.Content;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Commands;
-using Meldabex.Core.Helpers.Maps;
 using Meldabex.Core.ViewModels.Discount;
 using Meldabex.Core.ViewModels.Discount.Items;
 using Meldabex.Droid.Phone.Base.Map;

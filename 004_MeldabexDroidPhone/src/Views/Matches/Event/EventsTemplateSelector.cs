@@ -20,6 +20,15 @@ namespace Meldabex.Droid.Phone.Views.Matches.Event
         static readonly int MeldabexGoalEventViewHolderId = $"{nameof(EventItemViewModel)}.{typeof(MeldabexGoalEventViewHolder)}".GetHashCode();
 
         readonly bool _isClosestMatchSlider;
+
+        /// <summary>
+        /// The closest-match slider's cards pass true: their rows use the slider's own holder types.
+        /// </summary>
+        public EventsTemplateSelector(bool isClosestMatchSlider = false)
+        {
+            _isClosestMatchSlider = isClosestMatchSlider;
+        }
+
         /// <summary>
         /// Events drawn as a match-wide row rather than on one team's side.
         /// </summary>

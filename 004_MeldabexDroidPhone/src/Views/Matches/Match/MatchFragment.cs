@@ -10,6 +10,7 @@ using AndroidX.Core.Content;
 using AndroidX.Core.View;
 using AndroidX.RecyclerView.Widget;
 using Google.Android.Material.AppBar;
+using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Extensions;
 using MvvmCross.Platforms.Android.Binding;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
@@ -17,7 +18,7 @@ using MvvmCross.Platforms.Android.Views;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.Platforms.Android.Binding.Views;
 using Meldabex.API.Models;
-using Meldabex.Core.ViewModels.Frames.ScoreFrame;
+using static Meldabex.Core.ViewModels.Frames.ScoreFrame;
 using Meldabex.Core.ViewModels.Matches.Match;
 using Meldabex.Core.ViewModels.Matches.Match.Items;
 using Meldabex.Core.ViewModels.Matches.Match.Sections.Info;
@@ -283,7 +284,7 @@ namespace Meldabex.Droid.Phone.Views.Matches.Match
             onTheRoadTeamGoalsRecyclerView.ItemTemplateSelector = new TemplateSelector().AddElement<MatchGoalItemViewModel, GoalItemViewHolder>(Resource.Layout.item_match_goals_right);
 
             eventsRecyclerView.Adapter = new RecycleViewBindableAdapter(BindingContext);
-            eventsRecyclerView.ItemTemplateSelector = new EventsTemplateSelector();
+            eventsRecyclerView.ItemTemplateSelector = new Event.EventsTemplateSelector();
             // With a view cache of zero, every event item that scrolls back into view is rebound
             // through the adapter instead of being reused as it was.
             eventsRecyclerView.SetItemViewCacheSize(0);

@@ -6,6 +6,7 @@ using Android.Content.Res;
 using Android.Views;
 using AndroidX.RecyclerView.Widget;
 using MvvmCross.Binding.Extensions;
+using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using Meldabex.Core.ViewModels.Matches.Match.Items;
 using Meldabex.Core.ViewModels.Matches.Match.Items.Composition;

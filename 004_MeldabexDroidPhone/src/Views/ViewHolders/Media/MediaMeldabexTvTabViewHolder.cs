@@ -1,7 +1,6 @@
 using Android.Views;
 using MvvmCross.DroidX;
 using MvvmCross.DroidX.RecyclerView;
-using Meldabex.Core.Enums;
 using Meldabex.Core.ViewModels.Media.Items;
 using Meldabex.Droid.Phone.Views.ViewHolders.Match;
 using MvvmCross.DroidX.RecyclerView.ItemTemplates;

@@ -16,7 +16,6 @@ using Meldabex.Droid.Phone.Base.Extentions;
 using Meldabex.Droid.Phone.Base.Controls.BindableLinearLayout;
 using Android.Widget;
 using Android.Views.Animations;
-using Android.Animation;
 using Meldabex.Droid.Phone.Controls;
 
 namespace Meldabex.Droid.Phone.Views.ViewHolders.Media
@@ -79,7 +78,7 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Media
             moreTextView.SetOnTouchListener(new Listeners.ViewOnTouchListener(OnMoreTextViewTouch));
             podcastsRecyclerView.Adapter = new Adapters.RecycleViewBindableAdapter(BindingContext);
             // Two spans with horizontal orientation give two rows that scroll sideways.
-            podcastsRecyclerView.SetLayoutManager(new Base.MvxGuardedGridLayoutManager(view.Context, 2, (int)Android.Widget.Orientation.Horizontal, false));
+            podcastsRecyclerView.SetLayoutManager(new MvxGuardedGridLayoutManager(view.Context, 2, (int)Android.Widget.Orientation.Horizontal, false));
             podcastsRecyclerView.ItemTemplateSelector = new Adapters.TemplateSelectors.TemplateSelector()
                 .AddElement<Core.ViewModels.Media.Items.Podcasts.Items.PodcastItemViewModel, Podcasts.MediaMeldabexPodcastItemViewHolder>(2131493052);
             // Keeps the parent scroll view from taking over touches meant for the sideways grid.

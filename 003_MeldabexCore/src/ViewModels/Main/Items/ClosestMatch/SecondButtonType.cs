@@ -7,6 +7,7 @@ namespace Meldabex.Core.ViewModels.Main.Items.ClosestMatch
     {
         None,
         BuyTickets,
-        Translation
+        Translation,
+        NoButton = None
     }
 }

@@ -8,6 +8,8 @@ namespace Meldabex.Core.ViewModels.Team.Person.Models
         Stats,
         Biography,
         Achievements,
-        News
+        News,
+        Parameters = Stats,
+        LatestNews = News
     }
 }

@@ -7,6 +7,8 @@ namespace Meldabex.Core.ViewModels.Team.Person.Models
     {
         Information,
         Statistics,
-        Media
+        Media,
+        Info = Information,
+        MediaGallery = Media
     }
 }

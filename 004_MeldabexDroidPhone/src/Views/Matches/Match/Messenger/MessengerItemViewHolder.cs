@@ -4,7 +4,6 @@ using MvvmCross;
 using MvvmCross.Binding.Extensions;
 using MvvmCross.Commands;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
-using MvvmCross.Plugin.Color.Platforms.Android;
 using MvvmCross.Plugin.Visibility;
 using Meldabex.Core.ViewModels.Matches.Match.Pages.Messenger;
 using Meldabex.Droid.Phone.Adapters;

@@ -17,7 +17,6 @@ using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Plugin.Visibility;
 using Meldabex.Core.ViewModels.Matches.Match.Items.Live;
 using ConstraintLayout = AndroidX.ConstraintLayout.Widget.ConstraintLayout;
-using ConstraintSet = AndroidX.ConstraintLayout.Widget.ConstraintSet;
 
 namespace Meldabex.Droid.Phone.Views.ViewHolders.Match.CompositionTab
 {

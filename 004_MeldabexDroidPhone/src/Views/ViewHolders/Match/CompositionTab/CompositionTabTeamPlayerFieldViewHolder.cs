@@ -12,6 +12,7 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Android.Binding;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.Plugin.Visibility;
+using MvvmCross.ViewModels;
 using Android.Graphics;
 using Meldabex.Droid.Phone.Listeners;
 using AndroidX.RecyclerView.Widget;

@@ -6,7 +6,6 @@ using Meldabex.Core.ViewModels.Matches.Match.Items.Live.Items.Composition;
 using Meldabex.Droid.Phone.Adapters.ViewHolders;
 using Meldabex.Droid.Phone.Adapters.TemplateSelectors;
 using Meldabex.Droid.Phone.Base.Controls.BindableLinearLayout;
-using Meldabex.Core.Resources.Main.Source;
 using Meldabex.Droid.Phone.Extensions;
 using Meldabex.Core.ViewModels.Matches.Match.Items.Live.Items.Teams;
 using Meldabex.Droid.Phone.Base.Extentions;

@@ -4,7 +4,6 @@ using MvvmCross.Binding.Extensions;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.Platforms.Android.Binding;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
-using MvvmCross.Platforms.Android.Binding.BindingContext.DataTemplates;
 using Meldabex.Core;
 using Meldabex.Core.Resources.Main;
 using Meldabex.Core.Resources.Tables;

@@ -4,7 +4,6 @@ using Android.Widget;
 using MvvmCross.Platforms.Android.Binding;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using Meldabex.Core;
-using Meldabex.Core.Extensions;
 using Meldabex.Core.Resources.Main;
 using Meldabex.Core.ViewModels.Matches.Match.Items;
 using Meldabex.Core.ViewModels.Matches.Match.Items.Live.Items;

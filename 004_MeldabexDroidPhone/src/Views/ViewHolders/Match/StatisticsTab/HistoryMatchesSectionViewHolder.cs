@@ -5,7 +5,6 @@ using Meldabex.Core.ViewModels.Matches.Match.Items.Statistics.Items;
 using Meldabex.Droid.Phone.Adapters.TemplateSelectors;
 using Meldabex.Droid.Phone.Adapters.ViewHolders;
 using Meldabex.Droid.Phone.Base.Controls.BindableLinearLayout;
-using Meldabex.Droid.Phone.Resources.Layout;
 
 namespace Meldabex.Droid.Phone.Views.ViewHolders.Match.StatisticsTab;
 

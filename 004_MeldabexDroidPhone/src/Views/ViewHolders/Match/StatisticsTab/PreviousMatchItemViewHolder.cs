@@ -2,13 +2,12 @@ using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
-using Meldabex.Core.ViewModels.Frames.ScoreFrame;
+using static Meldabex.Core.ViewModels.Frames.ScoreFrame;
 using Meldabex.Core.ViewModels.Matches.Match.Items.Statistics.Items;
 using Meldabex.Droid.Phone.Adapters.ViewHolders;
 using Meldabex.Droid.Phone.Base.Controls.GlideLoader;
 using Meldabex.Droid.Phone.Base.Extentions;
 using Meldabex.Droid.Phone.Extensions;
-using Meldabex.Droid.Phone.Resources.Layout;
 
 namespace Meldabex.Droid.Phone.Views.ViewHolders.Match.StatisticsTab;
 

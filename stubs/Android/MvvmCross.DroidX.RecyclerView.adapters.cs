@@ -1,0 +1,374 @@
+// Stand-in for MvvmCross's RecyclerView support (MvvmCross.DroidX.RecyclerView, its ItemTemplates; not served here): written from this app's callers (Adapters).
+using System;
+using System.Collections;
+using System.Collections.Specialized;
+using System.Windows.Input;
+using Android.Content;
+using Android.Runtime;
+using Android.Views;
+using AndroidX.RecyclerView.Widget;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.DroidX.RecyclerView.ItemTemplates;
+using MvvmCross.Platforms.Android.Binding.BindingContext;
+using MvvmCross.Platforms.Android.Binding.Views;
+
+namespace MvvmCross.DroidX.RecyclerView.ItemTemplates
+{
+    /// <summary>Picks a view type for each item and the layout of each view type.</summary>
+    public partial interface IMvxTemplateSelector
+    {
+        int ItemTemplateId { get; set; }
+
+        int GetItemViewType(object forItemObject);
+
+        int GetItemLayoutId(int fromViewType);
+    }
+}
+
+namespace MvvmCross.DroidX.RecyclerView
+{
+    public partial interface IMvxRecyclerViewHolder : IMvxBindingContextOwner
+    {
+        object DataContext { get; set; }
+
+        void OnAttachedToWindow();
+
+        void OnDetachedFromWindow();
+
+        void OnViewRecycled();
+    }
+
+    /// <summary>
+    /// A row bound to its item: DataContext is the item, the row's bindings follow it. A click on
+    /// the row's view raises Click.
+    /// </summary>
+    public partial class MvxRecyclerViewHolder : AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder, IMvxRecyclerViewHolder
+    {
+        public MvxRecyclerViewHolder(View itemView, IMvxAndroidBindingContext context) : base(itemView)
+        {
+            BindingContext = context;
+            itemView.Click += (sender, e) => Click?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected MvxRecyclerViewHolder(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public event EventHandler Click;
+
+        public event EventHandler LongClick;
+
+        public IMvxAndroidBindingContext BindingContext { get; set; }
+
+        IMvxBindingContext IMvxBindingContextOwner.BindingContext
+        {
+            get => BindingContext;
+            set => BindingContext = (IMvxAndroidBindingContext)value;
+        }
+
+        /// <summary>The item shown; giving a new one tells the row's bindings.</summary>
+        public object DataContext
+        {
+            get => BindingContext?.DataContext;
+            set
+            {
+                if (BindingContext == null)
+                    return;
+                BindingContext.DataContext = value;
+                (BindingContext as MvxBindingContext)?.RaiseDataContextChanged();
+            }
+        }
+
+        /// <summary>The bindings of this row (TOwner: the holder's own type) to its item (TSource).</summary>
+        public MvxFluentBindingDescriptionSet<TOwner, TSource> CreateBindingSet<TOwner, TSource>() where TOwner : class, IMvxBindingContextOwner
+            => new MvxFluentBindingDescriptionSet<TOwner, TSource>((TOwner)(object)this);
+
+        public virtual void OnAttachedToWindow()
+        {
+        }
+
+        public virtual void OnDetachedFromWindow()
+        {
+        }
+
+        public virtual void OnViewRecycled()
+        {
+        }
+    }
+
+    public partial interface IMvxRecyclerAdapter
+    {
+        IEnumerable ItemsSource { get; set; }
+
+        IMvxTemplateSelector ItemTemplateSelector { get; set; }
+
+        int ItemTemplateId { get; set; }
+
+        ICommand ItemClick { get; set; }
+
+        ICommand ItemLongClick { get; set; }
+
+        object GetItem(int viewPosition);
+    }
+
+    /// <summary>
+    /// The rows of ItemsSource, one per item: the template selector gives each item a view type
+    /// and each view type a layout; a holder is made from the layout and bound to the item. A
+    /// collection source is followed: its changes are passed on to NotifyDataSetChanged(e). A
+    /// click on a row runs ItemClick with the row's item.
+    /// </summary>
+    public partial class MvxRecyclerAdapter : AndroidX.RecyclerView.Widget.RecyclerView.Adapter, IMvxRecyclerAdapter
+    {
+        private IEnumerable _itemsSource;
+        private INotifyCollectionChanged _observedSource;
+        private IMvxTemplateSelector _itemTemplateSelector;
+
+        public MvxRecyclerAdapter()
+        {
+        }
+
+        public MvxRecyclerAdapter(IMvxAndroidBindingContext bindingContext)
+        {
+            BindingContext = bindingContext;
+        }
+
+        public MvxRecyclerAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        protected IMvxAndroidBindingContext BindingContext { get; }
+
+        public ICommand ItemClick { get; set; }
+
+        public ICommand ItemLongClick { get; set; }
+
+        public int ItemTemplateId { get; set; }
+
+        public virtual IEnumerable ItemsSource
+        {
+            get => _itemsSource;
+            set => SetItemsSource(value);
+        }
+
+        public virtual IMvxTemplateSelector ItemTemplateSelector
+        {
+            get => _itemTemplateSelector;
+            set
+            {
+                if (ReferenceEquals(_itemTemplateSelector, value))
+                    return;
+                _itemTemplateSelector = value;
+                if (_itemsSource != null)
+                    NotifyDataSetChanged();
+            }
+        }
+
+        public override int ItemCount => _itemsSource == null ? 0 : MvvmCross.Binding.Extensions.MvxEnumerableAdapterExtensions.Count(_itemsSource);
+
+        protected virtual void SetItemsSource(IEnumerable value)
+        {
+            if (ReferenceEquals(_itemsSource, value))
+                return;
+            if (_observedSource != null)
+                _observedSource.CollectionChanged -= OnItemsSourceCollectionChanged;
+            _itemsSource = value;
+            _observedSource = value as INotifyCollectionChanged;
+            if (_observedSource != null)
+                _observedSource.CollectionChanged += OnItemsSourceCollectionChanged;
+            NotifyDataSetChanged();
+        }
+
+        protected virtual void OnItemsSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+            => NotifyDataSetChanged(e);
+
+        /// <summary>Passes a change of the source on to the list (as a full refresh).</summary>
+        public virtual void NotifyDataSetChanged(NotifyCollectionChangedEventArgs e) => NotifyDataSetChanged();
+
+        /// <summary>The item at the position of ItemsSource.</summary>
+        public virtual object GetItem(int viewPosition)
+            => MvvmCross.Binding.Extensions.MvxEnumerableAdapterExtensions.ElementAt(_itemsSource, viewPosition);
+
+        /// <summary>The position of the item in the list.</summary>
+        protected virtual int GetViewPosition(object item)
+            => _itemsSource == null ? -1 : MvvmCross.Binding.Extensions.MvxEnumerableExtensions.GetPosition(_itemsSource, item);
+
+        protected virtual int GetViewPosition(int itemsSourcePosition) => itemsSourcePosition;
+
+        public override int GetItemViewType(int position)
+        {
+            var item = GetItem(position);
+            return ItemTemplateSelector?.GetItemViewType(item) ?? ItemTemplateId;
+        }
+
+        public override AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
+        {
+            var itemBindingContext = new MvxAndroidBindingContext(parent.Context, BindingContext?.LayoutInflaterHolder);
+            var holder = new MvxRecyclerViewHolder(InflateViewForHolder(parent, viewType, itemBindingContext), itemBindingContext);
+            holder.Click += (sender, e) => ExecuteCommandOnItem(ItemClick, holder.DataContext);
+            holder.LongClick += (sender, e) => ExecuteCommandOnItem(ItemLongClick, holder.DataContext);
+            return holder;
+        }
+
+        /// <summary>Inflates the layout of the view type (the selector's layout for it) through the row's binding context.</summary>
+        protected virtual View InflateViewForHolder(ViewGroup parent, int viewType, IMvxAndroidBindingContext bindingContext)
+        {
+            var layoutId = ItemTemplateSelector?.GetItemLayoutId(viewType) ?? viewType;
+            return bindingContext.BindingInflate(layoutId, parent, false);
+        }
+
+        public override void OnBindViewHolder(AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder holder, int position)
+        {
+            ((IMvxRecyclerViewHolder)holder).DataContext = GetItem(position);
+        }
+
+        public override void OnViewAttachedToWindow(Java.Lang.Object holder)
+        {
+            base.OnViewAttachedToWindow(holder);
+            (holder as IMvxRecyclerViewHolder)?.OnAttachedToWindow();
+        }
+
+        public override void OnViewDetachedFromWindow(Java.Lang.Object holder)
+        {
+            base.OnViewDetachedFromWindow(holder);
+            (holder as IMvxRecyclerViewHolder)?.OnDetachedFromWindow();
+        }
+
+        public override void OnViewRecycled(Java.Lang.Object holder)
+        {
+            base.OnViewRecycled(holder);
+            (holder as IMvxRecyclerViewHolder)?.OnViewRecycled();
+        }
+
+        protected virtual void ExecuteCommandOnItem(ICommand command, object itemDataContext)
+        {
+            if (command != null && itemDataContext != null && command.CanExecute(itemDataContext))
+                command.Execute(itemDataContext);
+        }
+    }
+
+    /// <summary>
+    /// A list whose adapter is an MvxRecyclerAdapter: ItemsSource, ItemTemplateSelector and the
+    /// item commands are the adapter's. Given before an adapter is set, they are kept and handed
+    /// to it when it comes.
+    /// </summary>
+    public partial class MvxRecyclerView
+    {
+        private IEnumerable _pendingItemsSource;
+        private IMvxTemplateSelector _pendingTemplateSelector;
+        private ICommand _pendingItemClick;
+        private ICommand _pendingItemLongClick;
+
+        public new IMvxRecyclerAdapter Adapter
+        {
+            get => GetAdapter() as IMvxRecyclerAdapter;
+            set => SetAdapter((AndroidX.RecyclerView.Widget.RecyclerView.Adapter)value);
+        }
+
+        public override void SetAdapter(AndroidX.RecyclerView.Widget.RecyclerView.Adapter adapter)
+        {
+            base.SetAdapter(adapter);
+            if (adapter is not IMvxRecyclerAdapter mvxAdapter)
+                return;
+            if (_pendingTemplateSelector != null && mvxAdapter.ItemTemplateSelector == null)
+                mvxAdapter.ItemTemplateSelector = _pendingTemplateSelector;
+            if (_pendingItemClick != null && mvxAdapter.ItemClick == null)
+                mvxAdapter.ItemClick = _pendingItemClick;
+            if (_pendingItemLongClick != null && mvxAdapter.ItemLongClick == null)
+                mvxAdapter.ItemLongClick = _pendingItemLongClick;
+            if (_pendingItemsSource != null && mvxAdapter.ItemsSource == null)
+                mvxAdapter.ItemsSource = _pendingItemsSource;
+        }
+
+        public IEnumerable ItemsSource
+        {
+            get => Adapter?.ItemsSource ?? _pendingItemsSource;
+            set
+            {
+                _pendingItemsSource = value;
+                if (Adapter != null)
+                    Adapter.ItemsSource = value;
+            }
+        }
+
+        public IMvxTemplateSelector ItemTemplateSelector
+        {
+            get => Adapter?.ItemTemplateSelector ?? _pendingTemplateSelector;
+            set
+            {
+                _pendingTemplateSelector = value;
+                if (Adapter != null)
+                    Adapter.ItemTemplateSelector = value;
+            }
+        }
+
+        public ICommand ItemClick
+        {
+            get => Adapter?.ItemClick ?? _pendingItemClick;
+            set
+            {
+                _pendingItemClick = value;
+                if (Adapter != null)
+                    Adapter.ItemClick = value;
+            }
+        }
+
+        public ICommand ItemLongClick
+        {
+            get => Adapter?.ItemLongClick ?? _pendingItemLongClick;
+            set
+            {
+                _pendingItemLongClick = value;
+                if (Adapter != null)
+                    Adapter.ItemLongClick = value;
+            }
+        }
+    }
+}
+
+namespace MvvmCross.Platforms.Android.Binding.BindingContext
+{
+    public partial interface IMvxAndroidBindingContext
+    {
+        IMvxLayoutInflaterHolder LayoutInflaterHolder { get; set; }
+
+        View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot);
+    }
+
+    public partial class MvxAndroidBindingContext
+    {
+        /// <summary>Inflates the layout; it joins viewGroup only when attachToRoot is true.</summary>
+        public View BindingInflate(int resourceId, ViewGroup viewGroup, bool attachToRoot)
+            => BindingInflate(resourceId, attachToRoot ? viewGroup : null);
+    }
+}
+
+namespace MvvmCross.Binding.Extensions
+{
+    /// <summary>Count and ElementAt of an untyped sequence, as the adapters use them.</summary>
+    public static partial class MvxEnumerableAdapterExtensions
+    {
+        public static int Count(this IEnumerable items)
+        {
+            if (items is ICollection collection)
+                return collection.Count;
+            var count = 0;
+            foreach (var item in items)
+                count++;
+            return count;
+        }
+
+        public static object ElementAt(this IEnumerable items, int position)
+        {
+            if (items is IList list)
+                return list[position];
+            var index = 0;
+            foreach (var item in items)
+            {
+                if (index == position)
+                    return item;
+                index++;
+            }
+            throw new ArgumentOutOfRangeException(nameof(position));
+        }
+    }
+}

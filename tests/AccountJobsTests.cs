@@ -1,0 +1,189 @@
+using System.Security.Cryptography;
+using System.Web;
+using Meldabex.API;
+using Meldabex.Core;
+using Meldabex.Core.Messages;
+using Meldabex.Core.Models;
+using Meldabex.Core.Services;
+using Meldabex.Core.ViewModels.Auth;
+using Meldabex.Core.ViewModels.Cabinet;
+using Meldabex.Core.ViewModels.Main;
+using Meldabex.Core.ViewModels.Menu.Models;
+using Meldabex.Core.ViewModels.Web;
+using MvvmCross;
+using MvvmCross.Plugin.Messenger;
+using Xunit;
+
+namespace Meldabex.Tests;
+
+public class AccountJobsTests
+{
+    private const string Ott = "ott-8c2e51f4a7b9";
+
+    private static bool Alive => Mvx.IoCProvider.Resolve<ISessionService>().Alive;
+
+    [Fact]
+    public async Task Job41_cabinet_opens_with_a_one_time_token_and_logs_out_without_one()
+    {
+        await using var app = await AppHarness.Start();
+        var menu = await MenuRoute.OpenMenu(app);
+        await MenuRoute.SignIn();
+        await AppHarness.Until(() => menu.UserItem.Type == MenuItemType.User);
+
+        var cabinet = await MenuRoute.Next<CabinetV2ViewModel>(app, () => menu.AuthCommand.Execute(null));
+        await AppHarness.Until(() => cabinet.Url != null);
+        Assert.StartsWith($"{ApiSettings.ProfileHost}?elk_token={Ott}&locale=en&logout_url=", cabinet.Url);
+
+        await MenuRoute.Store(app, "ott", new { ott = "" });
+        var again = await MenuRoute.Next<CabinetV2ViewModel>(app, () => menu.AuthCommand.Execute(null));
+        await AppHarness.Until(() => app.Presenter.Closed.Contains(again));
+        Assert.Null(again.Url);
+        Assert.False(Alive);
+    }
+
+    [Fact]
+    public async Task Job42_tickets_row_opens_the_ticket_site_signed_in_when_logged_in()
+    {
+        await using var app = await AppHarness.Start();
+        var menu = await MenuRoute.OpenMenu(app);
+
+        var guest = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.Tickets);
+        Assert.Equal(ApiSettings.TicketsHost, guest.Url);
+
+        await MenuRoute.SignIn();
+        var fan = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.Tickets);
+        Assert.Equal(ApiSettings.TicketsUrlFormat("eng", Ott), fan.Url);
+        Assert.Equal("TICKETS", fan.ViewModelTitle);
+    }
+
+    [Fact]
+    public async Task Job43_my_tickets_opens_upcoming_events_or_football_tickets()
+    {
+        await using var app = await AppHarness.Start();
+        var menu = await MenuRoute.OpenMenu(app);
+        Assert.Null(MenuRoute.Row(menu, MenuItemType.MyTickets));
+        await MenuRoute.SignIn();
+        await AppHarness.Until(() => MenuRoute.Row(menu, MenuItemType.MyTickets) != null);
+
+        var upcoming = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.MyTickets);
+        await MenuRoute.Store(app, "v2_2/user/has_tickets", new { HasTickets = false });
+        var football = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.MyTickets);
+
+        Assert.StartsWith($"{ApiSettings.ProfileHost}?elk_token={Ott}&locale=en&backurl={HttpUtility.UrlEncode(ApiSettings.UpcomingEvents)}&", upcoming.Url);
+        Assert.StartsWith($"{ApiSettings.ProfileHost}?elk_token={Ott}&locale=en&backurl={HttpUtility.UrlEncode(ApiSettings.TicketsFootball)}&", football.Url);
+    }
+
+    [Fact]
+    public async Task Job44_club_card_asks_a_guest_to_sign_in_and_opens_the_loyalty_page()
+    {
+        await using var app = await AppHarness.Start();
+        var menu = await MenuRoute.OpenMenu(app);
+
+        await MenuRoute.Tap<AuthV2ViewModel>(app, menu, MenuItemType.ClubCard);
+        Assert.Equal(0, MenuRoute.Count<WebWithHeaderViewModel>(app));
+
+        await MenuRoute.SignIn();
+        var card = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.ClubCard);
+        Assert.StartsWith($"{ApiSettings.ProfileHost}?elk_token={Ott}&locale=en&backurl={HttpUtility.UrlEncode(ApiSettings.LoyaltyProgram)}&", card.Url);
+    }
+
+    [Fact]
+    public async Task Job45_shop_row_opens_the_shop_with_a_one_time_token_when_logged_in()
+    {
+        await using var app = await AppHarness.Start();
+        var menu = await MenuRoute.OpenMenu(app);
+
+        var guest = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.Shop);
+        await MenuRoute.SignIn();
+        var fan = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.Shop);
+
+        Assert.Equal(ApiSettings.ShopUrlFormat("", "eng"), guest.Url);
+        Assert.Equal(ApiSettings.ShopUrlFormat(Ott, "eng"), fan.Url);
+    }
+
+    [Fact]
+    public async Task Job46_discount_card_opens_the_discount_site()
+    {
+        await using var app = await AppHarness.Start();
+        var menu = await MenuRoute.OpenMenu(app);
+
+        var plain = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => menu.DiscountCommand.Execute(null));
+        var tagged = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.DiscountCard);
+
+        Assert.Equal((ApiSettings.DsUrl, NavigationType.ClearAndPush), (plain.Url, plain.VmNavigationType));
+        Assert.StartsWith(ApiSettings.DsUrl + "/?utm_source=android_app&", tagged.Url);
+        Assert.EndsWith("utm_content=fczapp_menu", tagged.Url);
+    }
+
+    [Fact]
+    public async Task Job47_sign_in_form_exchanges_the_code_with_its_pkce_verifier()
+    {
+        await using var app = await AppHarness.Start();
+        var menu = await MenuRoute.OpenMenu(app);
+
+        var denied = await MenuRoute.Next<AuthV2ViewModel>(app, () => menu.AuthCommand.Execute(null));
+        var refusal = new Uri(ApiSettings.RedirectUrl + "?error=access_denied");
+        denied.CabinetAccess(refusal, denied.CabinetAccess(refusal));
+        Assert.Contains(denied, app.Presenter.Closed);
+
+        var auth = await MenuRoute.Next<AuthV2ViewModel>(app, () => menu.AuthCommand.Execute(null));
+        Assert.StartsWith(ApiSettings.PassHost + "/auth?response_type=code&client_id=", auth.Url);
+        Assert.Equal(StopLoadingType.Unknown, auth.CabinetAccess(new Uri(auth.Url)));
+        var redirect = new Uri(ApiSettings.RedirectUrl + "?code=c0de-42");
+        auth.CabinetAccess(redirect, auth.CabinetAccess(redirect));
+        await AppHarness.Until(() => app.Presenter.Closed.Contains(auth));
+
+        var exchange = await MenuRoute.Stored(app, "token");
+        Assert.Equal(("authorization_code", "c0de-42"), ((string)exchange["grant_type"], (string)exchange["code"]));
+        var challenge = HttpUtility.ParseQueryString(new Uri(auth.Url).Query)["code_challenge"];
+        var hash = SHA256.HashData(System.Text.Encoding.UTF8.GetBytes((string)exchange["code_verifier"]));
+        Assert.Equal(challenge, Convert.ToBase64String(hash).TrimEnd('=').Replace('+', '-').Replace('/', '_'));
+        Assert.True(Alive);
+        await AppHarness.Until(() => menu.UserItem.Type == MenuItemType.User);
+        Assert.Equal("Alex Carter", menu.UserItem.Title);
+    }
+
+    [Fact]
+    public async Task Job48_logout_resends_the_push_token_and_opens_sign_in()
+    {
+        await using var app = await AppHarness.Start();
+        var menu = await MenuRoute.OpenMenu(app);
+        await MenuRoute.SignIn();
+        await AppHarness.Until(() => menu.UserItem.LogoutVisible && MenuRoute.Row(menu, MenuItemType.MyTickets) != null);
+        var registrations = (await MenuRoute.Stored(app, "v2/push/devices")).Count();
+
+        await MenuRoute.Next<AuthV2ViewModel>(app, () => menu.UserItem.LogoutCommand.Execute(null));
+        await AppHarness.Until(() => menu.UserItem.Type == MenuItemType.SignIn);
+
+        Assert.False(Alive);
+        Assert.False(menu.UserItem.LogoutVisible);
+        Assert.Null(MenuRoute.Row(menu, MenuItemType.MyTickets));
+        var devices = await MenuRoute.Stored(app, "v2/push/devices");
+        Assert.Equal(registrations + 1, devices.Count());
+        Assert.Equal(Guid.Empty.ToString(), (string)devices.Last()["userGuid"]);
+    }
+
+    [Fact]
+    public async Task Job49_activation_codes_by_email_and_sms_start_the_session()
+    {
+        await using var app = await AppHarness.Start();
+        AppSettings.Phone = "+79001234567";
+        AppSettings.PhoneCode = "5521";
+        var menu = await MenuRoute.OpenMenu(app);
+        await AppHarness.Until(() => MenuRoute.Count<MainViewModel>(app) == 2);
+        Assert.True(Alive);
+        Assert.Equal("5521", (string)(await MenuRoute.Stored(app, "activate/phone"))["code"]);
+        Assert.Equal("", AppSettings.PhoneCode);
+
+        Mvx.IoCProvider.Resolve<ISessionService>().Finish();
+        AppSettings.Email = "alex.carter@mail.example";
+        AppSettings.EmailCode = "7310";
+        var main = await MenuRoute.Next<MainViewModel>(app,
+            () => Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new ActivationNeededMessage(this)));
+
+        var email = await MenuRoute.Stored(app, "activate/email");
+        Assert.Equal(("7310", "alex.carter@mail.example"), ((string)email["code"], (string)email["email"]));
+        Assert.True(Alive);
+        Assert.Equal("", AppSettings.Email);
+    }
+}

@@ -1,0 +1,161 @@
+using ConnectionBase.Services;
+using Meldabex.Core.Models.PresentationHints;
+using Meldabex.Core.Resources.Global;
+using Meldabex.Core.Resources.Menu;
+using Meldabex.Core.Services;
+using Meldabex.Core.ViewModels.Cabinet;
+using Meldabex.Core.ViewModels.Cabinet.Settings;
+using Meldabex.Core.ViewModels.CurrentMatch;
+using Meldabex.Core.ViewModels.Matches;
+using Meldabex.Core.ViewModels.Matches.Match;
+using Meldabex.Core.ViewModels.Menu.Items;
+using Meldabex.Core.ViewModels.Menu.Models;
+using Meldabex.Core.ViewModels.News.NewsContent;
+using Meldabex.Core.ViewModels.Quiz;
+using Meldabex.Core.ViewModels.Quiz.Pages;
+using Meldabex.Core.ViewModels.Search;
+using Meldabex.Core.ViewModels.Team.Person;
+using Meldabex.Core.ViewModels.Web;
+using MvvmCross;
+using MvvmCross.Commands;
+using Xunit;
+
+namespace Meldabex.Tests;
+
+public class AppJobsTests
+{
+    private static void Follow(string deeplink) => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo(deeplink);
+
+    [Fact]
+    public async Task Job59_quiz_blocks_incomplete_answers_and_sends_all_three()
+    {
+        await using var app = await AppHarness.Start();
+        await MenuRoute.Next<QuizViewModel>(app, () => Follow("quiz://id=9"));
+        Assert.Equal(new[] { GlobalResources.FailToLoadData }, MenuRoute.Logged("alert"));
+
+        var quiz = await MenuRoute.Next<QuizViewModel>(app, () => Follow("quiz://id=1"));
+        await AppHarness.Until(() => quiz.Pages.Count == 3);
+        var single = (QuizSingleSelectListVM)quiz.Pages[0];
+        quiz.NextOrSendCommand.Execute();
+        single.SelectionChangedCommand.Execute(single.Items[2]);
+        quiz.NextOrSendCommand.Execute();
+        Assert.Equal(("1/3", 0), (quiz.PageIndicator, quiz.PageSelectedIndex));
+        single.Items[2].CustomAnswer = "The goalkeeper";
+        quiz.NextOrSendCommand.Execute();
+
+        var multiple = (QuizMultiSelectListVM)quiz.Pages[1];
+        multiple.SelectionChangedCommand.Execute(multiple.Items[0]);
+        multiple.SelectionChangedCommand.Execute(multiple.Items[1]);
+        quiz.NextOrSendCommand.Execute();
+        var text = (QuizTextVM)quiz.Pages[2];
+        quiz.NextOrSendCommand.Execute();
+        Assert.True(quiz.LastPage);
+        text.Value = "More food stalls";
+        quiz.NextOrSendCommand.Execute();
+        await AppHarness.Until(() => app.Presenter.Closed.Contains(quiz));
+
+        var sent = Assert.Single(await MenuRoute.Stored(app, "v2/quiz/1/answers"))["Answers"];
+        Assert.Equal(("3", "The goalkeeper"), ((string)sent[0]["Values"][0]["Id"], (string)sent[0]["Values"][0]["Value"]));
+        Assert.Equal(new[] { "4", "5" }, sent[1]["Values"].Select(v => (string)v["Id"]));
+        Assert.Equal("More food stalls", (string)sent[2]["Value"]);
+    }
+
+    [Fact]
+    public async Task Job60_search_lists_results_newest_first_switches_category_and_opens_results()
+    {
+        await using var app = await AppHarness.Start();
+        var menu = await MenuRoute.OpenMenu(app);
+        var box = (MenuSearchItemVM)MenuRoute.Row(menu, MenuItemType.Search);
+        box.SearchText = "Hale";
+
+        var search = await MenuRoute.Next<SearchResultViewModel>(app, box.SearchCommand.Execute);
+        Assert.Equal("Hale", search.SearchText);
+        Assert.Equal(new[] { "NEWS", "MEDIA", "MATCHES", "PODCASTS", "PEOPLE" }, search.SearchCategories.Select(c => c.CategoryText));
+        Assert.Equal(new[] { "MatchItemVM", "NewsItemVm", "VideoNewsItemVm", "NewsItemVm", "EpisodeItemViewModel", "PersonSearchViewModel", "PersonSearchViewModel" },
+            search.SearchResultItems.Select(i => i.GetType().Name));
+
+        await search.CategoryClickCommand.ExecuteAsync(search.SearchCategories[4]);
+        Assert.Equal(new[] { 5 }, search.SearchCategories.Where(c => c.IsSelected).Select(c => c.Type));
+        search.ClearCommand.Execute();
+        await search.SearchCommand.ExecuteAsync();
+        Assert.Equal(7, search.SearchResultItems.Count);
+
+        await MenuRoute.Next<NewsContentsPagesViewModel>(app, () => search.ItemClickCommand.Execute(search.SearchResultItems[1]));
+        await MenuRoute.Next<MatchViewModel>(app, () => search.ItemClickCommand.Execute(search.SearchResultItems[0]));
+        var person = await MenuRoute.Next<PersonViewModel>(app, () => search.ItemClickCommand.Execute(search.SearchResultItems[5]));
+        Assert.Equal("Daniel Hale", person.Model.FullName);
+    }
+
+    [Fact]
+    public async Task Job61_language_switch_changes_the_strings_and_returns_to_main()
+    {
+        await using var app = await AppHarness.Start();
+        var menu = await MenuRoute.OpenMenu(app);
+        var settings = await MenuRoute.Tap<SettingsV2ViewModel>(app, menu, MenuItemType.Settings);
+        var english = MenuResources.Shop;
+
+        await ((MvxAsyncCommand<LangItemVm>)settings.LangChangedCommand).ExecuteAsync(settings.Languages[0]);
+        var russian = MenuResources.Shop;
+        await ((MvxAsyncCommand<LangItemVm>)settings.LangChangedCommand).ExecuteAsync(settings.Languages[0]);
+        Assert.Single(app.Presenter.Hints.OfType<ResetNavigationToMainPresentationHint>());
+        Assert.Equal("ru-RU", Mvx.IoCProvider.Resolve<IConnectionService>().Headers["Accept-Language"]);
+
+        await ((MvxAsyncCommand<LangItemVm>)settings.LangChangedCommand).ExecuteAsync(settings.Languages[1]);
+        Assert.Equal(2, app.Presenter.Hints.OfType<ResetNavigationToMainPresentationHint>().Count());
+        Assert.NotEqual(english, russian);
+        Assert.Equal(english, MenuResources.Shop);
+    }
+
+    [Fact]
+    public async Task Job62_notification_event_toggles_are_saved_and_hidden_when_the_os_blocks_them()
+    {
+        await using var app = await AppHarness.Start();
+        var menu = await MenuRoute.OpenMenu(app);
+        var settings = await MenuRoute.Tap<SettingsV2ViewModel>(app, menu, MenuItemType.Settings);
+        Assert.Equal(new[] { "GOALS", "LINE-UPS", "CLUB NEWS" }, settings.NotificationItems.Select(i => i.Name));
+
+        settings.NotificationItems[0].Enabled = false;
+        settings.NotificationItems[2].Enabled = true;
+        await AppHarness.Until(() => !settings.Loading);
+
+        var stored = await MenuRoute.Stored(app, "v2/notifications/events");
+        Assert.Equal(new[] { false, true, true }, stored.Select(e => (bool)e["Enabled"]));
+
+        settings.NotificationEnabled = false;
+        Assert.Empty(settings.NotificationItems);
+    }
+
+    [Fact]
+    public async Task Job63_webview_link_opens_its_page_and_a_token_page_only_when_logged_in()
+    {
+        await using var app = await AppHarness.Start();
+        const string cabinet = "webview://url=https%3A%2F%2Fprofile.club.example%2Felk%2Fsettings&title=Settings&RequiresOttStr=True";
+
+        var page = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Follow("webview://url=https%3A%2F%2Fclub.example%2Fclub%2Fhistory%2F&title=History"));
+        Assert.Equal(("https://club.example/club/history/", "HISTORY"), (page.Url, page.ViewModelTitle));
+
+        var guest = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Follow(cabinet));
+        Assert.Contains(guest, app.Presenter.Closed);
+        Assert.Null(guest.Url);
+
+        await MenuRoute.SignIn();
+        var fan = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Follow(cabinet));
+        Assert.StartsWith("https://profile.club.example/elk/settings?elk_token=ott-8c2e51f4a7b9&locale=en&", fan.Url);
+        Assert.DoesNotContain(fan, app.Presenter.Closed);
+    }
+
+    [Fact]
+    public async Task Job64_registered_deeplinks_open_their_screens_with_their_parameters()
+    {
+        await using var app = await AppHarness.Start();
+
+        var match = await MenuRoute.Next<MatchViewModel>(app, () => Follow("match://id=502"));
+        var current = await MenuRoute.Next<CurrentMatchViewModel>(app, () => Follow("current_match://id=502"));
+        var person = await MenuRoute.Next<PersonViewModel>(app, () => Follow("person://id=306&team_id=1&type=Player"));
+        await MenuRoute.Next<MatchesViewModel>(app, () => Follow("matches://matchesState=Calendar"));
+        await MenuRoute.Next<NewsContentPageViewModel>(app, () => Follow("news://id=5"));
+
+        await AppHarness.Until(() => match.DataLoaded && current.HomeName != null);
+        Assert.Equal(("306", "1"), (person.Model?.Id, person.TeamId));
+    }
+}

@@ -1,0 +1,320 @@
+using System.Text;
+using DeviceServices;
+using Meldabex.Core.Services;
+using Meldabex.Core.ViewModels.Auth;
+using Meldabex.Core.ViewModels.Cabinet;
+using Meldabex.Core.ViewModels.Main;
+using Meldabex.Core.ViewModels.Main.Frames.Tables;
+using Meldabex.Core.ViewModels.Main.Items.ClosestMatch;
+using Meldabex.Core.ViewModels.Matches.Match;
+using Meldabex.Core.ViewModels.News;
+using Meldabex.Core.ViewModels.News.Items;
+using Meldabex.Core.ViewModels.News.NewsContent;
+using Meldabex.Core.ViewModels.OnMatch;
+using Meldabex.Core.ViewModels.Quiz;
+using Meldabex.Core.ViewModels.TabBar;
+using Meldabex.Core.ViewModels.TabBar.Items;
+using Meldabex.Core.ViewModels.Tables;
+using Meldabex.Core.ViewModels.Tables.Items;
+using Meldabex.Core.ViewModels.Team;
+using Meldabex.Core.ViewModels.Team.Person;
+using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
+using Meldabex.Core.ViewModels.Web;
+using MvvmCross;
+using MvvmCross.ViewModels;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Meldabex.Tests;
+
+/// <summary>Steps shared by the tests of jobs 2 to 21 (feed, news, photo and video news).</summary>
+internal static class FeedSteps
+{
+    private static readonly HttpClient Http = new();
+
+    /// <summary>The start screen once all its blocks have loaded.</summary>
+    public static async Task<MainViewModel> Home(AppHarness app)
+    {
+        var main = await app.Shown<MainViewModel>();
+        await AppHarness.Until(() => main.NewsItems != null && main.BannerItems.Count > 0 && main.MeldabexTv.Items != null
+                                     && main.BestPlayers.IsAvailable && main.TablesFrameVM.SelectedItem != null
+                                     && main.MostClosestMatchPosition != null);
+        return main;
+    }
+
+    /// <summary>Runs the action and returns the view model of type T that it shows, once loaded.</summary>
+    public static async Task<T> Opens<T>(AppHarness app, Action action) where T : class, IMvxViewModel
+    {
+        var before = Count<T>(app);
+        action();
+        await AppHarness.Until(() => Count<T>(app) > before);
+        Assert.True(Count<T>(app) > before, $"{typeof(T).Name} was not shown");
+        return await app.Shown<T>();
+    }
+
+    public static int Count<T>(AppHarness app)
+    {
+        lock (app.Presenter.Shown)
+            return app.Presenter.Shown.OfType<T>().Count();
+    }
+
+    /// <summary>Taps a tab of the bottom bar (the bar is the host activity's view model).</summary>
+    public static async Task<T> Tab<T>(AppHarness app, TabType tab) where T : class, IMvxViewModel
+    {
+        var bar = await app.Navigate<TabBarViewModel>();
+        return await Opens<T>(app, () => bar.SelectionChangedCmd.Execute(bar.Items.Single(i => i.Type == tab)));
+    }
+
+    /// <summary>Signs in as the app does once it holds a token.</summary>
+    public static async Task SignIn(AppHarness app)
+    {
+        var token = (string)(await Get(app, "token"))["access_token"];
+        Assert.True(await Mvx.IoCProvider.Resolve<ISessionService>().StartByToken(token, CancellationToken.None));
+    }
+
+    public static string[] Logged(string kind) =>
+        DeviceLog.Entries.Where(e => e.Kind == kind).Select(e => e.Text).ToArray();
+
+    public static async Task<JToken> Get(AppHarness app, string path) =>
+        JToken.Parse(await Http.GetStringAsync(app.Server.Url + path));
+
+    public static Task Post(AppHarness app, string path, JToken body) =>
+        Http.PostAsync(app.Server.Url + path, new StringContent(body.ToString(), Encoding.UTF8, "application/json"));
+
+    /// <summary>The tests' data with two more closest-match cards: an ended match whose best player has
+    /// no vote link (500) and an upcoming one without a broadcast link (504).</summary>
+    public static JObject DataWithMoreCards()
+    {
+        var data = AppHarness.Data();
+        var closest = (JArray)data["v2/matches/closest"];
+        var ended = (JObject)closest[0].DeepClone();
+        ended["Id"] = "500";
+        ended["Gdrive"] = new JObject { ["PlayerName"] = "Samuel Okafor", ["VoteUrl"] = null };
+        var upcoming = (JObject)closest[2].DeepClone();
+        upcoming["Id"] = "504";
+        upcoming.Remove("VideoBroadcastUrl");
+        closest.Insert(0, ended);
+        closest.Add(upcoming);
+        return data;
+    }
+}
+
+public class MainJobsTests
+{
+    [Fact]
+    public async Task Job02_home_shows_every_block_with_a_live_clock_and_refresh_reloads_only_the_matches()
+    {
+        // The server-clock offset is kept for the process; this start takes it afresh, as a new process would.
+        MainViewModel.ServerTimeDiff = null;
+        await using var app = await AppHarness.Start();
+        var main = await FeedSteps.Home(app);
+
+        Assert.Equal(new[] { "Win a signed shirt", "Tickets for Eastbrook", "Winter collection" }, main.BannerItems.Select(b => b.Title));
+        Assert.Collection(main.ClosestMatches, m => Assert.IsType<ClosestMatchAfterGameItemVm>(m),
+            m => Assert.IsType<ClosestMatchInGameItemVm>(m), m => Assert.IsType<ClosestMatchBeforeGameItemVm>(m));
+        Assert.Equal(1, main.MostClosestMatchPosition);
+        Assert.Equal(new[] { "Live: Northport City v Meldabex", "Okafor named player of the month" },
+            main.NewsItems.Cast<NewsItemVm>().Select(n => n.Title));
+        Assert.Equal(new[] { "201", "202", "203" }, main.MeldabexTv.Items.Select(v => v.Id));
+        Assert.Equal("Premier League", main.BestPlayers.ChampionshipName);
+        Assert.Equal("Daniel Hale", main.BestPlayers.FocusedPlayer.Model.FullName);
+        Assert.Equal(new[] { "Premier League", "National Cup" }, main.TablesFrameVM.SelectedItem.Items.Select(t => t.Tab));
+
+        // The live card's clock runs (second half, from the server's time).
+        var live = (ClosestMatchInGameItemVm)main.ClosestMatches[1];
+        await AppHarness.Until(() => live.TimeState?.Contains(':') == true);
+        var first = live.TimeState;
+        await AppHarness.Until(() => live.TimeState != first);
+        Assert.Matches("^(5[2-9]|[6-8][0-9]|90):[0-5][0-9]$", live.TimeState);
+        Assert.NotEqual(first, live.TimeState);
+
+        // Pull to refresh: the matches are fetched again, the news are not.
+        var closest = (JArray)await FeedSteps.Get(app, "v2/matches/closest");
+        await FeedSteps.Post(app, "v2/matches/closest", new JArray(closest[0], closest[1]));
+        await FeedSteps.Post(app, "v2/news", new JArray(new JObject { ["ID"] = "99", ["Title"] = "Breaking", ["Type"] = 0 }));
+        await main.ReloadCommand.ExecuteAsync();
+
+        Assert.Equal(2, main.ClosestMatchesCount);
+        Assert.Equal(2, main.NewsItems.Count);
+    }
+
+    [Fact]
+    public async Task Job03_a_banner_opens_its_deeplink_or_its_web_link_and_one_with_neither_does_nothing()
+    {
+        var data = AppHarness.Data();
+        ((JArray)data["v2/banners/main"]).Add(new JObject { ["Title"] = "Season greetings", ["Links"] = new JArray() });
+        await using var app = await AppHarness.Start(data);
+        var main = await FeedSteps.Home(app);
+
+        await FeedSteps.Opens<QuizViewModel>(app, () => main.BannerSelectionCommand.Execute(main.BannerItems[0]));
+        await FeedSteps.Opens<MatchViewModel>(app, () => main.BannerSelectionCommand.Execute(main.BannerItems[1]));
+        main.BannerSelectionCommand.Execute(main.BannerItems[2]);
+        Assert.Equal(new[] { "https://www.shop.club.example/winter/" }, FeedSteps.Logged("browser"));
+
+        var shown = app.Presenter.Shown.Count;
+        main.BannerSelectionCommand.Execute(main.BannerItems[3]);
+        await Task.Delay(300);
+        Assert.Equal(shown, app.Presenter.Shown.Count);
+        Assert.Single(FeedSteps.Logged("browser"));
+    }
+
+    [Fact]
+    public async Task Job04_a_carousel_card_opens_its_match()
+    {
+        await using var app = await AppHarness.Start();
+        var main = await FeedSteps.Home(app);
+
+        foreach (var (card, opponent) in new[] { (0, "RIV"), (2, "EAS") })
+        {
+            var match = await FeedSteps.Opens<MatchViewModel>(app, () => main.ClosestMatchesSelectionCommand.Execute(main.ClosestMatches[card]));
+            await AppHarness.Until(() => match.InfoSection != null);
+            Assert.Equal(opponent, match.InfoSection.OnTheRoadTeam.Name);
+        }
+    }
+
+    [Fact]
+    public async Task Job05_an_ended_match_card_opens_its_stats_its_review_and_the_best_player_vote()
+    {
+        await using var app = await AppHarness.Start(FeedSteps.DataWithMoreCards());
+        var main = await FeedSteps.Home(app);
+        var noVoteLink = (ClosestMatchAfterGameItemVm)main.ClosestMatches[0];
+        var ended = (ClosestMatchAfterGameItemVm)main.ClosestMatches[1];
+
+        var match = await FeedSteps.Opens<MatchViewModel>(app, () => ended.ShowStatisticCommand.Execute());
+        await AppHarness.Until(() => match.DataLoaded);
+        Assert.Equal("RIV", match.InfoSection.OnTheRoadTeam.Name);
+        Assert.Equal(2, match.SelectedTabIndex);
+
+        var review = await FeedSteps.Opens<VideoNewsContentViewModel>(app, () => ended.WatchReviewCommand.Execute());
+        await AppHarness.Until(() => review.VideoUrl != null);
+        Assert.Equal("https://video.club.example/201.mp4", review.VideoUrl);
+
+        Assert.True(ended.IsBestPlayerVisible);
+        Assert.True(noVoteLink.IsBestPlayerVisible);
+        await ended.VoteForBestPlayerCommand.ExecuteAsync();
+        await noVoteLink.VoteForBestPlayerCommand.ExecuteAsync();
+        Assert.Equal(new[] { "https://club.example/vote/501/" }, FeedSteps.Logged("browser"));
+    }
+
+    [Fact]
+    public async Task Job06_an_upcoming_card_opens_its_broadcast_and_one_without_a_link_does_nothing()
+    {
+        await using var app = await AppHarness.Start(FeedSteps.DataWithMoreCards());
+        var main = await FeedSteps.Home(app);
+        var upcoming = main.ClosestMatches.OfType<ClosestMatchBeforeGameItemVm>().ToArray();
+
+        var web = await FeedSteps.Opens<WebWithHeaderViewModel>(app, () => upcoming[0].TvBroadcastCommand.Execute());
+        Assert.Equal("https://club.example/club/calendar/broadcasts/", web.Url);
+        Assert.Equal("BROADCASTS", web.ViewModelTitle);
+
+        var shown = app.Presenter.Shown.Count;
+        Assert.False(upcoming[1].TranslationsAvailable);
+        upcoming[1].TvBroadcastCommand.Execute();
+        await Task.Delay(300);
+        Assert.Equal(shown, app.Presenter.Shown.Count);
+    }
+
+    [Fact]
+    public async Task Job07_my_tickets_asks_to_sign_in_first_and_stadium_buttons_follow_their_links()
+    {
+        await using var app = await AppHarness.Start();
+        var main = await FeedSteps.Home(app);
+        var live = (ClosestMatchInGameItemVm)main.ClosestMatches[1];
+        Assert.True(live.HasTicket);
+
+        await FeedSteps.Opens<AuthV2ViewModel>(app, () => live.YourTicketsCommand.Execute());
+        await FeedSteps.SignIn(app);
+        await FeedSteps.Opens<CabinetV2ViewModel>(app, () => live.YourTicketsCommand.Execute());
+
+        var howToGet = live.Buttons.Single(b => b.Name == "How to get there");
+        var web = await FeedSteps.Opens<WebWithHeaderViewModel>(app, () => live.ButtonSelectionChangedCmd.Execute(howToGet));
+        Assert.Equal("https://hello.club.example/how-to-get/", web.Url);
+        var stadium = live.Buttons.Single(b => b.Name == "At the stadium");
+        await FeedSteps.Opens<OnMatchViewModel>(app, () => live.ButtonSelectionChangedCmd.Execute(stadium));
+    }
+
+    [Fact]
+    public async Task Job08_best_players_switch_category_open_a_player_and_all_stats_and_a_failed_load_does_nothing()
+    {
+        var data = AppHarness.Data();
+        ((JArray)data["v2/best_players"][0]["Scorers"]).Add(new JObject { ["Id"] = "999", ["FullName"] = "Unknown Trialist", ["Actions"] = "1", ["Order"] = 3 });
+        await using var app = await AppHarness.Start(data);
+        var main = await FeedSteps.Home(app);
+        var frame = main.BestPlayers;
+
+        Assert.Equal(3, frame.CategoryItems.Count);
+        frame.CategorySelectionChangedCmd.Execute(frame.CategoryItems[1]);
+        Assert.Equal(new[] { "Luke Adams", "Samuel Okafor" }, frame.Items.Select(p => p.Model.FullName));
+        frame.CategorySelectionChangedCmd.Execute(frame.CategoryItems[2]);
+        Assert.Equal("Ivan Petrov", frame.FocusedPlayer.Model.FullName);
+
+        var person = await FeedSteps.Opens<PersonViewModel>(app, () => frame.SelectionChangedCmd.Execute(frame.Items[1]));
+        Assert.Equal("302", person.Model.Id);
+
+        frame.CategorySelectionChangedCmd.Execute(frame.CategoryItems[0]);
+        var shown = app.Presenter.Shown.Count;
+        await frame.SelectionChangedCmd.ExecuteAsync(frame.Items.Single(p => p.Model.Id == "999"));
+        Assert.Equal(shown, app.Presenter.Shown.Count);
+        Assert.Empty(FeedSteps.Logged("alert"));
+
+        await FeedSteps.Opens<TeamViewModel>(app, () => frame.AllStatsCmd.Execute());
+    }
+
+    [Fact]
+    public async Task Job09_club_tv_plays_the_tapped_video_and_the_match_review_plays_the_focused_one()
+    {
+        await using var app = await AppHarness.Start();
+        var main = await FeedSteps.Home(app);
+        var tv = main.MeldabexTv;
+
+        var video = await FeedSteps.Opens<VideoNewsContentViewModel>(app, () => tv.SelectionChangedCmd.Execute(tv.Items[1]));
+        await AppHarness.Until(() => video.VideoUrl != null);
+        Assert.Equal("Okafor's winner from every angle", video.Title);
+
+        tv.FocusedVideoIndexChangedCmd.Execute(2);
+        Assert.Equal("Hale: we wanted it more", tv.FocusedVideoTitle);
+        video = await FeedSteps.Opens<VideoNewsContentViewModel>(app, () => tv.ReviewMatchCmd.Execute());
+        await AppHarness.Until(() => video.VideoUrl != null);
+        Assert.Equal("https://video.club.example/203.mp4", video.VideoUrl);
+    }
+
+    [Fact]
+    public async Task Job10_the_table_snippet_opens_the_full_table_and_a_match()
+    {
+        await using var app = await AppHarness.Start();
+        var main = await FeedSteps.Home(app);
+        var snippet = main.TablesFrameVM.SelectedItem;
+        var league = Assert.IsType<TableTeamGroupItemVm>(snippet.Items[0]);
+        Assert.Equal(new[] { "Northport City", "Meldabex", "Harbour Rovers", "Riverside United", "Westfield Town" },
+            league.Items.Cast<TablesTeamItemVm>().Select(t => t.Name));
+
+        var table = await FeedSteps.Opens<TablesViewModel>(app, () => league.AllTableCmd.Execute());
+        Assert.Equal(("1", "pl27"), (table.TeamId, table.TournamentId));
+
+        var cup = Assert.IsType<TableMatchGroupItemVm>(snippet.Items[1]);
+        main.TablesFrameVM.SelectionChangedCmd.Execute(cup);
+        Assert.Same(cup, snippet.SelectedItem);
+        var match = await FeedSteps.Opens<MatchViewModel>(app, () => cup.SelectionChangedCommand.Execute(cup.MatchItems[0]));
+        await AppHarness.Until(() => match.InfoSection != null);
+        Assert.Equal("WES", match.InfoSection.OnTheRoadTeam.Name);
+    }
+
+    [Fact]
+    public async Task Job11_a_home_news_item_opens_at_its_page_and_all_news_opens_the_list()
+    {
+        await using var app = await AppHarness.Start();
+        var main = await FeedSteps.Home(app);
+
+        for (var i = 0; i < 2; i++)
+        {
+            var pages = await FeedSteps.Opens<NewsContentsPagesViewModel>(app, () => main.NewsSelectionCommand.Execute(main.NewsItems[i]));
+            await AppHarness.Until(() => pages.Items.Count == 2);
+            Assert.Equal(i, pages.CurrentPage);
+            Assert.Equal(((NewsItemVm)main.NewsItems[i]).Title, pages.Items[pages.CurrentPage].Title);
+        }
+
+        var news = await FeedSteps.Opens<NewsViewModel>(app, () => main.AllNewsCommand.Execute(null));
+        await AppHarness.Until(() => news.Items.Count > 0);
+        Assert.Equal("Okafor named player of the month", news.Items.OfType<NewsItemVm>().First().Title);
+    }
+}

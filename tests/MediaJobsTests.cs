@@ -1,0 +1,154 @@
+using Meldabex.Core.Resources.Global;
+using Meldabex.Core.Services;
+using Meldabex.Core.ViewModels.Matches;
+using Meldabex.Core.ViewModels.Media;
+using Meldabex.Core.ViewModels.Media.Items;
+using Meldabex.Core.ViewModels.Menu;
+using Meldabex.Core.ViewModels.Menu.Items;
+using Meldabex.Core.ViewModels.Menu.Models;
+using Meldabex.Core.ViewModels.PhotoNews;
+using Meldabex.Core.ViewModels.PhotoNews.Items;
+using Meldabex.Core.ViewModels.PhotoNews.PhotoNewsContent;
+using Meldabex.Core.ViewModels.PhotoViewer;
+using Meldabex.Core.ViewModels.TabBar.Items;
+using Meldabex.Core.ViewModels.VideoNews.Items;
+using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
+using MvvmCross;
+using Xunit;
+
+namespace Meldabex.Tests;
+
+public class MediaJobsTests
+{
+    /// <summary>Tab Menu, then Media → Photos, once the first category's galleries have loaded.</summary>
+    private static async Task<PhotoNewsViewModel> Photos(AppHarness app)
+    {
+        var menu = await FeedSteps.Tab<MenuViewModel>(app, TabType.Menu);
+        MenuItemVM PhotosRow() => menu.Items?.ToArray().SelectMany(g => g.Items ?? new List<MenuItemVM>())
+            .FirstOrDefault(r => r.Type == MenuItemType.Photos);
+        await AppHarness.Until(() => PhotosRow() != null);
+        var photos = await FeedSteps.Opens<PhotoNewsViewModel>(app, () => menu.SelectionChangedCommand.Execute(PhotosRow()));
+        await AppHarness.Until(() => photos.Items.OfType<PhotoNewsItemVm>().Any());
+        return photos;
+    }
+
+    private static async Task<PhotoNewsContentViewModel> Gallery(AppHarness app, PhotoNewsViewModel photos, string title)
+    {
+        var item = photos.Items.OfType<PhotoNewsItemVm>().Single(g => g.Title == title);
+        var gallery = await FeedSteps.Opens<PhotoNewsContentViewModel>(app, () => photos.SelectionChangedCommand.Execute(item));
+        await AppHarness.Until(() => gallery.Items?.Count > 0 && !gallery.Loading);
+        return gallery;
+    }
+
+    /// <summary>Tab Media, its Club TV tab once the first category has loaded.</summary>
+    private static async Task<MediaMeldabexTvTabViewModel> TvTab(AppHarness app)
+    {
+        var media = await FeedSteps.Tab<MediaViewModel>(app, TabType.Media);
+        var tv = Assert.IsType<MediaMeldabexTvTabViewModel>(media.Tabs[1]);
+        await AppHarness.Until(() => tv.Items.OfType<VideoNewsItemVm>().Any());
+        return tv;
+    }
+
+    [Fact]
+    public async Task Job17_photo_galleries_are_listed_by_category()
+    {
+        await using var app = await AppHarness.Start();
+        var photos = await Photos(app);
+
+        Assert.Equal(new[] { "Matches", "Training" }, photos.Title.Items.Select(c => c.Title));
+        Assert.Equal(new[] { "Meldabex 2-1 Riverside United", "Meldabex 3-0 Westfield Town" },
+            photos.Items.OfType<PhotoNewsItemVm>().Select(g => g.Title));
+
+        photos.Title.SelectionChangedCommand.Execute(photos.Title.Items[1]);
+        await AppHarness.Until(() => photos.Items.OfType<PhotoNewsItemVm>().Count() == 1);
+        Assert.Equal("Training in the snow", photos.Items.OfType<PhotoNewsItemVm>().Single().Title);
+    }
+
+    [Fact]
+    public async Task Job18_a_gallery_shows_its_photos_follows_its_tags_takes_comments_and_opens_by_deeplink()
+    {
+        await using var app = await AppHarness.Start();
+        var gallery = await Gallery(app, await Photos(app), "Meldabex 2-1 Riverside United");
+
+        Assert.Equal(3, gallery.Items.Count);
+        Assert.Equal(new[] { "Meldabex", "Tickets" }, gallery.Tags.Select(t => t.Name));
+        gallery.SelectionTagChangedCommand.Execute(gallery.Tags[1]);
+        Assert.Equal(new[] { "https://tickets.club.example/" }, FeedSteps.Logged("browser"));
+        await FeedSteps.Opens<MatchesViewModel>(app, () => gallery.SelectionTagChangedCommand.Execute(gallery.Tags[0]));
+
+        await FeedSteps.SignIn(app);
+        gallery.Comment = "What a night";
+        gallery.SendCommentCommand.Execute(null);
+        await AppHarness.Until(() => gallery.CommentsItems.Count == 1);
+        Assert.Equal("What a night", gallery.CommentsItems[0].Text);
+        Assert.Equal("What a night", (string)(await FeedSteps.Get(app, "v2/comments/photo/102")).Single()["text"]);
+
+        var linked = await FeedSteps.Opens<PhotoNewsContentViewModel>(app,
+            () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("photoNews://id=101"));
+        await AppHarness.Until(() => linked.Items?.Count == 3);
+        Assert.Equal("Meldabex 3-0 Westfield Town", linked.Title);
+    }
+
+    [Fact]
+    public async Task Job19_the_photo_viewer_swipes_shares_and_closes()
+    {
+        await using var app = await AppHarness.Start();
+        var gallery = await Gallery(app, await Photos(app), "Meldabex 2-1 Riverside United");
+
+        var viewer = await FeedSteps.Opens<PhotoViewerViewModel>(app, () => gallery.SelectionChangedCommand.Execute(gallery.Items[1]));
+        Assert.Equal($"2 {GlobalResources.Of} 3", viewer.Title);
+        Assert.Equal("https://img.club.example/media/102/2.jpg", viewer.Items[viewer.SelectedIndex].ImageUrl);
+        viewer.SelectedIndex = 2;
+        Assert.Equal($"3 {GlobalResources.Of} 3", viewer.Title);
+
+        viewer.ShareCommand.Execute(null);
+        Assert.EndsWith("Meldabex 2-1 Riverside United. | https://club.example/media/102/", Assert.Single(FeedSteps.Logged("share")));
+        viewer.CloseCommand.Execute(null);
+        await AppHarness.Until(() => app.Presenter.Closed.Contains(viewer));
+        Assert.Contains(viewer, app.Presenter.Closed);
+
+        viewer = await FeedSteps.Opens<PhotoViewerViewModel>(app, () => gallery.SelectionChangedCommand.Execute(gallery.Items[0]));
+        Assert.Equal($"1 {GlobalResources.Of} 3", viewer.Title);
+    }
+
+    [Fact]
+    public async Task Job20_club_tv_videos_are_listed_by_category_and_open()
+    {
+        await using var app = await AppHarness.Start();
+        var tv = await TvTab(app);
+
+        Assert.Equal(new[] { "Highlights", "Interviews" }, tv.Filter.Items.Select(c => c.Title));
+        Assert.Equal(new[] { "Okafor's winner from every angle", "Highlights: Meldabex 2-1 Riverside United" },
+            tv.Items.OfType<VideoNewsItemVm>().Select(v => v.Title));
+
+        tv.Filter.SelectionChangedCommand.Execute(tv.Filter.Items[1]);
+        await AppHarness.Until(() => tv.Items.OfType<VideoNewsItemVm>().First().Title == "Lindqvist before Northport");
+        Assert.Equal(new[] { "Lindqvist before Northport", "Hale: we wanted it more" }, tv.Items.OfType<VideoNewsItemVm>().Select(v => v.Title));
+
+        var video = await FeedSteps.Opens<VideoNewsContentViewModel>(app, () => tv.SelectionChangedCommand.Execute(tv.Items.OfType<VideoNewsItemVm>().Last()));
+        Assert.Equal("Hale: we wanted it more", video.Title);
+    }
+
+    [Fact]
+    public async Task Job21_a_video_plays_follows_its_tag_takes_comments_and_opens_by_deeplink()
+    {
+        await using var app = await AppHarness.Start();
+        var tv = await TvTab(app);
+        var video = await FeedSteps.Opens<VideoNewsContentViewModel>(app, () => tv.SelectionChangedCommand.Execute(tv.Items.OfType<VideoNewsItemVm>().Last()));
+        await AppHarness.Until(() => video.VideoUrl != null && !video.Loading);
+
+        Assert.Equal("https://video.club.example/201.mp4", video.VideoUrl);
+        await FeedSteps.Opens<MatchesViewModel>(app, () => video.SelectionTagChangedCommand.Execute(Assert.Single(video.Tags)));
+
+        await FeedSteps.SignIn(app);
+        video.Comment = "Goal of the season";
+        video.SendCommentCommand.Execute(null);
+        await AppHarness.Until(() => video.CommentsItems.Count == 1);
+        Assert.Equal("Goal of the season", (string)(await FeedSteps.Get(app, "v2/comments/video/201")).Single()["text"]);
+
+        var linked = await FeedSteps.Opens<VideoNewsContentViewModel>(app,
+            () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("videoNews://id=204"));
+        await AppHarness.Until(() => linked.VideoUrl != null);
+        Assert.Equal(("Lindqvist before Northport", "https://video.club.example/204.mp4"), (linked.Title, linked.VideoUrl));
+    }
+}

@@ -1,0 +1,227 @@
+using DeviceServices;
+using Meldabex.API;
+using Meldabex.API.Models;
+using Meldabex.Core.Services;
+using Meldabex.Core.ViewModels.Auth;
+using Meldabex.Core.ViewModels.Club;
+using Meldabex.Core.ViewModels.Contacts;
+using Meldabex.Core.ViewModels.Menu;
+using Meldabex.Core.ViewModels.Menu.Items;
+using Meldabex.Core.ViewModels.Matches.Match;
+using Meldabex.Core.ViewModels.Menu.Models;
+using Meldabex.Core.ViewModels.OnMatch;
+using Meldabex.Core.ViewModels.StadiumServices;
+using Meldabex.Core.ViewModels.TabBar;
+using Meldabex.Core.ViewModels.TabBar.Items;
+using Meldabex.Core.ViewModels.Team.Person;
+using Meldabex.Core.ViewModels.Web;
+using MvvmCross;
+using MvvmCross.ViewModels;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Meldabex.Tests;
+
+/// <summary>
+/// The routes my job tests share: the Menu tab of the tab bar, its rows, signing in as a returning
+/// user whose token is stored, and waiting for the next screen of a type.
+/// </summary>
+internal static class MenuRoute
+{
+    public const string Token = "Bearer d41f7c2a9b8e4f60a1c3e5b7d9f02468";
+
+    /// <summary>Taps the Menu tab and waits until its rows are built.</summary>
+    public static async Task<MenuViewModel> OpenMenu(AppHarness app)
+    {
+        var tabBar = Mvx.IoCProvider.IoCConstruct<TabBarViewModel>();
+        var menu = await Next<MenuViewModel>(app, () => tabBar.SelectionChangedCmd.Execute(tabBar.Items.Single(t => t.Type == TabType.Menu)));
+        await AppHarness.Until(() => Row(menu, MenuItemType.Settings) != null);
+        return menu;
+    }
+
+    public static MenuItemVM Row(MenuViewModel menu, MenuItemType type) =>
+        menu.Items.ToArray().SelectMany(g => g.Items).FirstOrDefault(i => i.Type == type);
+
+    /// <summary>Taps a menu row and returns the screen of type T it opens.</summary>
+    public static Task<T> Tap<T>(AppHarness app, MenuViewModel menu, MenuItemType type) where T : class, IMvxViewModel =>
+        Next<T>(app, () => menu.SelectionChangedCommand.Execute(Row(menu, type) ?? new MenuItemVM { Type = type }));
+
+    /// <summary>Runs the action and returns the next view model of type T shown after it, once loaded.</summary>
+    public static async Task<T> Next<T>(AppHarness app, Action action) where T : class, IMvxViewModel
+    {
+        var before = Count<T>(app);
+        action();
+        await AppHarness.Until(() => Count<T>(app) > before);
+        return await app.Shown<T>();
+    }
+
+    public static int Count<T>(AppHarness app)
+    {
+        lock (app.Presenter.Shown)
+            return app.Presenter.Shown.OfType<T>().Count();
+    }
+
+    /// <summary>Starts the session with the stored token, as the app does for a returning user.</summary>
+    public static Task SignIn() => Mvx.IoCProvider.Resolve<ISessionService>().StartByToken(Token, CancellationToken.None);
+
+    public static async Task<JToken> Stored(AppHarness app, string path)
+    {
+        using var http = new HttpClient();
+        return JToken.Parse(await http.GetStringAsync(app.Server.Url + path));
+    }
+
+    public static async Task Store(AppHarness app, string path, object changes)
+    {
+        using var http = new HttpClient();
+        var body = new StringContent(JToken.FromObject(changes).ToString(), System.Text.Encoding.UTF8, "application/json");
+        (await http.PostAsync(app.Server.Url + path, body)).EnsureSuccessStatusCode();
+    }
+
+    public static string[] Logged(string kind) => DeviceLog.Entries.Where(e => e.Kind == kind).Select(e => e.Text).ToArray();
+}
+
+public class MenuJobsTests
+{
+    [Fact]
+    public async Task Job50_menu_lists_search_purchases_match_day_media_club_and_settings()
+    {
+        await using var app = await AppHarness.Start();
+        var menu = await MenuRoute.OpenMenu(app);
+
+        var groups = menu.Items.Select(g => g.Items.Select(i => i.Type).ToArray()).ToArray();
+        Assert.Equal(new[] { MenuItemType.Search }, groups[0]);
+        Assert.Equal(new[] { MenuItemType.ClubCard }, groups[1]);
+        Assert.Contains(new[] { MenuItemType.Tickets, MenuItemType.Shop }, groups);
+        Assert.Contains(new[] { MenuItemType.Team, MenuItemType.Club, MenuItemType.Contacts }, groups);
+        Assert.Equal(new[] { MenuItemType.Settings }, groups[^1]);
+        Assert.Equal(MenuItemType.SignIn, menu.UserItem.Type);
+
+        await MenuRoute.SignIn();
+        await AppHarness.Until(() => MenuRoute.Row(menu, MenuItemType.MyTickets) != null);
+        Assert.Equal(new[] { MenuItemType.MyTickets, MenuItemType.ClubCard }, menu.Items[1].Items.Select(i => i.Type));
+        await AppHarness.Until(() => menu.UserItem.Type == MenuItemType.User);
+        Assert.Equal("Alex Carter", menu.UserItem.Title);
+    }
+
+    [Fact]
+    public async Task Job51_match_day_rows_open_their_info_pages()
+    {
+        await using var app = await AppHarness.Start();
+        var menu = await MenuRoute.OpenMenu(app);
+
+        var pages = new Dictionary<MenuItemType, string>
+        {
+            [MenuItemType.HowToGet] = ApiSettings.HowToGetUrlEn,
+            [MenuItemType.EnterToArena] = ApiSettings.EnterToArenaEn,
+            [MenuItemType.FanPromenade] = ApiSettings.FanPromenadeUrl,
+            [MenuItemType.StadiumScreen] = ApiSettings.StadiunScreenUrl,
+            [MenuItemType.MerchandiseDelivery] = ApiSettings.StadiumShopUrl,
+            [MenuItemType.FAQ] = ApiSettings.FAQUrlEn
+        };
+        foreach (var page in pages)
+        {
+            var web = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, page.Key);
+            Assert.Equal(page.Value, web.Url);
+            Assert.True(MenuRoute.Row(menu, page.Key).Selected);
+        }
+        Assert.Null(MenuRoute.Row(menu, MenuItemType.Career));
+    }
+
+    [Fact]
+    public async Task Job52_winline_row_opens_the_partner_in_the_browser()
+    {
+        await using var app = await AppHarness.Start();
+        var menu = await MenuRoute.OpenMenu(app);
+        var shown = app.Presenter.Shown.Count;
+
+        menu.SelectionChangedCommand.Execute(MenuRoute.Row(menu, MenuItemType.Winline));
+
+        await AppHarness.Until(() => MenuRoute.Logged("browser").Any());
+        Assert.Equal(new[] { "https://club.example/winline_app/" }, MenuRoute.Logged("browser"));
+        Assert.Equal(shown, app.Presenter.Shown.Count);
+    }
+
+    [Fact]
+    public async Task Job53_about_club_shows_history_by_category_and_opens_a_manager()
+    {
+        await using var app = await AppHarness.Start();
+        var menu = await MenuRoute.OpenMenu(app);
+
+        var club = await MenuRoute.Tap<ClubViewModel>(app, menu, MenuItemType.Club);
+        await AppHarness.Until(() => club.Items != null && !string.IsNullOrEmpty(club.HtmlContent));
+        Assert.Equal(new[] { "Foundation", "Trophies", "Stadium" }, club.Title.Items.Select(c => c.Title));
+        Assert.Contains("founded in 1921", club.HtmlContent);
+
+        club.Title.SelectionChangedCommand.Execute(club.Title.Items[2]);
+        await AppHarness.Until(() => club.HtmlContent.Contains("38,000"));
+        Assert.Contains("Arena opened in 2014", club.HtmlContent);
+
+        var board = Assert.Single(club.Items);
+        Assert.Equal(2, board.Items.Count);
+        var person = await MenuRoute.Next<PersonViewModel>(app, () => club.SelectionChangedCommand.Execute(board.Items[1]));
+        Assert.Equal(("372", "Helen Vance", PersonType.Manager), (person.Model.Id, person.Model.FullName, person.PersonType));
+    }
+
+    [Fact]
+    public async Task Job54_contacts_open_the_shops_map_and_the_stadium_pages()
+    {
+        await using var app = await AppHarness.Start();
+        var menu = await MenuRoute.OpenMenu(app);
+
+        var contacts = await MenuRoute.Tap<ContactsViewModel>(app, menu, MenuItemType.Contacts);
+        await AppHarness.Until(() => contacts.Items.Count == 2);
+
+        var urls = new List<string>();
+        foreach (var item in contacts.Items)
+            urls.Add((await MenuRoute.Next<WebWithHeaderViewModel>(app, () => contacts.SelectionChangedCommand.Execute(item))).Url);
+        Assert.Equal(new[] { ApiSettings.ShopsOnMapUrl, ApiSettings.StadiumUrl }, urls);
+    }
+
+    [Fact]
+    public async Task Job55_seat_food_asks_for_the_phone_saves_it_and_opens_the_order_page()
+    {
+        await using var app = await AppHarness.Start();
+        var deeplinks = Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>();
+
+        await MenuRoute.Next<AuthV2ViewModel>(app, () => deeplinks.NavigateTo("stadium_services://type=SeatServe"));
+
+        await MenuRoute.SignIn();
+        await MenuRoute.Store(app, "user/data", new { Phone = (string)null });
+        Acr.UserDialogs.UserDialogs.PromptAnswer = "+7 900 555 00 00";
+        var food = await MenuRoute.Next<StadiumServicesViewModel>(app, () => deeplinks.NavigateTo("stadium_services://type=SeatServe"));
+        await AppHarness.Until(() => food.Url != null);
+
+        Assert.Single(MenuRoute.Logged("prompt"));
+        Assert.Equal("+7 900 555 00 00", (string)(await MenuRoute.Stored(app, "user/data"))["Phone"]);
+        Assert.Equal("https://stadium-food.example/app/#/login/seatserve-3b9f7d21?lang=", food.Url);
+
+        var merchandise = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => deeplinks.NavigateTo("stadium_services://type=OrderMerchandise"));
+        Assert.Equal(ApiSettings.StadiumShopUrl, merchandise.Url);
+    }
+
+    [Fact]
+    public async Task Job56_on_match_hub_opens_hints_confirms_the_photo_and_checks_in()
+    {
+        await using var app = await AppHarness.Start();
+        var onMatch = await MenuRoute.Next<OnMatchViewModel>(app,
+            () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("onMatch://"));
+        await AppHarness.Until(() => onMatch.Items.Count == 3);
+
+        onMatch.SelectionChangedCommand.Execute(onMatch.Items[0]);
+        var match = await MenuRoute.Next<MatchViewModel>(app, () => onMatch.Items[2].ShowDetailsCmd.Execute());
+        Assert.False(match.DataLoaded);
+
+        Acr.UserDialogs.UserDialogs.ConfirmAnswer = false;
+        onMatch.PhotoCommand.Execute();
+        await AppHarness.Until(() => MenuRoute.Logged("confirm").Any());
+        Assert.Empty(MenuRoute.Logged("photo"));
+        Acr.UserDialogs.UserDialogs.ConfirmAnswer = true;
+        onMatch.PhotoCommand.Execute();
+        await AppHarness.Until(() => MenuRoute.Logged("photo").Any());
+        onMatch.CheckInCommand.Execute();
+
+        Assert.Equal(2, MenuRoute.Logged("confirm").Length);
+        Assert.Empty(MenuRoute.Logged("share"));
+        Assert.Equal(new[] { "https://hello.club.example/how-to-get/", "https://www.swarmapp.com/" }, MenuRoute.Logged("browser"));
+    }
+}

@@ -1,0 +1,175 @@
+using Meldabex.Core.Resources.Global;
+using Meldabex.Core.Services;
+using Meldabex.Core.ViewModels.Cabinet.Profile;
+using Meldabex.Core.ViewModels.Matches.Match;
+using Meldabex.Core.ViewModels.Media;
+using Meldabex.Core.ViewModels.Media.Items;
+using Meldabex.Core.ViewModels.News.Items;
+using Meldabex.Core.ViewModels.News.NewsContent;
+using Meldabex.Core.ViewModels.TabBar.Items;
+using MvvmCross;
+using Xunit;
+
+namespace Meldabex.Tests;
+
+public class NewsJobsTests
+{
+    /// <summary>Tab Media, its News tab once the first page of the first category has loaded.</summary>
+    private static async Task<MediaNewsTabViewModel> NewsTab(AppHarness app)
+    {
+        var media = await FeedSteps.Tab<MediaViewModel>(app, TabType.Media);
+        var news = Assert.IsType<MediaNewsTabViewModel>(media.Tabs[0]);
+        await AppHarness.Until(() => !news.Loading && news.Items.OfType<NewsItemVm>().Any());
+        return news;
+    }
+
+    private static string[] Titles(MediaNewsTabViewModel tab) => tab.Items.OfType<NewsItemVm>().Select(n => n.Title).ToArray();
+
+    /// <summary>Opens the article pager from the News tab and shows the tapped article's page as the
+    /// pager view does: a page whose text is not loaded yet is started when it appears.</summary>
+    private static async Task<NewsContentPageViewModel> OpenArticle(AppHarness app, string title)
+    {
+        var tab = await NewsTab(app);
+        var item = tab.Items.OfType<NewsItemVm>().Single(n => n.Title == title);
+        var pages = await FeedSteps.Opens<NewsContentsPagesViewModel>(app, () => tab.SelectionChangedCommand.Execute(item));
+        await AppHarness.Until(() => pages.Items.Count > 0);
+        return await ShowPage(pages, pages.CurrentPage);
+    }
+
+    private static async Task<NewsContentPageViewModel> ShowPage(NewsContentsPagesViewModel pages, int index)
+    {
+        pages.PageChangedCommand.Execute(index);
+        var page = pages.Items[index];
+        if (string.IsNullOrEmpty(page.HtmlContent))
+        {
+            page.Start();
+            page.ViewAppearing();
+            page.ViewAppeared();
+        }
+        await AppHarness.Until(() => !string.IsNullOrEmpty(page.HtmlContent) && !page.Loading);
+        return page;
+    }
+
+    [Fact]
+    public async Task Job12_the_news_tab_pages_through_a_category_and_switches_category()
+    {
+        await using var app = await AppHarness.Start();
+        var tab = await NewsTab(app);
+
+        Assert.Equal(new[] { "Club news", "Match reports" }, tab.Filter.Items.Select(c => c.Title));
+        Assert.Equal(10, Titles(tab).Length);
+        Assert.Equal("Okafor named player of the month", Titles(tab)[0]);
+
+        tab.MoreCommand.Execute(null);
+        await AppHarness.Until(() => Titles(tab).Length == 12);
+        Assert.Equal(new[] { "Academy trials in January", "Club TV launches a weekly show" }, Titles(tab).Skip(10));
+        Assert.False(tab.CanLoadMore);
+
+        tab.Filter.SelectionChangedCommand.Execute(tab.Filter.Items[1]);
+        await AppHarness.Until(() => Titles(tab).Length == 4);
+        Assert.Equal(new[] { "Live: Northport City v Meldabex", "Preview: Meldabex v Eastbrook Athletic",
+            "Lindqvist after Riverside: a deserved win", "Report: Meldabex 2-1 Riverside United" }, Titles(tab));
+    }
+
+    [Fact]
+    public async Task Job13_an_article_reads_swipes_to_more_articles_shares_and_opens_by_deeplink()
+    {
+        await using var app = await AppHarness.Start();
+        var tab = await NewsTab(app);
+        var pages = await FeedSteps.Opens<NewsContentsPagesViewModel>(app,
+            () => tab.SelectionChangedCommand.Execute(tab.Items.OfType<NewsItemVm>().ElementAt(1)));
+        await AppHarness.Until(() => pages.Items.Count == 8);
+        Assert.Equal(1, pages.CurrentPage);
+
+        var page = await ShowPage(pages, 1);
+        Assert.Equal("Hale signs a new contract until 2029", page.Title);
+        Assert.Contains("<p>", page.HtmlContent);
+
+        // The last page asks for more articles of the category.
+        await ShowPage(pages, 7);
+        await AppHarness.Until(() => pages.Items.Count > 8);
+        Assert.Equal(new[] { "Academy trials in January", "Club TV launches a weekly show" }, pages.Items.TakeLast(2).Select(p => p.Title));
+
+        pages.PageChangedCommand.Execute(0);
+        pages.ShareCommand.Execute(null);
+        await AppHarness.Until(() => FeedSteps.Logged("share").Length == 1);
+        Assert.EndsWith("Okafor named player of the month | https://club.example/news/1/", Assert.Single(FeedSteps.Logged("share")));
+
+        var linked = await FeedSteps.Opens<NewsContentPageViewModel>(app,
+            () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("news://id=4"));
+        await AppHarness.Until(() => linked.HtmlContent != null);
+        Assert.Equal("Christmas visit to the children's hospital", linked.Title);
+    }
+
+    [Fact]
+    public async Task Job14_comments_need_a_session_are_clipped_and_a_reply_is_posted_and_listed()
+    {
+        await using var app = await AppHarness.Start();
+        var page = await OpenArticle(app, "Okafor named player of the month");
+        await AppHarness.Until(() => page.CommentsItems.Count == 2);
+
+        page.Comment = "";
+        page.SendCommentCommand.Execute(null);
+        Assert.Empty(FeedSteps.Logged("alert"));
+        page.Comment = "Great news";
+        page.SendCommentCommand.Execute(null);
+        Assert.Equal(new[] { GlobalResources.NeedAuth }, FeedSteps.Logged("alert"));
+        page.Comment = new string('a', 600);
+        Assert.Equal(500, page.Comment.Length);
+
+        await FeedSteps.SignIn(app);
+        page.CommentsItems[0].ReplyCommand.Execute(null);
+        Assert.Equal("@alex_fan, ", page.Comment);
+        page.Comment += "see you at the Arena";
+        page.SendCommentCommand.Execute(null);
+
+        await AppHarness.Until(() => page.CommentsItems.Count == 3);
+        Assert.Equal("@alex_fan, see you at the Arena", page.CommentsItems[2].Text);
+        Assert.Equal("", page.Comment);
+        var stored = await FeedSteps.Get(app, "v2/comments/news/1");
+        Assert.Equal("@alex_fan, see you at the Arena", (string)stored.Last["text"]);
+    }
+
+    [Fact]
+    public async Task Job15_votes_change_a_comments_rating_on_the_server()
+    {
+        await using var app = await AppHarness.Start();
+        await FeedSteps.SignIn(app);
+        var page = await OpenArticle(app, "Okafor named player of the month");
+        await AppHarness.Until(() => page.CommentsItems.Count == 2);
+
+        page.CommentsItems[0].UpVoteCommand.Execute(null);
+        await AppHarness.Until(() => page.CommentsItems[0].Rating == 5);
+        page.CommentsItems[1].DownVoteCommand.Execute(null);
+        await AppHarness.Until(() => page.CommentsItems[1].Rating == 1);
+
+        Assert.Equal(new[] { 5.0, 1.0 }, page.CommentsItems.Select(c => c.Rating));
+        var stored = await FeedSteps.Get(app, "v2/comments/news/1");
+        Assert.Equal(new[] { 5, 1 }, stored.Select(c => (int)c["Rating"]));
+    }
+
+    [Fact]
+    public async Task Job16_a_commenters_public_profile_shows_rating_links_and_visited_matches()
+    {
+        await using var app = await AppHarness.Start();
+        var page = await OpenArticle(app, "Okafor named player of the month");
+        await AppHarness.Until(() => page.CommentsItems.Count == 2);
+
+        var shown = app.Presenter.Shown.Count;
+        page.CommentsItems[0].TryShowProfileCommand.Execute("");
+        await Task.Delay(300);
+        Assert.Equal(shown, app.Presenter.Shown.Count);
+
+        var profile = await FeedSteps.Opens<ProfileViewModel>(app, () => page.CommentsItems[0].ShowProfileCommand.Execute(null));
+        await AppHarness.Until(() => profile.Items.Count > 0);
+        Assert.Equal(("alex_fan", "35", "41", "6"), (profile.Nickname, profile.Rating, profile.Upvotes, profile.Downvotes));
+        profile.SocialSelectionChangedCommand.Execute(profile.SocialLinks[0]);
+        Assert.Equal(new[] { "https://twitter.example/alex_fan" }, FeedSteps.Logged("browser"));
+        var match = await FeedSteps.Opens<MatchViewModel>(app, () => profile.SelectionChangedCommand.Execute(profile.Items[1]));
+        await AppHarness.Until(() => match.InfoSection != null);
+        Assert.Equal("WES", match.InfoSection.OnTheRoadTeam.Name);
+
+        profile = await FeedSteps.Opens<ProfileViewModel>(app, () => page.CommentsItems[1].TryShowProfileCommand.Execute("mia_north"));
+        Assert.Equal("mia_north", profile.Nickname);
+    }
+}

@@ -1,0 +1,67 @@
+using Meldabex.Core;
+using Meldabex.Core.Messages;
+using Meldabex.Core.Services;
+using Meldabex.Core.ViewModels.Notifications.Details;
+using Meldabex.Droid.Phone.Services.Implementation;
+using MvvmCross;
+using MvvmCross.Plugin.Messenger;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Meldabex.Tests;
+
+public class NotificationJobsTests
+{
+    private static Task<NotificationDetailsViewModel> OpenNotification(AppHarness app, string id) =>
+        MenuRoute.Next<NotificationDetailsViewModel>(app,
+            () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("notification://id=" + id));
+
+    [Fact]
+    public async Task Job57_notification_details_copy_and_open_their_link()
+    {
+        await using var app = await AppHarness.Start();
+
+        var missing = await OpenNotification(app, "99");
+        missing.CopyLinkCommand.Execute();
+        Assert.Empty(MenuRoute.Logged("clipboard"));
+
+        var titles = new List<string>();
+        foreach (var id in new[] { "1", "2" })
+        {
+            var details = await OpenNotification(app, id);
+            await AppHarness.Until(() => details.Title != null);
+            titles.Add(details.Title);
+            details.CopyLinkCommand.Execute();
+            details.OpenLinkCommand.Execute();
+            Assert.True(details.ShareAvailable);
+        }
+
+        Assert.Equal(new[] { "Tickets for Meldabex v Eastbrook are on sale", "The winter collection is here" }, titles);
+        var links = new[] { "https://tickets.club.example/match/503/", "https://www.shop.club.example/winter/" };
+        Assert.Equal(links, MenuRoute.Logged("clipboard"));
+        Assert.Equal(links, MenuRoute.Logged("browser"));
+    }
+
+    [Fact]
+    public async Task Job58_push_token_is_registered_and_the_popup_follows_its_deeplink()
+    {
+        await using var app = await AppHarness.Start();
+        var menu = await MenuRoute.OpenMenu(app);
+        await MenuRoute.SignIn();
+
+        AppSettings.PushToken = "fcm-token-71";
+        JToken device = null;
+        for (var i = 0; i < 50 && device == null; i++, await Task.Delay(50))
+            device = (await MenuRoute.Stored(app, "v2/push/devices")).LastOrDefault(d => (string)d["pushToken"] == "fcm-token-71");
+        Assert.Equal(Mvx.IoCProvider.Resolve<ISessionService>().UserV2.Guid.ToString(), (string)device["userGuid"]);
+
+        var popup = (OverscreenNotificationService)Mvx.IoCProvider.Resolve<IOverscreenNotificationService>();
+        Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new MenuShowPopupButtonMessage(this, "notification://id=2"));
+        await AppHarness.Until(() => popup.IsShown);
+        var details = await MenuRoute.Next<NotificationDetailsViewModel>(app, popup.PerformClick);
+
+        await AppHarness.Until(() => details.Title != null);
+        Assert.Equal("The winter collection is here", details.Title);
+        Assert.False(popup.IsShown);
+    }
+}

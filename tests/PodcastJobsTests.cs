@@ -1,0 +1,172 @@
+using System.Globalization;
+using DeviceServices;
+using Meldabex.Core;
+using Meldabex.Core.ViewModels.Media;
+using Meldabex.Core.ViewModels.Media.Items.Podcasts;
+using Meldabex.Core.ViewModels.Media.Items.Podcasts.Items;
+using Meldabex.Core.ViewModels.Media.Items.Podcasts.MediaPodcastsButtonsSection;
+using Meldabex.Core.ViewModels.Media.Items.Podcasts.MeldabexPodcastsSection;
+using Meldabex.Core.ViewModels.Media.Items.Podcasts.NewEpisodesSection;
+using Meldabex.Core.ViewModels.TabBar.Items;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Meldabex.Tests;
+
+public class PodcastJobsTests
+{
+    [Fact]
+    public async Task Job22_podcasts_tab_lists_new_episodes_and_podcasts_of_the_chosen_category()
+    {
+        await using var app = await AppHarness.Start();
+        var tab = await PodcastsTab(app);
+        var podcasts = tab.Items.OfType<MeldabexPodcastsSectionViewModel>().Single();
+        var newEpisodes = tab.Items.OfType<NewEpisodesSectionViewModel>().Single();
+        await AppHarness.Until(() => podcasts.Items.Count > 0 && newEpisodes.Items.Count > 0);
+
+        Assert.Equal(new[] { "Club talk", "Matchday" }, tab.Filter.Items.Select(c => c.Title));
+        Assert.Equal(new[] { "Northport preview", "Weller: life between the posts" }, newEpisodes.Items.Select(e => e.Title));
+        Assert.Equal("The Dressing Room", Assert.Single(podcasts.Items).Title);
+
+        tab.Filter.SelectionChangedCommand.Execute(tab.Filter.Items[1]);
+        await AppHarness.Until(() => podcasts.Items[0].Title == "Full Time");
+        Assert.Equal("Full Time", Assert.Single(podcasts.Items).Title);
+    }
+
+    [Fact]
+    public async Task Job23_podcast_page_lists_its_episodes()
+    {
+        await using var app = await AppHarness.Start();
+        var tab = await PodcastsTab(app);
+        var podcasts = tab.Items.OfType<MeldabexPodcastsSectionViewModel>().Single();
+        var newEpisodes = tab.Items.OfType<NewEpisodesSectionViewModel>().Single();
+        await AppHarness.Until(() => podcasts.Items.Count > 0 && newEpisodes.Items.Count > 0);
+
+        podcasts.Items[0].ItemClickCommand.Execute();
+        var podcast = await app.Shown<MediaPodcastViewModel>();
+        Assert.Equal("The Dressing Room", podcast.Podcast.Title);
+        Assert.Equal(new[] { 2, 1 }, podcast.Episodes.Select(e => e.EpisodeId));
+
+        // From a new episode of the other podcast, "all episodes" opens that podcast.
+        newEpisodes.Items[0].ShowCommand.Execute(null);
+        var episode = await app.Shown<MediaEpisodeViewModel>();
+        episode.ShowAllEpisodesCommand.Execute(null);
+        await AppHarness.Until(() => app.Presenter.Shown.OfType<MediaPodcastViewModel>().Count() == 2);
+        var other = await app.Shown<MediaPodcastViewModel>();
+        Assert.Equal("Full Time", other.Podcast.Title);
+        Assert.Equal(new[] { 4, 3 }, other.Episodes.Select(e => e.EpisodeId));
+    }
+
+    [Fact]
+    public async Task Job24_episode_page_shows_its_timeline_and_shares_its_link()
+    {
+        await using var app = await AppHarness.Start();
+        var newEpisodes = (await PodcastsTab(app)).Items.OfType<NewEpisodesSectionViewModel>().Single();
+        await AppHarness.Until(() => newEpisodes.Items.Count == 2);
+
+        foreach (var (item, index) in newEpisodes.Items.Select((item, index) => (item, index)).ToList())
+        {
+            item.ShowCommand.Execute(null);
+            await AppHarness.Until(() => app.Presenter.Shown.OfType<MediaEpisodeViewModel>().Count() == index + 1);
+            var episode = await app.Shown<MediaEpisodeViewModel>();
+            Assert.Equal(item.Title, episode.Episode.Title);
+            Assert.False(episode.IsEmptyTimeLine);
+            Assert.Equal(new[] { "Introduction", "The week at the club" }, episode.TimeLineItems.Select(t => t.Title));
+
+            episode.Actions.Single(a => a.TypeButton == TypeEpisodeButtonEnum.Share).ClickCommand.Execute(null);
+            await AppHarness.Until(() => DeviceLog.Entries.Count(e => e.Kind == "share") == index + 1);
+            Assert.Contains(item.ShareLink, DeviceLog.Entries.Last(e => e.Kind == "share").Text);
+        }
+    }
+
+    [Fact]
+    public async Task Job25_favourite_button_adds_and_removes_the_episode_on_the_server()
+    {
+        await using var app = await AppHarness.Start();
+        var newEpisodes = (await PodcastsTab(app)).Items.OfType<NewEpisodesSectionViewModel>().Single();
+        await AppHarness.Until(() => newEpisodes.Items.Count == 2);
+
+        // On the episode page: the button follows what the server then holds.
+        newEpisodes.Items[0].ShowCommand.Execute(null);
+        var episode = await app.Shown<MediaEpisodeViewModel>();
+        var favourite = episode.Actions[0];
+        Assert.Equal(TypeEpisodeButtonEnum.AddToSelected, favourite.TypeButton);
+        favourite.ClickCommand.Execute(null);
+        await AppHarness.Until(() => favourite.TypeButton == TypeEpisodeButtonEnum.DeleteFromSelected);
+        Assert.Equal(TypeEpisodeButtonEnum.DeleteFromSelected, favourite.TypeButton);
+        Assert.Equal(new[] { 4 }, await SelectedIds(app));
+
+        // On an episode row: its action menu adds the other episode.
+        var row = newEpisodes.Items[1];
+        await AppHarness.Until(() => row.ActionData.Items.Count > 0);
+        row.ActionData.SelectionChangedCommand.Execute(row.ActionData.Items.Single(b => b.ButtonType == TypeEpisodeButtonEnum.AddToSelected));
+        await UntilAsync(async () => (await SelectedIds(app)).Length == 2);
+        Assert.Equal(new[] { 4, 2 }, await SelectedIds(app));
+
+        favourite.ClickCommand.Execute(null);
+        await AppHarness.Until(() => favourite.TypeButton == TypeEpisodeButtonEnum.AddToSelected);
+        Assert.Equal(TypeEpisodeButtonEnum.AddToSelected, favourite.TypeButton);
+        Assert.Equal(new[] { 2 }, await SelectedIds(app));
+    }
+
+    [Fact]
+    public async Task Job26_favourites_page_lists_selected_episodes_filtered_by_podcast()
+    {
+        var data = AppHarness.Data();
+        var episodes = (JArray)data["v2/podcasts/episodes"];
+        data["v2/podcasts/selected"] = new JArray(episodes.Where(e => (int)e["Id"] != 2).Select(e => e.DeepClone()));
+        await using var app = await AppHarness.Start(data);
+        var buttons = (await PodcastsTab(app)).Items.OfType<MediaPodcastsButtonSectionViewModel>().Single();
+        await AppHarness.Until(() => buttons.Items.Count > 0);
+
+        buttons.Items.Single(b => b.ItemType == SelectedEpisodType.Selected).ClickCommand.Execute(null);
+        var selected = await app.Shown<MediaSelectedEpisodesViewModel>();
+        Assert.True(selected.IsHaveSelectedEpisodes);
+        Assert.Equal(new[] { 1, 3, 4 }, selected.SelectedEpisodesItems.Select(e => e.EpisodeId));
+        Assert.True(selected.ShowFilter);
+        Assert.Equal(new[] { "Все", "The Dressing Room", "Full Time" }, selected.Filter.Items.Select(c => c.Title));
+
+        selected.Filter.SelectionChangedCommand.Execute(selected.Filter.Items[2]);
+        await AppHarness.Until(() => selected.SelectedEpisodesItems.Count == 2);
+        Assert.Equal(new[] { 3, 4 }, selected.SelectedEpisodesItems.Select(e => e.EpisodeId));
+    }
+
+    [Fact]
+    public async Task Job27_new_episodes_page_lists_every_new_episode()
+    {
+        await using var app = await AppHarness.Start();
+        var section = (await PodcastsTab(app)).Items.OfType<NewEpisodesSectionViewModel>().Single();
+
+        section.OpenMoreNewEpisodesCommand.Execute();
+        var page = await app.Shown<NewEpisodesViewModel>();
+        Assert.Equal(new[] { 4, 2 }, page.Items.Select(e => e.EpisodeId));
+
+        page.ShowEpisodeCommand.Execute(page.Items[1]);
+        var episode = await app.Shown<MediaEpisodeViewModel>();
+        Assert.Equal("Weller: life between the posts", episode.Episode.Title);
+    }
+
+    /// <summary>Switches the UI to Russian (the Podcasts tab exists only then) and opens tab Media → Podcasts.</summary>
+    private static async Task<MediaPodcastsTabViewModel> PodcastsTab(AppHarness app)
+    {
+        AppSettings.SettingsCulture = new CultureInfo("ru-RU");
+        var media = await Part22Routes.Tab<MediaViewModel>(app, TabType.Media);
+        var tab = media.Tabs.OfType<MediaPodcastsTabViewModel>().Single();
+        media.SelectedIndex = media.Tabs.IndexOf(tab);
+        await AppHarness.Until(() => !tab.Loading && tab.Filter.SelectedItem != null);
+        return tab;
+    }
+
+    private static async Task UntilAsync(Func<Task<bool>> condition)
+    {
+        for (var i = 0; i < 100 && !await condition(); i++)
+            await Task.Delay(50);
+    }
+
+    private static async Task<int[]> SelectedIds(AppHarness app)
+    {
+        using var http = new HttpClient();
+        var list = JArray.Parse(await http.GetStringAsync(app.Server.Url + "v2/podcasts/selected"));
+        return list.Select(e => (int)e["Id"]).ToArray();
+    }
+}
