@@ -167,6 +167,8 @@ namespace Android.Text
         Null = 0,
         ClassText = 1,
         ClassNumber = 2,
+        TextVariationEmailAddress = 32,
+        TextVariationPhonetic = 192,
         TextFlagCapWords = 8192
     }
 }

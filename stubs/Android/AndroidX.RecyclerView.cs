@@ -45,6 +45,6 @@ namespace AndroidX.RecyclerView.Widget
             SpanCount = spanCount;
         }
 
-        public int SpanCount { get; }
+        public int SpanCount { get; set; }
     }
 }

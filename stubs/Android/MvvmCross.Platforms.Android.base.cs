@@ -197,7 +197,7 @@ namespace MvvmCross.Platforms.Android.Binding.Views
             => _itemsSource == null ? -1 : MvvmCross.Binding.Extensions.MvxEnumerableExtensions.GetPosition(_itemsSource, value);
 
         public override View GetView(int position, View convertView, ViewGroup parent)
-            => GetBindableView(convertView, GetRawItem(position), parent, ItemTemplateId);
+            => GetView(position, convertView, parent, ItemTemplateId);
 
         /// <summary>A view for the item: a new one inflated from the template, bound to the item.</summary>
         protected virtual View GetBindableView(View convertView, object dataContext, ViewGroup parent, int templateId)

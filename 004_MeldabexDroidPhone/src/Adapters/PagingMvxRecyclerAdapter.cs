@@ -10,15 +10,16 @@ using Meldabex.Droid.Phone.Base.Adapters;
 /// Recycler adapter that asks the view model for the next page once a row near the end of the
 /// loaded items is requested.
 /// </summary>
-public class PagingMvxRecyclerAdapter : MvxRecyclerAdapterWithHeaderAndFooter
+public partial class PagingMvxRecyclerAdapter : MvxRecyclerAdapterWithHeaderAndFooter
 {
     protected RefreshViewModel _vm;
 
     public int LoadMoreOffset { get; set; } = 1;
 
-    public PagingMvxRecyclerAdapter(IMvxBindingContext bindingContext, RefreshViewModel vm, int headerLayout = -1, int footerLayout = 2131492896, bool isTablet = false) : base(bindingContext, headerLayout, footerLayout, isTablet)
+    public PagingMvxRecyclerAdapter(IMvxBindingContext bindingContext, RefreshViewModel vm, int headerLayout = -1, int footerLayout = 2131492896, bool isTablet = false, int noDataTemplateId = -1) : base(bindingContext, headerLayout, footerLayout, isTablet)
     {
         _vm = vm;
+        InitNoDataRow(noDataTemplateId);
     }
 
     public override object? GetItem(int viewPosition)

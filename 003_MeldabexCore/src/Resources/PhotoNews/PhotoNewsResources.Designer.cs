@@ -56,6 +56,12 @@ namespace Meldabex.Core.Resources.PhotoNews {
             }
         }
         
+        public static string SingleNewsTitle {
+            get {
+                return ResourceManager.GetString("SingleNewsTitle", resourceCulture);
+            }
+        }
+        
         /// <summary>
         ///   Ищет локализованную строку, похожую на Фото.
         /// </summary>

@@ -21,6 +21,9 @@ namespace Meldabex.Droid.Phone.Base.Adapters
 	{
 		public delegate void TuneHolderDelegate(RecyclerView.ViewHolder viewHolder,int position);
 
+        public const int HeaderLayoutNotUsed = -1;
+        public const int FooterLayoutNotUsed = -1;
+
 
         public bool UseHeader { get; set; }
         public bool UseFooter { get; set; }
@@ -80,13 +83,18 @@ namespace Meldabex.Droid.Phone.Base.Adapters
         public MvxRecyclerAdapterWithHeaderAndFooter(IMvxBindingContext bindingContext,
             int headerLayout = -1, 
             int footerLayout = -1,
-            bool isTablet=false) : this(bindingContext)
+            bool isTablet=false,
+            bool useFooter = true) : this(bindingContext)
         {
             if (headerLayout > -1)
                 HeaderLayout = headerLayout;
 
             if (footerLayout > -1)
                 FooterLayout = footerLayout;
+
+            // useFooter false keeps the footer off even when a footer layout is given.
+            if (!useFooter)
+                UseFooter = false;
         }
 
         public MvxRecyclerAdapterWithHeaderAndFooter(IMvxBindingContext bindingContext):base((IMvxAndroidBindingContext)bindingContext)

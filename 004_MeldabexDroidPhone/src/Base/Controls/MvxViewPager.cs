@@ -61,5 +61,22 @@ namespace Meldabex.Droid.Phone.Base.Controls
 
         /// <summary>The view model of the page shown.</summary>
         public object SelectedItem => Adapter?.GetRawItem(CurrentItem);
+
+        /// <summary>
+        /// Whether the pager drops and disposes its adapter when it leaves the window (the
+        /// default); a pager that is detached and attached again (a list header) keeps it.
+        /// </summary>
+        public bool DisposeAdapterOnDetached { get; set; } = true;
+
+        protected override void OnDetachedFromWindow()
+        {
+            base.OnDetachedFromWindow();
+
+            if (DisposeAdapterOnDetached && base.Adapter is PagerAdapter adapter)
+            {
+                base.Adapter = null;
+                adapter.Dispose();
+            }
+        }
     }
 }

@@ -178,7 +178,7 @@ namespace Meldabex.Droid.Phone.Views.Auth
             // is sign up.
             tabLayout.SetupWithViewPager(viewPager);
 
-            var adapter = new MvxSingleViewModelPagerAdapter(Context, BindingContext, ChildFragmentManager, swipeEnabled: 2)
+            var adapter = new MvxSingleViewModelPagerAdapter(Context, BindingContext, ChildFragmentManager, 2)
             {
                 GetTitleFunc = (pos) => pos == 0 ? AuthResources.SignIn : AuthResources.SignUp,
                 TemplateSelector = (position, viewModel) => position == 0 ? Resource.Layout.item_login_layout : Resource.Layout.item_registration_layout

@@ -8,6 +8,9 @@ namespace Meldabex.Core.ViewModels.Cabinet.Profile
         Facebook,
         Vk,
         Twitter,
-        OK
+        OK,
+        Mailru,
+        Vkontakte = Vk,
+        Odnoklassniki = OK
     }
 }

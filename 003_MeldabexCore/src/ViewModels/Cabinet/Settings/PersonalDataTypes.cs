@@ -13,6 +13,9 @@ namespace Meldabex.Core.ViewModels.Cabinet.Settings
         Phone,
         DOB,
         Address,
+        FamilyMember,
+        Passport,
+        Height,
         BirthDate = DOB
     }
 }

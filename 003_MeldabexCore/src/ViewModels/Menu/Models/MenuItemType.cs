@@ -37,6 +37,27 @@ namespace Meldabex.Core.ViewModels.Menu.Models
         Search,
         MyTickets,
         ClubCard,
-        HintUser = SignIn
+        Birthdays,
+        EventFriday,
+        TouchFriday,
+        AcademyOfEvents,
+        Bonus,
+        Overall,
+        About,
+        Penerp,
+        Shape,
+        Squad,
+        SchoolOfMeldabex,
+        Foundation,
+        MyProfileSkazka,
+        Player,
+        WhiteStream,
+        Quiz,
+        HintUser = SignIn,
+        Store = Shop,
+        MeldabexTv = MeldabexTV,
+        Cabinet = User,
+        HelpSupport = FAQ,
+        Calendar = Matches
     }
 }

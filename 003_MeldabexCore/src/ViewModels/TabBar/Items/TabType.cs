@@ -12,6 +12,8 @@ namespace Meldabex.Core.ViewModels.TabBar.Items
         Tables,
         Menu,
         Media,
+        Buy,
+        Cabinet,
         More = Menu,
         Calendar = Matches
     }

@@ -10,7 +10,6 @@ using Meldabex.Core.ViewModels.Matches.Match.Pages.Socials;
 using Meldabex.Core.ViewModels.Matches.Match.Pages.Socials.Items;
 using Meldabex.Droid.Phone.Adapters;
 using Meldabex.Droid.Phone.Base.Controls;
-using static Meldabex.Droid.Phone.Base.Controls.BindableViewPager;
 using static Meldabex.Droid.Phone.Base.Controls.MvxPagerAdapter;
 
 namespace Meldabex.Droid.Phone.Views.Matches.Match.Social
@@ -54,7 +53,7 @@ namespace Meldabex.Droid.Phone.Views.Matches.Match.Social
             if (viewPager != null)
             {
                 // The last argument passes the IsTablet resource flag into the pager adapter.
-                viewPager.Adapter = new MvxPagerAdapter(Context, BindingContext, ChildFragmentManager, true, Resources.GetBoolean(Resource.Boolean.IsTablet))
+                viewPager.Adapter = new MvxPagerAdapter(Context, BindingContext, ChildFragmentManager, true, Resources.GetBoolean(Resource.Boolean.isTablet))
                 {
                     TitleForViewModel = itemVM => Enum.GetName(typeof(MatchSocialType), (itemVM as MatchSocialTypeItemVM).Type).ToUpperInvariant(),
                     TuneFragment = createdFragment =>

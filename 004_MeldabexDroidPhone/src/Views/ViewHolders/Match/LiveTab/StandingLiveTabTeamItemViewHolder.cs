@@ -88,12 +88,12 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Match.LiveTab
       pointsCountTextView.SetTextColor(itemAccentColor);
 
       // Other teams get a faint 20% alpha ring, the own team a fully opaque one.
-      teamLogoBackgroundView.AddBorder(30.DpToPx(), 1.DpToPx(), isOur ? itemAccentColor : itemAccentColor.WithAlpha(0.2f));
+      teamLogoBackgroundView.AddBorder(30.DpToPx(), 1.DpToPx(), isOur ? itemAccentColor : itemAccentColor.WithAlpha(0.2f), Android.Graphics.Color.Transparent);
 
       // Position numbers of other teams are dimmed to 40% alpha.
       positionTextView.SetTextColor(isOur ? itemAccentColor : itemAccentColor.WithAlpha(0.4f));
 
-      topDivider.Visibility = ViewModel.ShowTopDivider.ToVisibility(hide: false);
+      topDivider.Visibility = ViewModel.ShowTopDivider.ToVisibility(useInvisible: false);
       // Rows with a divider get 14dp of top spacing, those without 5dp.
       var contentMarginTop = ViewModel.ShowTopDivider ? 14.DpToPx() : 5.DpToPx();
       ((ViewGroup.MarginLayoutParams)(teamLogoBackgroundView.LayoutParameters as ConstraintLayout.LayoutParams)).TopMargin = contentMarginTop;

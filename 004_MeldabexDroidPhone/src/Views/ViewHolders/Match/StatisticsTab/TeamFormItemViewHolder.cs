@@ -75,7 +75,7 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Match.StatisticsTab
             view.FindViewById(Resource.Id.radiusContainerView).SetRoundedCorners(SystemExtentionMethods.DpToPx(12));
             // The listener returns false, so touches are never consumed here and pass on to the
             // parent.
-            ItemView.SetOnTouchListener(new ViewOnTouchListener(onTouch: (_, _) => false));
+            ItemView.SetOnTouchListener(new ViewOnTouchListener((_, _) => false));
         }
 
         protected override void BindData()

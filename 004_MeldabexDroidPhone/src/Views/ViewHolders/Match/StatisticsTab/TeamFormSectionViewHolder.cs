@@ -41,7 +41,7 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Match.StatisticsTab
 
             // On every touch this lets the parent intercept again, so scrolls inside the list go
             // to the outer list. Returning false leaves the touch unconsumed.
-            contentLinearLayout.SetOnTouchListener(new ViewOnTouchListener(onTouch: (v, e) =>
+            contentLinearLayout.SetOnTouchListener(new ViewOnTouchListener((v, e) =>
             {
                 v.Parent.RequestDisallowInterceptTouchEvent(false);
                 return false;

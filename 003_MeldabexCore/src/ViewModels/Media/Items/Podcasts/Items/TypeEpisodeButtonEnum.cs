@@ -8,6 +8,10 @@ namespace Meldabex.Core.ViewModels.Media.Items.Podcasts.Items
         AddToSelected,
         DeleteFromSelected,
         GoToPodcast,
-        Share
+        Share,
+        Play,
+        Pause,
+        Download,
+        Redownload
     }
 }

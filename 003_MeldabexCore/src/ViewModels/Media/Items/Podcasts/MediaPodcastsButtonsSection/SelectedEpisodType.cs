@@ -6,6 +6,8 @@ namespace Meldabex.Core.ViewModels.Media.Items.Podcasts.MediaPodcastsButtonsSect
     public enum SelectedEpisodType
     {
         Saved,
-        Selected
+        Selected,
+        Next,
+        Previous
     }
 }

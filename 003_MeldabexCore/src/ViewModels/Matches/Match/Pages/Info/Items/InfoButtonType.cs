@@ -9,6 +9,10 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Pages.Info.Items
         Tickets,
         Translations,
         TV,
-        Radio
+        Radio,
+        ChatBot,
+        Ticket = Tickets,
+        MeldabexTv = TV,
+        Stream = Translations
     }
 }
