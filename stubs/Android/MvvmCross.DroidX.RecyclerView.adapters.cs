@@ -119,8 +119,7 @@ namespace MvvmCross.DroidX.RecyclerView
     /// </summary>
     public partial class MvxRecyclerAdapter : AndroidX.RecyclerView.Widget.RecyclerView.Adapter, IMvxRecyclerAdapter
     {
-        private IEnumerable _itemsSource;
-        private INotifyCollectionChanged _observedSource;
+        private readonly MvvmCross.Binding.Extensions.MvxFollowedItemsSource _itemsSource = new MvvmCross.Binding.Extensions.MvxFollowedItemsSource();
         private IMvxTemplateSelector _itemTemplateSelector;
 
         public MvxRecyclerAdapter()
@@ -146,7 +145,7 @@ namespace MvvmCross.DroidX.RecyclerView
 
         public virtual IEnumerable ItemsSource
         {
-            get => _itemsSource;
+            get => _itemsSource.Source;
             set => SetItemsSource(value);
         }
 
@@ -158,24 +157,17 @@ namespace MvvmCross.DroidX.RecyclerView
                 if (ReferenceEquals(_itemTemplateSelector, value))
                     return;
                 _itemTemplateSelector = value;
-                if (_itemsSource != null)
+                if (_itemsSource.Source != null)
                     NotifyDataSetChanged();
             }
         }
 
-        public override int ItemCount => _itemsSource == null ? 0 : MvvmCross.Binding.Extensions.MvxEnumerableAdapterExtensions.Count(_itemsSource);
+        public override int ItemCount => _itemsSource.Count;
 
         protected virtual void SetItemsSource(IEnumerable value)
         {
-            if (ReferenceEquals(_itemsSource, value))
-                return;
-            if (_observedSource != null)
-                _observedSource.CollectionChanged -= OnItemsSourceCollectionChanged;
-            _itemsSource = value;
-            _observedSource = value as INotifyCollectionChanged;
-            if (_observedSource != null)
-                _observedSource.CollectionChanged += OnItemsSourceCollectionChanged;
-            NotifyDataSetChanged();
+            if (_itemsSource.Set(value, OnItemsSourceCollectionChanged))
+                NotifyDataSetChanged();
         }
 
         protected virtual void OnItemsSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -186,11 +178,11 @@ namespace MvvmCross.DroidX.RecyclerView
 
         /// <summary>The item at the position of ItemsSource.</summary>
         public virtual object GetItem(int viewPosition)
-            => MvvmCross.Binding.Extensions.MvxEnumerableAdapterExtensions.ElementAt(_itemsSource, viewPosition);
+            => MvvmCross.Binding.Extensions.MvxEnumerableAdapterExtensions.ElementAt(_itemsSource.Source, viewPosition);
 
         /// <summary>The position of the item in the list.</summary>
         protected virtual int GetViewPosition(object item)
-            => _itemsSource == null ? -1 : MvvmCross.Binding.Extensions.MvxEnumerableExtensions.GetPosition(_itemsSource, item);
+            => _itemsSource.Source == null ? -1 : MvvmCross.Binding.Extensions.MvxEnumerableExtensions.GetPosition(_itemsSource.Source, item);
 
         protected virtual int GetViewPosition(int itemsSourcePosition) => itemsSourcePosition;
 
@@ -279,48 +271,36 @@ namespace MvvmCross.DroidX.RecyclerView
                 mvxAdapter.ItemsSource = _pendingItemsSource;
         }
 
+        /// <summary>Keeps the value for an adapter to come, and gives it to the adapter there is.</summary>
+        private void Keep<T>(ref T pending, T value, Action<IMvxRecyclerAdapter> giveToAdapter)
+        {
+            pending = value;
+            if (Adapter != null)
+                giveToAdapter(Adapter);
+        }
+
         public IEnumerable ItemsSource
         {
             get => Adapter?.ItemsSource ?? _pendingItemsSource;
-            set
-            {
-                _pendingItemsSource = value;
-                if (Adapter != null)
-                    Adapter.ItemsSource = value;
-            }
+            set => Keep(ref _pendingItemsSource, value, adapter => adapter.ItemsSource = value);
         }
 
         public IMvxTemplateSelector ItemTemplateSelector
         {
             get => Adapter?.ItemTemplateSelector ?? _pendingTemplateSelector;
-            set
-            {
-                _pendingTemplateSelector = value;
-                if (Adapter != null)
-                    Adapter.ItemTemplateSelector = value;
-            }
+            set => Keep(ref _pendingTemplateSelector, value, adapter => adapter.ItemTemplateSelector = value);
         }
 
         public ICommand ItemClick
         {
             get => Adapter?.ItemClick ?? _pendingItemClick;
-            set
-            {
-                _pendingItemClick = value;
-                if (Adapter != null)
-                    Adapter.ItemClick = value;
-            }
+            set => Keep(ref _pendingItemClick, value, adapter => adapter.ItemClick = value);
         }
 
         public ICommand ItemLongClick
         {
             get => Adapter?.ItemLongClick ?? _pendingItemLongClick;
-            set
-            {
-                _pendingItemLongClick = value;
-                if (Adapter != null)
-                    Adapter.ItemLongClick = value;
-            }
+            set => Keep(ref _pendingItemLongClick, value, adapter => adapter.ItemLongClick = value);
         }
     }
 }
@@ -369,6 +349,33 @@ namespace MvvmCross.Binding.Extensions
                 index++;
             }
             throw new ArgumentOutOfRangeException(nameof(position));
+        }
+    }
+
+    /// <summary>
+    /// An adapter's ItemsSource; while it is a collection that raises changes, they go to the
+    /// handler the source was set with.
+    /// </summary>
+    internal sealed class MvxFollowedItemsSource
+    {
+        private INotifyCollectionChanged _observedSource;
+
+        public IEnumerable Source { get; private set; }
+
+        public int Count => Source == null ? 0 : MvxEnumerableAdapterExtensions.Count(Source);
+
+        /// <summary>Follows value in place of the source before; false when value is the source already.</summary>
+        public bool Set(IEnumerable value, NotifyCollectionChangedEventHandler collectionChanged)
+        {
+            if (ReferenceEquals(Source, value))
+                return false;
+            if (_observedSource != null)
+                _observedSource.CollectionChanged -= collectionChanged;
+            Source = value;
+            _observedSource = value as INotifyCollectionChanged;
+            if (_observedSource != null)
+                _observedSource.CollectionChanged += collectionChanged;
+            return true;
         }
     }
 }

@@ -142,8 +142,7 @@ namespace MvvmCross.Platforms.Android.Binding.Views
     /// </summary>
     public partial class MvxAdapter : global::Android.Widget.BaseAdapter, IMvxAdapter
     {
-        private IEnumerable _itemsSource;
-        private INotifyCollectionChanged _observedSource;
+        private readonly MvvmCross.Binding.Extensions.MvxFollowedItemsSource _itemsSource = new MvvmCross.Binding.Extensions.MvxFollowedItemsSource();
 
         public MvxAdapter(Context context) : this(context, null)
         {
@@ -167,23 +166,16 @@ namespace MvvmCross.Platforms.Android.Binding.Views
 
         public virtual IEnumerable ItemsSource
         {
-            get => _itemsSource;
+            get => _itemsSource.Source;
             set => SetItemsSource(value);
         }
 
-        public override int Count => _itemsSource == null ? 0 : MvvmCross.Binding.Extensions.MvxEnumerableAdapterExtensions.Count(_itemsSource);
+        public override int Count => _itemsSource.Count;
 
         protected virtual void SetItemsSource(IEnumerable value)
         {
-            if (ReferenceEquals(_itemsSource, value))
-                return;
-            if (_observedSource != null)
-                _observedSource.CollectionChanged -= OnItemsSourceCollectionChanged;
-            _itemsSource = value;
-            _observedSource = value as INotifyCollectionChanged;
-            if (_observedSource != null)
-                _observedSource.CollectionChanged += OnItemsSourceCollectionChanged;
-            NotifyDataSetChanged();
+            if (_itemsSource.Set(value, OnItemsSourceCollectionChanged))
+                NotifyDataSetChanged();
         }
 
         private void OnItemsSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => NotifyDataSetChanged(e);
@@ -191,10 +183,10 @@ namespace MvvmCross.Platforms.Android.Binding.Views
         public virtual void NotifyDataSetChanged(NotifyCollectionChangedEventArgs e) => base.NotifyDataSetChanged();
 
         public virtual object GetRawItem(int position)
-            => _itemsSource == null ? null : MvvmCross.Binding.Extensions.MvxEnumerableAdapterExtensions.ElementAt(_itemsSource, position);
+            => _itemsSource.Source == null ? null : MvvmCross.Binding.Extensions.MvxEnumerableAdapterExtensions.ElementAt(_itemsSource.Source, position);
 
         public virtual int GetPosition(object value)
-            => _itemsSource == null ? -1 : MvvmCross.Binding.Extensions.MvxEnumerableExtensions.GetPosition(_itemsSource, value);
+            => _itemsSource.Source == null ? -1 : MvvmCross.Binding.Extensions.MvxEnumerableExtensions.GetPosition(_itemsSource.Source, value);
 
         public override View GetView(int position, View convertView, ViewGroup parent)
             => GetView(position, convertView, parent, ItemTemplateId);

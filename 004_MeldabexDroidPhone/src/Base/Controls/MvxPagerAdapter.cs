@@ -23,34 +23,20 @@ namespace Meldabex.Droid.Phone.Base.Controls
     /// (IsVmStarted) is started when the page is made; TuneFragment adjusts a page fragment once its
     /// view exists; TitleForViewModel gives the tab titles.
     /// </summary>
-    public partial class MvxPagerAdapter : PagerAdapter, IMvxViewPagerAdapter
+    public partial class MvxPagerAdapter : BaseFragmentPagerAdapter, IMvxViewPagerAdapter
     {
         private IEnumerable _itemsSource;
 
         public MvxPagerAdapter(Context context, IMvxBindingContext bindingContext, FragmentManager fragmentManager, bool isHeader, bool isTablet)
+            : base(context, bindingContext, fragmentManager)
         {
-            Context = context;
-            BindingContext = bindingContext;
-            FragmentManager = fragmentManager;
             IsHeader = isHeader;
             IsTablet = isTablet;
         }
 
-        protected Context Context { get; }
-
-        protected IMvxBindingContext BindingContext { get; }
-
-        protected FragmentManager FragmentManager { get; }
-
         protected bool IsHeader { get; }
 
         protected bool IsTablet { get; }
-
-        public Func<int, object, int> TemplateSelector { get; set; }
-
-        public Func<int, IMvxViewModel, Fragment> FragmentCreator { get; set; }
-
-        public Action<ICustomMvxFragment> TuneFragment { get; set; }
 
         public Func<object, string> TitleForViewModel { get; set; }
 
@@ -107,19 +93,7 @@ namespace Meldabex.Droid.Phone.Base.Controls
             if (viewModel != null && IsVmStarted != null && !IsVmStarted(viewModel))
                 viewModel.Start();
 
-            var fragment = FragmentCreator?.Invoke(position, viewModel)
-                ?? new MvxViewPagerFragment(TemplateSelector?.Invoke(position, viewModel) ?? ItemTemplateId);
-            if (fragment is IMvxFragmentView fragmentView)
-                fragmentView.ViewModel = viewModel;
-
-            FragmentManager?.BeginTransaction()
-                .Add(container?.Id ?? -1, fragment, $"{GetType().Name}:{container?.Id}:{position}")
-                .CommitNow();
-
-            if (fragment is ICustomMvxFragment customFragment)
-                TuneFragment?.Invoke(customFragment);
-
-            return fragment;
+            return AddPage(container, position, viewModel, ItemTemplateId);
         }
 
         public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object)
@@ -137,8 +111,6 @@ namespace Meldabex.Droid.Phone.Base.Controls
                 RemoveFragment(page);
         }
 
-        public override bool IsViewFromObject(View view, Java.Lang.Object @object) => (@object as Fragment)?.View == view;
-
         /// <summary>A page whose view model left the list is dropped.</summary>
         public override int GetItemPosition(Java.Lang.Object @object)
         {
@@ -154,12 +126,5 @@ namespace Meldabex.Droid.Phone.Base.Controls
         }
 
         private void ItemsSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => NotifyDataSetChanged();
-
-        private void RemoveFragment(Fragment fragment)
-        {
-            if (fragment.FragmentManager == null)
-                return;
-            fragment.FragmentManager.BeginTransaction().Remove(fragment).CommitNow();
-        }
     }
 }

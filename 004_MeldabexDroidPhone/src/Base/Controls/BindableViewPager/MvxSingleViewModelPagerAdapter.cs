@@ -2,11 +2,8 @@ using System;
 using Android.Content;
 using Android.Views;
 using AndroidX.Fragment.App;
-using AndroidX.ViewPager.Widget;
 using MvvmCross.Binding.BindingContext;
-using MvvmCross.Platforms.Android.Views;
 using MvvmCross.ViewModels;
-using Meldabex.Droid.Phone.Views._base;
 
 namespace Meldabex.Droid.Phone.Base.Controls.BindableViewPager
 {
@@ -15,31 +12,17 @@ namespace Meldabex.Droid.Phone.Base.Controls.BindableViewPager
     /// fragment bound to it, FragmentCreator's or a page of the layout TemplateSelector picks.
     /// GetTitleFunc gives the tab titles; TuneFragment adjusts a page once its view exists.
     /// </summary>
-    public class MvxSingleViewModelPagerAdapter : PagerAdapter
+    public class MvxSingleViewModelPagerAdapter : BaseFragmentPagerAdapter
     {
         private readonly int _count;
 
         public MvxSingleViewModelPagerAdapter(Context context, IMvxBindingContext bindingContext, FragmentManager fragmentManager, int count)
+            : base(context, bindingContext, fragmentManager)
         {
-            Context = context;
-            BindingContext = bindingContext;
-            FragmentManager = fragmentManager;
             _count = count;
         }
 
-        protected Context Context { get; }
-
-        protected IMvxBindingContext BindingContext { get; }
-
-        protected FragmentManager FragmentManager { get; }
-
         public Func<int, string> GetTitleFunc { get; set; }
-
-        public Func<int, IMvxViewModel, Fragment> FragmentCreator { get; set; }
-
-        public Func<int, object, int> TemplateSelector { get; set; }
-
-        public Action<ICustomMvxFragment> TuneFragment { get; set; }
 
         public override int Count => _count;
 
@@ -50,29 +33,12 @@ namespace Meldabex.Droid.Phone.Base.Controls.BindableViewPager
         }
 
         public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
-        {
-            var viewModel = BindingContext?.DataContext as IMvxViewModel;
-            var fragment = FragmentCreator?.Invoke(position, viewModel)
-                ?? new MvxViewPagerFragment(TemplateSelector?.Invoke(position, viewModel) ?? -1);
-            if (fragment is IMvxFragmentView fragmentView)
-                fragmentView.ViewModel = viewModel;
-
-            FragmentManager?.BeginTransaction()
-                .Add(container?.Id ?? -1, fragment, $"{GetType().Name}:{container?.Id}:{position}")
-                .CommitNow();
-
-            if (fragment is ICustomMvxFragment customFragment)
-                TuneFragment?.Invoke(customFragment);
-
-            return fragment;
-        }
+            => AddPage(container, position, BindingContext?.DataContext as IMvxViewModel, -1);
 
         public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object)
         {
-            if (@object is Fragment fragment && fragment.FragmentManager != null)
-                fragment.FragmentManager.BeginTransaction().Remove(fragment).CommitNow();
+            if (@object is Fragment fragment)
+                RemoveFragment(fragment);
         }
-
-        public override bool IsViewFromObject(View view, Java.Lang.Object @object) => (@object as Fragment)?.View == view;
     }
 }

@@ -1,8 +1,5 @@
-using System;
 using Android.Views;
-using Android.Widget;
-using MvvmCross.DroidX.RecyclerView;
-using MvvmCross.Platforms.Android.Binding;
+using MvvmCross.DroidX.RecyclerView.ItemTemplates;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using Meldabex.API.Models;
 using Meldabex.Core.ViewModels.Frames;
@@ -12,11 +9,7 @@ using Meldabex.Core.ViewModels.Matches.Match.Items.Live.Items;
 using Meldabex.Core.ViewModels.Matches.Match.Items.Live.Items.Composition;
 using Meldabex.Core.ViewModels.Matches.Match.Items.Live.Items.News;
 using Meldabex.Core.ViewModels.Matches.Match.Sections.Info.Items;
-using Meldabex.Droid.Phone.Adapters;
 using Meldabex.Droid.Phone.Adapters.TemplateSelectors;
-using Meldabex.Droid.Phone.Adapters.ViewHolders;
-using Meldabex.Droid.Phone.Converters;
-using Meldabex.Droid.Phone.Views.Matches.Match;
 using Meldabex.Droid.Phone.Views.ViewHolders.Match.LiveTab;
 
 namespace Meldabex.Droid.Phone.Views.ViewHolders.Match
@@ -25,41 +18,21 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Match
     /// Content of the Live tab: the tab's blocks (news, text commentary, line-ups, standings,
     /// statistics, banners) in one list; a tap on a row goes to the tab's SelectionChangedCommand.
     /// </summary>
-    public class MatchLiveTabViewHolder : CardViewHolder<MatchLiveTabViewModel>, IMatchBottomTab
+    public class MatchLiveTabViewHolder : MatchItemsTabViewHolder<MatchLiveTabViewModel>
     {
-        private MvxRecyclerView contentRecyclerView;
-        private TextView noInformationTextView;
-
         public MatchLiveTabViewHolder(View view, IMvxAndroidBindingContext context) : base(view, context)
         {
         }
 
-        public Func<bool> CanScroll { get; set; }
-
-        protected override void DoInit(View view)
-        {
-            base.DoInit(view);
-
-            contentRecyclerView = view.FindViewById<MvxRecyclerView>(Resource.Id.contentRecyclerView);
-            noInformationTextView = view.FindViewById<TextView>(Resource.Id.noInformationTextView);
-
-            contentRecyclerView.Adapter = new RecycleViewBindableAdapter((IMvxAndroidBindingContext)BindingContext);
-            contentRecyclerView.ItemTemplateSelector = new LiveTabTemplateSelector();
-        }
+        protected override IMvxTemplateSelector CreateItemTemplateSelector() => new LiveTabTemplateSelector();
 
         protected override void BindData()
         {
+            base.BindData();
+
             using var set = CreateBindingSet();
 
-            set.Bind(contentRecyclerView).For(v => v.ItemsSource).To(vm => vm.Items);
-            set.Bind(contentRecyclerView).For(v => v.ItemClick).To(vm => vm.SelectionChangedCommand);
-            // The "no information" text shows while the tab has no blocks.
-            set.Bind(noInformationTextView).For(v => v.BindVisible()).To(vm => vm.IsAvailableItems).WithConversion<InvertedBoolValueConverter>();
-        }
-
-        public void ScrollToTop()
-        {
-            contentRecyclerView.ScrollToPosition(0);
+            set.Bind(ContentRecyclerView).For(v => v.ItemClick).To(vm => vm.SelectionChangedCommand);
         }
 
         /// <summary>

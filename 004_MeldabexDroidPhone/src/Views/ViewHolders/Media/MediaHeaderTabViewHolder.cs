@@ -1,44 +1,20 @@
-using Android.Graphics;
+using System;
+using System.Linq.Expressions;
 using Android.Views;
-using Android.Widget;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using Meldabex.Core.ViewModels.Media.Abstract;
-using Meldabex.Droid.Phone.Adapters.ViewHolders;
-using Meldabex.Droid.Phone.Base.Controls.SlidingTabs;
-using Meldabex.Droid.Phone.Extensions;
 
 namespace Meldabex.Droid.Phone.Views.ViewHolders.Media
 {
     /// <summary>
-    /// Title of one media tab (news, video, podcasts). The sliding tabs control calls UpdateUI
-    /// whenever the selection changes.
+    /// Title of one media tab (news, video, podcasts).
     /// </summary>
-    public class MediaHeaderTabViewHolder : CardViewHolder<BaseMediaTabViewModel>, IHeaderTabViewHolder
+    public class MediaHeaderTabViewHolder : TitleTabViewHolder<BaseMediaTabViewModel>
     {
-        private TextView titleTextView;
-
         public MediaHeaderTabViewHolder(View view, IMvxAndroidBindingContext context) : base(view, context)
         {
         }
 
-        public void UpdateUI(bool isSelected)
-        {
-            // A tab that is not selected is dimmed to 40%, as the line-up tab titles are.
-            titleTextView.SetTextColor(isSelected ? Color.Black : Color.Black.WithAlpha(0.4f));
-        }
-
-        protected override void DoInit(View view)
-        {
-            base.DoInit(view);
-
-            titleTextView = view.FindViewById<TextView>(Resource.Id.titleTextView);
-        }
-
-        protected override void BindData()
-        {
-            using var set = CreateBindingSet();
-
-            set.Bind(titleTextView).For(v => v.Text).To(vm => vm.Title);
-        }
+        protected override Expression<Func<BaseMediaTabViewModel, string>> Title => vm => vm.Title;
     }
 }
