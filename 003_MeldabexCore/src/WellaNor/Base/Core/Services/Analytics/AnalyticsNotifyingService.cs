@@ -16,23 +16,28 @@ namespace WellaNor.Base.Core.Services.Analytics
     {
         public void NotifyApp(AppState state, Dictionary<string, string> data = null)
         {
-            Publish(new AppAnalyticsMessage(this, state, data), $"app {state}");
+            Publish(new AppAnalyticsMessage(this, state, Data(data)), $"app {state}");
         }
 
         public void NotifyScreen(string screenName, ScreenState state, Dictionary<string, string> data = null)
         {
-            Publish(new ScreenAnalyticsMessage(this, screenName, state, data), $"screen {screenName} {state}");
+            Publish(new ScreenAnalyticsMessage(this, screenName, state, Data(data)), $"screen {screenName} {state}");
         }
 
         public void NotifyEventIsHandled(string category, string action, string label = null, object model = null, Dictionary<string, string> data = null)
         {
-            Publish(new EventAnalyticsMessage(this, category, action, label, model, data), $"event {category} {action} {label}");
+            Publish(new EventAnalyticsMessage(this, category, action, label, model, Data(data)), $"event {category} {action} {label}");
         }
 
         public void NotifyExceptionHandled(string message, string stackTrace, bool isFatal, Dictionary<string, string> data = null)
         {
-            Publish(new ExceptionAnalyticsMessage(this, message, stackTrace, isFatal, data), $"exception {message} fatal={isFatal}");
+            Publish(new ExceptionAnalyticsMessage(this, message, stackTrace, isFatal, Data(data)), $"exception {message} fatal={isFatal}");
         }
+
+        /// <summary>
+        /// The subscribers copy a message's data, so a notification without data carries an empty one.
+        /// </summary>
+        private static Dictionary<string, string> Data(Dictionary<string, string> data) => data ?? new Dictionary<string, string>();
 
         private static void Publish(BaseAnalyticsMessage message, string logLine)
         {
