@@ -10,7 +10,7 @@ using Android.Util;
 
 namespace Android.Util
 {
-    /// <summary>The attributes a layout file gives a view; no layout files are read here, so views get none.</summary>
+    /// <summary>The attributes a layout file gives a view; inflated views get none (null).</summary>
     public partial interface IAttributeSet : IJavaObject
     {
     }

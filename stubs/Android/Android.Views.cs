@@ -164,8 +164,8 @@ namespace Android.Views
     }
 
     /// <summary>
-    /// Builds a layout's views. No layout files are read here: the layout becomes one empty
-    /// group that remembers its layout id (LayoutResourceId) and holds what the code adds.
+    /// Builds a layout's views from the app's layout file (see LayoutFiles); a layout without a
+    /// file becomes one empty group that remembers its layout id (LayoutResourceId).
     /// </summary>
     public partial class LayoutInflater : Java.Lang.Object
     {
@@ -178,6 +178,9 @@ namespace Android.Views
 
         public virtual View Inflate(int resource, ViewGroup root)
         {
+            var inflated = LayoutFiles.Inflate(Context, resource, root);
+            if (inflated != null)
+                return inflated;
             var view = new InflatedLayout(Context, resource);
             root?.AddView(view);
             return view;
