@@ -70,6 +70,9 @@ public sealed class AppHarness : IAsyncDisposable
         return await Shown<T>();
     }
 
+    /// <summary>What the app asked of the device, of one kind (alert, browser, share, ...).</summary>
+    public static string[] Logged(string kind) => DeviceLog.Entries.Where(e => e.Kind == kind).Select(e => e.Text).ToArray();
+
     /// <summary>Waits until the condition holds (at most five seconds).</summary>
     public static async Task Until(Func<bool> condition)
     {

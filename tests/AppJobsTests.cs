@@ -31,7 +31,7 @@ public class AppJobsTests
     {
         await using var app = await AppHarness.Start();
         await MenuRoute.Next<QuizViewModel>(app, () => Follow("quiz://id=9"));
-        Assert.Equal(new[] { GlobalResources.FailToLoadData }, MenuRoute.Logged("alert"));
+        Assert.Equal(new[] { GlobalResources.FailToLoadData }, AppHarness.Logged("alert"));
 
         var quiz = await MenuRoute.Next<QuizViewModel>(app, () => Follow("quiz://id=1"));
         await AppHarness.Until(() => quiz.Pages.Count == 3);

@@ -72,9 +72,6 @@ internal static class FeedSteps
         Assert.True(await Mvx.IoCProvider.Resolve<ISessionService>().StartByToken(token, CancellationToken.None));
     }
 
-    public static string[] Logged(string kind) =>
-        DeviceLog.Entries.Where(e => e.Kind == kind).Select(e => e.Text).ToArray();
-
     public static async Task<JToken> Get(AppHarness app, string path) =>
         JToken.Parse(await Http.GetStringAsync(app.Server.Url + path));
 
@@ -149,13 +146,13 @@ public class MainJobsTests
         await FeedSteps.Opens<QuizViewModel>(app, () => main.BannerSelectionCommand.Execute(main.BannerItems[0]));
         await FeedSteps.Opens<MatchViewModel>(app, () => main.BannerSelectionCommand.Execute(main.BannerItems[1]));
         main.BannerSelectionCommand.Execute(main.BannerItems[2]);
-        Assert.Equal(new[] { "https://www.shop.club.example/winter/" }, FeedSteps.Logged("browser"));
+        Assert.Equal(new[] { "https://www.shop.club.example/winter/" }, AppHarness.Logged("browser"));
 
         var shown = app.Presenter.Shown.Count;
         main.BannerSelectionCommand.Execute(main.BannerItems[3]);
         await Task.Delay(300);
         Assert.Equal(shown, app.Presenter.Shown.Count);
-        Assert.Single(FeedSteps.Logged("browser"));
+        Assert.Single(AppHarness.Logged("browser"));
     }
 
     [Fact]
@@ -193,7 +190,7 @@ public class MainJobsTests
         Assert.True(noVoteLink.IsBestPlayerVisible);
         await ended.VoteForBestPlayerCommand.ExecuteAsync();
         await noVoteLink.VoteForBestPlayerCommand.ExecuteAsync();
-        Assert.Equal(new[] { "https://club.example/vote/501/" }, FeedSteps.Logged("browser"));
+        Assert.Equal(new[] { "https://club.example/vote/501/" }, AppHarness.Logged("browser"));
     }
 
     [Fact]
@@ -255,7 +252,7 @@ public class MainJobsTests
         var shown = app.Presenter.Shown.Count;
         await frame.SelectionChangedCmd.ExecuteAsync(frame.Items.Single(p => p.Model.Id == "999"));
         Assert.Equal(shown, app.Presenter.Shown.Count);
-        Assert.Empty(FeedSteps.Logged("alert"));
+        Assert.Empty(AppHarness.Logged("alert"));
 
         await FeedSteps.Opens<TeamViewModel>(app, () => frame.AllStatsCmd.Execute());
     }

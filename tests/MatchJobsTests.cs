@@ -211,7 +211,7 @@ public class MatchJobsTests
 
     private static async Task<MatchesViewModel> Matches(AppHarness app)
     {
-        var matches = await Part22Routes.Tab<MatchesViewModel>(app, TabType.Matches);
+        var matches = await FeedSteps.Tab<MatchesViewModel>(app, TabType.Matches);
         await AppHarness.Until(() => matches.Items.Count > 0 && !matches.Loading);
         return matches;
     }
@@ -227,17 +227,5 @@ public class MatchJobsTests
         var match = await app.Shown<MatchViewModel>();
         await AppHarness.Until(() => match.DataLoaded);
         return match;
-    }
-}
-
-/// <summary>Routes from the start screen shared by the tests of jobs 22 to 40.</summary>
-internal static class Part22Routes
-{
-    /// <summary>Taps a tab of the bottom bar (the host activity's view model) and returns the loaded tab screen.</summary>
-    public static async Task<T> Tab<T>(AppHarness app, TabType type) where T : class, IMvxViewModel
-    {
-        var bar = await app.Navigate<TabBarViewModel>();
-        bar.SelectionChangedCmd.Execute(bar.Items.Single(i => i.Type == type));
-        return await app.Shown<T>();
     }
 }

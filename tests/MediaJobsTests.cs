@@ -73,7 +73,7 @@ public class MediaJobsTests
         Assert.Equal(3, gallery.Items.Count);
         Assert.Equal(new[] { "Meldabex", "Tickets" }, gallery.Tags.Select(t => t.Name));
         gallery.SelectionTagChangedCommand.Execute(gallery.Tags[1]);
-        Assert.Equal(new[] { "https://tickets.club.example/" }, FeedSteps.Logged("browser"));
+        Assert.Equal(new[] { "https://tickets.club.example/" }, AppHarness.Logged("browser"));
         await FeedSteps.Opens<MatchesViewModel>(app, () => gallery.SelectionTagChangedCommand.Execute(gallery.Tags[0]));
 
         await FeedSteps.SignIn(app);
@@ -102,7 +102,7 @@ public class MediaJobsTests
         Assert.Equal($"3 {GlobalResources.Of} 3", viewer.Title);
 
         viewer.ShareCommand.Execute(null);
-        Assert.EndsWith("Meldabex 2-1 Riverside United. | https://club.example/media/102/", Assert.Single(FeedSteps.Logged("share")));
+        Assert.EndsWith("Meldabex 2-1 Riverside United. | https://club.example/media/102/", Assert.Single(AppHarness.Logged("share")));
         viewer.CloseCommand.Execute(null);
         await AppHarness.Until(() => app.Presenter.Closed.Contains(viewer));
         Assert.Contains(viewer, app.Presenter.Closed);

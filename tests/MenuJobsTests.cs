@@ -62,6 +62,7 @@ internal static class MenuRoute
     }
 
     /// <summary>Starts the session with the stored token, as the app does for a returning user.</summary>
+
     public static Task SignIn() => Mvx.IoCProvider.Resolve<ISessionService>().StartByToken(Token, CancellationToken.None);
 
     public static async Task<JToken> Stored(AppHarness app, string path)
@@ -77,7 +78,6 @@ internal static class MenuRoute
         (await http.PostAsync(app.Server.Url + path, body)).EnsureSuccessStatusCode();
     }
 
-    public static string[] Logged(string kind) => DeviceLog.Entries.Where(e => e.Kind == kind).Select(e => e.Text).ToArray();
 }
 
 public class MenuJobsTests
@@ -136,8 +136,8 @@ public class MenuJobsTests
 
         menu.SelectionChangedCommand.Execute(MenuRoute.Row(menu, MenuItemType.Winline));
 
-        await AppHarness.Until(() => MenuRoute.Logged("browser").Any());
-        Assert.Equal(new[] { "https://club.example/winline_app/" }, MenuRoute.Logged("browser"));
+        await AppHarness.Until(() => AppHarness.Logged("browser").Any());
+        Assert.Equal(new[] { "https://club.example/winline_app/" }, AppHarness.Logged("browser"));
         Assert.Equal(shown, app.Presenter.Shown.Count);
     }
 
@@ -191,7 +191,7 @@ public class MenuJobsTests
         var food = await MenuRoute.Next<StadiumServicesViewModel>(app, () => deeplinks.NavigateTo("stadium_services://type=SeatServe"));
         await AppHarness.Until(() => food.Url != null);
 
-        Assert.Single(MenuRoute.Logged("prompt"));
+        Assert.Single(AppHarness.Logged("prompt"));
         Assert.Equal("+7 900 555 00 00", (string)(await MenuRoute.Stored(app, "user/data"))["Phone"]);
         Assert.Equal("https://stadium-food.example/app/#/login/seatserve-3b9f7d21?lang=", food.Url);
 
@@ -213,15 +213,15 @@ public class MenuJobsTests
 
         Acr.UserDialogs.UserDialogs.ConfirmAnswer = false;
         onMatch.PhotoCommand.Execute();
-        await AppHarness.Until(() => MenuRoute.Logged("confirm").Any());
-        Assert.Empty(MenuRoute.Logged("photo"));
+        await AppHarness.Until(() => AppHarness.Logged("confirm").Any());
+        Assert.Empty(AppHarness.Logged("photo"));
         Acr.UserDialogs.UserDialogs.ConfirmAnswer = true;
         onMatch.PhotoCommand.Execute();
-        await AppHarness.Until(() => MenuRoute.Logged("photo").Any());
+        await AppHarness.Until(() => AppHarness.Logged("photo").Any());
         onMatch.CheckInCommand.Execute();
 
-        Assert.Equal(2, MenuRoute.Logged("confirm").Length);
-        Assert.Empty(MenuRoute.Logged("share"));
-        Assert.Equal(new[] { "https://hello.club.example/how-to-get/", "https://www.swarmapp.com/" }, MenuRoute.Logged("browser"));
+        Assert.Equal(2, AppHarness.Logged("confirm").Length);
+        Assert.Empty(AppHarness.Logged("share"));
+        Assert.Equal(new[] { "https://hello.club.example/how-to-get/", "https://www.swarmapp.com/" }, AppHarness.Logged("browser"));
     }
 }

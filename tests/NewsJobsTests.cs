@@ -92,8 +92,8 @@ public class NewsJobsTests
 
         pages.PageChangedCommand.Execute(0);
         pages.ShareCommand.Execute(null);
-        await AppHarness.Until(() => FeedSteps.Logged("share").Length == 1);
-        Assert.EndsWith("Okafor named player of the month | https://club.example/news/1/", Assert.Single(FeedSteps.Logged("share")));
+        await AppHarness.Until(() => AppHarness.Logged("share").Length == 1);
+        Assert.EndsWith("Okafor named player of the month | https://club.example/news/1/", Assert.Single(AppHarness.Logged("share")));
 
         var linked = await FeedSteps.Opens<NewsContentPageViewModel>(app,
             () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("news://id=4"));
@@ -110,10 +110,10 @@ public class NewsJobsTests
 
         page.Comment = "";
         page.SendCommentCommand.Execute(null);
-        Assert.Empty(FeedSteps.Logged("alert"));
+        Assert.Empty(AppHarness.Logged("alert"));
         page.Comment = "Great news";
         page.SendCommentCommand.Execute(null);
-        Assert.Equal(new[] { GlobalResources.NeedAuth }, FeedSteps.Logged("alert"));
+        Assert.Equal(new[] { GlobalResources.NeedAuth }, AppHarness.Logged("alert"));
         page.Comment = new string('a', 600);
         Assert.Equal(500, page.Comment.Length);
 
@@ -164,7 +164,7 @@ public class NewsJobsTests
         await AppHarness.Until(() => profile.Items.Count > 0);
         Assert.Equal(("alex_fan", "35", "41", "6"), (profile.Nickname, profile.Rating, profile.Upvotes, profile.Downvotes));
         profile.SocialSelectionChangedCommand.Execute(profile.SocialLinks[0]);
-        Assert.Equal(new[] { "https://twitter.example/alex_fan" }, FeedSteps.Logged("browser"));
+        Assert.Equal(new[] { "https://twitter.example/alex_fan" }, AppHarness.Logged("browser"));
         var match = await FeedSteps.Opens<MatchViewModel>(app, () => profile.SelectionChangedCommand.Execute(profile.Items[1]));
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("WES", match.InfoSection.OnTheRoadTeam.Name);

@@ -23,7 +23,7 @@ public class NotificationJobsTests
 
         var missing = await OpenNotification(app, "99");
         missing.CopyLinkCommand.Execute();
-        Assert.Empty(MenuRoute.Logged("clipboard"));
+        Assert.Empty(AppHarness.Logged("clipboard"));
 
         var titles = new List<string>();
         foreach (var id in new[] { "1", "2" })
@@ -38,8 +38,8 @@ public class NotificationJobsTests
 
         Assert.Equal(new[] { "Tickets for Meldabex v Eastbrook are on sale", "The winter collection is here" }, titles);
         var links = new[] { "https://tickets.club.example/match/503/", "https://www.shop.club.example/winter/" };
-        Assert.Equal(links, MenuRoute.Logged("clipboard"));
-        Assert.Equal(links, MenuRoute.Logged("browser"));
+        Assert.Equal(links, AppHarness.Logged("clipboard"));
+        Assert.Equal(links, AppHarness.Logged("browser"));
     }
 
     [Fact]

@@ -150,7 +150,7 @@ public class PodcastJobsTests
     private static async Task<MediaPodcastsTabViewModel> PodcastsTab(AppHarness app)
     {
         AppSettings.SettingsCulture = new CultureInfo("ru-RU");
-        var media = await Part22Routes.Tab<MediaViewModel>(app, TabType.Media);
+        var media = await FeedSteps.Tab<MediaViewModel>(app, TabType.Media);
         var tab = media.Tabs.OfType<MediaPodcastsTabViewModel>().Single();
         media.SelectedIndex = media.Tabs.IndexOf(tab);
         await AppHarness.Until(() => !tab.Loading && tab.Filter.SelectedItem != null);

@@ -29,7 +29,7 @@ public class TeamJobsTests
     public async Task Job36_tables_show_standings_and_schedule_by_team_season_and_tournament()
     {
         await using var app = await AppHarness.Start();
-        var tables = await Part22Routes.Tab<TablesViewModel>(app, TabType.Tables);
+        var tables = await FeedSteps.Tab<TablesViewModel>(app, TabType.Tables);
         await AppHarness.Until(() => tables.SelectedItem?.Items.Count > 0);
         Assert.Equal(new[] { "Premier League", "National Cup" }, tables.Items.Select(t => t.Tab));
         var standings = tables.SelectedItem.Items.OfType<TTTeamGroupItemVm>().Single();
@@ -144,7 +144,7 @@ public class TeamJobsTests
     /// <summary>Menu tab → Club → Team, loaded.</summary>
     private static async Task<TeamViewModel> OpenTeam(AppHarness app)
     {
-        var menu = await Part22Routes.Tab<MenuViewModel>(app, TabType.Menu);
+        var menu = await FeedSteps.Tab<MenuViewModel>(app, TabType.Menu);
         await AppHarness.Until(() => menu.Items?.Any(g => g.Items?.Any(i => i.Type == MenuItemType.Team) == true) == true);
         menu.SelectionChangedCommand.Execute(menu.Items.SelectMany(g => g.Items).First(i => i.Type == MenuItemType.Team));
         var team = await app.Shown<TeamViewModel>();
