@@ -116,10 +116,11 @@ public class AppJobsTests
 
         settings.NotificationItems[0].Enabled = false;
         settings.NotificationItems[2].Enabled = true;
-        await AppHarness.Until(() => !settings.Loading);
-
-        var stored = await MenuRoute.Stored(app, "v2/notifications/events");
-        Assert.Equal(new[] { false, true, true }, stored.Select(e => (bool)e["Enabled"]));
+        // Each toggle saves the list in the background: wait until the server holds both.
+        bool[] stored = null;
+        for (var i = 0; i < 100 && !(stored?.SequenceEqual(new[] { false, true, true }) ?? false); i++, await Task.Delay(50))
+            stored = (await MenuRoute.Stored(app, "v2/notifications/events")).Select(e => (bool)e["Enabled"]).ToArray();
+        Assert.Equal(new[] { false, true, true }, stored);
 
         settings.NotificationEnabled = false;
         Assert.Empty(settings.NotificationItems);
