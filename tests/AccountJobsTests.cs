@@ -36,7 +36,7 @@ public class AccountJobsTests
 
         await MenuRoute.Store(app, "ott", new { ott = "" });
         var again = await MenuRoute.Next<CabinetV2ViewModel>(app, () => menu.AuthCommand.Execute(null));
-        await AppHarness.Until(() => app.Presenter.Closed.Contains(again));
+        await AppHarness.Until(() => app.Screens.Closed.Contains(again));
         Assert.Null(again.Url);
         Assert.False(Alive);
     }
@@ -124,14 +124,14 @@ public class AccountJobsTests
         var denied = await MenuRoute.Next<AuthV2ViewModel>(app, () => menu.AuthCommand.Execute(null));
         var refusal = new Uri(ApiSettings.RedirectUrl + "?error=access_denied");
         denied.CabinetAccess(refusal, denied.CabinetAccess(refusal));
-        Assert.Contains(denied, app.Presenter.Closed);
+        Assert.Contains(denied, app.Screens.Closed);
 
         var auth = await MenuRoute.Next<AuthV2ViewModel>(app, () => menu.AuthCommand.Execute(null));
         Assert.StartsWith(ApiSettings.PassHost + "/auth?response_type=code&client_id=", auth.Url);
         Assert.Equal(StopLoadingType.Unknown, auth.CabinetAccess(new Uri(auth.Url)));
         var redirect = new Uri(ApiSettings.RedirectUrl + "?code=c0de-42");
         auth.CabinetAccess(redirect, auth.CabinetAccess(redirect));
-        await AppHarness.Until(() => app.Presenter.Closed.Contains(auth));
+        await AppHarness.Until(() => app.Screens.Closed.Contains(auth));
 
         var exchange = await MenuRoute.Stored(app, "token");
         Assert.Equal(("authorization_code", "c0de-42"), ((string)exchange["grant_type"], (string)exchange["code"]));

@@ -1,12 +1,16 @@
-using DeviceServices;
+using Android.Content;
 using Android.Runtime;
+using AndroidX.Fragment.App;
+using DeviceServices;
 using Meldabex.API.Services.ApiCache;
 using Meldabex.Core;
 using Meldabex.Core.ViewModels;
+using Meldabex.Core.ViewModels.TabBar;
 using Meldabex.Droid.Phone;
 using Meldabex.Server;
 using MvvmCross;
-using MvvmCross.Presenters;
+using MvvmCross.Base;
+using MvvmCross.Platforms.Android.Views;
 using MvvmCross.ViewModels;
 using Newtonsoft.Json.Linq;
 
@@ -15,20 +19,43 @@ namespace Meldabex.Tests;
 /// <summary>
 /// Starts the program the way the example does: the backend stand-in on a free loopback port
 /// with the test's data (tests/data.json unless given), a fresh app data folder, Android's part
-/// (MainApplication and OnCreate, which run Setup and Core's App), a presenter of the test's, and
-/// the app start.
+/// (MainApplication and OnCreate, which run Setup and Core's App; MainActivity from the launcher
+/// intent), and the app start, shown by the app's own presenter in MainActivity. The screens are
+/// read from MainActivity's fragments. Disposing it fails the test when the presenter logged a
+/// failed commit, a fragment was shown without a view, or an exception went unhandled.
 /// </summary>
 public sealed class AppHarness : IAsyncDisposable
 {
-    private AppHarness(BackendServer server, TestPresenter presenter)
+    private static readonly List<string> Unobserved = new();
+
+    static AppHarness()
+    {
+        TaskScheduler.UnobservedTaskException += (sender, e) =>
+        {
+            lock (Unobserved)
+                Unobserved.Add(e.Exception.ToString());
+        };
+    }
+
+    private AppHarness(BackendServer server, MainActivity activity, Screens screens)
     {
         Server = server;
-        Presenter = presenter;
+        Activity = activity;
+        Screens = screens;
     }
 
     public BackendServer Server { get; }
 
-    public TestPresenter Presenter { get; }
+    public MainActivity Activity { get; }
+
+    /// <summary>The view models of the fragments shown in MainActivity and of those removed.</summary>
+    public Screens Screens { get; }
+
+    /// <summary>The view model of the screen on top: the last fragment in MainActivity's content frame.</summary>
+    public IMvxViewModel Top => (Activity.SupportFragmentManager.Fragments.LastOrDefault() as IMvxFragmentView)?.ViewModel;
+
+    /// <summary>The bottom tab bar: MainActivity's own view model.</summary>
+    public TabBarViewModel TabBar => Activity.ViewModel;
 
     public static JObject Data() => JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")));
 
@@ -41,25 +68,31 @@ public sealed class AppHarness : IAsyncDisposable
         Acr.UserDialogs.UserDialogs.ConfirmAnswer = true;
         Acr.UserDialogs.UserDialogs.PromptAnswer = null;
         DeviceLog.Clear();
+        MvxErrors.Clear();
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        lock (Unobserved)
+            Unobserved.Clear();
         AppSettings.HideOnboarding = onboardingDone;
 
         var application = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
         application.OnCreate();
-        var presenter = new TestPresenter();
-        Mvx.IoCProvider.RegisterSingleton<IMvxViewPresenter>(presenter);
+        application.StartActivity(new Intent(application, typeof(MainActivity)));
+        var activity = (MainActivity)Android.App.ActivityLauncher.Activities.Last();
+        var screens = new Screens(activity);
+        activity.SupportFragmentManager.RegisterFragmentLifecycleCallbacks(screens, true);
         await Mvx.IoCProvider.Resolve<IMvxAppStart>().StartAsync();
-        return new AppHarness(server, presenter);
+        return new AppHarness(server, activity, screens);
     }
 
     /// <summary>The last view model of type T shown, once it has loaded.</summary>
     public async Task<T> Shown<T>() where T : class, IMvxViewModel
     {
-        for (var i = 0; i < 100 && !Presenter.Shown.OfType<T>().Any(); i++)
-            await Task.Delay(50);
-        var viewModel = Presenter.Shown.OfType<T>().LastOrDefault()
+        await Until(() => Screens.Shown.OfType<T>().Any());
+        var viewModel = Screens.Shown.OfType<T>().LastOrDefault()
                         ?? throw new Xunit.Sdk.XunitException($"{typeof(T).Name} was not shown; shown: "
-                            + string.Join(", ", Presenter.Shown.Select(v => v.GetType().Name)));
-        await TestPresenter.Loaded(viewModel);
+                            + string.Join(", ", Screens.Shown.Select(v => v.GetType().Name)));
+        await Loaded(viewModel);
         return viewModel;
     }
 
@@ -80,52 +113,6 @@ public sealed class AppHarness : IAsyncDisposable
             await Task.Delay(50);
     }
 
-    public async ValueTask DisposeAsync() => await Server.DisposeAsync();
-}
-
-/// <summary>
-/// The test's screen: records each view model shown, closed or hinted, and tells it that it
-/// appears, as a view would.
-/// </summary>
-public sealed class TestPresenter : IMvxViewPresenter
-{
-    public List<IMvxViewModel> Shown { get; } = new();
-
-    public List<IMvxViewModel> Closed { get; } = new();
-
-    public List<MvxPresentationHint> Hints { get; } = new();
-
-    public Task<bool> Show(MvxViewModelRequest request)
-    {
-        var viewModel = ((MvxViewModelInstanceRequest)request).ViewModelInstance;
-        lock (Shown)
-            Shown.Add(viewModel);
-        if (viewModel is BasePageViewModel page)
-        {
-            page.ViewCreated();
-            page.ViewAppearing();
-            page.ViewAppeared();
-        }
-        else
-        {
-            viewModel.ViewAppearing();
-            viewModel.ViewAppeared();
-        }
-        return Task.FromResult(true);
-    }
-
-    public Task<bool> Close(IMvxViewModel viewModel)
-    {
-        Closed.Add(viewModel);
-        return Task.FromResult(true);
-    }
-
-    public Task<bool> ChangePresentation(MvxPresentationHint hint)
-    {
-        Hints.Add(hint);
-        return Task.FromResult(true);
-    }
-
     /// <summary>Waits (at most ten seconds) until the view model has initialised and stopped loading.</summary>
     public static async Task Loaded(IMvxViewModel viewModel)
     {
@@ -136,5 +123,87 @@ public sealed class TestPresenter : IMvxViewPresenter
         await Task.Delay(200);
         for (var i = 0; i < 200 && viewModel is BasePageViewModel { Loading: true }; i++)
             await Task.Delay(50);
+    }
+
+    public async ValueTask DisposeAsync()
+    {
+        await Task.Delay(100);
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        var failures = Screens.Failures
+            .Concat(DeviceLog.Entries.Where(e => e.Kind == "crash" || e.Text.Contains("CustomAndroidFragmentPresentor")).Select(e => e.ToString()))
+            .Concat(MvxErrors.Entries);
+        lock (Unobserved)
+            failures = failures.Concat(Unobserved).ToList();
+        MvxMainThread.Run(() => Activity.FinishAffinity());
+        await Server.DisposeAsync();
+        if (failures.Any())
+            throw new Xunit.Sdk.XunitException("The app failed while the test ran:\n" + string.Join("\n", failures));
+    }
+}
+
+/// <summary>
+/// Follows MainActivity's fragments (and their child fragments): the view model of each fragment
+/// shown, in order, and of each fragment removed. A fragment shown without a view is a failure.
+/// </summary>
+public sealed class Screens : FragmentManager.FragmentLifecycleCallbacks
+{
+    private readonly List<IMvxViewModel> _shown = new();
+    private readonly List<IMvxViewModel> _closed = new();
+    private readonly List<string> _failures = new();
+    private readonly HashSet<Fragment> _seen = new();
+
+    public Screens(MainActivity activity)
+    {
+        _shown.Add(activity.ViewModel);
+    }
+
+    public IReadOnlyList<IMvxViewModel> Shown
+    {
+        get
+        {
+            lock (_shown)
+                return _shown.ToArray();
+        }
+    }
+
+    public IReadOnlyList<IMvxViewModel> Closed
+    {
+        get
+        {
+            lock (_shown)
+                return _closed.ToArray();
+        }
+    }
+
+    public IReadOnlyList<string> Failures
+    {
+        get
+        {
+            lock (_shown)
+                return _failures.ToArray();
+        }
+    }
+
+    public override void OnFragmentResumed(FragmentManager fm, Fragment f)
+    {
+        lock (_shown)
+        {
+            if (!_seen.Add(f))
+                return;
+            if (f.View == null)
+                _failures.Add($"{f.GetType().Name} was shown without a view");
+            if (f is IMvxFragmentView { ViewModel: not null } view)
+                _shown.Add(view.ViewModel);
+        }
+    }
+
+    public override void OnFragmentDestroyed(FragmentManager fm, Fragment f)
+    {
+        lock (_shown)
+        {
+            if (f is IMvxFragmentView { ViewModel: not null } view)
+                _closed.Add(view.ViewModel);
+        }
     }
 }

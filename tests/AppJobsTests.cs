@@ -1,5 +1,5 @@
 using ConnectionBase.Services;
-using Meldabex.Core.Models.PresentationHints;
+using Meldabex.Core.ViewModels.Main;
 using Meldabex.Core.Resources.Global;
 using Meldabex.Core.Resources.Menu;
 using Meldabex.Core.Services;
@@ -52,7 +52,7 @@ public class AppJobsTests
         Assert.True(quiz.LastPage);
         text.Value = "More food stalls";
         quiz.NextOrSendCommand.Execute();
-        await AppHarness.Until(() => app.Presenter.Closed.Contains(quiz));
+        await AppHarness.Until(() => app.Screens.Closed.Contains(quiz));
 
         var sent = Assert.Single(await MenuRoute.Stored(app, "v2/quiz/1/answers"))["Answers"];
         Assert.Equal(("3", "The goalkeeper"), ((string)sent[0]["Values"][0]["Id"], (string)sent[0]["Values"][0]["Value"]));
@@ -97,11 +97,13 @@ public class AppJobsTests
         await ((MvxAsyncCommand<LangItemVm>)settings.LangChangedCommand).ExecuteAsync(settings.Languages[0]);
         var russian = MenuResources.Shop;
         await ((MvxAsyncCommand<LangItemVm>)settings.LangChangedCommand).ExecuteAsync(settings.Languages[0]);
-        Assert.Single(app.Presenter.Hints.OfType<ResetNavigationToMainPresentationHint>());
+        await AppHarness.Until(() => app.Top is MainViewModel);
+        Assert.IsType<MainViewModel>(app.Top);
         Assert.Equal("ru-RU", Mvx.IoCProvider.Resolve<IConnectionService>().Headers["Accept-Language"]);
 
         await ((MvxAsyncCommand<LangItemVm>)settings.LangChangedCommand).ExecuteAsync(settings.Languages[1]);
-        Assert.Equal(2, app.Presenter.Hints.OfType<ResetNavigationToMainPresentationHint>().Count());
+        await AppHarness.Until(() => app.Top is MainViewModel);
+        Assert.IsType<MainViewModel>(app.Top);
         Assert.NotEqual(english, russian);
         Assert.Equal(english, MenuResources.Shop);
     }
@@ -136,13 +138,13 @@ public class AppJobsTests
         Assert.Equal(("https://club.example/club/history/", "HISTORY"), (page.Url, page.ViewModelTitle));
 
         var guest = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Follow(cabinet));
-        Assert.Contains(guest, app.Presenter.Closed);
+        Assert.Contains(guest, app.Screens.Closed);
         Assert.Null(guest.Url);
 
         await MenuRoute.SignIn();
         var fan = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Follow(cabinet));
         Assert.StartsWith("https://profile.club.example/elk/settings?elk_token=ott-8c2e51f4a7b9&locale=en&", fan.Url);
-        Assert.DoesNotContain(fan, app.Presenter.Closed);
+        Assert.DoesNotContain(fan, app.Screens.Closed);
     }
 
     [Fact]

@@ -31,12 +31,12 @@ public class CoreRulesTests
         await AppHarness.Until(() => details.Title != null);
         Assert.Equal("The winter collection is here", details.Title);
 
-        var shown = app.Presenter.Shown.Count;
+        var shown = app.Screens.Shown.Count;
         foreach (var ignored in new[] { "tickets://id=1", "Notification://id=1", "", null })
             deeplinks.NavigateTo(ignored);
         await deeplinks.NavigateToAsync("unknown://id=1");
         await Task.Delay(200);
-        Assert.Equal(shown, app.Presenter.Shown.Count);
+        Assert.Equal(shown, app.Screens.Shown.Count);
 
         Assert.Throws<ArgumentOutOfRangeException>(() => deeplinks.NavigateTo("notification?id=1"));
         Assert.Throws<IndexOutOfRangeException>(() => deeplinks.NavigateTo("notification://id=1&read"));

@@ -54,14 +54,13 @@ internal static class FeedSteps
 
     public static int Count<T>(AppHarness app)
     {
-        lock (app.Presenter.Shown)
-            return app.Presenter.Shown.OfType<T>().Count();
+        return app.Screens.Shown.OfType<T>().Count();
     }
 
     /// <summary>Taps a tab of the bottom bar (the bar is the host activity's view model).</summary>
     public static async Task<T> Tab<T>(AppHarness app, TabType tab) where T : class, IMvxViewModel
     {
-        var bar = await app.Navigate<TabBarViewModel>();
+        var bar = app.TabBar;
         return await Opens<T>(app, () => bar.SelectionChangedCmd.Execute(bar.Items.Single(i => i.Type == tab)));
     }
 
@@ -148,10 +147,10 @@ public class MainJobsTests
         main.BannerSelectionCommand.Execute(main.BannerItems[2]);
         Assert.Equal(new[] { "https://www.shop.club.example/winter/" }, AppHarness.Logged("browser"));
 
-        var shown = app.Presenter.Shown.Count;
+        var shown = app.Screens.Shown.Count;
         main.BannerSelectionCommand.Execute(main.BannerItems[3]);
         await Task.Delay(300);
-        Assert.Equal(shown, app.Presenter.Shown.Count);
+        Assert.Equal(shown, app.Screens.Shown.Count);
         Assert.Single(AppHarness.Logged("browser"));
     }
 
@@ -204,11 +203,11 @@ public class MainJobsTests
         Assert.Equal("https://club.example/club/calendar/broadcasts/", web.Url);
         Assert.Equal("BROADCASTS", web.ViewModelTitle);
 
-        var shown = app.Presenter.Shown.Count;
+        var shown = app.Screens.Shown.Count;
         Assert.False(upcoming[1].TranslationsAvailable);
         upcoming[1].TvBroadcastCommand.Execute();
         await Task.Delay(300);
-        Assert.Equal(shown, app.Presenter.Shown.Count);
+        Assert.Equal(shown, app.Screens.Shown.Count);
     }
 
     [Fact]
@@ -249,9 +248,9 @@ public class MainJobsTests
         Assert.Equal("302", person.Model.Id);
 
         frame.CategorySelectionChangedCmd.Execute(frame.CategoryItems[0]);
-        var shown = app.Presenter.Shown.Count;
+        var shown = app.Screens.Shown.Count;
         await frame.SelectionChangedCmd.ExecuteAsync(frame.Items.Single(p => p.Model.Id == "999"));
-        Assert.Equal(shown, app.Presenter.Shown.Count);
+        Assert.Equal(shown, app.Screens.Shown.Count);
         Assert.Empty(AppHarness.Logged("alert"));
 
         await FeedSteps.Opens<TeamViewModel>(app, () => frame.AllStatsCmd.Execute());

@@ -83,7 +83,7 @@ public class MatchJobsTests
         rows["504"].TvBroadcastCommand.Execute();
         rows["503"].TvBroadcastCommand.Execute();
         await app.Shown<WebWithHeaderViewModel>();
-        Assert.Single(app.Presenter.Shown.OfType<WebWithHeaderViewModel>());
+        Assert.Single(app.Screens.Shown.OfType<WebWithHeaderViewModel>());
 
         rows["501"].VideoReviewCommand.Execute();
         await app.Shown<VideoNewsContentViewModel>();
@@ -105,7 +105,7 @@ public class MatchJobsTests
             match.ShareCommand.Execute();
             Assert.Contains($"/matches/{id}.html", DeviceLog.Entries.Last(e => e.Kind == "share").Text);
         }
-        var finished = app.Presenter.Shown.OfType<MatchViewModel>().First();
+        var finished = app.Screens.Shown.OfType<MatchViewModel>().First();
         Assert.Equal(new[] { "18'", "64'", "77'" }, finished.InfoSection.Events.Select(e => e.Minute));
 
         await finished.ReloadCommand.ExecuteAsync();
@@ -137,7 +137,7 @@ public class MatchJobsTests
         theirs.ShowCommand.Execute(null);
         ours.ShowCommand.Execute(null);
         var person = await app.Shown<PersonViewModel>();
-        Assert.Single(app.Presenter.Shown.OfType<PersonViewModel>());
+        Assert.Single(app.Screens.Shown.OfType<PersonViewModel>());
         Assert.Equal(ours.Name.ToUpperInvariant(), person.PersonName);
     }
 
@@ -188,7 +188,7 @@ public class MatchJobsTests
 
         card.ShowDetailsCommand.Execute();
         var match = await app.Shown<MatchViewModel>();
-        Assert.Contains(card, app.Presenter.Closed);
+        Assert.Contains(card, app.Screens.Closed);
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("RIV", match.InfoSection.OnTheRoadTeam.Name);
     }
@@ -221,9 +221,9 @@ public class MatchJobsTests
     /// <summary>Opens the match center by its deeplink and waits until it has loaded.</summary>
     private static async Task<MatchViewModel> OpenMatch(AppHarness app, string id)
     {
-        var before = app.Presenter.Shown.OfType<MatchViewModel>().Count();
+        var before = app.Screens.Shown.OfType<MatchViewModel>().Count();
         Deeplinks().NavigateTo($"match://id={id}");
-        await AppHarness.Until(() => app.Presenter.Shown.OfType<MatchViewModel>().Count() > before);
+        await AppHarness.Until(() => app.Screens.Shown.OfType<MatchViewModel>().Count() > before);
         var match = await app.Shown<MatchViewModel>();
         await AppHarness.Until(() => match.DataLoaded);
         return match;

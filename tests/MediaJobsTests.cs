@@ -104,8 +104,8 @@ public class MediaJobsTests
         viewer.ShareCommand.Execute(null);
         Assert.EndsWith("Meldabex 2-1 Riverside United. | https://club.example/media/102/", Assert.Single(AppHarness.Logged("share")));
         viewer.CloseCommand.Execute(null);
-        await AppHarness.Until(() => app.Presenter.Closed.Contains(viewer));
-        Assert.Contains(viewer, app.Presenter.Closed);
+        await AppHarness.Until(() => app.Screens.Closed.Contains(viewer));
+        Assert.Contains(viewer, app.Screens.Closed);
 
         viewer = await FeedSteps.Opens<PhotoViewerViewModel>(app, () => gallery.SelectionChangedCommand.Execute(gallery.Items[0]));
         Assert.Equal($"1 {GlobalResources.Of} 3", viewer.Title);

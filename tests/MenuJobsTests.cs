@@ -33,7 +33,7 @@ internal static class MenuRoute
     /// <summary>Taps the Menu tab and waits until its rows are built.</summary>
     public static async Task<MenuViewModel> OpenMenu(AppHarness app)
     {
-        var tabBar = Mvx.IoCProvider.IoCConstruct<TabBarViewModel>();
+        var tabBar = app.TabBar;
         var menu = await Next<MenuViewModel>(app, () => tabBar.SelectionChangedCmd.Execute(tabBar.Items.Single(t => t.Type == TabType.Menu)));
         await AppHarness.Until(() => Row(menu, MenuItemType.Settings) != null);
         return menu;
@@ -57,8 +57,7 @@ internal static class MenuRoute
 
     public static int Count<T>(AppHarness app)
     {
-        lock (app.Presenter.Shown)
-            return app.Presenter.Shown.OfType<T>().Count();
+        return app.Screens.Shown.OfType<T>().Count();
     }
 
     /// <summary>Starts the session with the stored token, as the app does for a returning user.</summary>
@@ -132,13 +131,13 @@ public class MenuJobsTests
     {
         await using var app = await AppHarness.Start();
         var menu = await MenuRoute.OpenMenu(app);
-        var shown = app.Presenter.Shown.Count;
+        var shown = app.Screens.Shown.Count;
 
         menu.SelectionChangedCommand.Execute(MenuRoute.Row(menu, MenuItemType.Winline));
 
         await AppHarness.Until(() => AppHarness.Logged("browser").Any());
         Assert.Equal(new[] { "https://club.example/winline_app/" }, AppHarness.Logged("browser"));
-        Assert.Equal(shown, app.Presenter.Shown.Count);
+        Assert.Equal(shown, app.Screens.Shown.Count);
     }
 
     [Fact]

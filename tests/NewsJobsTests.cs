@@ -155,10 +155,10 @@ public class NewsJobsTests
         var page = await OpenArticle(app, "Okafor named player of the month");
         await AppHarness.Until(() => page.CommentsItems.Count == 2);
 
-        var shown = app.Presenter.Shown.Count;
+        var shown = app.Screens.Shown.Count;
         page.CommentsItems[0].TryShowProfileCommand.Execute("");
         await Task.Delay(300);
-        Assert.Equal(shown, app.Presenter.Shown.Count);
+        Assert.Equal(shown, app.Screens.Shown.Count);
 
         var profile = await FeedSteps.Opens<ProfileViewModel>(app, () => page.CommentsItems[0].ShowProfileCommand.Execute(null));
         await AppHarness.Until(() => profile.Items.Count > 0);

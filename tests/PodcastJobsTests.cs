@@ -51,7 +51,7 @@ public class PodcastJobsTests
         newEpisodes.Items[0].ShowCommand.Execute(null);
         var episode = await app.Shown<MediaEpisodeViewModel>();
         episode.ShowAllEpisodesCommand.Execute(null);
-        await AppHarness.Until(() => app.Presenter.Shown.OfType<MediaPodcastViewModel>().Count() == 2);
+        await AppHarness.Until(() => app.Screens.Shown.OfType<MediaPodcastViewModel>().Count() == 2);
         var other = await app.Shown<MediaPodcastViewModel>();
         Assert.Equal("Full Time", other.Podcast.Title);
         Assert.Equal(new[] { 4, 3 }, other.Episodes.Select(e => e.EpisodeId));
@@ -67,7 +67,7 @@ public class PodcastJobsTests
         foreach (var (item, index) in newEpisodes.Items.Select((item, index) => (item, index)).ToList())
         {
             item.ShowCommand.Execute(null);
-            await AppHarness.Until(() => app.Presenter.Shown.OfType<MediaEpisodeViewModel>().Count() == index + 1);
+            await AppHarness.Until(() => app.Screens.Shown.OfType<MediaEpisodeViewModel>().Count() == index + 1);
             var episode = await app.Shown<MediaEpisodeViewModel>();
             Assert.Equal(item.Title, episode.Episode.Title);
             Assert.False(episode.IsEmptyTimeLine);

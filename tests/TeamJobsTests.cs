@@ -100,7 +100,7 @@ public class TeamJobsTests
 
         // A deeplink opens a person by id and type.
         Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("person://id=351&type=Coach");
-        await AppHarness.Until(() => app.Presenter.Shown.OfType<PersonViewModel>().Count() == 2);
+        await AppHarness.Until(() => app.Screens.Shown.OfType<PersonViewModel>().Count() == 2);
         var coach = await app.Shown<PersonViewModel>();
         await AppHarness.Until(() => coach.Items.Count > 0);
         Assert.Equal("ROBERT LINDQVIST", coach.PersonName);
@@ -169,7 +169,7 @@ public class TeamJobsTests
         person.SelectionChangedCommand.Execute(page);
         if (!page.Started)
             ((MvvmCross.ViewModels.IMvxViewModel)page).Start();
-        await TestPresenter.Loaded((MvvmCross.ViewModels.IMvxViewModel)page);
+        await AppHarness.Loaded((MvvmCross.ViewModels.IMvxViewModel)page);
         return page;
     }
 }

@@ -13,6 +13,7 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using DeviceServices;
+using MvvmCross.Base;
 
 namespace Android.App
 {
@@ -48,8 +49,8 @@ namespace Android.App
         /// <summary>The running application; null before one is created.</summary>
         public static Context Context => _current;
 
-        /// <summary>The main thread's context. No UI loop here: a post runs at once on the caller's thread.</summary>
-        public static SynchronizationContext SynchronizationContext { get; } = new ImmediateSynchronizationContext();
+        /// <summary>The main thread's context: a post runs after the work running on the main thread (MvxMainThread), a send waits for it.</summary>
+        public static SynchronizationContext SynchronizationContext { get; } = new MainThreadSynchronizationContext();
 
         public AndroidManifest Manifest { get; private set; }
 
@@ -113,11 +114,11 @@ namespace Android.App
             void OnActivityStopped(Activity activity);
         }
 
-        private sealed class ImmediateSynchronizationContext : SynchronizationContext
+        private sealed class MainThreadSynchronizationContext : SynchronizationContext
         {
-            public override void Post(SendOrPostCallback d, object state) => d(state);
+            public override void Post(SendOrPostCallback d, object state) => MvxMainThread.Post(() => d(state));
 
-            public override void Send(SendOrPostCallback d, object state) => d(state);
+            public override void Send(SendOrPostCallback d, object state) => MvxMainThread.Run(() => d(state));
         }
     }
 
@@ -195,10 +196,11 @@ namespace Android.App
     }
 
     /// <summary>
-    /// What the system does with StartActivity: an intent naming one of the app's activities
-    /// creates it and runs it to resumed (pausing and stopping the one below; with SingleTop and
-    /// the same class on top, that one gets OnNewIntent instead); any other intent (a page, the
-    /// store) leaves the app and is recorded in DeviceLog.
+    /// What the system does with StartActivity, on the main thread: an intent naming one of the
+    /// app's activities creates it and runs it to resumed (pausing and stopping the one below;
+    /// with SingleTop and the same class on top, that one is paused, gets OnNewIntent and is
+    /// resumed instead); any other intent (a page, the store) leaves the app and is recorded in
+    /// DeviceLog.
     /// </summary>
     public static partial class ActivityLauncher
     {
@@ -214,7 +216,9 @@ namespace Android.App
             }
         }
 
-        public static void Start(Context from, Intent intent, int? requestCode)
+        public static void Start(Context from, Intent intent, int? requestCode) => MvxMainThread.Run(() => Launch(from, intent, requestCode));
+
+        private static void Launch(Context from, Intent intent, int? requestCode)
         {
             if (intent.Component == null || !typeof(Activity).IsAssignableFrom(intent.Component))
             {
@@ -227,8 +231,12 @@ namespace Android.App
             var top = Activities.LastOrDefault();
             if (top != null && top.GetType() == intent.Component && intent.Flags.HasFlag(ActivityFlags.SingleTop))
             {
-                top.Intent = intent;
+                var resumed = top.Resumed;
+                if (resumed)
+                    top.PerformPause();
                 top.PerformNewIntent(intent);
+                if (resumed)
+                    top.PerformResume();
                 return;
             }
 
@@ -243,7 +251,9 @@ namespace Android.App
             top?.PerformStop();
         }
 
-        internal static void Finish(Activity activity)
+        internal static void Finish(Activity activity) => MvxMainThread.Run(() => Close(activity));
+
+        private static void Close(Activity activity)
         {
             lock (_stack)
             {
@@ -356,16 +366,33 @@ namespace Android.App
             Application?.Dispatch(c => c.OnActivityStarted(this));
         }
 
+        /// <summary>Between resume and pause.</summary>
+        internal bool Resumed { get; private set; }
+
         internal void PerformResume()
         {
             OnResume();
+            Resumed = true;
             Application?.Dispatch(c => c.OnActivityResumed(this));
+            DispatchResume();
         }
 
         internal void PerformPause()
         {
+            DispatchPause();
+            Resumed = false;
             OnPause();
             Application?.Dispatch(c => c.OnActivityPaused(this));
+        }
+
+        /// <summary>After the activity's resume its fragments resume (FragmentActivity).</summary>
+        internal virtual void DispatchResume()
+        {
+        }
+
+        /// <summary>Before the activity's pause its fragments pause (FragmentActivity).</summary>
+        internal virtual void DispatchPause()
+        {
         }
 
         internal void PerformStop()

@@ -12,8 +12,9 @@ namespace AndroidX.Fragment.App
 {
     /// <summary>
     /// A part of an activity's screen. Its manager runs its lifecycle: added → OnCreate,
-    /// OnCreateView, OnViewCreated, OnResume (when the host is resumed); removed → OnPause,
-    /// OnDestroyView, OnDestroy.
+    /// OnCreateView, OnViewCreated, OnResume (when the host is resumed: the activity, or for a
+    /// child fragment its parent fragment); removed → OnPause, OnDestroyView, OnDestroy. Its
+    /// child fragments resume after it and pause before it.
     /// </summary>
     public partial class Fragment : Java.Lang.Object
     {
@@ -41,7 +42,7 @@ namespace AndroidX.Fragment.App
 
         public LayoutInflater LayoutInflater => new LayoutInflater(Context);
 
-        public FragmentManager ChildFragmentManager => _childFragmentManager ??= new FragmentManager(() => Activity);
+        public FragmentManager ChildFragmentManager => _childFragmentManager ??= new FragmentManager(() => Activity, this);
 
         public virtual void OnCreate(Bundle savedInstanceState)
         {
@@ -87,22 +88,45 @@ namespace AndroidX.Fragment.App
             {
                 container?.AddView(View);
                 OnViewCreated(View, null);
+                FragmentManager?.Dispatch(c => c.OnFragmentViewCreated(FragmentManager, this, View, null));
                 OnViewStateRestored(null);
             }
+            if (FragmentManager?.HostResumed == true)
+                PerformResume();
+        }
+
+        internal void PerformResume()
+        {
+            if (IsResumed)
+                return;
             OnResume();
+            FragmentManager?.Dispatch(c => c.OnFragmentResumed(FragmentManager, this));
+            _childFragmentManager?.DispatchResume();
+        }
+
+        internal void PerformPause()
+        {
+            if (!IsResumed)
+                return;
+            _childFragmentManager?.DispatchPause();
+            OnPause();
+            FragmentManager?.Dispatch(c => c.OnFragmentPaused(FragmentManager, this));
         }
 
         internal void PerformRemove()
         {
-            if (IsResumed)
-                OnPause();
+            var manager = FragmentManager;
+            PerformPause();
             if (View != null)
             {
                 View.Parent?.RemoveView(View);
                 OnDestroyView();
                 View = null;
             }
+            foreach (var child in _childFragmentManager?.Fragments ?? new List<Fragment>())
+                _childFragmentManager.Remove(child);
             OnDestroy();
+            manager?.Dispatch(c => c.OnFragmentDestroyed(manager, this));
         }
     }
 
@@ -119,25 +143,104 @@ namespace AndroidX.Fragment.App
         {
         }
 
-        public FragmentManager SupportFragmentManager => _supportFragmentManager ??= new FragmentManager(() => this);
+        public FragmentManager SupportFragmentManager => _supportFragmentManager ??= new FragmentManager(() => this, null);
+
+        internal override void DispatchResume() => _supportFragmentManager?.DispatchResume();
+
+        internal override void DispatchPause() => _supportFragmentManager?.DispatchPause();
     }
 
-    /// <summary>The fragments of one host, in the order they were added; changed through transactions.</summary>
+    /// <summary>
+    /// The fragments of one host (an activity, or a parent fragment for its children), in the
+    /// order they were added; changed through transactions. Lifecycle callbacks registered on it
+    /// hear of its fragments, and when recursive of their children's too.
+    /// </summary>
     public partial class FragmentManager : Java.Lang.Object
     {
         private readonly Func<FragmentActivity> _host;
+        private readonly Fragment _parent;
         private readonly List<Fragment> _fragments = new List<Fragment>();
+        private readonly List<(FragmentLifecycleCallbacks Callbacks, bool Recursive)> _callbacks = new List<(FragmentLifecycleCallbacks, bool)>();
 
-        internal FragmentManager(Func<FragmentActivity> host)
+        internal FragmentManager(Func<FragmentActivity> host, Fragment parent)
         {
             _host = host;
+            _parent = parent;
         }
 
         internal FragmentActivity Host => _host();
 
-        public IList<Fragment> Fragments => _fragments.ToList();
+        /// <summary>Whether the fragments here may be resumed: the activity is, or the parent fragment is.</summary>
+        internal bool HostResumed => _parent != null ? _parent.IsResumed : Host?.Resumed == true;
 
-        public Fragment FindFragmentByTag(string tag) => tag == null ? null : _fragments.LastOrDefault(f => f.Tag == tag);
+        public IList<Fragment> Fragments
+        {
+            get
+            {
+                lock (_fragments)
+                    return _fragments.ToList();
+            }
+        }
+
+        public Fragment FindFragmentByTag(string tag) => tag == null ? null : Fragments.LastOrDefault(f => f.Tag == tag);
+
+        public void RegisterFragmentLifecycleCallbacks(FragmentLifecycleCallbacks callbacks, bool recursive)
+        {
+            lock (_callbacks)
+                _callbacks.Add((callbacks, recursive));
+        }
+
+        public void UnregisterFragmentLifecycleCallbacks(FragmentLifecycleCallbacks callbacks)
+        {
+            lock (_callbacks)
+                _callbacks.RemoveAll(c => c.Callbacks == callbacks);
+        }
+
+        /// <summary>Tells this manager's callbacks, and the recursive ones of the managers above it.</summary>
+        internal void Dispatch(Action<FragmentLifecycleCallbacks> call, bool onlyRecursive = false)
+        {
+            (FragmentLifecycleCallbacks Callbacks, bool Recursive)[] callbacks;
+            lock (_callbacks)
+                callbacks = _callbacks.ToArray();
+            foreach (var (registered, recursive) in callbacks)
+            {
+                if (recursive || !onlyRecursive)
+                    call(registered);
+            }
+            _parent?.FragmentManager?.Dispatch(call, true);
+        }
+
+        internal void DispatchResume()
+        {
+            foreach (var fragment in Fragments)
+                fragment.PerformResume();
+        }
+
+        internal void DispatchPause()
+        {
+            foreach (var fragment in Fragments)
+                fragment.PerformPause();
+        }
+
+        /// <summary>Hears of the lifecycle of a manager's fragments.</summary>
+        public abstract partial class FragmentLifecycleCallbacks : Java.Lang.Object
+        {
+            public virtual void OnFragmentViewCreated(FragmentManager fm, Fragment f, View v, Bundle savedInstanceState)
+            {
+            }
+
+            public virtual void OnFragmentResumed(FragmentManager fm, Fragment f)
+            {
+            }
+
+            public virtual void OnFragmentPaused(FragmentManager fm, Fragment f)
+            {
+            }
+
+            public virtual void OnFragmentDestroyed(FragmentManager fm, Fragment f)
+            {
+            }
+        }
 
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
 
@@ -150,14 +253,18 @@ namespace AndroidX.Fragment.App
                 throw new Java.Lang.Throwable($"Fragment already added: {fragment.GetType().Name}");
             fragment.Tag = tag;
             fragment.FragmentManager = this;
-            _fragments.Add(fragment);
+            lock (_fragments)
+                _fragments.Add(fragment);
             fragment.PerformAdd(Host?.FindViewById(containerViewId) as ViewGroup);
         }
 
         internal void Remove(Fragment fragment)
         {
-            if (!_fragments.Remove(fragment))
-                return;
+            lock (_fragments)
+            {
+                if (!_fragments.Remove(fragment))
+                    return;
+            }
             fragment.PerformRemove();
             fragment.FragmentManager = null;
         }

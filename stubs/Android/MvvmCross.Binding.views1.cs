@@ -259,15 +259,20 @@ namespace MvvmCross.Binding.BindingContext
             return current;
         }
 
+        /// <summary>What the converter or the target throws is logged and the binding goes on, as in MvvmCross.</summary>
         private void UpdateTarget()
         {
-            var value = ReadSource();
-            if (_converter != null)
-                value = _converter.Convert(value, MvxTargetBindings.TargetType(_target, _targetName), _converterParameter, CultureInfo.CurrentUICulture);
             _updatingTarget = true;
             try
             {
+                var value = ReadSource();
+                if (_converter != null)
+                    value = _converter.Convert(value, MvxTargetBindings.TargetType(_target, _targetName), _converterParameter, CultureInfo.CurrentUICulture);
                 MvxTargetBindings.SetValue(_target, _targetName, value);
+            }
+            catch (Exception e)
+            {
+                MvvmCross.Base.MvxErrors.Record($"Binding {_target.GetType().Name}.{_targetName} to {string.Join(".", _path)} failed", e is TargetInvocationException { InnerException: not null } ? e.InnerException : e);
             }
             finally
             {
@@ -287,10 +292,17 @@ namespace MvvmCross.Binding.BindingContext
             var property = MvxBindingReflection.FindProperty(parent.GetType(), _path[_path.Length - 1]);
             if (property == null || !property.CanWrite)
                 return;
-            var value = _converter != null
-                ? _converter.ConvertBack(targetValue, property.PropertyType, _converterParameter, CultureInfo.CurrentUICulture)
-                : targetValue;
-            property.SetValue(parent, MvxBindingReflection.Coerce(value, property.PropertyType));
+            try
+            {
+                var value = _converter != null
+                    ? _converter.ConvertBack(targetValue, property.PropertyType, _converterParameter, CultureInfo.CurrentUICulture)
+                    : targetValue;
+                property.SetValue(parent, MvxBindingReflection.Coerce(value, property.PropertyType));
+            }
+            catch (Exception e)
+            {
+                MvvmCross.Base.MvxErrors.Record($"Binding {string.Join(".", _path)} back from {_target.GetType().Name}.{_targetName} failed", e is TargetInvocationException { InnerException: not null } ? e.InnerException : e);
+            }
         }
     }
 

@@ -97,7 +97,7 @@ namespace MvvmCross.Commands
     /// <summary>
     /// Runs an asynchronous action. Unless allowConcurrentExecutions, CanExecute is false while
     /// a run is in progress and a new run is ignored. Execute starts a run without waiting; its
-    /// failure is written to the console. ExecuteAsync lets the failure through.
+    /// failure is logged (MvxErrors). ExecuteAsync lets the failure through.
     /// </summary>
     public abstract class MvxAsyncCommandBase : MvxCommandBase
     {
@@ -138,7 +138,7 @@ namespace MvvmCross.Commands
             }
             catch (Exception e)
             {
-                Console.WriteLine($"[Mvx] Async command failed: {e}");
+                MvvmCross.Base.MvxErrors.Record("Async command failed", e);
             }
         }
     }

@@ -66,16 +66,16 @@ namespace MvvmCross.ViewModels
             return _locator.Load(request.ViewModelType, param, ParameterBundle(request), savedState, navigationArgs);
         }
 
+        /// <summary>The request's parameter values; an empty bundle when it has none, as MvvmCross gives Init.</summary>
         private static IMvxBundle ParameterBundle(MvxViewModelRequest request)
-            => request.ParameterValues == null ? null : new MvxBundle(request.ParameterValues);
+            => new MvxBundle(request.ParameterValues);
     }
 
     /// <summary>
-    /// Builds a view model through IoC (constructor injection) and runs its lifecycle: Init with
-    /// the parameter bundle when there is one, ReloadState with the saved state when there is one,
-    /// Prepare(), Prepare(param) when the view model takes that parameter, then Initialize and,
-    /// after it, Start, both inside InitializeTask. Whoever shows the view model awaits
-    /// InitializeTask.TaskCompleted first.
+    /// Builds a view model through IoC (constructor injection) and runs its lifecycle as MvvmCross
+    /// does: Init with the parameter bundle, ReloadState with the saved state when there is one,
+    /// Start, Prepare(), Prepare(param) when the view model takes that parameter, then Initialize,
+    /// kept in InitializeTask. Navigation shows the view model, then awaits InitializeTask.
     /// </summary>
     public class MvxDefaultViewModelLocator
     {
@@ -83,6 +83,7 @@ namespace MvvmCross.ViewModels
         {
             var viewModel = Construct(viewModelType);
             Init(viewModel, parameterValues, savedState);
+            viewModel.Start();
             viewModel.Prepare();
             Initialize(viewModel);
             return viewModel;
@@ -92,6 +93,7 @@ namespace MvvmCross.ViewModels
         {
             var viewModel = Construct(viewModelType);
             Init(viewModel, parameterValues, savedState);
+            viewModel.Start();
             viewModel.Prepare();
             if (viewModel is IMvxViewModel<TParameter> withParameter)
                 withParameter.Prepare(param);
@@ -117,12 +119,8 @@ namespace MvvmCross.ViewModels
         private static void Initialize(IMvxViewModel viewModel)
         {
             viewModel.InitializeTask = MvxNotifyTask.Create(
-                async () =>
-                {
-                    await viewModel.Initialize();
-                    viewModel.Start();
-                },
-                e => Console.WriteLine($"[Mvx] {viewModel.GetType().Name}.Initialize failed: {e}"));
+                viewModel.Initialize,
+                e => MvvmCross.Base.MvxErrors.Record($"{viewModel.GetType().Name}.Initialize failed", e));
         }
     }
 }

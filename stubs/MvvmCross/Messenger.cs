@@ -11,14 +11,19 @@ namespace MvvmCross.Plugin.Messenger
         public object Sender { get; }
     }
 
-    /// <summary>Keeps a subscription alive; disposing it ends the subscription.</summary>
+    /// <summary>
+    /// Keeps a subscription alive (it holds the delivery action, which the hub holds weakly);
+    /// disposing it ends the subscription.
+    /// </summary>
     public sealed class MvxSubscriptionToken : IDisposable
     {
         private Action _dispose;
+        private readonly object _deliveryAction;
 
-        internal MvxSubscriptionToken(Action dispose)
+        internal MvxSubscriptionToken(Action dispose, object deliveryAction)
         {
             _dispose = dispose;
+            _deliveryAction = deliveryAction;
         }
 
         public Guid Id { get; } = Guid.NewGuid();
@@ -44,7 +49,8 @@ namespace MvvmCross.Plugin.Messenger
     }
 
     /// <summary>
-    /// Subscriptions stay until their token is disposed or unsubscribed; they are held strongly.
+    /// Subscriptions stay until their token is disposed or collected: as MvvmCross's default
+    /// (weak) subscriptions, the hub holds the delivery action weakly and the token holds it.
     /// </summary>
     public class MvxMessengerHub : IMvxMessenger
     {
@@ -52,10 +58,10 @@ namespace MvvmCross.Plugin.Messenger
         private readonly List<Subscription> _subscriptions = new List<Subscription>();
 
         public MvxSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction) where TMessage : MvxMessage
-            => Add(typeof(TMessage), message => deliveryAction((TMessage)message));
+            => Add(typeof(TMessage), deliveryAction, (action, message) => ((Action<TMessage>)action)((TMessage)message));
 
         public MvxSubscriptionToken SubscribeOnThreadPoolThread<TMessage>(Action<TMessage> deliveryAction) where TMessage : MvxMessage
-            => Add(typeof(TMessage), message => Task.Run(() => Deliver(() => deliveryAction((TMessage)message))));
+            => Add(typeof(TMessage), deliveryAction, (action, message) => Task.Run(() => Deliver(() => ((Action<TMessage>)action)((TMessage)message))));
 
         public void Unsubscribe<TMessage>(MvxSubscriptionToken token) where TMessage : MvxMessage
             => token?.Dispose();
@@ -67,15 +73,21 @@ namespace MvvmCross.Plugin.Messenger
 
             List<Subscription> receivers;
             lock (_lock)
+            {
+                _subscriptions.RemoveAll(s => !s.Action.TryGetTarget(out _));
                 receivers = _subscriptions.Where(s => s.MessageType.IsInstanceOfType(message)).ToList();
+            }
 
             foreach (var receiver in receivers)
-                receiver.Deliver(message);
+            {
+                if (receiver.Action.TryGetTarget(out var action))
+                    receiver.Deliver(action, message);
+            }
         }
 
-        private MvxSubscriptionToken Add(Type messageType, Action<MvxMessage> deliver)
+        private MvxSubscriptionToken Add(Type messageType, Delegate deliveryAction, Action<Delegate, MvxMessage> deliver)
         {
-            var subscription = new Subscription(messageType, deliver);
+            var subscription = new Subscription(messageType, new WeakReference<Delegate>(deliveryAction), deliver);
             lock (_lock)
                 _subscriptions.Add(subscription);
 
@@ -83,7 +95,7 @@ namespace MvvmCross.Plugin.Messenger
             {
                 lock (_lock)
                     _subscriptions.Remove(subscription);
-            });
+            }, deliveryAction);
         }
 
         private static void Deliver(Action delivery)
@@ -94,21 +106,24 @@ namespace MvvmCross.Plugin.Messenger
             }
             catch (Exception e)
             {
-                Console.WriteLine($"[Mvx] Message delivery failed: {e}");
+                MvvmCross.Base.MvxErrors.Record("Message delivery failed", e);
             }
         }
 
         private sealed class Subscription
         {
-            public Subscription(Type messageType, Action<MvxMessage> deliver)
+            public Subscription(Type messageType, WeakReference<Delegate> action, Action<Delegate, MvxMessage> deliver)
             {
                 MessageType = messageType;
+                Action = action;
                 Deliver = deliver;
             }
 
             public Type MessageType { get; }
 
-            public Action<MvxMessage> Deliver { get; }
+            public WeakReference<Delegate> Action { get; }
+
+            public Action<Delegate, MvxMessage> Deliver { get; }
         }
     }
 }

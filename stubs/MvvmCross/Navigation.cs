@@ -1,4 +1,5 @@
 // Stand-in for MvvmCross (not served here): written from this app's callers.
+using MvvmCross.Base;
 using MvvmCross.Navigation.EventArguments;
 using MvvmCross.Presenters;
 using MvvmCross.ViewModels;
@@ -31,9 +32,11 @@ namespace MvvmCross.Navigation
     }
 
     /// <summary>
-    /// Builds the view model with the loader (IoC construction and its lifecycle), waits for its
-    /// Initialize and Start, then hands an MvxViewModelInstanceRequest to the IMvxViewPresenter
-    /// registered at that moment. The result forms wait until the view model is closed.
+    /// Builds the view model with the loader (IoC construction and its lifecycle), hands an
+    /// MvxViewModelInstanceRequest to the IMvxViewPresenter registered at that moment on the main
+    /// thread, then awaits the view model's InitializeTask, as MvvmCross does. Close and
+    /// ChangePresentation reach the presenter on the main thread too. The result forms wait until
+    /// the view model is closed.
     /// </summary>
     public class MvxNavigationService : IMvxNavigationService
     {
@@ -86,15 +89,16 @@ namespace MvvmCross.Navigation
             where TViewModel : IMvxViewModel<TParameter>
             => Navigate(typeof(TViewModel), param, presentationBundle, cancellationToken);
 
-        /// <summary>Waits for the view model's Initialize and Start, then shows it.</summary>
+        /// <summary>Shows the view model, then waits for its Initialize.</summary>
         protected virtual async Task<bool> Navigate(MvxViewModelRequest request, IMvxViewModel viewModel, IMvxBundle presentationBundle = null, CancellationToken cancellationToken = default)
         {
-            if (viewModel.InitializeTask != null)
-                await viewModel.InitializeTask.TaskCompleted.ConfigureAwait(false);
             if (cancellationToken.IsCancellationRequested)
                 return false;
-
-            return await ViewPresenter.Show(request).ConfigureAwait(false);
+            if (!await MvxMainThread.RunAsync(() => ViewPresenter.Show(request)).ConfigureAwait(false))
+                return false;
+            if (viewModel.InitializeTask != null)
+                await viewModel.InitializeTask.TaskCompleted.ConfigureAwait(false);
+            return true;
         }
 
         /// <summary>Shows the view model and waits until it is closed; the result is default(TResult).</summary>
@@ -119,7 +123,7 @@ namespace MvvmCross.Navigation
 
         public virtual async Task<bool> Close(IMvxViewModel viewModel, CancellationToken cancellationToken = default)
         {
-            var closed = await ViewPresenter.Close(viewModel).ConfigureAwait(false);
+            var closed = await MvxMainThread.RunAsync(() => ViewPresenter.Close(viewModel)).ConfigureAwait(false);
 
             TaskCompletionSource<object> waiter;
             lock (_lock)
@@ -133,7 +137,7 @@ namespace MvvmCross.Navigation
         }
 
         public virtual Task<bool> ChangePresentation(MvxPresentationHint hint, CancellationToken cancellationToken = default)
-            => ViewPresenter.ChangePresentation(hint);
+            => MvxMainThread.RunAsync(() => ViewPresenter.ChangePresentation(hint));
 
         private static MvxViewModelInstanceRequest NewRequest(Type viewModelType, IMvxBundle presentationBundle)
         {

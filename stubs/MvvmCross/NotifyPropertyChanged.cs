@@ -10,8 +10,8 @@ namespace MvvmCross.ViewModels
     }
 
     /// <summary>
-    /// PropertyChanged is raised on the calling thread; there is no UI thread here, so the
-    /// main-thread helpers run the action inline.
+    /// PropertyChanged is raised on the main thread (MvxMainThread.Request), as MvvmCross raises
+    /// it by default, so bindings change views one at a time with the rest of the UI work.
     /// </summary>
     public class MvxNotifyPropertyChanged : IMvxNotifyPropertyChanged
     {
@@ -25,7 +25,7 @@ namespace MvvmCross.ViewModels
 
         public virtual Task RaisePropertyChanged(PropertyChangedEventArgs changedArgs)
         {
-            PropertyChanged?.Invoke(this, changedArgs);
+            MvvmCross.Base.MvxMainThread.Request(() => PropertyChanged?.Invoke(this, changedArgs));
             return Task.CompletedTask;
         }
 
@@ -51,26 +51,14 @@ namespace MvvmCross.ViewModels
         }
 
         /// <summary>
-        /// There is no UI thread here: the action runs on the calling thread, but one at a time, as
-        /// actions queued to a main thread would. With maskExceptions an exception from action is
-        /// written to the console, not thrown.
+        /// Runs on the main thread: inline when called there, else now when it is free, else right
+        /// after the work running there. What the action throws is written to the console.
         /// </summary>
         protected void InvokeOnMainThread(Action action, bool maskExceptions = true)
-        {
-            try
-            {
-                lock (MainThreadLock)
-                    action();
-            }
-            catch (Exception e) when (maskExceptions)
-            {
-                Console.WriteLine($"[Mvx] Exception masked in InvokeOnMainThread: {e}");
-            }
-        }
+            => MvvmCross.Base.MvxMainThread.Request(action);
 
-        protected Task InvokeOnMainThreadAsync(Func<Task> action) => action();
-
-        private static readonly object MainThreadLock = new object();
+        protected Task InvokeOnMainThreadAsync(Func<Task> action)
+            => MvvmCross.Base.MvxMainThread.RunAsync(async () => { await action(); return true; });
 
         private static string PropertyName<T>(Expression<Func<T>> property)
         {

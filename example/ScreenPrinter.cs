@@ -1,54 +1,48 @@
 using System.Collections;
 using System.Reflection;
-using MvvmCross.Presenters;
-using MvvmCross.ViewModels;
+using AndroidX.Fragment.App;
 using Meldabex.Core.ViewModels;
+using MvvmCross.Platforms.Android.Views;
+using MvvmCross.ViewModels;
 
 namespace Meldabex.Example
 {
     /// <summary>
-    /// The host's screen: each view model shown is told it appears, as a view would tell it,
-    /// and once it has loaded, its title and the content it holds are printed.
+    /// Reads the screen: each time a fragment is shown in MainActivity or removed from it, it
+    /// prints the fragment and, once its view model has loaded, the content the view model holds.
     /// </summary>
-    public class PrintingPresenter : IMvxViewPresenter
+    public class ScreenPrinter : FragmentManager.FragmentLifecycleCallbacks
     {
-        public List<IMvxViewModel> Shown { get; } = new List<IMvxViewModel>();
+        private readonly List<Task> _prints = new List<Task>();
 
-        public async Task<bool> Show(MvxViewModelRequest request)
+        /// <summary>Completes when everything shown so far is printed.</summary>
+        public Task Printed
         {
-            var viewModel = ((MvxViewModelInstanceRequest)request).ViewModelInstance;
-            Shown.Add(viewModel);
-            if (viewModel is BasePageViewModel page)
+            get
             {
-                page.ViewCreated();
-                page.ViewAppearing();
-                page.ViewAppeared();
+                lock (_prints)
+                    return Task.WhenAll(_prints.ToArray());
             }
-            else
-            {
-                viewModel.ViewAppearing();
-                viewModel.ViewAppeared();
-            }
-            await Loaded(viewModel);
-            Print(viewModel);
-            return true;
         }
 
-        public Task<bool> Close(IMvxViewModel viewModel)
+        public override void OnFragmentResumed(FragmentManager fm, Fragment f)
         {
-            Console.WriteLine($"<< closed {viewModel.GetType().Name}");
-            return Task.FromResult(true);
+            var viewModel = (f as IMvxFragmentView)?.ViewModel;
+            Console.WriteLine($">> {f.GetType().Name} shown ({viewModel?.GetType().Name})");
+            if (viewModel == null)
+                return;
+            lock (_prints)
+                _prints.Add(Task.Run(async () =>
+                {
+                    await Loaded(viewModel);
+                    Print(f, viewModel);
+                }));
         }
 
-        public Task<bool> ChangePresentation(MvxPresentationHint hint)
-        {
-            Console.WriteLine($"-- presentation hint {hint.GetType().Name}");
-            return Task.FromResult(true);
-        }
+        public override void OnFragmentDestroyed(FragmentManager fm, Fragment f)
+            => Console.WriteLine($"<< {f.GetType().Name} removed");
 
-        /// <summary>
-        /// Waits (at most ten seconds) until the view model stops loading.
-        /// </summary>
+        /// <summary>Waits (at most ten seconds) until the view model stops loading.</summary>
         public static async Task Loaded(IMvxViewModel viewModel)
         {
             var task = viewModel.InitializeTask?.Task;
@@ -60,9 +54,9 @@ namespace Meldabex.Example
                 await Task.Delay(100);
         }
 
-        private static void Print(IMvxViewModel viewModel)
+        private static void Print(Fragment fragment, IMvxViewModel viewModel)
         {
-            Console.WriteLine($">> {viewModel.GetType().Name}");
+            var lines = new List<string> { $">> {fragment.GetType().Name}: {viewModel.GetType().Name}" };
             foreach (var property in viewModel.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
                 if (property.GetIndexParameters().Length > 0 || property.DeclaringType.Namespace?.StartsWith("MvvmCross") == true)
@@ -76,8 +70,9 @@ namespace Meldabex.Example
                     _ => null
                 };
                 if (text != null)
-                    Console.WriteLine($"   {property.Name}: {text}");
+                    lines.Add($"   {property.Name}: {text}");
             }
+            Console.WriteLine(string.Join(Environment.NewLine, lines));
         }
 
         private static string Items(IEnumerable items)
