@@ -1,9 +1,12 @@
+using Google.Android.Material.Tabs;
 using MvvmCross;
+using MvvmCross.Binding.Bindings.Target.Construction;
 using MvvmCross.Platforms.Android.Core;
 using MvvmCross.Platforms.Android.Presenters;
 using Meldabex.Core.Services;
 using Meldabex.Core.Services.Analytics;
 using Meldabex.Core.ViewModels.TabBar;
+using Meldabex.Droid.Phone.Base.Bindings;
 using Meldabex.Droid.Phone.Presenter;
 using Meldabex.Droid.Phone.Services;
 using Meldabex.Droid.Phone.Services.Implementation;
@@ -14,13 +17,20 @@ namespace Meldabex.Droid.Phone
     /// <summary>
     /// The app's MvvmCross setup on Android: after the Core app's registrations it adds the
     /// Android implementations of Core's services and the fragment presenter, whose root is the
-    /// tab bar of MainActivity and whose screens go into its content frame.
+    /// tab bar of MainActivity and whose screens go into its content frame; and the custom binding
+    /// targets the views bind ("Tabs" of a TabLayout).
     /// </summary>
     public class Setup : MvxAndroidSetup<Meldabex.Core.App>
     {
         protected override IMvxAndroidViewPresenter CreateViewPresenter()
         {
             return new MeldabexFragmentPresenter(Resource.Id.content_frame, typeof(TabBarViewModel), AndroidViewAssemblies);
+        }
+
+        protected override void FillTargetFactories(IMvxTargetBindingFactoryRegistry registry)
+        {
+            registry.RegisterCustomBindingFactory<TabLayout>("Tabs", view => new TabLayoutTabsTargetBinding(view));
+            base.FillTargetFactories(registry);
         }
 
         protected override void InitializeLastChance()

@@ -14,7 +14,8 @@ namespace Android.Views
     /// Builds a layout's views from the app's layout files (Resources/layout/*.xml embedded in the
     /// app assembly): a view per element, its Id from android:id through the app's Resource.Id,
     /// children added to groups; include inflates the named layout, merge adds its children to
-    /// the parent. Tags resolve to view classes by full name, then simple name, ignoring case;
+    /// the parent. MvxItemTemplate sets a list's template; MvxBind is handed to the binding
+    /// inflation under way (MvxLayoutBindings). Tags resolve to view classes by full name, then simple name, ignoring case;
     /// an unknown tag becomes a plain ViewGroup (with children) or View.
     /// </summary>
     internal static class LayoutFiles
@@ -89,6 +90,13 @@ namespace Android.Views
             var id = IdOf(assembly, element);
             if (id.HasValue)
                 view.Id = id.Value;
+            var template = ((string)element.Attributes().FirstOrDefault(a => a.Name.LocalName == "MvxItemTemplate"))?.Split('/').Last();
+            var templateId = template == null ? null : ResourceType(assembly, "Layout")?.GetField(template, BindingFlags.Public | BindingFlags.Static);
+            if (templateId != null)
+                view.GetType().GetProperty("ItemTemplateId")?.SetValue(view, (int)templateId.GetRawConstantValue());
+            var bindings = (string)element.Attributes().FirstOrDefault(a => a.Name.LocalName == "MvxBind");
+            if (bindings != null)
+                MvvmCross.Binding.BindingContext.MvxLayoutBindings.Found(view, bindings);
 
             if (view is ViewGroup group)
                 AddChildren(assembly, context, element, group);

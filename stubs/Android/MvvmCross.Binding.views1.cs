@@ -66,7 +66,8 @@ namespace MvvmCross.Binding.BindingContext
 
     /// <summary>
     /// One binding: a target property (For; by default the view's main property) bound to a source
-    /// path of the owner's data context (To), through an optional converter, one way or two ways.
+    /// path of the owner's data context (To), through an optional converter, one way or two ways
+    /// (by default two ways where the target has a "{Name}Changed" event, as in MvvmCross).
     /// </summary>
     public partial class MvxFluentBindingDescription<TTarget, TSource> : IMvxApplicableBinding where TTarget : class
     {
@@ -75,7 +76,7 @@ namespace MvvmCross.Binding.BindingContext
         private string[] _sourcePath = Array.Empty<string>();
         private IMvxValueConverter _converter;
         private object _converterParameter;
-        private bool _twoWay;
+        private bool? _twoWay;
         private bool _applied;
 
         public MvxFluentBindingDescription(IMvxBindingContextOwner owner, TTarget target)
@@ -149,7 +150,7 @@ namespace MvvmCross.Binding.BindingContext
             if (Target == null)
                 return;
             var targetName = _targetName ?? MvxTargetBindings.DefaultTargetName(Target);
-            new MvxLiveBinding(_owner, Target, targetName, _sourcePath, _converter, _converterParameter, _twoWay).Start();
+            new MvxLiveBinding(_owner, Target, targetName, _sourcePath, _converter, _converterParameter, _twoWay ?? MvxTargetBindings.IsTwoWayByDefault(Target, targetName)).Start();
         }
     }
 
@@ -370,9 +371,9 @@ namespace MvvmCross.Binding.BindingContext
     }
 
     /// <summary>
-    /// How a named target takes a value: the names the Android platform knows (Visible, Click,
-    /// Text, TextColor, DrawableId), else the target's public property of that name, else its
-    /// "Set{Name}" method.
+    /// How a named target takes a value: a custom target the setup registered for the view's type,
+    /// else the names the Android platform knows (Visible, Click, Text, TextColor, DrawableId),
+    /// else the target's public property of that name, else its "Set{Name}" method.
     /// </summary>
     public static partial class MvxTargetBindings
     {
@@ -393,8 +394,20 @@ namespace MvvmCross.Binding.BindingContext
             throw new InvalidOperationException($"{target.GetType().Name} has no default binding target: name it with For");
         }
 
+        /// <summary>MvvmCross's default mode: two-way where the target reports changes of the property ("{Name}Changed"), else one-way.</summary>
+        public static bool IsTwoWayByDefault(object target, string name)
+        {
+            var property = MvxBindingReflection.FindProperty(target.GetType(), name);
+            return property != null && property.CanRead && property.CanWrite
+                && MvvmCross.Binding.Bindings.Target.Construction.MvxTargetBindingFactoryRegistry.Current.Create(target, name) == null
+                && target.GetType().GetEvent(name + "Changed", BindingFlags.Public | BindingFlags.Instance) != null;
+        }
+
         public static Type TargetType(object target, string name)
         {
+            var custom = MvvmCross.Binding.Bindings.Target.Construction.MvxTargetBindingFactoryRegistry.Current.Create(target, name);
+            if (custom != null)
+                return custom.TargetType;
             switch (name)
             {
                 case "Visible":
@@ -409,6 +422,12 @@ namespace MvvmCross.Binding.BindingContext
 
         public static void SetValue(object target, string name, object value)
         {
+            var custom = MvvmCross.Binding.Bindings.Target.Construction.MvxTargetBindingFactoryRegistry.Current.Create(target, name);
+            if (custom != null)
+            {
+                custom.SetValue(value);
+                return;
+            }
             if (target is View view)
             {
                 switch (name)

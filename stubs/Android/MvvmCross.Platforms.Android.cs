@@ -64,7 +64,8 @@ namespace MvvmCross.Platforms.Android.Core
     /// <summary>
     /// What MvvmCross does on Android at launch, after the core setup (IoC, its services, the
     /// Core app's Initialize): InitializeLastChance tracks the top activity
-    /// (IMvxAndroidCurrentTopActivity), registers an ILogger (console) and the presenter that
+    /// (IMvxAndroidCurrentTopActivity), registers an ILogger (console), the custom binding targets
+    /// of FillTargetFactories and the presenter that
     /// CreateViewPresenter makes (IMvxViewPresenter and IMvxAndroidViewPresenter). A subclass
     /// adds its own registrations after calling base.InitializeLastChance().
     /// </summary>
@@ -92,6 +93,7 @@ namespace MvvmCross.Platforms.Android.Core
             Mvx.IoCProvider.RegisterSingleton<IMvxAndroidCurrentTopActivity>(topActivity);
 
             Mvx.IoCProvider.RegisterSingleton<ILogger>(new MvxConsoleLogger(ApplicationContext?.PackageName ?? "app"));
+            InitializeBindingBuilder();
 
             var presenter = CreateViewPresenter();
             Mvx.IoCProvider.RegisterSingleton<IMvxAndroidViewPresenter>(presenter);
@@ -448,8 +450,9 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
 
         public IMvxLayoutInflaterHolder LayoutInflaterHolder { get; set; }
 
+        /// <summary>Inflates the layout and binds its views' MvxBind attributes to this context.</summary>
         public View BindingInflate(int resourceId, ViewGroup viewGroup)
-            => (LayoutInflaterHolder?.LayoutInflater ?? new LayoutInflater(DroidContext)).Inflate(resourceId, viewGroup);
+            => MvxLayoutBindings.Inflate(this, () => (LayoutInflaterHolder?.LayoutInflater ?? new LayoutInflater(DroidContext)).Inflate(resourceId, viewGroup));
     }
 
     public static partial class MvxBindingContextOwnerExtensions
@@ -473,12 +476,25 @@ namespace MvvmCross.Binding.BindingContext
 
     public partial class MvxBindingContext : IMvxBindingContext
     {
+        private object _dataContext;
+
         public MvxBindingContext(object dataContext = null)
         {
-            DataContext = dataContext;
+            _dataContext = dataContext;
         }
 
-        public object DataContext { get; set; }
+        /// <summary>A new data context tells the context's bindings (DataContextChanged).</summary>
+        public object DataContext
+        {
+            get => _dataContext;
+            set
+            {
+                if (ReferenceEquals(_dataContext, value))
+                    return;
+                _dataContext = value;
+                RaiseDataContextChanged();
+            }
+        }
     }
 
     public partial interface IMvxBindingContextOwner

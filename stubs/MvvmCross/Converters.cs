@@ -94,4 +94,11 @@ namespace MvvmCross.Plugin.Visibility
             return visible ? MvxVisibility.Visible : MvxVisibility.Collapsed;
         }
     }
+
+    /// <summary>The opposite of MvxVisibilityValueConverter: collapsed where it gives visible.</summary>
+    public class MvxInvertedVisibilityValueConverter : MvxVisibilityValueConverter
+    {
+        protected override MvxVisibility Convert(object value, object parameter, CultureInfo culture)
+            => base.Convert(value, parameter, culture) == MvxVisibility.Visible ? MvxVisibility.Collapsed : MvxVisibility.Visible;
+    }
 }
