@@ -1,6 +1,7 @@
 using System.Text;
 using DeviceServices;
 using Meldabex.Core.Services;
+using Meldabex.Core.ViewModels;
 using Meldabex.Core.ViewModels.Auth;
 using Meldabex.Core.ViewModels.Cabinet;
 using Meldabex.Core.ViewModels.Main;
@@ -19,6 +20,7 @@ using Meldabex.Core.ViewModels.Tables.Items;
 using Meldabex.Core.ViewModels.Team;
 using Meldabex.Core.ViewModels.Team.Person;
 using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
+using Meldabex.Droid.Phone.Views.Main;
 using Meldabex.Core.ViewModels.Web;
 using MvvmCross;
 using MvvmCross.ViewModels;
@@ -50,6 +52,23 @@ internal static class FeedSteps
         await AppHarness.Until(() => Count<T>(app) > before);
         Assert.True(Count<T>(app) > before, $"{typeof(T).Name} was not shown");
         return await app.Shown<T>();
+    }
+
+    /// <summary>Taps a row of a list as a user would: the list makes the row's holder and binds it to its item, and the row is clicked.</summary>
+    public static void TapRow(AndroidX.RecyclerView.Widget.RecyclerView list, int position)
+    {
+        var adapter = list.GetAdapter();
+        var holder = adapter.CreateViewHolder(list, adapter.GetItemViewType(position));
+        adapter.BindViewHolder(holder, position);
+        holder.ItemView.PerformClick();
+    }
+
+        /// <summary>Goes back from the screen (its back arrow) and waits until its fragment is removed.</summary>
+    public static async Task Back(AppHarness app, BasePageViewModel screen)
+    {
+        screen.CloseCommand.Execute(null);
+        await AppHarness.Until(() => app.Screens.Closed.Contains(screen));
+        Assert.Contains(screen, app.Screens.Closed);
     }
 
     public static int Count<T>(AppHarness app)
@@ -142,8 +161,8 @@ public class MainJobsTests
         await using var app = await AppHarness.Start(data);
         var main = await FeedSteps.Home(app);
 
-        await FeedSteps.Opens<QuizViewModel>(app, () => main.BannerSelectionCommand.Execute(main.BannerItems[0]));
-        await FeedSteps.Opens<MatchViewModel>(app, () => main.BannerSelectionCommand.Execute(main.BannerItems[1]));
+        await FeedSteps.Back(app, await FeedSteps.Opens<QuizViewModel>(app, () => main.BannerSelectionCommand.Execute(main.BannerItems[0])));
+        await FeedSteps.Back(app, await FeedSteps.Opens<MatchViewModel>(app, () => main.BannerSelectionCommand.Execute(main.BannerItems[1])));
         main.BannerSelectionCommand.Execute(main.BannerItems[2]);
         Assert.Equal(new[] { "https://www.shop.club.example/winter/" }, AppHarness.Logged("browser"));
 
@@ -165,6 +184,7 @@ public class MainJobsTests
             var match = await FeedSteps.Opens<MatchViewModel>(app, () => main.ClosestMatchesSelectionCommand.Execute(main.ClosestMatches[card]));
             await AppHarness.Until(() => match.InfoSection != null);
             Assert.Equal(opponent, match.InfoSection.OnTheRoadTeam.Name);
+            await FeedSteps.Back(app, match);
         }
     }
 
@@ -180,10 +200,12 @@ public class MainJobsTests
         await AppHarness.Until(() => match.DataLoaded);
         Assert.Equal("RIV", match.InfoSection.OnTheRoadTeam.Name);
         Assert.Equal(2, match.SelectedTabIndex);
+        await FeedSteps.Back(app, match);
 
         var review = await FeedSteps.Opens<VideoNewsContentViewModel>(app, () => ended.WatchReviewCommand.Execute());
         await AppHarness.Until(() => review.VideoUrl != null);
         Assert.Equal("https://video.club.example/201.mp4", review.VideoUrl);
+        await FeedSteps.Back(app, review);
 
         Assert.True(ended.IsBestPlayerVisible);
         Assert.True(noVoteLink.IsBestPlayerVisible);
@@ -202,6 +224,7 @@ public class MainJobsTests
         var web = await FeedSteps.Opens<WebWithHeaderViewModel>(app, () => upcoming[0].TvBroadcastCommand.Execute());
         Assert.Equal("https://club.example/club/calendar/broadcasts/", web.Url);
         Assert.Equal("BROADCASTS", web.ViewModelTitle);
+        await FeedSteps.Back(app, web);
 
         var shown = app.Screens.Shown.Count;
         Assert.False(upcoming[1].TranslationsAvailable);
@@ -218,13 +241,14 @@ public class MainJobsTests
         var live = (ClosestMatchInGameItemVm)main.ClosestMatches[1];
         Assert.True(live.HasTicket);
 
-        await FeedSteps.Opens<AuthV2ViewModel>(app, () => live.YourTicketsCommand.Execute());
+        await FeedSteps.Back(app, await FeedSteps.Opens<AuthV2ViewModel>(app, () => live.YourTicketsCommand.Execute()));
         await FeedSteps.SignIn(app);
-        await FeedSteps.Opens<CabinetV2ViewModel>(app, () => live.YourTicketsCommand.Execute());
+        await FeedSteps.Back(app, await FeedSteps.Opens<CabinetV2ViewModel>(app, () => live.YourTicketsCommand.Execute()));
 
         var howToGet = live.Buttons.Single(b => b.Name == "How to get there");
         var web = await FeedSteps.Opens<WebWithHeaderViewModel>(app, () => live.ButtonSelectionChangedCmd.Execute(howToGet));
         Assert.Equal("https://hello.club.example/how-to-get/", web.Url);
+        await FeedSteps.Back(app, web);
         var stadium = live.Buttons.Single(b => b.Name == "At the stadium");
         await FeedSteps.Opens<OnMatchViewModel>(app, () => live.ButtonSelectionChangedCmd.Execute(stadium));
     }
@@ -238,16 +262,20 @@ public class MainJobsTests
         var main = await FeedSteps.Home(app);
         var frame = main.BestPlayers;
 
+        // The category tabs and the player rows of the main screen.
+        var screen = app.Activity.SupportFragmentManager.Fragments.OfType<MainFragment>().Single();
+        Assert.Equal(frame.CategoryItems.Select(c => c.Tab), Enumerable.Range(0, screen.BestPlayersTabs.TabCount).Select(i => screen.BestPlayersTabs.GetTabAt(i).Text));
         Assert.Equal(3, frame.CategoryItems.Count);
-        frame.CategorySelectionChangedCmd.Execute(frame.CategoryItems[1]);
+        screen.BestPlayersTabs.GetTabAt(1).Select();
         Assert.Equal(new[] { "Luke Adams", "Samuel Okafor" }, frame.Items.Select(p => p.Model.FullName));
-        frame.CategorySelectionChangedCmd.Execute(frame.CategoryItems[2]);
+        screen.BestPlayersTabs.GetTabAt(2).Select();
         Assert.Equal("Ivan Petrov", frame.FocusedPlayer.Model.FullName);
 
-        var person = await FeedSteps.Opens<PersonViewModel>(app, () => frame.SelectionChangedCmd.Execute(frame.Items[1]));
+        var person = await FeedSteps.Opens<PersonViewModel>(app, () => FeedSteps.TapRow(screen.BestPlayers, 1));
         Assert.Equal("302", person.Model.Id);
+        await FeedSteps.Back(app, person);
 
-        frame.CategorySelectionChangedCmd.Execute(frame.CategoryItems[0]);
+        screen.BestPlayersTabs.GetTabAt(0).Select();
         var shown = app.Screens.Shown.Count;
         await frame.SelectionChangedCmd.ExecuteAsync(frame.Items.Single(p => p.Model.Id == "999"));
         Assert.Equal(shown, app.Screens.Shown.Count);
@@ -266,6 +294,7 @@ public class MainJobsTests
         var video = await FeedSteps.Opens<VideoNewsContentViewModel>(app, () => tv.SelectionChangedCmd.Execute(tv.Items[1]));
         await AppHarness.Until(() => video.VideoUrl != null);
         Assert.Equal("Okafor's winner from every angle", video.Title);
+        await FeedSteps.Back(app, video);
 
         tv.FocusedVideoIndexChangedCmd.Execute(2);
         Assert.Equal("Hale: we wanted it more", tv.FocusedVideoTitle);
@@ -286,6 +315,7 @@ public class MainJobsTests
 
         var table = await FeedSteps.Opens<TablesViewModel>(app, () => league.AllTableCmd.Execute());
         Assert.Equal(("1", "pl27"), (table.TeamId, table.TournamentId));
+        await FeedSteps.Back(app, table);
 
         var cup = Assert.IsType<TableMatchGroupItemVm>(snippet.Items[1]);
         main.TablesFrameVM.SelectionChangedCmd.Execute(cup);
@@ -307,9 +337,12 @@ public class MainJobsTests
             await AppHarness.Until(() => pages.Items.Count == 2);
             Assert.Equal(i, pages.CurrentPage);
             Assert.Equal(((NewsItemVm)main.NewsItems[i]).Title, pages.Items[pages.CurrentPage].Title);
+            await FeedSteps.Back(app, pages);
         }
 
-        var news = await FeedSteps.Opens<NewsViewModel>(app, () => main.AllNewsCommand.Execute(null));
+        var screen = app.Activity.SupportFragmentManager.Fragments.OfType<MainFragment>().Single();
+        Assert.Equal("ALL NEWS", screen.AllNews.Text);
+        var news = await FeedSteps.Opens<NewsViewModel>(app, () => screen.AllNews.PerformClick());
         await AppHarness.Until(() => news.Items.Count > 0);
         Assert.Equal("Okafor named player of the month", news.Items.OfType<NewsItemVm>().First().Title);
     }
