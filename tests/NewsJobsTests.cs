@@ -7,7 +7,11 @@ using Meldabex.Core.ViewModels.Media.Items;
 using Meldabex.Core.ViewModels.News.Items;
 using Meldabex.Core.ViewModels.News.NewsContent;
 using Meldabex.Core.ViewModels.TabBar.Items;
+using Meldabex.Droid.Phone;
+using Meldabex.Droid.Phone.Base.Controls;
+using Meldabex.Droid.Phone.Views.News.NewsContent;
 using MvvmCross;
+using MvvmCross.Base;
 using Xunit;
 
 namespace Meldabex.Tests;
@@ -25,28 +29,27 @@ public class NewsJobsTests
 
     private static string[] Titles(MediaNewsTabViewModel tab) => tab.Items.OfType<NewsItemVm>().Select(n => n.Title).ToArray();
 
-    /// <summary>Opens the article pager from the News tab and shows the tapped article's page as the
-    /// pager view does: a page whose text is not loaded yet is started when it appears.</summary>
+    /// <summary>Opens the article pager from the News tab; the tapped article's page is the one shown.</summary>
     private static async Task<NewsContentPageViewModel> OpenArticle(AppHarness app, string title)
     {
         var tab = await NewsTab(app);
         var item = tab.Items.OfType<NewsItemVm>().Single(n => n.Title == title);
         var pages = await FeedSteps.Opens<NewsContentsPagesViewModel>(app, () => tab.SelectionChangedCommand.Execute(item));
         await AppHarness.Until(() => pages.Items.Count > 0);
-        return await ShowPage(pages, pages.CurrentPage);
+        return await ShowPage(app, pages, pages.CurrentPage);
     }
 
-    private static async Task<NewsContentPageViewModel> ShowPage(NewsContentsPagesViewModel pages, int index)
+    /// <summary>Swipes the article pager to the page: the pager builds the page's fragment, which starts
+    /// it, and reports the page to the view model.</summary>
+    private static async Task<NewsContentPageViewModel> ShowPage(AppHarness app, NewsContentsPagesViewModel pages, int index)
     {
-        pages.PageChangedCommand.Execute(index);
+        var pager = app.Activity.SupportFragmentManager.Fragments.OfType<NewsContentsPagesFragment>()
+            .Single(f => f.ViewModel == pages).View.FindViewById<MvxViewPager>(Resource.Id.vp_content);
+        MvxMainThread.Run(() => { pager.CurrentItem = index; });
         var page = pages.Items[index];
-        if (string.IsNullOrEmpty(page.HtmlContent))
-        {
-            page.Start();
-            page.ViewAppearing();
-            page.ViewAppeared();
-        }
-        await AppHarness.Until(() => !string.IsNullOrEmpty(page.HtmlContent) && !page.Loading);
+        await AppHarness.Until(() => app.Screens.Shown.Contains(page) && !string.IsNullOrEmpty(page.HtmlContent) && !page.Loading);
+        Assert.Contains(page, app.Screens.Shown);
+        Assert.Equal(index, pages.CurrentPage);
         return page;
     }
 
@@ -81,12 +84,12 @@ public class NewsJobsTests
         await AppHarness.Until(() => pages.Items.Count == 8);
         Assert.Equal(1, pages.CurrentPage);
 
-        var page = await ShowPage(pages, 1);
+        var page = await ShowPage(app, pages, 1);
         Assert.Equal("Hale signs a new contract until 2029", page.Title);
         Assert.Contains("<p>", page.HtmlContent);
 
         // The last page asks for more articles of the category.
-        await ShowPage(pages, 7);
+        await ShowPage(app, pages, 7);
         await AppHarness.Until(() => pages.Items.Count > 8);
         Assert.Equal(new[] { "Academy trials in January", "Club TV launches a weekly show" }, pages.Items.TakeLast(2).Select(p => p.Title));
 
@@ -97,8 +100,10 @@ public class NewsJobsTests
 
         var linked = await FeedSteps.Opens<NewsContentPageViewModel>(app,
             () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("news://id=4"));
-        await AppHarness.Until(() => linked.HtmlContent != null);
+        await AppHarness.Until(() => linked.HtmlContent != null && !linked.Loading);
         Assert.Equal("Christmas visit to the children's hospital", linked.Title);
+        // Comments load once the article gives their id: no request without it, no false alert.
+        Assert.Empty(AppHarness.Logged("alert"));
     }
 
     [Fact]
@@ -128,6 +133,12 @@ public class NewsJobsTests
         Assert.Equal("", page.Comment);
         var stored = await FeedSteps.Get(app, "v2/comments/news/1");
         Assert.Equal("@alex_fan, see you at the Arena", (string)stored.Last["text"]);
+
+        // The new comment lists with its author, the signed-in user, whose profile it opens.
+        var mine = page.CommentsItems[2];
+        Assert.Equal(("u7", "alex_fan", "https://img.club.example/users/u7.jpg"), (mine.UserId, mine.UserName, mine.PhotoUrl));
+        var profile = await FeedSteps.Opens<ProfileViewModel>(app, () => mine.ShowProfileCommand.Execute(null));
+        Assert.Equal("alex_fan", profile.Nickname);
     }
 
     [Fact]

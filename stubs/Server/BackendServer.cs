@@ -101,7 +101,7 @@ namespace Meldabex.Server
                 (status, answer) = request.Method switch
                 {
                     "GET" => Get(path, query),
-                    "POST" => Post(path, body),
+                    "POST" => Post(path, body, request.Headers.Authorization.ToString()),
                     "PUT" => Put(path, query, body),
                     "DELETE" => Delete(path, query),
                     _ => (405, null)
@@ -170,11 +170,15 @@ namespace Meldabex.Server
             return (200, new JArray(items.ToArray()));
         }
 
-        private (int, JToken) Post(string path, JToken body)
+        private (int, JToken) Post(string path, JToken body, string authorization)
         {
             if (body == null)
             {
                 return (400, null);
+            }
+            if (path.StartsWith("v2/comments/") && body is JObject comment && !SetAuthor(comment, authorization))
+            {
+                return (401, null);
             }
             _store.TryGetValue(path, out var stored);
             if (body is JArray list)
@@ -249,6 +253,27 @@ namespace Meldabex.Server
             }
             item.Remove();
             return (200, item);
+        }
+
+        /// <summary>
+        /// A comment's author is the account whose token authorises the request (an access token the
+        /// store hands out, for the account in user/data): its public profile's id, nickname and photo,
+        /// under the names the comments carry. False when no account is authorised.
+        /// </summary>
+        private bool SetAuthor(JObject comment, string authorization)
+        {
+            var token = authorization?.Split(' ').Last();
+            var issued = _store.Values.SelectMany(v => v.SelectTokens("$..access_token")).Select(AsString);
+            if (string.IsNullOrEmpty(token) || !issued.Contains(token) || !_store.TryGetValue("user/data", out var account))
+            {
+                return false;
+            }
+            var nickname = AsString(account["Nickname"]);
+            _store.TryGetValue("user/" + nickname, out var profile);
+            comment["UserId"] = profile?["Id"];
+            comment["Username"] = nickname;
+            comment["UserAvatar"] = account["PhotoUrl"];
+            return true;
         }
 
         /// <summary>Sets each field of changes on target, matching field names case-insensitively.</summary>

@@ -359,8 +359,7 @@ namespace Meldabex.Core.ViewModels.Comment
         {
             base.Start();
             UpdateCountLabel();
-
-            Task.Run(() => LoadComments());
+            // The comments are loaded by the ContentId setter, once the id is known.
         }
 
         public override void Unbind()

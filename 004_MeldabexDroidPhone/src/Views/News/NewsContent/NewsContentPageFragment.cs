@@ -54,6 +54,9 @@ namespace Meldabex.Droid.Phone.Views.News.NewsContent
         {
             set
             {
+                // The binding sets null before the article has loaded: there is nothing to show yet.
+                if (value == null)
+                    return;
                 // Base64 keeps characters such as '#' and '%' in the markup from being read as URL
                 // syntax by LoadData. The UTF-8 bytes keep non-ASCII text intact.
                 var by = Encoding.UTF8.GetBytes(value);

@@ -46,6 +46,14 @@ namespace Meldabex.Droid.Phone.Views.News.NewsContent
                 IsVmStarted = (IMvxViewModel vm) => ((vm as NewsContentPageViewModel).HtmlContent.IsNullOrEmpty() == false),
                 FragmentCreator = (position, vm) => new NewsContentPageFragment(false)
             };
+            // Bound once the adapter is set, since the pager hands its items to the adapter.
+            using (var set = CreateBindingSet())
+            {
+                set.Bind(pager).For(v => v.ItemsSource).To(vm => vm.Items);
+                set.Bind(pager).For(v => v.CurrentPageIndex).To(vm => vm.CurrentPage);
+            }
+            // A swipe reports the page shown; the last page loads more articles.
+            pager.PageSelected += (sender, e) => ViewModel.PageChangedCommand.Execute(e.Position);
         }
 
         private class CommentTouchHelper : AndroidX.RecyclerView.Widget.ItemTouchHelper.SimpleCallback
