@@ -9,9 +9,11 @@ using Meldabex.Core.ViewModels.News.NewsContent;
 using Meldabex.Core.ViewModels.TabBar.Items;
 using Meldabex.Droid.Phone;
 using Meldabex.Droid.Phone.Base.Controls;
+using Meldabex.Droid.Phone.Views.Cabinet.Profile;
 using Meldabex.Droid.Phone.Views.News.NewsContent;
 using MvvmCross;
 using MvvmCross.Base;
+using MvvmCross.DroidX.RecyclerView;
 using Xunit;
 
 namespace Meldabex.Tests;
@@ -176,7 +178,10 @@ public class NewsJobsTests
         Assert.Equal(("alex_fan", "35", "41", "6"), (profile.Nickname, profile.Rating, profile.Upvotes, profile.Downvotes));
         profile.SocialSelectionChangedCommand.Execute(profile.SocialLinks[0]);
         Assert.Equal(new[] { "https://twitter.example/alex_fan" }, AppHarness.Logged("browser"));
-        var match = await FeedSteps.Opens<MatchViewModel>(app, () => profile.SelectionChangedCommand.Execute(profile.Items[1]));
+        // A tap on a visited match in the profile's list.
+        var visited = app.Activity.SupportFragmentManager.Fragments.OfType<ProfileFragment>()
+            .Single(f => f.ViewModel == profile).View.FindViewById<MvxRecyclerView>(Resource.Id.recycler);
+        var match = await FeedSteps.Opens<MatchViewModel>(app, () => visited.ItemClick.Execute(profile.Items[1]));
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("WES", match.InfoSection.OnTheRoadTeam.Name);
 
