@@ -1,6 +1,7 @@
 using System.Globalization;
 using DeviceServices;
 using Meldabex.Core;
+using Meldabex.Core.ViewModels;
 using Meldabex.Core.ViewModels.Media;
 using Meldabex.Core.ViewModels.Media.Items.Podcasts;
 using Meldabex.Core.ViewModels.Media.Items.Podcasts.Items;
@@ -8,6 +9,7 @@ using Meldabex.Core.ViewModels.Media.Items.Podcasts.MediaPodcastsButtonsSection;
 using Meldabex.Core.ViewModels.Media.Items.Podcasts.MeldabexPodcastsSection;
 using Meldabex.Core.ViewModels.Media.Items.Podcasts.NewEpisodesSection;
 using Meldabex.Core.ViewModels.TabBar.Items;
+using MvvmCross.Commands;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -46,6 +48,7 @@ public class PodcastJobsTests
         var podcast = await app.Shown<MediaPodcastViewModel>();
         Assert.Equal("The Dressing Room", podcast.Podcast.Title);
         Assert.Equal(new[] { 2, 1 }, podcast.Episodes.Select(e => e.EpisodeId));
+        await Back(app, podcast);
 
         // From a new episode of the other podcast, "all episodes" opens that podcast.
         newEpisodes.Items[0].ShowCommand.Execute(null);
@@ -73,9 +76,11 @@ public class PodcastJobsTests
             Assert.False(episode.IsEmptyTimeLine);
             Assert.Equal(new[] { "Introduction", "The week at the club" }, episode.TimeLineItems.Select(t => t.Title));
 
-            episode.Actions.Single(a => a.TypeButton == TypeEpisodeButtonEnum.Share).ClickCommand.Execute(null);
+            // Share, and the favourite check that follows it, end before the user goes back.
+            await ((IMvxAsyncCommand)episode.Actions.Single(a => a.TypeButton == TypeEpisodeButtonEnum.Share).ClickCommand).ExecuteAsync();
             await AppHarness.Until(() => DeviceLog.Entries.Count(e => e.Kind == "share") == index + 1);
             Assert.Contains(item.ShareLink, DeviceLog.Entries.Last(e => e.Kind == "share").Text);
+            await Back(app, episode);
         }
     }
 
@@ -155,6 +160,14 @@ public class PodcastJobsTests
         media.SelectedIndex = media.Tabs.IndexOf(tab);
         await AppHarness.Until(() => !tab.Loading && tab.Filter.SelectedItem != null);
         return tab;
+    }
+
+    /// <summary>Goes back from the screen (its back arrow) and waits until its fragment is removed.</summary>
+    private static async Task Back(AppHarness app, BasePageViewModel screen)
+    {
+        screen.CloseCommand.Execute(null);
+        await AppHarness.Until(() => app.Screens.Closed.Contains(screen));
+        Assert.Contains(screen, app.Screens.Closed);
     }
 
     private static async Task UntilAsync(Func<Task<bool>> condition)

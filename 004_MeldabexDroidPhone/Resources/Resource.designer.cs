@@ -544,6 +544,23 @@ namespace Meldabex.Droid.Phone
             public const int messageContentView = 0x7f097001;
             public const int messageLeftActionsView = 0x7f097002;
             public const int messageScrollView = 0x7f097003;
+            public const int podcast_content_scroll_view = 0x7f090104;
+            public const int podcast_image_view = 0x7f090168;
+            public const int podcast_title_text_view = 0x7f09041d;
+            public const int podcast_count_episodes_text_view = 0x7f09010c;
+            public const int podcast_episodes_linear_layout = 0x7f090169;
+            public const int podcast_top_bar_view = 0x7f09042e;
+            public const int podcasts_back_view = 0x7f090088;
+            public const int podcast_top_bar_title_text_view = 0x7f09042f;
+            public const int new_episodes_recycler_view = 0x7f090103;
+            public const int empty_selected_episodes_scroll_view = 0x7f090160;
+            public const int selected_new_episodes_linear_layout = 0x7f0902bb;
+            public const int to_gallery_podcasts_text_view = 0x7f090422;
+            public const int selected_episodes_recycler_view = 0x7f09037a;
+            public const int filter_action_sheet_button = 0x7f09017c;
+            public const int selected_episodes_linear_layout = 0x7f090379;
+            public const int selected_episodes_empty_view = 0x7f090161;
+            public const int episode_rounded_view = 0x7f090145;
         }
 
         public partial class Layout
@@ -736,6 +753,13 @@ namespace Meldabex.Droid.Phone
             public const int MatchSocial_AdFox_News_Item = 0x7f0b600c;
             public const int Matches_Match_Socials_Page_Socials_Fragment = 0x7f0b600d;
             public const int item_comment = 0x7f0b7000;
+            public const int media_podcast_fragment = 0x7f0c017f;
+            public const int new_episodes_fragment = 0x7f0c0181;
+            public const int media_selected_episodes_fragment = 0x7f0c0198;
+            public const int media_podcast_episode_item = 0x7f0c00b4;
+            public const int selected_episode_item = 0x7f0c00d9;
+            public const int media_podcasts_new_episode_item = 0x7f0c00b9;
+            public const int filter_category_item = 0x7f0c006a;
         }
 
         public partial class Menu
