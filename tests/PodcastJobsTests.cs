@@ -9,6 +9,9 @@ using Meldabex.Core.ViewModels.Media.Items.Podcasts.MediaPodcastsButtonsSection;
 using Meldabex.Core.ViewModels.Media.Items.Podcasts.MeldabexPodcastsSection;
 using Meldabex.Core.ViewModels.Media.Items.Podcasts.NewEpisodesSection;
 using Meldabex.Core.ViewModels.TabBar.Items;
+using Meldabex.Droid.Phone;
+using Meldabex.Droid.Phone.Base.Controls.SlidingTabs;
+using Meldabex.Droid.Phone.Views.Media;
 using MvvmCross.Commands;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -22,6 +25,7 @@ public class PodcastJobsTests
     {
         await using var app = await AppHarness.Start();
         var tab = await PodcastsTab(app);
+        Assert.True(tab.IsSelected);
         var podcasts = tab.Items.OfType<MeldabexPodcastsSectionViewModel>().Single();
         var newEpisodes = tab.Items.OfType<NewEpisodesSectionViewModel>().Single();
         await AppHarness.Until(() => podcasts.Items.Count > 0 && newEpisodes.Items.Count > 0);
@@ -157,7 +161,14 @@ public class PodcastJobsTests
         AppSettings.SettingsCulture = new CultureInfo("ru-RU");
         var media = await FeedSteps.Tab<MediaViewModel>(app, TabType.Media);
         var tab = media.Tabs.OfType<MediaPodcastsTabViewModel>().Single();
-        media.SelectedIndex = media.Tabs.IndexOf(tab);
+        // A tap on the tab's title in the Media screen's header.
+        var screen = app.Activity.SupportFragmentManager.Fragments.OfType<MediaFragment>().Single();
+        var header = screen.View.FindViewById<SlidingTabsView>(Resource.Id.content_sliding_tabs_view).HeaderRecyclerView;
+        var adapter = header.GetAdapter();
+        var holder = adapter.CreateViewHolder(header, adapter.GetItemViewType(media.Tabs.IndexOf(tab)));
+        adapter.BindViewHolder(holder, media.Tabs.IndexOf(tab));
+        holder.ItemView.PerformClick();
+        await AppHarness.Until(() => tab.IsSelected);
         await AppHarness.Until(() => !tab.Loading && tab.Filter.SelectedItem != null);
         return tab;
     }

@@ -760,6 +760,7 @@ namespace Meldabex.Droid.Phone
             public const int selected_episode_item = 0x7f0c00d9;
             public const int media_podcasts_new_episode_item = 0x7f0c00b9;
             public const int filter_category_item = 0x7f0c006a;
+            public const int media_header_tab_item = 0x7f0c00b2;
         }
 
         public partial class Menu

@@ -71,6 +71,13 @@ namespace AndroidX.RecyclerView.Widget
 
         public void SmoothScrollToPosition(int position) => CurrentLayoutManager?.SmoothScrollToPosition(this, new State(), position);
 
+        /// <summary>A smooth scroll: the list settles and comes to rest (nothing moves here).</summary>
+        internal void Settle()
+        {
+            SetScrollState(ScrollStateSettling);
+            SetScrollState(ScrollStateIdle);
+        }
+
         private void SetScrollState(int state)
         {
             if (ScrollState == state)
@@ -143,14 +150,20 @@ namespace AndroidX.RecyclerView.Widget
 
             public virtual void ScrollToPosition(int position) => ScrolledToPosition = position;
 
-            public virtual void SmoothScrollToPosition(RecyclerView recyclerView, State state, int position) => ScrolledToPosition = position;
+            /// <summary>Smooth-scrolls the list to the position: it settles there and comes to rest.</summary>
+            public virtual void SmoothScrollToPosition(RecyclerView recyclerView, State state, int position)
+            {
+                ScrolledToPosition = position;
+                recyclerView?.Settle();
+            }
 
-            /// <summary>Runs the scroller at once: the list ends at its target position.</summary>
+            /// <summary>Runs the scroller at once: the list settles at its target position and comes to rest.</summary>
             public void StartSmoothScroll(SmoothScroller smoothScroller)
             {
                 CurrentSmoothScroller = smoothScroller;
                 if (smoothScroller != null && smoothScroller.TargetPosition >= 0)
                     ScrolledToPosition = smoothScroller.TargetPosition;
+                RecyclerView?.Settle();
             }
 
             /// <summary>The adapter position of a row's view, or -1 when the view is no row of this list.</summary>

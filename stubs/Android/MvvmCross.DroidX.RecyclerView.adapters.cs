@@ -122,13 +122,14 @@ namespace MvvmCross.DroidX.RecyclerView
         private readonly MvvmCross.Binding.Extensions.MvxFollowedItemsSource _itemsSource = new MvvmCross.Binding.Extensions.MvxFollowedItemsSource();
         private IMvxTemplateSelector _itemTemplateSelector;
 
-        public MvxRecyclerAdapter()
+        public MvxRecyclerAdapter() : this(null)
         {
         }
 
+        /// <summary>As in MvvmCross, with no binding context the adapter takes the one inflating a layout now.</summary>
         public MvxRecyclerAdapter(IMvxAndroidBindingContext bindingContext)
         {
-            BindingContext = bindingContext;
+            BindingContext = bindingContext ?? MvvmCross.Binding.BindingContext.MvxLayoutBindings.Current as IMvxAndroidBindingContext;
         }
 
         public MvxRecyclerAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
