@@ -10,9 +10,13 @@ using Meldabex.Core.ViewModels.PhotoNews;
 using Meldabex.Core.ViewModels.PhotoNews.Items;
 using Meldabex.Core.ViewModels.PhotoNews.PhotoNewsContent;
 using Meldabex.Core.ViewModels.PhotoViewer;
+using Meldabex.Core.ViewModels.PhotoViewer.Items;
 using Meldabex.Core.ViewModels.TabBar.Items;
 using Meldabex.Core.ViewModels.VideoNews.Items;
 using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
+using Meldabex.Droid.Phone;
+using Meldabex.Droid.Phone.Base.Controls;
+using Meldabex.Droid.Phone.Views.PhotoViewer;
 using MvvmCross;
 using Xunit;
 
@@ -98,7 +102,10 @@ public class MediaJobsTests
         var viewer = await FeedSteps.Opens<PhotoViewerViewModel>(app, () => gallery.SelectionChangedCommand.Execute(gallery.Items[1]));
         Assert.Equal($"2 {GlobalResources.Of} 3", viewer.Title);
         Assert.Equal("https://img.club.example/media/102/2.jpg", viewer.Items[viewer.SelectedIndex].ImageUrl);
-        viewer.SelectedIndex = 2;
+        // The viewer's pager holds the photos and shows the one tapped; a swipe shows the next.
+        var pager = app.Activity.SupportFragmentManager.Fragments.OfType<PhotoViewerFragment>().Single().View.FindViewById<MvxViewPager>(Resource.Id.viewpager);
+        Assert.Equal((3, 1), (pager.Adapter.ItemsSource.Cast<PhotoItemVM>().Count(), pager.CurrentItem));
+        pager.CurrentItem = 2;
         Assert.Equal($"3 {GlobalResources.Of} 3", viewer.Title);
 
         viewer.ShareCommand.Execute(null);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Windows.Input;
 using Android.Content;
@@ -12,21 +13,39 @@ namespace Meldabex.Droid.Phone.Base.Controls
     /// </summary>
     public partial class MvxViewPager : ViewPager
     {
+        private IEnumerable itemsSource;
+        private int currentPageIndex;
+
         public MvxViewPager(Context context) : base(context)
         {
+            PageSelected += (sender, e) => CurrentPageIndexChanged?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary>A page was shown (a swipe or CurrentPageIndex): two-way bindings hear of it.</summary>
+        public event EventHandler CurrentPageIndexChanged;
+
+        /// <summary>
+        /// As MvvmCross's lists do, the items and the page given before the adapter (by bindings
+        /// made when the layout is inflated) are handed to it when it comes.
+        /// </summary>
         public new IMvxViewPagerAdapter Adapter
         {
             get => base.Adapter as IMvxViewPagerAdapter;
-            set => base.Adapter = value as PagerAdapter;
+            set
+            {
+                if (value != null && value.ItemsSource == null)
+                    value.ItemsSource = itemsSource;
+                base.Adapter = value as PagerAdapter;
+                CurrentItem = currentPageIndex;
+            }
         }
 
         public IEnumerable ItemsSource
         {
-            get => Adapter?.ItemsSource;
+            get => Adapter?.ItemsSource ?? itemsSource;
             set
             {
+                itemsSource = value;
                 if (Adapter != null)
                     Adapter.ItemsSource = value;
             }
@@ -56,7 +75,7 @@ namespace Meldabex.Droid.Phone.Base.Controls
         public int CurrentPageIndex
         {
             get => CurrentItem;
-            set => CurrentItem = value;
+            set => CurrentItem = currentPageIndex = value;
         }
 
         /// <summary>The view model of the page shown.</summary>
