@@ -1,3 +1,4 @@
+using Android.Widget;
 using Meldabex.Core.Resources.Global;
 using Meldabex.Core.Services;
 using Meldabex.Core.ViewModels.Matches;
@@ -100,17 +101,19 @@ public class MediaJobsTests
         var gallery = await Gallery(app, await Photos(app), "Meldabex 2-1 Riverside United");
 
         var viewer = await FeedSteps.Opens<PhotoViewerViewModel>(app, () => gallery.SelectionChangedCommand.Execute(gallery.Items[1]));
-        Assert.Equal($"2 {GlobalResources.Of} 3", viewer.Title);
-        Assert.Equal("https://img.club.example/media/102/2.jpg", viewer.Items[viewer.SelectedIndex].ImageUrl);
         // The viewer's pager holds the photos and shows the one tapped; a swipe shows the next.
-        var pager = app.Activity.SupportFragmentManager.Fragments.OfType<PhotoViewerFragment>().Single().View.FindViewById<MvxViewPager>(Resource.Id.viewpager);
+        var screen = app.Activity.SupportFragmentManager.Fragments.OfType<PhotoViewerFragment>().Single().View;
+        var pager = screen.FindViewById<MvxViewPager>(Resource.Id.viewpager);
+        var title = screen.FindViewById<TextView>(Resource.Id.photoviewer_title_text_view);
+        Assert.Equal($"2 {GlobalResources.Of} 3", title.Text);
         Assert.Equal((3, 1), (pager.Adapter.ItemsSource.Cast<PhotoItemVM>().Count(), pager.CurrentItem));
+        Assert.Equal("https://img.club.example/media/102/2.jpg", viewer.Items[viewer.SelectedIndex].ImageUrl);
         pager.CurrentItem = 2;
-        Assert.Equal($"3 {GlobalResources.Of} 3", viewer.Title);
+        Assert.Equal($"3 {GlobalResources.Of} 3", title.Text);
 
-        viewer.ShareCommand.Execute(null);
+        screen.FindViewById(Resource.Id.photoviewer_share_view).PerformClick();
         Assert.EndsWith("Meldabex 2-1 Riverside United. | https://club.example/media/102/", Assert.Single(AppHarness.Logged("share")));
-        viewer.CloseCommand.Execute(null);
+        screen.FindViewById(Resource.Id.photoviewer_close_view).PerformClick();
         await AppHarness.Until(() => app.Screens.Closed.Contains(viewer));
         Assert.Contains(viewer, app.Screens.Closed);
 
