@@ -17,7 +17,9 @@ using Meldabex.Core.ViewModels.VideoNews.Items;
 using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
 using Meldabex.Droid.Phone;
 using Meldabex.Droid.Phone.Base.Controls;
+using Meldabex.Droid.Phone.Views.PhotoNews;
 using Meldabex.Droid.Phone.Views.PhotoViewer;
+using MvvmCross.DroidX.RecyclerView;
 using MvvmCross;
 using Xunit;
 
@@ -37,10 +39,14 @@ public class MediaJobsTests
         return photos;
     }
 
+    /// <summary>The photo galleries screen's list (recyclerView) or its category list.</summary>
+    private static MvxRecyclerView PhotosList(AppHarness app, int id)
+        => app.Activity.SupportFragmentManager.Fragments.OfType<PhotoNewsFragment>().Single().View.FindViewById<MvxRecyclerView>(id);
+
     private static async Task<PhotoNewsContentViewModel> Gallery(AppHarness app, PhotoNewsViewModel photos, string title)
     {
         var item = photos.Items.OfType<PhotoNewsItemVm>().Single(g => g.Title == title);
-        var gallery = await FeedSteps.Opens<PhotoNewsContentViewModel>(app, () => photos.SelectionChangedCommand.Execute(item));
+        var gallery = await FeedSteps.Opens<PhotoNewsContentViewModel>(app, () => PhotosList(app, Resource.Id.recyclerView).ItemClick.Execute(item));
         await AppHarness.Until(() => gallery.Items?.Count > 0 && !gallery.Loading);
         return gallery;
     }
@@ -64,7 +70,10 @@ public class MediaJobsTests
         Assert.Equal(new[] { "Meldabex 2-1 Riverside United", "Meldabex 3-0 Westfield Town" },
             photos.Items.OfType<PhotoNewsItemVm>().Select(g => g.Title));
 
-        photos.Title.SelectionChangedCommand.Execute(photos.Title.Items[1]);
+        var categories = PhotosList(app, Resource.Id.photonews_categories_recycler_view);
+        Assert.Same(photos.Title.Items, categories.ItemsSource);
+        Assert.Same(photos.Items, PhotosList(app, Resource.Id.recyclerView).ItemsSource);
+        categories.ItemClick.Execute(photos.Title.Items[1]);
         await AppHarness.Until(() => photos.Items.OfType<PhotoNewsItemVm>().Count() == 1);
         Assert.Equal("Training in the snow", photos.Items.OfType<PhotoNewsItemVm>().Single().Title);
     }

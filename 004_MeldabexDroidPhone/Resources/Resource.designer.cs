@@ -564,6 +564,7 @@ namespace Meldabex.Droid.Phone
             public const int photoviewer_title_text_view = 0x7f09c000;
             public const int photoviewer_share_view = 0x7f09c001;
             public const int photoviewer_close_view = 0x7f09c002;
+            public const int photonews_categories_recycler_view = 0x7f09c003;
         }
 
         public partial class Layout
