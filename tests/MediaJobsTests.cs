@@ -18,6 +18,7 @@ using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
 using Meldabex.Droid.Phone;
 using Meldabex.Droid.Phone.Base.Controls;
 using Meldabex.Droid.Phone.Views.PhotoNews;
+using Meldabex.Droid.Phone.Views.PhotoNews.PhotoNewsContent;
 using Meldabex.Droid.Phone.Views.PhotoViewer;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross;
@@ -49,6 +50,16 @@ public class MediaJobsTests
         var gallery = await FeedSteps.Opens<PhotoNewsContentViewModel>(app, () => PhotosList(app, Resource.Id.recyclerView).ItemClick.Execute(item));
         await AppHarness.Until(() => gallery.Items?.Count > 0 && !gallery.Loading);
         return gallery;
+    }
+
+    /// <summary>The gallery's photo pager: the comment list's header, made and bound as the list shows it.</summary>
+    private static MvxViewPager GalleryPager(AppHarness app)
+    {
+        var list = app.Activity.SupportFragmentManager.Fragments.OfType<PhotoNewsContentFragment>().Last().View.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView);
+        var adapter = list.GetAdapter();
+        var header = adapter.CreateViewHolder(list, adapter.GetItemViewType(0));
+        adapter.BindViewHolder(header, 0);
+        return header.ItemView.FindViewById<MvxViewPager>(Resource.Id.viewpager);
     }
 
     /// <summary>Tab Media, its Club TV tab once the first category has loaded.</summary>
@@ -85,6 +96,7 @@ public class MediaJobsTests
         var gallery = await Gallery(app, await Photos(app), "Meldabex 2-1 Riverside United");
 
         Assert.Equal(3, gallery.Items.Count);
+        Assert.Same(gallery.Items, GalleryPager(app).ItemsSource);
         Assert.Equal(new[] { "Meldabex", "Tickets" }, gallery.Tags.Select(t => t.Name));
         gallery.SelectionTagChangedCommand.Execute(gallery.Tags[1]);
         Assert.Equal(new[] { "https://tickets.club.example/" }, AppHarness.Logged("browser"));
@@ -109,7 +121,7 @@ public class MediaJobsTests
         await using var app = await AppHarness.Start();
         var gallery = await Gallery(app, await Photos(app), "Meldabex 2-1 Riverside United");
 
-        var viewer = await FeedSteps.Opens<PhotoViewerViewModel>(app, () => gallery.SelectionChangedCommand.Execute(gallery.Items[1]));
+        var viewer = await FeedSteps.Opens<PhotoViewerViewModel>(app, () => GalleryPager(app).ItemClick.Execute(gallery.Items[1]));
         // The viewer's pager holds the photos and shows the one tapped; a swipe shows the next.
         var screen = app.Activity.SupportFragmentManager.Fragments.OfType<PhotoViewerFragment>().Single().View;
         var pager = screen.FindViewById<MvxViewPager>(Resource.Id.viewpager);
@@ -126,7 +138,7 @@ public class MediaJobsTests
         await AppHarness.Until(() => app.Screens.Closed.Contains(viewer));
         Assert.Contains(viewer, app.Screens.Closed);
 
-        viewer = await FeedSteps.Opens<PhotoViewerViewModel>(app, () => gallery.SelectionChangedCommand.Execute(gallery.Items[0]));
+        viewer = await FeedSteps.Opens<PhotoViewerViewModel>(app, () => GalleryPager(app).ItemClick.Execute(gallery.Items[0]));
         Assert.Equal($"1 {GlobalResources.Of} 3", viewer.Title);
     }
 

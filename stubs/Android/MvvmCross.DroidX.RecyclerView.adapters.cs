@@ -328,8 +328,11 @@ namespace MvvmCross.Binding.Extensions
     /// <summary>Count and ElementAt of an untyped sequence, as the adapters use them.</summary>
     public static partial class MvxEnumerableAdapterExtensions
     {
+        /// <summary>As in MvvmCross, no sequence counts 0.</summary>
         public static int Count(this IEnumerable items)
         {
+            if (items == null)
+                return 0;
             if (items is ICollection collection)
                 return collection.Count;
             var count = 0;
