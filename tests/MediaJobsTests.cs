@@ -1,3 +1,4 @@
+using Android.Widget;
 using Meldabex.Core.Resources.Global;
 using Meldabex.Core.Services;
 using Meldabex.Core.ViewModels.Matches;
@@ -10,9 +11,16 @@ using Meldabex.Core.ViewModels.PhotoNews;
 using Meldabex.Core.ViewModels.PhotoNews.Items;
 using Meldabex.Core.ViewModels.PhotoNews.PhotoNewsContent;
 using Meldabex.Core.ViewModels.PhotoViewer;
+using Meldabex.Core.ViewModels.PhotoViewer.Items;
 using Meldabex.Core.ViewModels.TabBar.Items;
 using Meldabex.Core.ViewModels.VideoNews.Items;
 using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
+using Meldabex.Droid.Phone;
+using Meldabex.Droid.Phone.Base.Controls;
+using Meldabex.Droid.Phone.Views.PhotoNews;
+using Meldabex.Droid.Phone.Views.PhotoNews.PhotoNewsContent;
+using Meldabex.Droid.Phone.Views.PhotoViewer;
+using MvvmCross.DroidX.RecyclerView;
 using MvvmCross;
 using Xunit;
 
@@ -32,12 +40,26 @@ public class MediaJobsTests
         return photos;
     }
 
+    /// <summary>The photo galleries screen's list (recyclerView) or its category list.</summary>
+    private static MvxRecyclerView PhotosList(AppHarness app, int id)
+        => app.Activity.SupportFragmentManager.Fragments.OfType<PhotoNewsFragment>().Single().View.FindViewById<MvxRecyclerView>(id);
+
     private static async Task<PhotoNewsContentViewModel> Gallery(AppHarness app, PhotoNewsViewModel photos, string title)
     {
         var item = photos.Items.OfType<PhotoNewsItemVm>().Single(g => g.Title == title);
-        var gallery = await FeedSteps.Opens<PhotoNewsContentViewModel>(app, () => photos.SelectionChangedCommand.Execute(item));
+        var gallery = await FeedSteps.Opens<PhotoNewsContentViewModel>(app, () => PhotosList(app, Resource.Id.recyclerView).ItemClick.Execute(item));
         await AppHarness.Until(() => gallery.Items?.Count > 0 && !gallery.Loading);
         return gallery;
+    }
+
+    /// <summary>The gallery's photo pager: the comment list's header, made and bound as the list shows it.</summary>
+    private static MvxViewPager GalleryPager(AppHarness app)
+    {
+        var list = app.Activity.SupportFragmentManager.Fragments.OfType<PhotoNewsContentFragment>().Last().View.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView);
+        var adapter = list.GetAdapter();
+        var header = adapter.CreateViewHolder(list, adapter.GetItemViewType(0));
+        adapter.BindViewHolder(header, 0);
+        return header.ItemView.FindViewById<MvxViewPager>(Resource.Id.viewpager);
     }
 
     /// <summary>Tab Media, its Club TV tab once the first category has loaded.</summary>
@@ -59,7 +81,10 @@ public class MediaJobsTests
         Assert.Equal(new[] { "Meldabex 2-1 Riverside United", "Meldabex 3-0 Westfield Town" },
             photos.Items.OfType<PhotoNewsItemVm>().Select(g => g.Title));
 
-        photos.Title.SelectionChangedCommand.Execute(photos.Title.Items[1]);
+        var categories = PhotosList(app, Resource.Id.photonews_categories_recycler_view);
+        Assert.Same(photos.Title.Items, categories.ItemsSource);
+        Assert.Same(photos.Items, PhotosList(app, Resource.Id.recyclerView).ItemsSource);
+        categories.ItemClick.Execute(photos.Title.Items[1]);
         await AppHarness.Until(() => photos.Items.OfType<PhotoNewsItemVm>().Count() == 1);
         Assert.Equal("Training in the snow", photos.Items.OfType<PhotoNewsItemVm>().Single().Title);
     }
@@ -71,6 +96,7 @@ public class MediaJobsTests
         var gallery = await Gallery(app, await Photos(app), "Meldabex 2-1 Riverside United");
 
         Assert.Equal(3, gallery.Items.Count);
+        Assert.Same(gallery.Items, GalleryPager(app).ItemsSource);
         Assert.Equal(new[] { "Meldabex", "Tickets" }, gallery.Tags.Select(t => t.Name));
         gallery.SelectionTagChangedCommand.Execute(gallery.Tags[1]);
         Assert.Equal(new[] { "https://tickets.club.example/" }, AppHarness.Logged("browser"));
@@ -95,19 +121,24 @@ public class MediaJobsTests
         await using var app = await AppHarness.Start();
         var gallery = await Gallery(app, await Photos(app), "Meldabex 2-1 Riverside United");
 
-        var viewer = await FeedSteps.Opens<PhotoViewerViewModel>(app, () => gallery.SelectionChangedCommand.Execute(gallery.Items[1]));
-        Assert.Equal($"2 {GlobalResources.Of} 3", viewer.Title);
+        var viewer = await FeedSteps.Opens<PhotoViewerViewModel>(app, () => GalleryPager(app).ItemClick.Execute(gallery.Items[1]));
+        // The viewer's pager holds the photos and shows the one tapped; a swipe shows the next.
+        var screen = app.Activity.SupportFragmentManager.Fragments.OfType<PhotoViewerFragment>().Single().View;
+        var pager = screen.FindViewById<MvxViewPager>(Resource.Id.viewpager);
+        var title = screen.FindViewById<TextView>(Resource.Id.photoviewer_title_text_view);
+        Assert.Equal($"2 {GlobalResources.Of} 3", title.Text);
+        Assert.Equal((3, 1), (pager.Adapter.ItemsSource.Cast<PhotoItemVM>().Count(), pager.CurrentItem));
         Assert.Equal("https://img.club.example/media/102/2.jpg", viewer.Items[viewer.SelectedIndex].ImageUrl);
-        viewer.SelectedIndex = 2;
-        Assert.Equal($"3 {GlobalResources.Of} 3", viewer.Title);
+        pager.CurrentItem = 2;
+        Assert.Equal($"3 {GlobalResources.Of} 3", title.Text);
 
-        viewer.ShareCommand.Execute(null);
+        screen.FindViewById(Resource.Id.photoviewer_share_view).PerformClick();
         Assert.EndsWith("Meldabex 2-1 Riverside United. | https://club.example/media/102/", Assert.Single(AppHarness.Logged("share")));
-        viewer.CloseCommand.Execute(null);
+        screen.FindViewById(Resource.Id.photoviewer_close_view).PerformClick();
         await AppHarness.Until(() => app.Screens.Closed.Contains(viewer));
         Assert.Contains(viewer, app.Screens.Closed);
 
-        viewer = await FeedSteps.Opens<PhotoViewerViewModel>(app, () => gallery.SelectionChangedCommand.Execute(gallery.Items[0]));
+        viewer = await FeedSteps.Opens<PhotoViewerViewModel>(app, () => GalleryPager(app).ItemClick.Execute(gallery.Items[0]));
         Assert.Equal($"1 {GlobalResources.Of} 3", viewer.Title);
     }
 

@@ -1,6 +1,7 @@
 using System.Globalization;
 using DeviceServices;
 using Meldabex.Core;
+using Meldabex.Core.ViewModels;
 using Meldabex.Core.ViewModels.Media;
 using Meldabex.Core.ViewModels.Media.Items.Podcasts;
 using Meldabex.Core.ViewModels.Media.Items.Podcasts.Items;
@@ -8,6 +9,10 @@ using Meldabex.Core.ViewModels.Media.Items.Podcasts.MediaPodcastsButtonsSection;
 using Meldabex.Core.ViewModels.Media.Items.Podcasts.MeldabexPodcastsSection;
 using Meldabex.Core.ViewModels.Media.Items.Podcasts.NewEpisodesSection;
 using Meldabex.Core.ViewModels.TabBar.Items;
+using Meldabex.Droid.Phone;
+using Meldabex.Droid.Phone.Base.Controls.SlidingTabs;
+using Meldabex.Droid.Phone.Views.Media;
+using MvvmCross.Commands;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -20,6 +25,7 @@ public class PodcastJobsTests
     {
         await using var app = await AppHarness.Start();
         var tab = await PodcastsTab(app);
+        Assert.True(tab.IsSelected);
         var podcasts = tab.Items.OfType<MeldabexPodcastsSectionViewModel>().Single();
         var newEpisodes = tab.Items.OfType<NewEpisodesSectionViewModel>().Single();
         await AppHarness.Until(() => podcasts.Items.Count > 0 && newEpisodes.Items.Count > 0);
@@ -46,6 +52,7 @@ public class PodcastJobsTests
         var podcast = await app.Shown<MediaPodcastViewModel>();
         Assert.Equal("The Dressing Room", podcast.Podcast.Title);
         Assert.Equal(new[] { 2, 1 }, podcast.Episodes.Select(e => e.EpisodeId));
+        await Back(app, podcast);
 
         // From a new episode of the other podcast, "all episodes" opens that podcast.
         newEpisodes.Items[0].ShowCommand.Execute(null);
@@ -73,9 +80,11 @@ public class PodcastJobsTests
             Assert.False(episode.IsEmptyTimeLine);
             Assert.Equal(new[] { "Introduction", "The week at the club" }, episode.TimeLineItems.Select(t => t.Title));
 
-            episode.Actions.Single(a => a.TypeButton == TypeEpisodeButtonEnum.Share).ClickCommand.Execute(null);
+            // Share, and the favourite check that follows it, end before the user goes back.
+            await ((IMvxAsyncCommand)episode.Actions.Single(a => a.TypeButton == TypeEpisodeButtonEnum.Share).ClickCommand).ExecuteAsync();
             await AppHarness.Until(() => DeviceLog.Entries.Count(e => e.Kind == "share") == index + 1);
             Assert.Contains(item.ShareLink, DeviceLog.Entries.Last(e => e.Kind == "share").Text);
+            await Back(app, episode);
         }
     }
 
@@ -152,9 +161,24 @@ public class PodcastJobsTests
         AppSettings.SettingsCulture = new CultureInfo("ru-RU");
         var media = await FeedSteps.Tab<MediaViewModel>(app, TabType.Media);
         var tab = media.Tabs.OfType<MediaPodcastsTabViewModel>().Single();
-        media.SelectedIndex = media.Tabs.IndexOf(tab);
+        // A tap on the tab's title in the Media screen's header.
+        var screen = app.Activity.SupportFragmentManager.Fragments.OfType<MediaFragment>().Single();
+        var header = screen.View.FindViewById<SlidingTabsView>(Resource.Id.content_sliding_tabs_view).HeaderRecyclerView;
+        var adapter = header.GetAdapter();
+        var holder = adapter.CreateViewHolder(header, adapter.GetItemViewType(media.Tabs.IndexOf(tab)));
+        adapter.BindViewHolder(holder, media.Tabs.IndexOf(tab));
+        holder.ItemView.PerformClick();
+        await AppHarness.Until(() => tab.IsSelected);
         await AppHarness.Until(() => !tab.Loading && tab.Filter.SelectedItem != null);
         return tab;
+    }
+
+    /// <summary>Goes back from the screen (its back arrow) and waits until its fragment is removed.</summary>
+    private static async Task Back(AppHarness app, BasePageViewModel screen)
+    {
+        screen.CloseCommand.Execute(null);
+        await AppHarness.Until(() => app.Screens.Closed.Contains(screen));
+        Assert.Contains(screen, app.Screens.Closed);
     }
 
     private static async Task UntilAsync(Func<Task<bool>> condition)
