@@ -1,8 +1,9 @@
 using System.Security.Cryptography;
 using System.Web;
+using Android.Content;
+using Android.Gms.Auth.Api.SignIn;
 using Meldabex.API;
 using Meldabex.Core;
-using Meldabex.Core.Messages;
 using Meldabex.Core.Models;
 using Meldabex.Core.Services;
 using Meldabex.Core.ViewModels.Auth;
@@ -10,8 +11,11 @@ using Meldabex.Core.ViewModels.Cabinet;
 using Meldabex.Core.ViewModels.Main;
 using Meldabex.Core.ViewModels.Menu.Models;
 using Meldabex.Core.ViewModels.Web;
+using Meldabex.Droid.Phone;
+using Meldabex.Droid.Phone.Controls.ChromeWebView;
+using Meldabex.Droid.Phone.Views.Cabinet.Meldabex.Droid.Phone.Views.Cabinet;
 using MvvmCross;
-using MvvmCross.Plugin.Messenger;
+using MvvmCross.Base;
 using Xunit;
 
 namespace Meldabex.Tests;
@@ -33,6 +37,7 @@ public class AccountJobsTests
         var cabinet = await MenuRoute.Next<CabinetV2ViewModel>(app, () => menu.AuthCommand.Execute(null));
         await AppHarness.Until(() => cabinet.Url != null);
         Assert.StartsWith($"{ApiSettings.ProfileHost}?elk_token={Ott}&locale=en&logout_url=", cabinet.Url);
+        cabinet.CloseCommand.Execute();
 
         await MenuRoute.Store(app, "ott", new { ott = "" });
         var again = await MenuRoute.Next<CabinetV2ViewModel>(app, () => menu.AuthCommand.Execute(null));
@@ -49,6 +54,7 @@ public class AccountJobsTests
 
         var guest = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.Tickets);
         Assert.Equal(ApiSettings.TicketsHost, guest.Url);
+        guest.CloseCommand.Execute();
 
         await MenuRoute.SignIn();
         var fan = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.Tickets);
@@ -66,11 +72,19 @@ public class AccountJobsTests
         await AppHarness.Until(() => MenuRoute.Row(menu, MenuItemType.MyTickets) != null);
 
         var upcoming = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.MyTickets);
+        upcoming.CloseCommand.Execute();
         await MenuRoute.Store(app, "v2_2/user/has_tickets", new { HasTickets = false });
         var football = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.MyTickets);
+        football.CloseCommand.Execute();
+        // Without a one-time token the page closes itself in Initialize, after it was shown.
+        await MenuRoute.Store(app, "ott", new { ott = "" });
+        var refused = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.MyTickets);
+        await AppHarness.Until(() => app.Screens.Closed.Contains(refused));
 
         Assert.StartsWith($"{ApiSettings.ProfileHost}?elk_token={Ott}&locale=en&backurl={HttpUtility.UrlEncode(ApiSettings.UpcomingEvents)}&", upcoming.Url);
         Assert.StartsWith($"{ApiSettings.ProfileHost}?elk_token={Ott}&locale=en&backurl={HttpUtility.UrlEncode(ApiSettings.TicketsFootball)}&", football.Url);
+        Assert.Contains(refused, app.Screens.Closed);
+        Assert.Null(refused.Url);
     }
 
     [Fact]
@@ -94,6 +108,7 @@ public class AccountJobsTests
         var menu = await MenuRoute.OpenMenu(app);
 
         var guest = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.Shop);
+        guest.CloseCommand.Execute();
         await MenuRoute.SignIn();
         var fan = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.Shop);
 
@@ -108,6 +123,8 @@ public class AccountJobsTests
         var menu = await MenuRoute.OpenMenu(app);
 
         var plain = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => menu.DiscountCommand.Execute(null));
+        // The page cleared the stack, the menu too: the user goes back through the Menu tab.
+        menu = await MenuRoute.OpenMenu(app);
         var tagged = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.DiscountCard);
 
         Assert.Equal((ApiSettings.DsUrl, NavigationType.ClearAndPush), (plain.Url, plain.VmNavigationType));
@@ -128,6 +145,8 @@ public class AccountJobsTests
 
         var auth = await MenuRoute.Next<AuthV2ViewModel>(app, () => menu.AuthCommand.Execute(null));
         Assert.StartsWith(ApiSettings.PassHost + "/auth?response_type=code&client_id=", auth.Url);
+        await AppHarness.Until(() => SignInPage(app).Url == auth.Url);
+        Assert.Equal(auth.Url, SignInPage(app).Url);
         Assert.Equal(StopLoadingType.Unknown, auth.CabinetAccess(new Uri(auth.Url)));
         var redirect = new Uri(ApiSettings.RedirectUrl + "?code=c0de-42");
         auth.CabinetAccess(redirect, auth.CabinetAccess(redirect));
@@ -141,7 +160,19 @@ public class AccountJobsTests
         Assert.True(Alive);
         await AppHarness.Until(() => menu.UserItem.Type == MenuItemType.User);
         Assert.Equal("Alex Carter", menu.UserItem.Title);
+
+        // Signed out, the page opens again; its Google button goes to Google's sign-in screen.
+        var google = await MenuRoute.Next<AuthV2ViewModel>(app, () => menu.UserItem.LogoutCommand.Execute(null));
+        GoogleSignIn.AccountServerAuthCode = "g-4ut4-c0de";
+        MvxMainThread.Run(() => SignInPage(app).LoadUrl("https://auth.sportclub.example/auth/socialite/google"));
+        await AppHarness.Until(() => app.Screens.Closed.Contains(google));
+        var social = await MenuRoute.Stored(app, "token");
+        Assert.Equal(("social", "google", "g-4ut4-c0de"), ((string)social["grant_type"], (string)social["provider"], (string)social["token"]));
+        Assert.True(Alive);
     }
+
+    private static ChromeWebView SignInPage(AppHarness app) =>
+        app.Activity.SupportFragmentManager.Fragments.OfType<AuthV2Fragment>().Last().View.FindViewById<ChromeWebView>(Resource.Id.webView);
 
     [Fact]
     public async Task Job48_logout_resends_the_push_token_and_opens_sign_in()
@@ -167,23 +198,26 @@ public class AccountJobsTests
     public async Task Job49_activation_codes_by_email_and_sms_start_the_session()
     {
         await using var app = await AppHarness.Start();
-        AppSettings.Phone = "+79001234567";
-        AppSettings.PhoneCode = "5521";
-        var menu = await MenuRoute.OpenMenu(app);
-        await AppHarness.Until(() => MenuRoute.Count<MainViewModel>(app) == 2);
-        Assert.True(Alive);
-        Assert.Equal("5521", (string)(await MenuRoute.Stored(app, "activate/phone"))["code"]);
-        Assert.Equal("", AppSettings.PhoneCode);
-
-        Mvx.IoCProvider.Resolve<ISessionService>().Finish();
         AppSettings.Email = "alex.carter@mail.example";
-        AppSettings.EmailCode = "7310";
-        var main = await MenuRoute.Next<MainViewModel>(app,
-            () => Mvx.IoCProvider.Resolve<IMvxMessenger>().Publish(new ActivationNeededMessage(this)));
+        await MenuRoute.OpenMenu(app);
+        // The e-mail's link, as the system hands it to the running (single-top) MainActivity.
+        var link = new Intent(app.Activity, typeof(MainActivity)).SetAction(Intent.ActionView)
+            .SetData(Android.Net.Uri.Parse("fczenit://activate?code=7310&type=0")).AddFlags(ActivityFlags.SingleTop);
+        app.Activity.StartActivity(link);
+        await AppHarness.Until(() => MenuRoute.Count<MainViewModel>(app) == 2);
 
         var email = await MenuRoute.Stored(app, "activate/email");
         Assert.Equal(("7310", "alex.carter@mail.example"), ((string)email["code"], (string)email["email"]));
         Assert.True(Alive);
-        Assert.Equal("", AppSettings.Email);
+        Assert.Equal(("", ""), (AppSettings.Email, AppSettings.EmailCode));
+
+        Mvx.IoCProvider.Resolve<ISessionService>().Finish();
+        AppSettings.Phone = "+79001234567";
+        AppSettings.PhoneCode = "5521";
+        await MenuRoute.OpenMenu(app);
+        await AppHarness.Until(() => MenuRoute.Count<MainViewModel>(app) == 3);
+        Assert.True(Alive);
+        Assert.Equal("5521", (string)(await MenuRoute.Stored(app, "activate/phone"))["code"]);
+        Assert.Equal("", AppSettings.PhoneCode);
     }
 }

@@ -122,6 +122,7 @@ public class MenuJobsTests
             var web = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, page.Key);
             Assert.Equal(page.Value, web.Url);
             Assert.True(MenuRoute.Row(menu, page.Key).Selected);
+            web.CloseCommand.Execute();
         }
         Assert.Null(MenuRoute.Row(menu, MenuItemType.Career));
     }
@@ -172,7 +173,11 @@ public class MenuJobsTests
 
         var urls = new List<string>();
         foreach (var item in contacts.Items)
-            urls.Add((await MenuRoute.Next<WebWithHeaderViewModel>(app, () => contacts.SelectionChangedCommand.Execute(item))).Url);
+        {
+            var web = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => contacts.SelectionChangedCommand.Execute(item));
+            urls.Add(web.Url);
+            web.CloseCommand.Execute();
+        }
         Assert.Equal(new[] { ApiSettings.ShopsOnMapUrl, ApiSettings.StadiumUrl }, urls);
     }
 

@@ -225,6 +225,8 @@ namespace Android.App
                 var target = intent.Data?.ToString() ?? intent.Action;
                 var isPage = intent.Data?.Scheme == "http" || intent.Data?.Scheme == "https";
                 DeviceLog.Record(isPage ? "browser" : "activity", target + (intent.Package != null ? " (" + intent.Package + ")" : string.Empty));
+                if (requestCode != null && intent.Answer != null && from is Activity caller)
+                    AnswerLater(caller, requestCode.Value, intent.Answer);
                 return;
             }
 
@@ -249,6 +251,24 @@ namespace Android.App
             activity.PerformStart();
             activity.PerformResume();
             top?.PerformStop();
+        }
+
+        /// <summary>
+        /// The other app's screen covers the caller (paused); once it is done (after the work
+        /// running on the main thread), the caller gets its answer in OnActivityResult and resumes.
+        /// </summary>
+        private static void AnswerLater(Activity caller, int requestCode, Func<(Result Code, Intent Data)> answer)
+        {
+            var resumed = caller.Resumed;
+            if (resumed)
+                caller.PerformPause();
+            MvxMainThread.Post(() =>
+            {
+                var (code, data) = answer();
+                caller.PerformActivityResult(requestCode, code, data);
+                if (resumed)
+                    caller.PerformResume();
+            });
         }
 
         internal static void Finish(Activity activity) => MvxMainThread.Run(() => Close(activity));
@@ -408,6 +428,8 @@ namespace Android.App
         }
 
         internal void PerformNewIntent(Intent intent) => OnNewIntent(intent);
+
+        internal void PerformActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
     }
 
     public enum Result

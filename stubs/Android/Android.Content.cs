@@ -152,7 +152,21 @@ namespace Android.Content
             return this;
         }
 
+        public Intent PutExtra(string name, Android.OS.IParcelable value)
+        {
+            _extras[name] = value;
+            return this;
+        }
+
         public bool HasExtra(string name) => _extras.ContainsKey(name);
+
+        public Java.Lang.Object GetParcelableExtra(string name) => _extras.TryGetValue(name, out var value) ? value as Java.Lang.Object : null;
+
+        /// <summary>
+        /// For an intent naming another app's screen that answers when started for a result
+        /// (Google's sign-in): what it answers once the user is done there.
+        /// </summary>
+        internal Func<(Android.App.Result Code, Intent Data)> Answer { get; set; }
 
         public string GetStringExtra(string name) => _extras.TryGetValue(name, out var value) ? value as string : null;
 
@@ -251,6 +265,12 @@ namespace Android.Net
         public static Uri Parse(string uriString) => new Uri(uriString);
 
         public string Scheme => _text.Contains(':') ? _text.Substring(0, _text.IndexOf(':')) : null;
+
+        public string Host => System.Uri.TryCreate(_text, UriKind.Absolute, out var uri) ? uri.Host : null;
+
+        /// <summary>The first value of the query parameter, decoded; null when the query has none.</summary>
+        public string GetQueryParameter(string key)
+            => System.Uri.TryCreate(_text, UriKind.Absolute, out var uri) ? System.Web.HttpUtility.ParseQueryString(uri.Query).GetValues(key)?[0] : null;
 
         public override string ToString() => _text;
     }

@@ -1,4 +1,4 @@
-// Stand-in for Google Play services (Android.Gms.Analytics, .Auth.Api.SignIn, .Common.Apis, .TagManager) and Firebase (Firebase.Analytics, Firebase.Messaging) of Xamarin.Android (not served here): written from this app's callers.
+// Stand-in for Google Play services (Android.Gms.Analytics, .Auth.Api and .Auth.Api.SignIn, .Common.Apis, .TagManager) and Firebase (Firebase.Analytics, Firebase.Messaging) of Xamarin.Android (not served here): written from this app's callers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -114,9 +114,19 @@ namespace Android.Gms.Auth.Api.SignIn
     public static partial class GoogleSignIn
     {
         public static GoogleSignInClient GetClient(Activity activity, GoogleSignInOptions options) => new GoogleSignInClient(options);
+
+        /// <summary>
+        /// A setting of the stand-in: the server auth code of the account the user picks on
+        /// Google's sign-in screen; null when the user backs out without one.
+        /// </summary>
+        public static string AccountServerAuthCode { get; set; }
     }
 
-    /// <summary>SignInIntent names Google's sign-in screen, which is not part of the app.</summary>
+    /// <summary>
+    /// SignInIntent names Google's sign-in screen, which is not part of the app. Started for a
+    /// result, it answers Ok with the account picked (its server auth code when the options
+    /// asked for one), or Canceled with no account.
+    /// </summary>
     public partial class GoogleSignInClient : Java.Lang.Object
     {
         public GoogleSignInClient(GoogleSignInOptions options)
@@ -126,12 +136,59 @@ namespace Android.Gms.Auth.Api.SignIn
 
         public GoogleSignInOptions Options { get; }
 
-        public Intent SignInIntent => new Intent("com.google.android.gms.auth.GOOGLE_SIGN_IN");
+        public Intent SignInIntent => new Intent("com.google.android.gms.auth.GOOGLE_SIGN_IN") { Answer = Answer };
+
+        private (Result, Intent) Answer()
+        {
+            var code = GoogleSignIn.AccountServerAuthCode;
+            if (code == null)
+                return (Result.Canceled, new Intent());
+            var account = new GoogleSignInAccount { ServerAuthCode = Options.ServerClientId != null ? code : null };
+            return (Result.Ok, new Intent().PutExtra(GoogleSignInResult.AccountExtra, account));
+        }
     }
 
-    public partial class GoogleSignInAccount : Java.Lang.Object
+    public partial class GoogleSignInAccount : Java.Lang.Object, Android.OS.IParcelable
     {
         public string ServerAuthCode { get; set; }
+    }
+
+    /// <summary>What the sign-in screen answered: the account, or none when it was cancelled.</summary>
+    public partial class GoogleSignInResult : Java.Lang.Object
+    {
+        internal const string AccountExtra = "googleSignInAccount";
+
+        public GoogleSignInResult(GoogleSignInAccount account)
+        {
+            SignInAccount = account;
+        }
+
+        public GoogleSignInAccount SignInAccount { get; }
+
+        public bool IsSuccess => SignInAccount != null;
+    }
+}
+
+namespace Android.Gms.Auth.Api
+{
+    public static partial class Auth
+    {
+        public static SignIn.IGoogleSignInApi GoogleSignInApi { get; } = new SignIn.GoogleSignInApi();
+    }
+}
+
+namespace Android.Gms.Auth.Api.SignIn
+{
+    public partial interface IGoogleSignInApi : Android.Runtime.IJavaObject
+    {
+        /// <summary>Reads the sign-in screen's answer; null without data.</summary>
+        GoogleSignInResult GetSignInResultFromIntent(Intent data);
+    }
+
+    internal sealed partial class GoogleSignInApi : Java.Lang.Object, IGoogleSignInApi
+    {
+        public GoogleSignInResult GetSignInResultFromIntent(Intent data)
+            => data == null ? null : new GoogleSignInResult(data.GetParcelableExtra(GoogleSignInResult.AccountExtra) as GoogleSignInAccount);
     }
 }
 
