@@ -187,7 +187,10 @@ public class MenuJobsTests
         await using var app = await AppHarness.Start();
         var deeplinks = Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>();
 
-        await MenuRoute.Next<AuthV2ViewModel>(app, () => deeplinks.NavigateTo("stadium_services://type=SeatServe"));
+        var auth = await MenuRoute.Next<AuthV2ViewModel>(app, () => deeplinks.NavigateTo("stadium_services://type=SeatServe"));
+        // The user backs out of the sign-in page and of the food page below it.
+        auth.CloseCommand.Execute();
+        (await app.Shown<StadiumServicesViewModel>()).CloseCommand.Execute();
 
         await MenuRoute.SignIn();
         await MenuRoute.Store(app, "user/data", new { Phone = (string)null });

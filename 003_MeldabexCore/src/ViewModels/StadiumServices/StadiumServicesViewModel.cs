@@ -220,7 +220,9 @@ namespace Meldabex.Core.ViewModels.StadiumServices
             base.Start();
 
             // Runs off the calling thread; navigation and dialogs inside LoadContent are issued
-            // from a worker task.
+            // from a worker task. The flow counts as started now, as the first ViewAppeared may
+            // come before the task runs.
+            _firstLoad = true;
             Task.Run(LoadContent);
         }
 
