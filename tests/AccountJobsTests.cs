@@ -2,6 +2,7 @@ using System.Security.Cryptography;
 using System.Web;
 using Android.Content;
 using Android.Gms.Auth.Api.SignIn;
+using Android.Views;
 using Meldabex.API;
 using Meldabex.Core;
 using Meldabex.Core.Models;
@@ -34,13 +35,13 @@ public class AccountJobsTests
         await MenuRoute.SignIn();
         await AppHarness.Until(() => menu.UserItem.Type == MenuItemType.User);
 
-        var cabinet = await MenuRoute.Next<CabinetV2ViewModel>(app, () => menu.AuthCommand.Execute(null));
+        var cabinet = await MenuRoute.Next<CabinetV2ViewModel>(app, () => MenuRoute.Click(app, menu, Resource.Id.menu_user));
         await AppHarness.Until(() => cabinet.Url != null);
         Assert.StartsWith($"{ApiSettings.ProfileHost}?elk_token={Ott}&locale=en&logout_url=", cabinet.Url);
         cabinet.CloseCommand.Execute();
 
         await MenuRoute.Store(app, "ott", new { ott = "" });
-        var again = await MenuRoute.Next<CabinetV2ViewModel>(app, () => menu.AuthCommand.Execute(null));
+        var again = await MenuRoute.Next<CabinetV2ViewModel>(app, () => MenuRoute.Click(app, menu, Resource.Id.menu_user));
         await AppHarness.Until(() => app.Screens.Closed.Contains(again));
         Assert.Null(again.Url);
         Assert.False(Alive);
@@ -138,12 +139,12 @@ public class AccountJobsTests
         await using var app = await AppHarness.Start();
         var menu = await MenuRoute.OpenMenu(app);
 
-        var denied = await MenuRoute.Next<AuthV2ViewModel>(app, () => menu.AuthCommand.Execute(null));
+        var denied = await MenuRoute.Next<AuthV2ViewModel>(app, () => MenuRoute.Click(app, menu, Resource.Id.menu_user));
         var refusal = new Uri(ApiSettings.RedirectUrl + "?error=access_denied");
         denied.CabinetAccess(refusal, denied.CabinetAccess(refusal));
         Assert.Contains(denied, app.Screens.Closed);
 
-        var auth = await MenuRoute.Next<AuthV2ViewModel>(app, () => menu.AuthCommand.Execute(null));
+        var auth = await MenuRoute.Next<AuthV2ViewModel>(app, () => MenuRoute.Click(app, menu, Resource.Id.menu_user));
         Assert.StartsWith(ApiSettings.PassHost + "/auth?response_type=code&client_id=", auth.Url);
         await AppHarness.Until(() => SignInPage(app).Url == auth.Url);
         Assert.Equal(auth.Url, SignInPage(app).Url);
@@ -162,7 +163,7 @@ public class AccountJobsTests
         Assert.Equal("Alex Carter", menu.UserItem.Title);
 
         // Signed out, the page opens again; its Google button goes to Google's sign-in screen.
-        var google = await MenuRoute.Next<AuthV2ViewModel>(app, () => menu.UserItem.LogoutCommand.Execute(null));
+        var google = await MenuRoute.Next<AuthV2ViewModel>(app, () => MenuRoute.Click(app, menu, Resource.Id.menu_logout));
         GoogleSignIn.AccountServerAuthCode = "g-4ut4-c0de";
         MvxMainThread.Run(() => SignInPage(app).LoadUrl("https://auth.sportclub.example/auth/socialite/google"));
         await AppHarness.Until(() => app.Screens.Closed.Contains(google));
@@ -183,11 +184,12 @@ public class AccountJobsTests
         await AppHarness.Until(() => menu.UserItem.LogoutVisible && MenuRoute.Row(menu, MenuItemType.MyTickets) != null);
         var registrations = (await MenuRoute.Stored(app, "v2/push/devices")).Count();
 
-        await MenuRoute.Next<AuthV2ViewModel>(app, () => menu.UserItem.LogoutCommand.Execute(null));
+        await MenuRoute.Next<AuthV2ViewModel>(app, () => MenuRoute.Click(app, menu, Resource.Id.menu_logout));
         await AppHarness.Until(() => menu.UserItem.Type == MenuItemType.SignIn);
 
         Assert.False(Alive);
         Assert.False(menu.UserItem.LogoutVisible);
+        Assert.Equal(ViewStates.Gone, MenuRoute.ScreenOf(app, menu).FindViewById(Resource.Id.menu_logout).Visibility);
         Assert.Null(MenuRoute.Row(menu, MenuItemType.MyTickets));
         var devices = await MenuRoute.Stored(app, "v2/push/devices");
         Assert.Equal(registrations + 1, devices.Count());

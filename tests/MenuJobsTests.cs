@@ -1,3 +1,5 @@
+using Android.Views;
+using Android.Widget;
 using DeviceServices;
 using Meldabex.API;
 using Meldabex.API.Models;
@@ -15,7 +17,11 @@ using Meldabex.Core.ViewModels.TabBar;
 using Meldabex.Core.ViewModels.TabBar.Items;
 using Meldabex.Core.ViewModels.Team.Person;
 using Meldabex.Core.ViewModels.Web;
+using Meldabex.Droid.Phone;
 using MvvmCross;
+using MvvmCross.Base;
+using MvvmCross.DroidX.RecyclerView;
+using MvvmCross.Platforms.Android.Views;
 using MvvmCross.ViewModels;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -44,7 +50,37 @@ internal static class MenuRoute
 
     /// <summary>Taps a menu row and returns the screen of type T it opens.</summary>
     public static Task<T> Tap<T>(AppHarness app, MenuViewModel menu, MenuItemType type) where T : class, IMvxViewModel =>
-        Next<T>(app, () => menu.SelectionChangedCommand.Execute(Row(menu, type) ?? new MenuItemVM { Type = type }));
+        Next<T>(app, () => TapRow(app, menu, type));
+
+    /// <summary>Taps the row on the menu screen; a type the menu lists no row for goes to its command.</summary>
+    public static void TapRow(AppHarness app, MenuViewModel menu, MenuItemType type)
+    {
+        var row = Row(menu, type);
+        if (row == null)
+            menu.SelectionChangedCommand.Execute(new MenuItemVM { Type = type });
+        else
+            Click(RowView(ScreenOf(app, menu), Resource.Id.menu_recycler, row));
+    }
+
+    /// <summary>The view of the screen (fragment in MainActivity) that shows the view model.</summary>
+    public static View ScreenOf(AppHarness app, IMvxViewModel viewModel) =>
+        app.Activity.SupportFragmentManager.Fragments.Last(f => (f as IMvxFragmentView)?.ViewModel == viewModel).View;
+
+    /// <summary>The item's row of the screen's list, made and bound as the list does when it shows the row.</summary>
+    public static View RowView(View screen, int listId, object item) => MvxMainThread.Run(() =>
+    {
+        var list = screen.FindViewById<MvxRecyclerView>(listId);
+        var adapter = (MvxRecyclerAdapter)list.Adapter;
+        var position = Enumerable.Range(0, adapter.ItemCount).First(i => adapter.GetItem(i) == item);
+        var holder = adapter.CreateViewHolder(list, adapter.GetItemViewType(position));
+        adapter.BindViewHolder(holder, position);
+        return holder.ItemView;
+    });
+
+    public static void Click(View view) => MvxMainThread.Run(() => view.PerformClick());
+
+    /// <summary>Taps the view of that id on the screen of the view model.</summary>
+    public static void Click(AppHarness app, IMvxViewModel screen, int viewId) => Click(ScreenOf(app, screen).FindViewById(viewId));
 
     /// <summary>Runs the action and returns the next view model of type T shown after it, once loaded.</summary>
     public static async Task<T> Next<T>(AppHarness app, Action action) where T : class, IMvxViewModel
@@ -94,12 +130,15 @@ public class MenuJobsTests
         Assert.Contains(new[] { MenuItemType.Team, MenuItemType.Club, MenuItemType.Contacts }, groups);
         Assert.Equal(new[] { MenuItemType.Settings }, groups[^1]);
         Assert.Equal(MenuItemType.SignIn, menu.UserItem.Type);
+        var tickets = MenuRoute.Row(menu, MenuItemType.Tickets);
+        Assert.Equal(tickets.Title, ((TextView)MenuRoute.RowView(MenuRoute.ScreenOf(app, menu), Resource.Id.menu_recycler, tickets)).Text);
 
         await MenuRoute.SignIn();
         await AppHarness.Until(() => MenuRoute.Row(menu, MenuItemType.MyTickets) != null);
         Assert.Equal(new[] { MenuItemType.MyTickets, MenuItemType.ClubCard }, menu.Items[1].Items.Select(i => i.Type));
         await AppHarness.Until(() => menu.UserItem.Type == MenuItemType.User);
         Assert.Equal("Alex Carter", menu.UserItem.Title);
+        Assert.Equal("Alex Carter", MenuRoute.ScreenOf(app, menu).FindViewById<TextView>(Resource.Id.menu_user).Text);
     }
 
     [Fact]
@@ -134,7 +173,7 @@ public class MenuJobsTests
         var menu = await MenuRoute.OpenMenu(app);
         var shown = app.Screens.Shown.Count;
 
-        menu.SelectionChangedCommand.Execute(MenuRoute.Row(menu, MenuItemType.Winline));
+        MenuRoute.TapRow(app, menu, MenuItemType.Winline);
 
         await AppHarness.Until(() => AppHarness.Logged("browser").Any());
         Assert.Equal(new[] { "https://club.example/winline_app/" }, AppHarness.Logged("browser"));
@@ -174,7 +213,9 @@ public class MenuJobsTests
         var urls = new List<string>();
         foreach (var item in contacts.Items)
         {
-            var web = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => contacts.SelectionChangedCommand.Execute(item));
+            var row = MenuRoute.RowView(MenuRoute.ScreenOf(app, contacts), Resource.Id.contacts_list, item);
+            Assert.Equal(item.Title, ((TextView)row).Text);
+            var web = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => MenuRoute.Click(row));
             urls.Add(web.Url);
             web.CloseCommand.Execute();
         }

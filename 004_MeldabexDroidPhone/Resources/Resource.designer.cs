@@ -544,6 +544,9 @@ namespace Meldabex.Droid.Phone
             public const int messageContentView = 0x7f097001;
             public const int messageLeftActionsView = 0x7f097002;
             public const int messageScrollView = 0x7f097003;
+            public const int menu_user = 0x7f09e000;
+            public const int menu_logout = 0x7f09e001;
+            public const int contacts_list = 0x7f09e002;
         }
 
         public partial class Layout
@@ -736,6 +739,7 @@ namespace Meldabex.Droid.Phone
             public const int MatchSocial_AdFox_News_Item = 0x7f0b600c;
             public const int Matches_Match_Socials_Page_Socials_Fragment = 0x7f0b600d;
             public const int item_comment = 0x7f0b7000;
+            public const int item_contacts = 0x7f0be000;
         }
 
         public partial class Menu

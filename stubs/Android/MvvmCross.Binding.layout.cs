@@ -98,11 +98,17 @@ namespace MvvmCross.Binding.BindingContext
         [ThreadStatic]
         private static List<(View View, string Text)> _collected;
 
+        /// <summary>The binding context inflating a layout on this thread now (MvvmCross's current binding context).</summary>
+        [ThreadStatic]
+        public static IMvxBindingContext Current;
+
         /// <summary>Collects the MvxBind attributes of the views inflated inside inflate, then binds them to the context.</summary>
         public static View Inflate(IMvxBindingContext context, Func<View> inflate)
         {
             var outer = _collected;
+            var outerContext = Current;
             var collected = _collected = new List<(View, string)>();
+            Current = context;
             View view;
             try
             {
@@ -111,6 +117,7 @@ namespace MvvmCross.Binding.BindingContext
             finally
             {
                 _collected = outer;
+                Current = outerContext;
             }
             var owner = new ContextOwner(context);
             foreach (var (target, text) in collected)

@@ -349,18 +349,30 @@ namespace MvvmCross.DroidX.RecyclerView
 
     public partial class MvxRecyclerView
     {
-        public MvxRecyclerView(Context context, IAttributeSet attrs) : base(context, attrs)
+        /// <summary>As in MvvmCross, a list made from a layout has an MvxRecyclerAdapter over the binding context inflating it.</summary>
+        public MvxRecyclerView(Context context, IAttributeSet attrs) : this(context, attrs, 0, null)
         {
         }
 
-        public MvxRecyclerView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle)
+        public MvxRecyclerView(Context context, IAttributeSet attrs, int defStyle) : this(context, attrs, defStyle, null)
         {
         }
 
         /// <summary>A list with its adapter (a new MvxRecyclerAdapter when none is given).</summary>
         public MvxRecyclerView(Context context, IAttributeSet attrs, int defStyle, IMvxRecyclerAdapter adapter) : base(context, attrs, defStyle)
         {
-            Adapter = adapter ?? new MvxRecyclerAdapter();
+            Adapter = adapter ?? new MvxRecyclerAdapter(MvvmCross.Binding.BindingContext.MvxLayoutBindings.Current as IMvxAndroidBindingContext);
+        }
+
+        /// <summary>The adapter's row layout (MvxItemTemplate).</summary>
+        public int ItemTemplateId
+        {
+            get => Adapter?.ItemTemplateId ?? 0;
+            set
+            {
+                if (Adapter != null)
+                    Adapter.ItemTemplateId = value;
+            }
         }
 
         protected MvxRecyclerView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)

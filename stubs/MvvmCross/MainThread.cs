@@ -42,7 +42,7 @@ namespace MvvmCross.Base
         public static T Run<T>(Func<T> function)
         {
             var result = default(T);
-            Run(() => result = function());
+            Run(() => { result = function(); });
             return result;
         }
 
