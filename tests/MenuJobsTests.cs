@@ -18,6 +18,7 @@ using Meldabex.Core.ViewModels.TabBar.Items;
 using Meldabex.Core.ViewModels.Team.Person;
 using Meldabex.Core.ViewModels.Web;
 using Meldabex.Droid.Phone;
+using Meldabex.Droid.Phone.Base.Controls;
 using MvvmCross;
 using MvvmCross.Base;
 using MvvmCross.DroidX.RecyclerView;
@@ -255,21 +256,30 @@ public class MenuJobsTests
             () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("onMatch://"));
         await AppHarness.Until(() => onMatch.Items.Count == 3);
 
-        onMatch.SelectionChangedCommand.Execute(onMatch.Items[0]);
-        var match = await MenuRoute.Next<MatchViewModel>(app, () => onMatch.Items[2].ShowDetailsCmd.Execute());
+        var hints = MenuRoute.ScreenOf(app, onMatch).FindViewById<MvxViewPager>(Resource.Id.home_onMatch_pager);
+        Assert.Equal(onMatch.Items[0].Title, ((TextView)((ViewGroup)HintPage(hints, 0)).GetChildAt(0)).Text);
+        MenuRoute.Click(HintPage(hints, 0));
+        var match = await MenuRoute.Next<MatchViewModel>(app, () => MenuRoute.Click(HintPage(hints, 2)));
         Assert.False(match.DataLoaded);
 
         Acr.UserDialogs.UserDialogs.ConfirmAnswer = false;
-        onMatch.PhotoCommand.Execute();
+        MenuRoute.Click(app, onMatch, Resource.Id.onmatch_photo);
         await AppHarness.Until(() => AppHarness.Logged("confirm").Any());
         Assert.Empty(AppHarness.Logged("photo"));
         Acr.UserDialogs.UserDialogs.ConfirmAnswer = true;
-        onMatch.PhotoCommand.Execute();
+        MenuRoute.Click(app, onMatch, Resource.Id.onmatch_photo);
         await AppHarness.Until(() => AppHarness.Logged("photo").Any());
-        onMatch.CheckInCommand.Execute();
+        MenuRoute.Click(app, onMatch, Resource.Id.onmatch_checkin);
 
         Assert.Equal(2, AppHarness.Logged("confirm").Length);
         Assert.Empty(AppHarness.Logged("share"));
         Assert.Equal(new[] { "https://hello.club.example/how-to-get/", "https://www.swarmapp.com/" }, AppHarness.Logged("browser"));
     }
+
+    /// <summary>Swipes the hints pager to the page and returns the page's view.</summary>
+    private static View HintPage(MvxViewPager pager, int position) => MvxMainThread.Run(() =>
+    {
+        pager.CurrentItem = position;
+        return ((AndroidX.Fragment.App.Fragment)pager.LiveItems[position]).View;
+    });
 }

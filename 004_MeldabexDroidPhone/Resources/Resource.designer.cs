@@ -547,6 +547,8 @@ namespace Meldabex.Droid.Phone
             public const int menu_user = 0x7f09e000;
             public const int menu_logout = 0x7f09e001;
             public const int contacts_list = 0x7f09e002;
+            public const int onmatch_photo = 0x7f09e003;
+            public const int onmatch_checkin = 0x7f09e004;
         }
 
         public partial class Layout
@@ -740,6 +742,7 @@ namespace Meldabex.Droid.Phone
             public const int Matches_Match_Socials_Page_Socials_Fragment = 0x7f0b600d;
             public const int item_comment = 0x7f0b7000;
             public const int item_contacts = 0x7f0be000;
+            public const int item_onmatch_hint = 0x7f0be001;
         }
 
         public partial class Menu

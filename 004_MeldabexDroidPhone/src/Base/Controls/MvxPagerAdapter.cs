@@ -89,11 +89,16 @@ namespace Meldabex.Droid.Phone.Base.Controls
         /// <summary>Makes the page's fragment, binds it to the page's view model and adds it to the pager.</summary>
         public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
         {
-            var viewModel = GetRawItem(position) as IMvxViewModel;
+            var item = GetRawItem(position);
+            var viewModel = item as IMvxViewModel;
             if (viewModel != null && IsVmStarted != null && !IsVmStarted(viewModel))
                 viewModel.Start();
 
-            return AddPage(container, position, viewModel, ItemTemplateId);
+            var page = AddPage(container, position, viewModel, ItemTemplateId);
+            // A page of an item that is not a view model (a hint) is bound to the item itself.
+            if (viewModel == null && page is IMvxBindingContextOwner owner && owner.BindingContext != null)
+                owner.BindingContext.DataContext = item;
+            return page;
         }
 
         public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object)

@@ -12,21 +12,33 @@ namespace Meldabex.Droid.Phone.Base.Controls
     /// </summary>
     public partial class MvxViewPager : ViewPager
     {
+        private IEnumerable _itemsSource;
+        private int _itemTemplateId;
+
         public MvxViewPager(Context context) : base(context)
         {
         }
 
+        /// <summary>An adapter set after the items and the page layout (a layout gives them before the code sets the adapter) gets them.</summary>
         public new IMvxViewPagerAdapter Adapter
         {
             get => base.Adapter as IMvxViewPagerAdapter;
-            set => base.Adapter = value as PagerAdapter;
+            set
+            {
+                if (value != null && value.ItemTemplateId == 0)
+                    value.ItemTemplateId = _itemTemplateId;
+                if (value != null && value.ItemsSource == null && _itemsSource != null)
+                    value.ItemsSource = _itemsSource;
+                base.Adapter = value as PagerAdapter;
+            }
         }
 
         public IEnumerable ItemsSource
         {
-            get => Adapter?.ItemsSource;
+            get => Adapter?.ItemsSource ?? _itemsSource;
             set
             {
+                _itemsSource = value;
                 if (Adapter != null)
                     Adapter.ItemsSource = value;
             }
@@ -44,9 +56,10 @@ namespace Meldabex.Droid.Phone.Base.Controls
 
         public int ItemTemplateId
         {
-            get => Adapter?.ItemTemplateId ?? 0;
+            get => Adapter?.ItemTemplateId ?? _itemTemplateId;
             set
             {
+                _itemTemplateId = value;
                 if (Adapter != null)
                     Adapter.ItemTemplateId = value;
             }
