@@ -565,6 +565,11 @@ namespace Meldabex.Droid.Phone
             public const int photoviewer_share_view = 0x7f09c001;
             public const int photoviewer_close_view = 0x7f09c002;
             public const int photonews_categories_recycler_view = 0x7f09c003;
+            public const int menu_user = 0x7f09e000;
+            public const int menu_logout = 0x7f09e001;
+            public const int contacts_list = 0x7f09e002;
+            public const int onmatch_photo = 0x7f09e003;
+            public const int onmatch_checkin = 0x7f09e004;
         }
 
         public partial class Layout
@@ -766,6 +771,8 @@ namespace Meldabex.Droid.Phone
             public const int media_podcasts_new_episode_item = 0x7f0c00b9;
             public const int filter_category_item = 0x7f0c006a;
             public const int media_header_tab_item = 0x7f0c00b2;
+            public const int item_contacts = 0x7f0be000;
+            public const int item_onmatch_hint = 0x7f0be001;
         }
 
         public partial class Menu

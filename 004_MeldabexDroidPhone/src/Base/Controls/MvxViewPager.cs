@@ -13,8 +13,9 @@ namespace Meldabex.Droid.Phone.Base.Controls
     /// </summary>
     public partial class MvxViewPager : ViewPager
     {
-        private IEnumerable itemsSource;
-        private int currentPageIndex;
+        private IEnumerable _itemsSource;
+        private int _itemTemplateId;
+        private int _currentPageIndex;
 
         public MvxViewPager(Context context) : base(context)
         {
@@ -25,27 +26,29 @@ namespace Meldabex.Droid.Phone.Base.Controls
         public event EventHandler CurrentPageIndexChanged;
 
         /// <summary>
-        /// As MvvmCross's lists do, the items and the page given before the adapter (by bindings
-        /// made when the layout is inflated) are handed to it when it comes.
+        /// As MvvmCross's lists do, the items, the page layout and the page given before the
+        /// adapter (by bindings made when the layout is inflated) are handed to it when it comes.
         /// </summary>
         public new IMvxViewPagerAdapter Adapter
         {
             get => base.Adapter as IMvxViewPagerAdapter;
             set
             {
+                if (value != null && value.ItemTemplateId == 0)
+                    value.ItemTemplateId = _itemTemplateId;
                 if (value != null && value.ItemsSource == null)
-                    value.ItemsSource = itemsSource;
+                    value.ItemsSource = _itemsSource;
                 base.Adapter = value as PagerAdapter;
-                CurrentItem = currentPageIndex;
+                CurrentItem = _currentPageIndex;
             }
         }
 
         public IEnumerable ItemsSource
         {
-            get => Adapter?.ItemsSource ?? itemsSource;
+            get => Adapter?.ItemsSource ?? _itemsSource;
             set
             {
-                itemsSource = value;
+                _itemsSource = value;
                 if (Adapter != null)
                     Adapter.ItemsSource = value;
             }
@@ -63,9 +66,10 @@ namespace Meldabex.Droid.Phone.Base.Controls
 
         public int ItemTemplateId
         {
-            get => Adapter?.ItemTemplateId ?? 0;
+            get => Adapter?.ItemTemplateId ?? _itemTemplateId;
             set
             {
+                _itemTemplateId = value;
                 if (Adapter != null)
                     Adapter.ItemTemplateId = value;
             }
@@ -75,7 +79,7 @@ namespace Meldabex.Droid.Phone.Base.Controls
         public int CurrentPageIndex
         {
             get => CurrentItem;
-            set => CurrentItem = currentPageIndex = value;
+            set => CurrentItem = _currentPageIndex = value;
         }
 
         /// <summary>The view model of the page shown.</summary>
