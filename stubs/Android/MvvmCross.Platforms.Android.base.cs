@@ -361,18 +361,7 @@ namespace MvvmCross.DroidX.RecyclerView
         /// <summary>A list with its adapter (a new MvxRecyclerAdapter when none is given).</summary>
         public MvxRecyclerView(Context context, IAttributeSet attrs, int defStyle, IMvxRecyclerAdapter adapter) : base(context, attrs, defStyle)
         {
-            Adapter = adapter ?? new MvxRecyclerAdapter(MvvmCross.Binding.BindingContext.MvxLayoutBindings.Current as IMvxAndroidBindingContext);
-        }
-
-        /// <summary>The adapter's row layout (MvxItemTemplate).</summary>
-        public int ItemTemplateId
-        {
-            get => Adapter?.ItemTemplateId ?? 0;
-            set
-            {
-                if (Adapter != null)
-                    Adapter.ItemTemplateId = value;
-            }
+            Adapter = adapter ?? new MvxRecyclerAdapter();
         }
 
         /// <summary>The adapter's row layout (MvxItemTemplate).</summary>
