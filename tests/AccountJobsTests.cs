@@ -204,7 +204,7 @@ public class AccountJobsTests
         await MenuRoute.OpenMenu(app);
         // The e-mail's link, as the system hands it to the running (single-top) MainActivity.
         var link = new Intent(app.Activity, typeof(MainActivity)).SetAction(Intent.ActionView)
-            .SetData(Android.Net.Uri.Parse("fczenit://activate?code=7310&type=0")).AddFlags(ActivityFlags.SingleTop);
+            .SetData(Android.Net.Uri.Parse($"{DeeplinksConst.URL_SCHEME}://{DeeplinksConst.ACTIVATE_URL}?code=7310&type=0")).AddFlags(ActivityFlags.SingleTop);
         app.Activity.StartActivity(link);
         await AppHarness.Until(() => MenuRoute.Count<MainViewModel>(app) == 2);
 

@@ -22,6 +22,7 @@ namespace Meldabex.Droid.Phone
     /// here too (OnActivityResult).
     /// </summary>
     [Activity(MainLauncher = true, LaunchMode = LaunchMode.SingleTop)]
+    [IntentFilter(new[] { Intent.ActionView }, Categories = new[] { Intent.CategoryDefault, Intent.CategoryBrowsable }, DataScheme = DeeplinksConst.URL_SCHEME, DataHost = DeeplinksConst.ACTIVATE_URL)]
     public class MainActivity : TabBarActivity
     {
         private Intent _intentToHandle;
@@ -64,8 +65,9 @@ namespace Meldabex.Droid.Phone
         }
 
         /// <summary>
-        /// fczenit://activate?code=...&amp;type=0 (e-mail) or 1 (phone): the code is kept where
-        /// the menu reads it, and the menu is told to finish the activation.
+        /// The activation link (DeeplinksConst: scheme://activate?code=...&amp;type=0 for e-mail, 1 for
+        /// phone): the code is kept where the menu reads it, and the menu is told to finish the
+        /// activation.
         /// </summary>
         private void HandleActivationLink(Intent intent)
         {

@@ -76,6 +76,8 @@ namespace Android.Content
     public partial class Intent : Java.Lang.Object
     {
         public const string ActionView = "android.intent.action.VIEW";
+        public const string CategoryDefault = "android.intent.category.DEFAULT";
+        public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
 
         private readonly Dictionary<string, object> _extras = new Dictionary<string, object>();
 
