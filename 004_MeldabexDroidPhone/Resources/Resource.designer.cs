@@ -544,6 +544,8 @@ namespace Meldabex.Droid.Phone
             public const int messageContentView = 0x7f097001;
             public const int messageLeftActionsView = 0x7f097002;
             public const int messageScrollView = 0x7f097003;
+            public const int matchesTabLayout = 0x7f0903d3;
+            public const int matchesViewPager = 0x7f090469;
         }
 
         public partial class Layout
@@ -736,6 +738,8 @@ namespace Meldabex.Droid.Phone
             public const int MatchSocial_AdFox_News_Item = 0x7f0b600c;
             public const int Matches_Match_Socials_Page_Socials_Fragment = 0x7f0b600d;
             public const int item_comment = 0x7f0b7000;
+            public const int fragment_matches = 0x7f0c0179;
+            public const int fragment_matches_calendar = 0x7f0c017a;
         }
 
         public partial class Menu

@@ -31,10 +31,11 @@ namespace Meldabex.API.Models
         Ended = Finished,
         NextRoundScheduled = Break,
 
-        // Periods of another version with no counterpart above.
-        Awaits = 8,
-        FirstHalfAdditional = 9,
-        SecondHalfAdditional = 10,
-        AdditionalEstra = 11,
+        // Names of another version for the same periods, timed as the second half (from 45),
+        // the first and second extra periods (from 90 and 105) and the wait before kick-off.
+        Awaits = NotStarted,
+        FirstHalfAdditional = Time2,
+        SecondHalfAdditional = Overtime1,
+        AdditionalEstra = Overtime2,
     }
 }

@@ -284,9 +284,9 @@ namespace Meldabex.Core.ViewModels.Matches
         }
 
         /// <summary>
-        /// Loading stays true for the whole load. FromDeeplink is raised only once, after the first
-        /// load that follows a bundle with a valid state, and the flag is then cleared so later
-        /// reloads don't raise it again.
+        /// Loading stays true for the whole load. After the first load that follows a bundle with a
+        /// valid state, State takes the bundle's state and FromDeeplink is raised, once: the flag is
+        /// then cleared so later reloads don't raise it again.
         /// </summary>
         async Task LoadContent()
         {
@@ -294,6 +294,7 @@ namespace Meldabex.Core.ViewModels.Matches
             await LoadFullContent();
             if (_initFromBundle)
             {
+                State = _matchesStateFromBundle;
                 FromDeeplink = true;
                 _initFromBundle = false;
             }

@@ -134,21 +134,20 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Sections.Info
             switch (_matchTime.TimeType)
             {
                 case TimeType.Default:
-                case TimeType.Awaits:
                     return GetMatchTime(_match);
                 case TimeType.FirstHalfStarted:
                     // Live first half counts up from zero and stops at 45:00; the offset is zero.
                     return GetTimeString(new TimeSpan(0, 0, 0), new TimeSpan(0, 45, 0), GetCurrentMatchDuration(_matchTime));
                 case TimeType.FirstHalfAdditional:
-                    // First-half added time shifts the elapsed clock by 45 minutes, so 3 minutes
-                    // in shows 48:00 and the display caps at 90:00.
+                    // The second half shifts the elapsed clock by 45 minutes, so 3 minutes in
+                    // shows 48:00 and the display caps at 90:00.
                     return GetTimeString(new TimeSpan(0, 0, 0), new TimeSpan(0, 45, 0), GetCurrentMatchDuration(_matchTime), 45);
                 case TimeType.SecondHalfAdditional:
-                    // Second-half added time starts at 90 and caps 15 minutes later, so 20 minutes
+                    // The first extra period starts at 90 and caps 15 minutes later, so 20 minutes
                     // elapsed still shows 105:00.
                     return GetTimeString(new TimeSpan(0, 0, 0), new TimeSpan(0, 15, 0), GetCurrentMatchDuration(_matchTime), 90);
                 case TimeType.AdditionalEstra:
-                    // Extra time starts at 105 and caps at 120:00.
+                    // The second extra period starts at 105 and caps at 120:00.
                     return GetTimeString(new TimeSpan(0, 0, 0), new TimeSpan(0, 15, 0), GetCurrentMatchDuration(_matchTime), 105);
                 case TimeType.NextRoundScheduled:
                     return MatchesResources.Break.ToUpper();
