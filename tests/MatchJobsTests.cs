@@ -23,7 +23,22 @@ using Meldabex.Core.ViewModels.Team.Person;
 using Meldabex.Core.ViewModels.Matches.Match.Items.Live.Items.Teams;
 using Meldabex.Core.ViewModels.Matches.Match.Items.Live.Items.Composition;
 using MvvmCross.ViewModels;
+using Android.Widget;
+using AndroidX.Fragment.App;
+using AndroidX.RecyclerView.Widget;
+using AndroidX.ViewPager.Widget;
+using Google.Android.Material.Tabs;
+using Meldabex.API.Models;
+using Meldabex.Core.ViewModels;
+using Meldabex.Core.ViewModels.Main;
+using Meldabex.Droid.Phone;
+using Meldabex.Droid.Phone.Base.Controls.SlidingTabs;
+using Meldabex.Droid.Phone.Views.Matches;
+using MvvmCross.DroidX;
+using MvvmCross.DroidX.RecyclerView;
+using MvvmCross.Platforms.Android.Views;
 using Xunit;
+using View = Android.Views.View;
 
 namespace Meldabex.Tests;
 
@@ -34,32 +49,50 @@ public class MatchJobsTests
     {
         await using var app = await AppHarness.Start();
         var matches = await Matches(app);
-        Assert.Equal(new[] { "504", "503", "502", "501", "499", "498" }, Ids(matches));
+        // The list comes in date order, so the nearest upcoming match (502, today) is the one selected.
+        Assert.Equal(new[] { "498", "499", "501", "502", "503", "504" }, Ids(matches));
+        Assert.Equal("502", ((MatchItemVM)matches.SelectedItem).Id);
+        var screen = ScreenOf(app, matches);
 
-        // The calendar starts on this month and stops at the first and last months with matches.
-        matches.SelectDefaultMonth();
+        // The calendar page starts on this month and its arrows stop at the first and last months with matches.
+        screen.View.FindViewById<TabLayout>(Resource.Id.matchesTabLayout).GetTabAt(1).Select();
+        await AppHarness.Until(() => matches.CurrentMonthDate != null);
         Assert.Equal(new DateTimeOffset(2026, 12, 1, 0, 0, 0, TimeSpan.Zero), matches.CurrentMonthDate);
-        matches.NextMonthCommand.Execute();
+        var calendar = Page<MatchesCalendarFragment>(screen).View;
+        var (previous, next) = (Views(calendar).OfType<ImageView>().First(), Views(calendar).OfType<ImageView>().Last());
+        next.PerformClick();
         Assert.Equal(12, matches.CurrentMonthDate.Value.Month);
-        matches.PrevMonthCommand.Execute();
-        matches.PrevMonthCommand.Execute();
+        previous.PerformClick();
+        previous.PerformClick();
         Assert.Equal(11, matches.CurrentMonthDate.Value.Month);
+        Assert.Contains(Views(calendar).OfType<TextView>(), t => t.Text == matches.SelectedMonth);
         matches.SelectedDate = new DateTimeOffset(2026, 11, 28, 0, 0, 0, TimeSpan.Zero);
         Assert.Equal("498", ((MatchItemVM)matches.SelectedItem).Id);
+        await AppHarness.Until(() => Views(calendar).OfType<TextView>().Any(t => t.Text == "HAR"));
+        Assert.Contains(Views(calendar).OfType<TextView>(), t => t.Text == "HAR");
 
-        matches.Season.SelectionChangedCommand.Execute(matches.Season.Items[1]);
+        Tap(List(screen.View, matches.Season.Items), matches.Season.Items[1]);
         await AppHarness.Until(() => Ids(matches).SequenceEqual(new[] { "402", "401" }));
         Assert.Equal(new[] { "402", "401" }, Ids(matches));
 
-        matches.Title.SelectionChangedCommand.Execute(matches.Title.Items[1]);
+        Tap(List(screen.View, matches.Title.Items), matches.Title.Items[1]);
         await AppHarness.Until(() => Ids(matches).SequenceEqual(new[] { "601" }));
         Assert.Equal("127", matches.Season.SelectedItem.ID);
         Assert.Equal(new[] { "601" }, Ids(matches));
 
-        matches.SelectionChangedCommand.Execute(matches.Items.OfType<MatchItemVM>().Single());
-        var match = await app.Shown<MatchViewModel>();
+        var schedule = List(Page<MatchesScheduleFragment>(screen).View, matches.Items);
+        var match = await FeedSteps.Opens<MatchViewModel>(app, () => RowOf(schedule, matches.Items.OfType<MatchItemVM>().Single()).ItemView.PerformClick());
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("MEY", match.InfoSection.HomeTeam.Name);
+
+        // The matches deeplink with the calendar state opens the calendar page.
+        await Back(app, match);
+        await FeedSteps.Tab<MainViewModel>(app, TabType.Main);
+        var linked = await FeedSteps.Opens<MatchesViewModel>(app, () => Deeplinks().NavigateTo("matches://matchesState=Calendar"));
+        var pager = ScreenOf(app, linked).View.FindViewById<ViewPager>(Resource.Id.matchesViewPager);
+        await AppHarness.Until(() => pager.CurrentItem == 1);
+        Assert.Equal(MatchesState.Calendar, linked.State);
+        Assert.Equal(1, pager.CurrentItem);
     }
 
     [Fact]
@@ -68,7 +101,8 @@ public class MatchJobsTests
         await using var app = await AppHarness.Start();
         var matches = await Matches(app);
 
-        matches.CalendarCommand.Execute();
+        var calendar = Page<MatchesCalendarFragment>(ScreenOf(app, matches)).View;
+        Views(calendar).OfType<TextView>().Single(t => t.Text == matches.RemainderText).PerformClick();
 
         Assert.Contains(DeviceLog.Entries, e => e.Kind == "browser" && e.Text.Contains("/ical.php"));
     }
@@ -77,40 +111,56 @@ public class MatchJobsTests
     public async Task Job30_match_row_buttons_open_broadcast_review_and_settings()
     {
         await using var app = await AppHarness.Start();
-        var rows = (await Matches(app)).Items.OfType<MatchItemVM>().ToDictionary(m => m.Id);
+        var matches = await Matches(app);
+        var schedule = List(Page<MatchesScheduleFragment>(ScreenOf(app, matches)).View, matches.Items);
+        var rows = matches.Items.OfType<MatchItemVM>().ToDictionary(m => m.Id);
+        void TapButton(string id, Func<MatchItemVM, string> title) =>
+            Views(RowOf(schedule, rows[id]).ItemView).OfType<TextView>().Single(t => t.Text == title(rows[id])).PerformClick();
 
         // A row without a broadcast link does nothing.
-        rows["504"].TvBroadcastCommand.Execute();
-        rows["503"].TvBroadcastCommand.Execute();
-        await app.Shown<WebWithHeaderViewModel>();
+        TapButton("504", m => m.TranslationsText);
+        var web = await FeedSteps.Opens<WebWithHeaderViewModel>(app, () => TapButton("503", m => m.TranslationsText));
         Assert.Single(app.Screens.Shown.OfType<WebWithHeaderViewModel>());
+        await Back(app, web);
 
-        rows["501"].VideoReviewCommand.Execute();
-        await app.Shown<VideoNewsContentViewModel>();
+        var video = await FeedSteps.Opens<VideoNewsContentViewModel>(app, () => TapButton("501", m => m.VideoReviewText));
+        await Back(app, video);
 
-        rows["502"].SettingsCommand.Execute();
-        await app.Shown<SettingsV2ViewModel>();
+        await FeedSteps.Opens<SettingsV2ViewModel>(app, () => TapButton("502", m => m.RemainderText));
     }
 
     [Fact]
     public async Task Job31_match_center_shows_header_score_events_and_shares()
     {
         await using var app = await AppHarness.Start();
-        foreach (var (id, home, score) in new[] { ("501", "Meldabex", "2"), ("502", "NOR", "1") })
+        MatchViewModel match = null;
+        foreach (var (id, home, score) in new[] { ("502", "NOR", "1"), ("501", "Meldabex", "2") })
         {
-            var match = await OpenMatch(app, id);
+            if (match != null)
+                await Back(app, match);
+            match = await OpenMatch(app, id);
+            var header = ScreenOf(app, match).View;
             Assert.Equal(home, match.InfoSection.HomeTeam.Name);
-            Assert.Equal(score, match.InfoSection.Score.HomeTeamScore);
+            Assert.Equal(home, header.FindViewById<TextView>(Resource.Id.homeTeamNameTextView).Text);
+            Assert.Equal(score, header.FindViewById<TextView>(Resource.Id.homeTeamScoreTextView).Text);
 
-            match.ShareCommand.Execute();
+            header.FindViewById(Resource.Id.shareView).PerformClick();
             Assert.Contains($"/matches/{id}.html", DeviceLog.Entries.Last(e => e.Kind == "share").Text);
-        }
-        var finished = app.Screens.Shown.OfType<MatchViewModel>().First();
-        Assert.Equal(new[] { "18'", "64'", "77'" }, finished.InfoSection.Events.Select(e => e.Minute));
 
-        await finished.ReloadCommand.ExecuteAsync();
-        await AppHarness.Until(() => !finished.Reloading);
-        Assert.Equal(3, finished.InfoSection.Events.Count);
+            // The live match is in its second half: the clock counts on from 45:00.
+            if (match.InfoSection.Status == MatchStatus.Live)
+            {
+                var clock = header.FindViewById<TextView>(Resource.Id.secondTopRightTextView);
+                await AppHarness.Until(() => clock.Text != null);
+                Assert.Matches("^(4[5-9]|[5-8][0-9]|90):[0-5][0-9]$", clock.Text);
+            }
+        }
+        var view = ScreenOf(app, match).View;
+        Assert.Equal(new[] { "18'", "64'", "77'" }, List(view, match.InfoSection.Events).ItemsSource.Cast<EventItemViewModel>().Select(e => e.Minute));
+
+        view.FindViewById<MvxSwipeRefreshLayout>(Resource.Id.swiperefreshlayout).RefreshCommand.Execute(null);
+        await AppHarness.Until(() => !match.Reloading);
+        Assert.Equal(3, List(view, match.InfoSection.Events).ItemsSource.Cast<object>().Count());
     }
 
     [Fact]
@@ -120,6 +170,7 @@ public class MatchJobsTests
         var match = await OpenMatch(app, "501");
         var live = match.Tabs.OfType<MatchLiveTabViewModel>().Single();
         await AppHarness.Until(() => live.Items.OfType<StatisticSectionViewModel>().Any());
+        var list = List(TabPage(app, match, live), live.Items);
 
         Assert.Contains(live.Items.OfType<EventItemViewModel>(), e => e.Text == "Okafor curls it into the top corner.");
         var news = live.Items.OfType<NewsItemViewModel>().ToList();
@@ -127,9 +178,10 @@ public class MatchJobsTests
 
         live.Items.OfType<StatisticSectionViewModel>().Single().OpenAllStatisticCommand.Execute(null);
         Assert.IsType<MatchStatisticsTabViewModel>(match.Tabs[match.SelectedTabIndex]);
+        Assert.Equal(match.SelectedTabIndex, ScreenOf(app, match).View.FindViewById<SlidingTabsView>(Resource.Id.slidingTabsView).SelectedIndex);
 
-        live.SelectionChangedCommand.Execute(news[1]);
-        await app.Shown<NewsContentsPagesViewModel>();
+        var article = await FeedSteps.Opens<NewsContentsPagesViewModel>(app, () => RowOf(list, news[1]).ItemView.PerformClick());
+        await Back(app, article);
 
         // Only a player of our team opens the person screen.
         var lineUps = live.Items.OfType<CompositionTeamsSectionViewModel>().Single();
@@ -148,13 +200,18 @@ public class MatchJobsTests
         var match = await OpenMatch(app, "502");
         var lineUps = match.Tabs.OfType<MatchCompositionTabViewModel>().Single();
         await AppHarness.Until(() => lineUps.IsInitialized);
+        var scheme = TabPage(app, match, lineUps).FindViewById<TextView>(Resource.Id.placementOfPlayersTextView);
 
-        // The away side is ours in match 502, so it is selected first.
+        // The away side is ours in match 502, so it is selected first; each side shows its starters on the pitch.
         Assert.Equal(1, lineUps.SelectedIndex);
-        Assert.Equal("4-3-3", lineUps.PlacementOfPlayers);
+        Assert.Equal("4-3-3", scheme.Text);
+        Assert.Equal(new[] { "1", "4", "5", "8", "10", "9" }, lineUps.Items[1].MainPlayers.Select(p => p.Number));
+        Assert.Equal(new[] { "11" }, lineUps.Items[1].SparePlayers.Select(p => p.Number));
+        Assert.Equal(4, lineUps.Items[1].MainPlayersField.Count);
         lineUps.Items[0].SelectCommand.Execute(null);
         Assert.Equal(0, lineUps.SelectedIndex);
-        Assert.Equal("4-4-2", lineUps.PlacementOfPlayers);
+        Assert.Equal("4-4-2", scheme.Text);
+        Assert.Equal(new[] { "7", "1" }, lineUps.Items[0].MainPlayers.Select(p => p.Number));
     }
 
     [Fact]
@@ -164,6 +221,7 @@ public class MatchJobsTests
         var match = await OpenMatch(app, "502");
         var stats = match.Tabs.OfType<MatchStatisticsTabViewModel>().Single();
         await AppHarness.Until(() => stats.Items.OfType<HistoryMatchesSectionViewModel>().Any());
+        var list = List(TabPage(app, match, stats), stats.Items);
 
         Assert.IsType<StatisticSectionViewModel>(stats.Items[0]);
         Assert.Equal(2, stats.Items.OfType<TeamFormSectionViewModel>().Single().Items.Length);
@@ -171,23 +229,35 @@ public class MatchJobsTests
         Assert.Contains("Northport City", history.Title);
         Assert.Equal(2, history.PreviousMatches.Length);
         Assert.Equal(new[] { "1", "1" }, history.AllMatchesStatistics.Select(s => s.Value));
+        Assert.Contains(Views(RowOf(list, history).ItemView).OfType<TextView>(), t => t.Text == history.Title);
     }
 
     [Fact]
     public async Task Job35_current_match_card_shows_the_last_goal_and_opens_the_match_center()
     {
         await using var app = await AppHarness.Start();
-        Deeplinks().NavigateTo("current_match://id=501");
-        var card = await app.Shown<CurrentMatchViewModel>();
+        // A match with no events yet (503, upcoming) shows its card without an event and without an alert.
+        var upcoming = await FeedSteps.Opens<CurrentMatchViewModel>(app, () => Deeplinks().NavigateTo("current_match://id=503"));
+        await AppHarness.Until(() => upcoming.HomeName != null);
+        Assert.False(upcoming.HasEvent);
+        Assert.Empty(AppHarness.Logged("alert"));
+        ScreenOf(app, upcoming).View.FindViewById(Resource.Id.CloseButton).PerformClick();
+        await AppHarness.Until(() => app.Screens.Closed.Contains(upcoming));
+
+        var card = await FeedSteps.Opens<CurrentMatchViewModel>(app, () => Deeplinks().NavigateTo("current_match://id=501"));
         await AppHarness.Until(() => card.HomeName != null);
+        var texts = Views(ScreenOf(app, card).View).OfType<TextView>().Select(t => t.Text).ToList();
 
         Assert.Equal("MELDABEX", card.HomeName);
         Assert.Equal("2", card.HomeTeamScore);
         Assert.Equal("Hale", card.EventText);
         Assert.Equal("18'", card.EventTime);
+        Assert.Contains("MELDABEX", texts);
+        Assert.Contains("Hale", texts);
+        Assert.Contains("18'", texts);
 
-        card.ShowDetailsCommand.Execute();
-        var match = await app.Shown<MatchViewModel>();
+        var details = Views(ScreenOf(app, card).View).OfType<LinearLayout>().First();
+        var match = await FeedSteps.Opens<MatchViewModel>(app, () => details.PerformClick());
         Assert.Contains(card, app.Screens.Closed);
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("RIV", match.InfoSection.OnTheRoadTeam.Name);
@@ -206,6 +276,59 @@ public class MatchJobsTests
     }
 
     private static TeamPlayerItemViewModel FirstPlayer(CompositionTeamTabItemViewModel team) => team.MainPlayers.Concat(team.SparePlayers).First();
+
+    /// <summary>The fragment shown in MainActivity for the view model.</summary>
+    private static Fragment ScreenOf(AppHarness app, IMvxViewModel viewModel) =>
+        app.Activity.SupportFragmentManager.Fragments.Last(f => (f as IMvxFragmentView)?.ViewModel == viewModel);
+
+    /// <summary>The page fragment of type T that the screen's pager holds.</summary>
+    private static T Page<T>(Fragment screen) where T : Fragment => screen.ChildFragmentManager.Fragments.OfType<T>().Single();
+
+    private static IEnumerable<View> Views(View root)
+    {
+        yield return root;
+        if (root is Android.Views.ViewGroup group)
+            for (var i = 0; i < group.ChildCount; i++)
+                foreach (var view in Views(group.GetChildAt(i)))
+                    yield return view;
+    }
+
+    /// <summary>The list in the view that shows the items.</summary>
+    private static MvxRecyclerView List(View root, System.Collections.IEnumerable items) =>
+        Views(root).OfType<MvxRecyclerView>().Single(l => ReferenceEquals(l.ItemsSource, items));
+
+    /// <summary>Taps the item in a list: its item click runs with the item.</summary>
+    private static void Tap(MvxRecyclerView list, object item)
+    {
+        Assert.Contains(item, list.ItemsSource.Cast<object>());
+        list.ItemClick.Execute(item);
+    }
+
+    /// <summary>The row of the item as the list makes it: the holder of its view type, bound to its position.</summary>
+    private static RecyclerView.ViewHolder RowOf(RecyclerView list, object item)
+    {
+        var adapter = list.GetAdapter();
+        for (var position = 0; position < adapter.ItemCount; position++)
+        {
+            var holder = adapter.CreateViewHolder(list, adapter.GetItemViewType(position));
+            adapter.BindViewHolder(holder, position);
+            if ((holder as IMvxRecyclerViewHolder)?.DataContext == item)
+                return holder;
+        }
+        throw new Xunit.Sdk.XunitException($"No row of the list shows {item}");
+    }
+
+    /// <summary>The page of a match centre tab, as the tabs' content list makes it.</summary>
+    private static View TabPage(AppHarness app, MatchViewModel match, object tab) =>
+        RowOf(ScreenOf(app, match).View.FindViewById<SlidingTabsView>(Resource.Id.slidingTabsView).ContentRecyclerView, tab).ItemView;
+
+    /// <summary>Goes back from the screen (its back arrow) and waits until its fragment is removed.</summary>
+    private static async Task Back(AppHarness app, BasePageViewModel screen)
+    {
+        screen.CloseCommand.Execute(null);
+        await AppHarness.Until(() => app.Screens.Closed.Contains(screen));
+        Assert.Contains(screen, app.Screens.Closed);
+    }
 
     private static IDeeplinkNavigationVmService Deeplinks() => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>();
 

@@ -740,6 +740,7 @@ namespace Meldabex.Droid.Phone
             public const int item_comment = 0x7f0b7000;
             public const int fragment_matches = 0x7f0c0179;
             public const int fragment_matches_calendar = 0x7f0c017a;
+            public const int item_matches_schedule_match = 0x7f0ba000;
         }
 
         public partial class Menu

@@ -195,10 +195,7 @@ namespace MvvmCross.DroidX.RecyclerView
         public override AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             var itemBindingContext = new MvxAndroidBindingContext(parent.Context, BindingContext?.LayoutInflaterHolder);
-            var holder = new MvxRecyclerViewHolder(InflateViewForHolder(parent, viewType, itemBindingContext), itemBindingContext);
-            holder.Click += (sender, e) => ExecuteCommandOnItem(ItemClick, holder.DataContext);
-            holder.LongClick += (sender, e) => ExecuteCommandOnItem(ItemLongClick, holder.DataContext);
-            return holder;
+            return new MvxRecyclerViewHolder(InflateViewForHolder(parent, viewType, itemBindingContext), itemBindingContext);
         }
 
         /// <summary>Inflates the layout of the view type (the selector's layout for it) through the row's binding context.</summary>
@@ -208,10 +205,22 @@ namespace MvvmCross.DroidX.RecyclerView
             return bindingContext.BindingInflate(layoutId, parent, false);
         }
 
+        /// <summary>As in MvvmCross, the row's clicks are tied to the item commands when it is bound, whoever made the holder.</summary>
         public override void OnBindViewHolder(AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder holder, int position)
         {
             ((IMvxRecyclerViewHolder)holder).DataContext = GetItem(position);
+            if (holder is MvxRecyclerViewHolder row)
+            {
+                row.Click -= OnItemViewClick;
+                row.LongClick -= OnItemViewLongClick;
+                row.Click += OnItemViewClick;
+                row.LongClick += OnItemViewLongClick;
+            }
         }
+
+        private void OnItemViewClick(object sender, EventArgs e) => ExecuteCommandOnItem(ItemClick, ((IMvxRecyclerViewHolder)sender).DataContext);
+
+        private void OnItemViewLongClick(object sender, EventArgs e) => ExecuteCommandOnItem(ItemLongClick, ((IMvxRecyclerViewHolder)sender).DataContext);
 
         public override void OnViewAttachedToWindow(Java.Lang.Object holder)
         {
@@ -240,8 +249,8 @@ namespace MvvmCross.DroidX.RecyclerView
 
     /// <summary>
     /// A list whose adapter is an MvxRecyclerAdapter: ItemsSource, ItemTemplateSelector and the
-    /// item commands are the adapter's. Given before an adapter is set, they are kept and handed
-    /// to it when it comes.
+    /// item commands are the adapter's, and so is the row layout MvxItemTemplate gives
+    /// (ItemTemplateId). Given before an adapter is set, they are kept and handed to it when it comes.
     /// </summary>
     public partial class MvxRecyclerView
     {
@@ -249,6 +258,7 @@ namespace MvvmCross.DroidX.RecyclerView
         private IMvxTemplateSelector _pendingTemplateSelector;
         private ICommand _pendingItemClick;
         private ICommand _pendingItemLongClick;
+        private int _pendingItemTemplateId;
 
         public new IMvxRecyclerAdapter Adapter
         {
@@ -261,6 +271,8 @@ namespace MvvmCross.DroidX.RecyclerView
             base.SetAdapter(adapter);
             if (adapter is not IMvxRecyclerAdapter mvxAdapter)
                 return;
+            if (_pendingItemTemplateId != 0 && mvxAdapter.ItemTemplateId == 0)
+                mvxAdapter.ItemTemplateId = _pendingItemTemplateId;
             if (_pendingTemplateSelector != null && mvxAdapter.ItemTemplateSelector == null)
                 mvxAdapter.ItemTemplateSelector = _pendingTemplateSelector;
             if (_pendingItemClick != null && mvxAdapter.ItemClick == null)
@@ -283,6 +295,12 @@ namespace MvvmCross.DroidX.RecyclerView
         {
             get => Adapter?.ItemsSource ?? _pendingItemsSource;
             set => Keep(ref _pendingItemsSource, value, adapter => adapter.ItemsSource = value);
+        }
+
+        public int ItemTemplateId
+        {
+            get => Adapter?.ItemTemplateId ?? _pendingItemTemplateId;
+            set => Keep(ref _pendingItemTemplateId, value, adapter => adapter.ItemTemplateId = value);
         }
 
         public IMvxTemplateSelector ItemTemplateSelector
