@@ -18,7 +18,6 @@ using Meldabex.Core.ViewModels.TabBar.Items;
 using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
 using Meldabex.Core.ViewModels.Web;
 using MvvmCross;
-using Newtonsoft.Json.Linq;
 using Meldabex.Core.ViewModels.Team.Person;
 using Meldabex.Core.ViewModels.Matches.Match.Items.Live.Items.Teams;
 using Meldabex.Core.ViewModels.Matches.Match.Items.Live.Items.Composition;
@@ -166,7 +165,7 @@ public class MatchJobsTests
     [Fact]
     public async Task Job32_live_tab_shows_commentary_news_line_ups_and_statistics_preview()
     {
-        await using var app = await AppHarness.Start(LineUpData());
+        await using var app = await AppHarness.Start();
         var match = await OpenMatch(app, "501");
         var live = match.Tabs.OfType<MatchLiveTabViewModel>().Single();
         await AppHarness.Until(() => live.Items.OfType<StatisticSectionViewModel>().Any());
@@ -196,7 +195,7 @@ public class MatchJobsTests
     [Fact]
     public async Task Job33_line_ups_tab_switches_between_the_two_teams()
     {
-        await using var app = await AppHarness.Start(LineUpData());
+        await using var app = await AppHarness.Start();
         var match = await OpenMatch(app, "502");
         var lineUps = match.Tabs.OfType<MatchCompositionTabViewModel>().Single();
         await AppHarness.Until(() => lineUps.IsInitialized);
@@ -261,18 +260,6 @@ public class MatchJobsTests
         Assert.Contains(card, app.Screens.Closed);
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("RIV", match.InfoSection.OnTheRoadTeam.Name);
-    }
-
-    /// <summary>
-    /// The tests' data with an empty event list on each line-up player that has none: the line-up
-    /// screens read every player's events as a list, and the shared data file leaves them out.
-    /// </summary>
-    private static JObject LineUpData()
-    {
-        var data = AppHarness.Data();
-        foreach (var player in data["v2/teams"].SelectMany(group => group["Players"]).OfType<JObject>())
-            player["Events"] ??= new JArray();
-        return data;
     }
 
     private static TeamPlayerItemViewModel FirstPlayer(CompositionTeamTabItemViewModel team) => team.MainPlayers.Concat(team.SparePlayers).First();
