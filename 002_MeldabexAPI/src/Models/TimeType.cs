@@ -31,8 +31,8 @@ namespace Meldabex.API.Models
         Ended = Finished,
         NextRoundScheduled = Break,
 
-        // Names of another version for the same periods, timed as the second half (from 45),
-        // the first and second extra periods (from 90 and 105) and the wait before kick-off.
+        // Names another version uses for the periods above: the wait before kick-off, the
+        // second half (timed from 45), the first and the second extra period (from 90 and 105).
         Awaits = NotStarted,
         FirstHalfAdditional = Time2,
         SecondHalfAdditional = Overtime1,
