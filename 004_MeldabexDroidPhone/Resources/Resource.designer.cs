@@ -570,6 +570,8 @@ namespace Meldabex.Droid.Phone
             public const int contacts_list = 0x7f09e002;
             public const int onmatch_photo = 0x7f09e003;
             public const int onmatch_checkin = 0x7f09e004;
+            public const int matchesTabLayout = 0x7f0903d3;
+            public const int matchesViewPager = 0x7f090469;
         }
 
         public partial class Layout
@@ -773,6 +775,9 @@ namespace Meldabex.Droid.Phone
             public const int media_header_tab_item = 0x7f0c00b2;
             public const int item_contacts = 0x7f0be000;
             public const int item_onmatch_hint = 0x7f0be001;
+            public const int fragment_matches = 0x7f0c0179;
+            public const int fragment_matches_calendar = 0x7f0c017a;
+            public const int item_matches_schedule_match = 0x7f0ba000;
         }
 
         public partial class Menu

@@ -31,10 +31,11 @@ namespace Meldabex.API.Models
         Ended = Finished,
         NextRoundScheduled = Break,
 
-        // Periods of another version with no counterpart above.
-        Awaits = 8,
-        FirstHalfAdditional = 9,
-        SecondHalfAdditional = 10,
-        AdditionalEstra = 11,
+        // Names another version uses for the periods above: the wait before kick-off, the
+        // second half (timed from 45), the first and the second extra period (from 90 and 105).
+        Awaits = NotStarted,
+        FirstHalfAdditional = Time2,
+        SecondHalfAdditional = Overtime1,
+        AdditionalEstra = Overtime2,
     }
 }
