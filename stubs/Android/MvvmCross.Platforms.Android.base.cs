@@ -364,17 +364,6 @@ namespace MvvmCross.DroidX.RecyclerView
             Adapter = adapter ?? new MvxRecyclerAdapter();
         }
 
-        /// <summary>The adapter's row layout (MvxItemTemplate).</summary>
-        public int ItemTemplateId
-        {
-            get => Adapter?.ItemTemplateId ?? 0;
-            set
-            {
-                if (Adapter != null)
-                    Adapter.ItemTemplateId = value;
-            }
-        }
-
         protected MvxRecyclerView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
