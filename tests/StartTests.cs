@@ -1,5 +1,6 @@
 using Meldabex.Core;
 using Meldabex.Droid.Phone.Views.Main;
+using Meldabex.Droid.Phone.Views.Onboarding;
 using Meldabex.Core.ViewModels.Main;
 using Meldabex.Core.ViewModels.Onboarding;
 using Xunit;
@@ -23,10 +24,11 @@ public class StartTests
             Assert.True(AppSettings.HideOnboarding);
             Assert.NotEmpty(main.NewsItems);
             var fragment = Assert.IsType<MainFragment>(app.Activity.SupportFragmentManager.Fragments.Last());
+            Assert.DoesNotContain(app.Activity.SupportFragmentManager.Fragments, f => f is OnboardingFragment);
             Assert.Same(main, fragment.ViewModel);
             Assert.NotNull(fragment.View);
         }
         await using (var again = await AppHarness.Start(onboardingDone: true))
-            Assert.IsType<MainViewModel>(again.Screens.Shown.Last());
+            Assert.IsType<MainViewModel>(again.Top);
     }
 }
