@@ -1,11 +1,19 @@
+using Android.App;
+using Android.Widget;
+using Firebase.Messaging;
 using Meldabex.Core;
 using Meldabex.Core.Messages;
 using Meldabex.Core.Services;
+using Meldabex.Core.ViewModels;
 using Meldabex.Core.ViewModels.Notifications.Details;
+using Meldabex.Droid.Phone;
 using Meldabex.Droid.Phone.Services.Implementation;
+using Meldabex.Droid.Phone.Views.Notifications.Details;
 using MvvmCross;
+using MvvmCross.Base;
 using MvvmCross.Plugin.Messenger;
 using Newtonsoft.Json.Linq;
+using Vallelor.Droid.Services.Notification;
 using Xunit;
 
 namespace Meldabex.Tests;
@@ -16,6 +24,21 @@ public class NotificationJobsTests
         MenuRoute.Next<NotificationDetailsViewModel>(app,
             () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("notification://id=" + id));
 
+    /// <summary>Goes back from the screen (its back arrow) as a user would, and waits until its fragment is removed.</summary>
+    internal static async Task Back(AppHarness app, BasePageViewModel screen)
+    {
+        screen.CloseCommand.Execute(null);
+        await AppHarness.Until(() => app.Screens.Closed.Contains(screen));
+        Assert.Contains(screen, app.Screens.Closed);
+    }
+
+    /// <summary>The fragment of MainActivity that shows the view model.</summary>
+    internal static T Fragment<T>(AppHarness app, object viewModel) where T : AndroidX.Fragment.App.Fragment =>
+        app.Activity.SupportFragmentManager.Fragments.OfType<T>().Single(f => ((MvvmCross.Platforms.Android.Views.IMvxFragmentView)f).ViewModel == viewModel);
+
+    /// <summary>A tap on the view, on the main thread.</summary>
+    internal static void Tap(Android.Views.View view) => MvxMainThread.Run(() => { view.PerformClick(); });
+
     [Fact]
     public async Task Job57_notification_details_copy_and_open_their_link()
     {
@@ -24,16 +47,23 @@ public class NotificationJobsTests
         var missing = await OpenNotification(app, "99");
         missing.CopyLinkCommand.Execute();
         Assert.Empty(AppHarness.Logged("clipboard"));
+        await Back(app, missing);
 
         var titles = new List<string>();
         foreach (var id in new[] { "1", "2" })
         {
             var details = await OpenNotification(app, id);
             await AppHarness.Until(() => details.Title != null);
-            titles.Add(details.Title);
-            details.CopyLinkCommand.Execute();
-            details.OpenLinkCommand.Execute();
+            // The screen shows the title; its "more" sheet copies and opens the link.
+            var view = Fragment<NotificationDetailsFragment>(app, details).View;
+            titles.Add(view.FindViewById<TextView>(Resource.Id.titleTextView).Text);
+            foreach (var action in new[] { Resource.Id.layout_actionSheetPicker_copyLink, Resource.Id.layout_actionSheetPicker_showLink })
+            {
+                Tap(view.FindViewById(Resource.Id.fragment_news_details_more));
+                Tap(view.FindViewById(action));
+            }
             Assert.True(details.ShareAvailable);
+            await Back(app, details);
         }
 
         Assert.Equal(new[] { "Tickets for Meldabex v Eastbrook are on sale", "The winter collection is here" }, titles);
@@ -49,7 +79,8 @@ public class NotificationJobsTests
         var menu = await MenuRoute.OpenMenu(app);
         await MenuRoute.SignIn();
 
-        AppSettings.PushToken = "fcm-token-71";
+        var firebase = new MeldabexFirebaseMessagingService();
+        firebase.OnNewToken("fcm-token-71");
         JToken device = null;
         for (var i = 0; i < 50 && device == null; i++, await Task.Delay(50))
             device = (await MenuRoute.Stored(app, "v2/push/devices")).LastOrDefault(d => (string)d["pushToken"] == "fcm-token-71");
@@ -63,5 +94,13 @@ public class NotificationJobsTests
         await AppHarness.Until(() => details.Title != null);
         Assert.Equal("The winter collection is here", details.Title);
         Assert.False(popup.IsShown);
+        await Back(app, details);
+
+        // A push tapped while the app runs reaches MainActivity (pause, new intent, resume), which follows its deeplink.
+        firebase.OnMessageReceived(new RemoteMessage("fcm", new Dictionary<string, string> { ["id"] = "71", ["msg"] = "Tickets on sale", ["deeplink"] = "notification://id=1" }));
+        var push = Assert.Single(((NotificationManager)app.Activity.GetSystemService("notification")).Shown.Values);
+        var tapped = await MenuRoute.Next<NotificationDetailsViewModel>(app, push.ContentIntent.Send);
+        await AppHarness.Until(() => tapped.Title != null);
+        Assert.Equal("Tickets for Meldabex v Eastbrook are on sale", tapped.Title);
     }
 }
