@@ -16,7 +16,13 @@ using Meldabex.Core.ViewModels.Quiz.Pages;
 using Meldabex.Core.ViewModels.Search;
 using Meldabex.Core.ViewModels.Team.Person;
 using Meldabex.Core.ViewModels.Web;
+using Android.Views;
+using Android.Widget;
+using Meldabex.Droid.Phone;
+using Meldabex.Droid.Phone.Controls;
+using Meldabex.Droid.Phone.Views.Quiz;
 using MvvmCross;
+using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.Commands;
 using Xunit;
 
@@ -30,28 +36,40 @@ public class AppJobsTests
     public async Task Job59_quiz_blocks_incomplete_answers_and_sends_all_three()
     {
         await using var app = await AppHarness.Start();
-        await MenuRoute.Next<QuizViewModel>(app, () => Follow("quiz://id=9"));
+        var failed = await MenuRoute.Next<QuizViewModel>(app, () => Follow("quiz://id=9"));
         Assert.Equal(new[] { GlobalResources.FailToLoadData }, AppHarness.Logged("alert"));
+        await AppHarness.Until(() => app.Screens.Closed.Contains(failed));
 
         var quiz = await MenuRoute.Next<QuizViewModel>(app, () => Follow("quiz://id=1"));
         await AppHarness.Until(() => quiz.Pages.Count == 3);
+        // The quiz screen: a pager page per question, the page shown follows the button.
+        var screen = NotificationJobsTests.Fragment<QuizFragment>(app, quiz).View;
+        var pager = screen.FindViewById<NonSwipeableMvxViewPager>(Resource.Id.viewpager);
+        var next = screen.FindViewById(Resource.Id.doneButton);
+        View Page() => ((AndroidX.Fragment.App.Fragment)pager.LiveItems[pager.CurrentItem]).View;
+        string Question() => Page().FindViewById<TextView>(Resource.Id.titleTextView).Text;
+
         var single = (QuizSingleSelectListVM)quiz.Pages[0];
-        quiz.NextOrSendCommand.Execute();
+        Assert.Equal((single.Question, single.Items), (Question(), Page().FindViewById<MvxRecyclerView>(Resource.Id.recyclerView).ItemsSource));
+        NotificationJobsTests.Tap(next);
         single.SelectionChangedCommand.Execute(single.Items[2]);
-        quiz.NextOrSendCommand.Execute();
-        Assert.Equal(("1/3", 0), (quiz.PageIndicator, quiz.PageSelectedIndex));
+        NotificationJobsTests.Tap(next);
+        Assert.Equal(("1/3", 0), (screen.FindViewById<TextView>(Resource.Id.CountTextView).Text, pager.CurrentItem));
         single.Items[2].CustomAnswer = "The goalkeeper";
-        quiz.NextOrSendCommand.Execute();
+        NotificationJobsTests.Tap(next);
 
         var multiple = (QuizMultiSelectListVM)quiz.Pages[1];
+        Assert.Equal(multiple.Question, Question());
         multiple.SelectionChangedCommand.Execute(multiple.Items[0]);
         multiple.SelectionChangedCommand.Execute(multiple.Items[1]);
-        quiz.NextOrSendCommand.Execute();
+        NotificationJobsTests.Tap(next);
         var text = (QuizTextVM)quiz.Pages[2];
-        quiz.NextOrSendCommand.Execute();
+        Assert.Equal(text.Question, Question());
+        NotificationJobsTests.Tap(next);
         Assert.True(quiz.LastPage);
         text.Value = "More food stalls";
-        quiz.NextOrSendCommand.Execute();
+        Assert.Equal(text.Value, Page().FindViewById<EditText>(Resource.Id.detailsEditText).Text);
+        NotificationJobsTests.Tap(next);
         await AppHarness.Until(() => app.Screens.Closed.Contains(quiz));
 
         var sent = Assert.Single(await MenuRoute.Stored(app, "v2/quiz/1/answers"))["Answers"];

@@ -736,6 +736,7 @@ namespace Meldabex.Droid.Phone
             public const int MatchSocial_AdFox_News_Item = 0x7f0b600c;
             public const int Matches_Match_Socials_Page_Socials_Fragment = 0x7f0b600d;
             public const int item_comment = 0x7f0b7000;
+            public const int item_quiz_answer = 0x7f0bf000;
         }
 
         public partial class Menu

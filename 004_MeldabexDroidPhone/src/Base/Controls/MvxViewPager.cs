@@ -12,21 +12,30 @@ namespace Meldabex.Droid.Phone.Base.Controls
     /// </summary>
     public partial class MvxViewPager : ViewPager
     {
+        private IEnumerable _itemsSource;
+
         public MvxViewPager(Context context) : base(context)
         {
         }
 
+        /// <summary>An adapter set after the items (a layout binds them before the code sets the adapter) gets them.</summary>
         public new IMvxViewPagerAdapter Adapter
         {
             get => base.Adapter as IMvxViewPagerAdapter;
-            set => base.Adapter = value as PagerAdapter;
+            set
+            {
+                if (value != null && value.ItemsSource == null && _itemsSource != null)
+                    value.ItemsSource = _itemsSource;
+                base.Adapter = value as PagerAdapter;
+            }
         }
 
         public IEnumerable ItemsSource
         {
-            get => Adapter?.ItemsSource;
+            get => Adapter?.ItemsSource ?? _itemsSource;
             set
             {
+                _itemsSource = value;
                 if (Adapter != null)
                     Adapter.ItemsSource = value;
             }

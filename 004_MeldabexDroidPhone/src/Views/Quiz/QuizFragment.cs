@@ -35,10 +35,14 @@ namespace Meldabex.Droid.Phone.Views.Quiz
                 {
                     TemplateSelector = (position, vm) =>
                     {
-                        // Text and Image questions share one layout. Any unknown type returns 0,
-                        // which is not a valid layout id.
+                        // Text and Image questions, and the choice questions the view model
+                        // builds pages for, share one layout. Any unknown type returns 0, which
+                        // is not a valid layout id.
                         switch ((vm as IQuizPageViewModel).Model.Type)
                         {
+                            case Meldabex.API.Models.QuizQuestionModel.QuizQuestionType.SelectSingle:
+                            case Meldabex.API.Models.QuizQuestionModel.QuizQuestionType.SelectSingleCommented:
+                            case Meldabex.API.Models.QuizQuestionModel.QuizQuestionType.SelectMultiple:
                             case Meldabex.API.Models.QuizQuestionModel.QuizQuestionType.Text:
                             case Meldabex.API.Models.QuizQuestionModel.QuizQuestionType.Image:
                                 return Resource.Layout.quiz_page_viewmodel_text_image_page;
