@@ -21,6 +21,7 @@ using Android.Widget;
 using Meldabex.Droid.Phone;
 using Meldabex.Droid.Phone.Controls;
 using Meldabex.Droid.Phone.Views.Quiz;
+using Meldabex.Droid.Phone.Views.Search;
 using MvvmCross;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.Commands;
@@ -98,9 +99,11 @@ public class AppJobsTests
         await search.SearchCommand.ExecuteAsync();
         Assert.Equal(7, search.SearchResultItems.Count);
 
-        await MenuRoute.Next<NewsContentsPagesViewModel>(app, () => search.ItemClickCommand.Execute(search.SearchResultItems[1]));
-        await MenuRoute.Next<MatchViewModel>(app, () => search.ItemClickCommand.Execute(search.SearchResultItems[0]));
-        var person = await MenuRoute.Next<PersonViewModel>(app, () => search.ItemClickCommand.Execute(search.SearchResultItems[5]));
+        // The screen's result rows open the results; back to the results after each.
+        var results = NotificationJobsTests.Fragment<SearchResultFragment>(app, search).View.FindViewById<MvxRecyclerView>(Resource.Id.searchResultRecyclerView);
+        await NotificationJobsTests.Back(app, await MenuRoute.Next<NewsContentsPagesViewModel>(app, () => NotificationJobsTests.TapRow(results, 1)));
+        await NotificationJobsTests.Back(app, await MenuRoute.Next<MatchViewModel>(app, () => NotificationJobsTests.TapRow(results, 0)));
+        var person = await MenuRoute.Next<PersonViewModel>(app, () => NotificationJobsTests.TapRow(results, 5));
         Assert.Equal("Daniel Hale", person.Model.FullName);
     }
 

@@ -195,10 +195,7 @@ namespace MvvmCross.DroidX.RecyclerView
         public override AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
             var itemBindingContext = new MvxAndroidBindingContext(parent.Context, BindingContext?.LayoutInflaterHolder);
-            var holder = new MvxRecyclerViewHolder(InflateViewForHolder(parent, viewType, itemBindingContext), itemBindingContext);
-            holder.Click += (sender, e) => ExecuteCommandOnItem(ItemClick, holder.DataContext);
-            holder.LongClick += (sender, e) => ExecuteCommandOnItem(ItemLongClick, holder.DataContext);
-            return holder;
+            return new MvxRecyclerViewHolder(InflateViewForHolder(parent, viewType, itemBindingContext), itemBindingContext);
         }
 
         /// <summary>Inflates the layout of the view type (the selector's layout for it) through the row's binding context.</summary>
@@ -208,10 +205,22 @@ namespace MvvmCross.DroidX.RecyclerView
             return bindingContext.BindingInflate(layoutId, parent, false);
         }
 
+        /// <summary>As in MvvmCross, the row's clicks are tied to the item commands when it is bound, whoever made the holder.</summary>
         public override void OnBindViewHolder(AndroidX.RecyclerView.Widget.RecyclerView.ViewHolder holder, int position)
         {
             ((IMvxRecyclerViewHolder)holder).DataContext = GetItem(position);
+            if (holder is MvxRecyclerViewHolder row)
+            {
+                row.Click -= OnItemViewClick;
+                row.LongClick -= OnItemViewLongClick;
+                row.Click += OnItemViewClick;
+                row.LongClick += OnItemViewLongClick;
+            }
         }
+
+        private void OnItemViewClick(object sender, EventArgs e) => ExecuteCommandOnItem(ItemClick, ((IMvxRecyclerViewHolder)sender).DataContext);
+
+        private void OnItemViewLongClick(object sender, EventArgs e) => ExecuteCommandOnItem(ItemLongClick, ((IMvxRecyclerViewHolder)sender).DataContext);
 
         public override void OnViewAttachedToWindow(Java.Lang.Object holder)
         {
