@@ -16,10 +16,14 @@ using Meldabex.Core.ViewModels.Quiz.Pages;
 using Meldabex.Core.ViewModels.Search;
 using Meldabex.Core.ViewModels.Team.Person;
 using Meldabex.Core.ViewModels.Web;
+using Android.App;
+using Android.Content;
 using Android.Views;
 using Android.Widget;
 using Meldabex.Droid.Phone;
 using Meldabex.Droid.Phone.Controls;
+using AndroidX.AppCompat.Widget;
+using Meldabex.Droid.Phone.Views.Cabinet;
 using Meldabex.Droid.Phone.Views.Quiz;
 using Meldabex.Droid.Phone.Views.Search;
 using MvvmCross;
@@ -117,11 +121,16 @@ public class AppJobsTests
 
         await ((MvxAsyncCommand<LangItemVm>)settings.LangChangedCommand).ExecuteAsync(settings.Languages[0]);
         var russian = MenuResources.Shop;
-        await ((MvxAsyncCommand<LangItemVm>)settings.LangChangedCommand).ExecuteAsync(settings.Languages[0]);
         await AppHarness.Until(() => app.Top is MainViewModel);
         Assert.IsType<MainViewModel>(app.Top);
+        Assert.Contains(settings, app.Screens.Closed);
         Assert.Equal("ru-RU", Mvx.IoCProvider.Resolve<IConnectionService>().Headers["Accept-Language"]);
 
+        // Back to English from the settings, opened again from the menu; the current language changes nothing.
+        menu = await MenuRoute.OpenMenu(app);
+        settings = await MenuRoute.Tap<SettingsV2ViewModel>(app, menu, MenuItemType.Settings);
+        await ((MvxAsyncCommand<LangItemVm>)settings.LangChangedCommand).ExecuteAsync(settings.Languages[0]);
+        Assert.Same(settings, app.Top);
         await ((MvxAsyncCommand<LangItemVm>)settings.LangChangedCommand).ExecuteAsync(settings.Languages[1]);
         await AppHarness.Until(() => app.Top is MainViewModel);
         Assert.IsType<MainViewModel>(app.Top);
@@ -137,8 +146,11 @@ public class AppJobsTests
         var settings = await MenuRoute.Tap<SettingsV2ViewModel>(app, menu, MenuItemType.Settings);
         Assert.Equal(new[] { "GOALS", "LINE-UPS", "CLUB NEWS" }, settings.NotificationItems.Select(i => i.Name));
 
-        settings.NotificationItems[0].Enabled = false;
-        settings.NotificationItems[2].Enabled = true;
+        // The switches of the screen's rows (the language header comes first).
+        var list = NotificationJobsTests.Fragment<SettingsV2Fragment>(app, settings).View.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView);
+        Assert.Equal("LINE-UPS", NotificationJobsTests.Row(list, 2).FindViewById<TextView>(Resource.Id.titleTextView).Text);
+        NotificationJobsTests.Row(list, 1).FindViewById<SwitchCompat>(Resource.Id.notificationSwitch).Toggle();
+        NotificationJobsTests.Row(list, 3).FindViewById<SwitchCompat>(Resource.Id.notificationSwitch).Toggle();
         // Each toggle saves the list in the background: wait until the server holds both.
         bool[] stored = null;
         for (var i = 0; i < 100 && !(stored?.SequenceEqual(new[] { false, true, true }) ?? false); i++, await Task.Delay(50))
@@ -147,6 +159,17 @@ public class AppJobsTests
 
         settings.NotificationEnabled = false;
         Assert.Empty(settings.NotificationItems);
+        Assert.Single(AppHarness.Logged("activity"));
+
+        // In the system settings the user turns the app's notifications off, then on again, coming
+        // back to the app each time (MainActivity, single top, is paused and resumed with its screens).
+        var system = (NotificationManager)app.Activity.GetSystemService("notification");
+        foreach (var enabled in new[] { false, true })
+        {
+            system.AreNotificationsEnabled = enabled;
+            app.Activity.StartActivity(new Intent(app.Activity, typeof(MainActivity)).SetFlags(ActivityFlags.SingleTop));
+            Assert.Equal((enabled, enabled ? 3 : 0), (settings.NotificationEnabled, settings.NotificationItems.Count));
+        }
     }
 
     [Fact]
@@ -157,15 +180,25 @@ public class AppJobsTests
 
         var page = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Follow("webview://url=https%3A%2F%2Fclub.example%2Fclub%2Fhistory%2F&title=History"));
         Assert.Equal(("https://club.example/club/history/", "HISTORY"), (page.Url, page.ViewModelTitle));
+        await NotificationJobsTests.Back(app, page);
 
+        // Logged out, the token page loads nothing: its view model closes itself while it loads, before the presenter shows it.
         var guest = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Follow(cabinet));
-        Assert.Contains(guest, app.Screens.Closed);
         Assert.Null(guest.Url);
+        await NotificationJobsTests.Back(app, guest);
 
         await MenuRoute.SignIn();
         var fan = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Follow(cabinet));
         Assert.StartsWith("https://profile.club.example/elk/settings?elk_token=ott-8c2e51f4a7b9&locale=en&", fan.Url);
         Assert.DoesNotContain(fan, app.Screens.Closed);
+        await NotificationJobsTests.Back(app, fan);
+
+        // Signed in but given no one-time token, the page is shown and then closes itself.
+        await MenuRoute.Store(app, "ott", new { ott = (string)null });
+        var refused = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Follow(cabinet));
+        await AppHarness.Until(() => app.Screens.Closed.Contains(refused));
+        Assert.Contains(refused, app.Screens.Closed);
+        Assert.Null(refused.Url);
     }
 
     [Fact]

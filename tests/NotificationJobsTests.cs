@@ -36,14 +36,22 @@ public class NotificationJobsTests
     internal static T Fragment<T>(AppHarness app, object viewModel) where T : AndroidX.Fragment.App.Fragment =>
         app.Activity.SupportFragmentManager.Fragments.OfType<T>().Single(f => ((MvvmCross.Platforms.Android.Views.IMvxFragmentView)f).ViewModel == viewModel);
 
-    /// <summary>A tap on a row of a list: the list makes the row's holder, binds it to its item, and the row is clicked.</summary>
-    internal static void TapRow(AndroidX.RecyclerView.Widget.RecyclerView list, int position) => MvxMainThread.Run(() =>
+    /// <summary>The view of a row of a list, as the list shows it: the row's holder made and bound to its item.</summary>
+    internal static Android.Views.View Row(AndroidX.RecyclerView.Widget.RecyclerView list, int position)
     {
-        var adapter = list.GetAdapter();
-        var holder = adapter.CreateViewHolder(list, adapter.GetItemViewType(position));
-        adapter.BindViewHolder(holder, position);
-        holder.ItemView.PerformClick();
-    });
+        Android.Views.View row = null;
+        MvxMainThread.Run(() =>
+        {
+            var adapter = list.GetAdapter();
+            var holder = adapter.CreateViewHolder(list, adapter.GetItemViewType(position));
+            adapter.BindViewHolder(holder, position);
+            row = holder.ItemView;
+        });
+        return row;
+    }
+
+    /// <summary>A tap on a row of a list.</summary>
+    internal static void TapRow(AndroidX.RecyclerView.Widget.RecyclerView list, int position) => Tap(Row(list, position));
 
     /// <summary>A tap on the view, on the main thread.</summary>
     internal static void Tap(Android.Views.View view) => MvxMainThread.Run(() => { view.PerformClick(); });

@@ -394,9 +394,11 @@ namespace MvvmCross.Binding.BindingContext
             throw new InvalidOperationException($"{target.GetType().Name} has no default binding target: name it with For");
         }
 
-        /// <summary>MvvmCross's default mode: two-way where the target reports changes of the property ("{Name}Changed"), else one-way.</summary>
+        /// <summary>MvvmCross's default mode: two-way where the target reports changes of the property ("{Name}Changed", a compound button's CheckedChange), else one-way.</summary>
         public static bool IsTwoWayByDefault(object target, string name)
         {
+            if (target is CompoundButton && name == "Checked")
+                return true;
             var property = MvxBindingReflection.FindProperty(target.GetType(), name);
             return property != null && property.CanRead && property.CanWrite
                 && MvvmCross.Binding.Bindings.Target.Construction.MvxTargetBindingFactoryRegistry.Current.Create(target, name) == null
@@ -487,6 +489,11 @@ namespace MvvmCross.Binding.BindingContext
         /// <summary>Two-way: the target's "{name}Changed" event (or its PropertyChanged) reports the property's new value.</summary>
         internal static void SubscribeTargetChanged(object target, string name, Action<object> changed)
         {
+            if (target is CompoundButton button && name == "Checked")
+            {
+                button.CheckedChange += (sender, e) => changed(e.IsChecked);
+                return;
+            }
             var property = MvxBindingReflection.FindProperty(target.GetType(), name);
             if (property == null || !property.CanRead)
                 return;
