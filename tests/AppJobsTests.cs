@@ -27,6 +27,7 @@ using Meldabex.Droid.Phone.Views.Cabinet;
 using Meldabex.Droid.Phone.Views.Quiz;
 using Meldabex.Droid.Phone.Views.Search;
 using MvvmCross;
+using MvvmCross.Base;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.Commands;
 using Xunit;
@@ -37,15 +38,18 @@ public class AppJobsTests
 {
     private static void Follow(string deeplink) => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo(deeplink);
 
+    /// <summary>Follows a link tapped on the screen: on the main thread.</summary>
+    private static void Tap(string deeplink) => MvxMainThread.Run(() => Follow(deeplink));
+
     [Fact]
     public async Task Job59_quiz_blocks_incomplete_answers_and_sends_all_three()
     {
         await using var app = await AppHarness.Start();
-        var failed = await MenuRoute.Next<QuizViewModel>(app, () => Follow("quiz://id=9"));
+        var failed = await MenuRoute.Next<QuizViewModel>(app, () => Tap("quiz://id=9"));
         Assert.Equal(new[] { GlobalResources.FailToLoadData }, AppHarness.Logged("alert"));
         await AppHarness.Until(() => app.Screens.Closed.Contains(failed));
 
-        var quiz = await MenuRoute.Next<QuizViewModel>(app, () => Follow("quiz://id=1"));
+        var quiz = await MenuRoute.Next<QuizViewModel>(app, () => Tap("quiz://id=1"));
         await AppHarness.Until(() => quiz.Pages.Count == 3);
         // The quiz screen: a pager page per question, the page shown follows the button.
         var screen = NotificationJobsTests.Fragment<QuizFragment>(app, quiz).View;
@@ -178,24 +182,24 @@ public class AppJobsTests
         await using var app = await AppHarness.Start();
         const string cabinet = "webview://url=https%3A%2F%2Fprofile.club.example%2Felk%2Fsettings&title=Settings&RequiresOttStr=True";
 
-        var page = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Follow("webview://url=https%3A%2F%2Fclub.example%2Fclub%2Fhistory%2F&title=History"));
+        var page = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Tap("webview://url=https%3A%2F%2Fclub.example%2Fclub%2Fhistory%2F&title=History"));
         Assert.Equal(("https://club.example/club/history/", "HISTORY"), (page.Url, page.ViewModelTitle));
         await NotificationJobsTests.Back(app, page);
 
         // Logged out, the token page loads nothing: its view model closes itself while it loads, before the presenter shows it.
-        var guest = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Follow(cabinet));
+        var guest = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Tap(cabinet));
         Assert.Null(guest.Url);
         await NotificationJobsTests.Back(app, guest);
 
         await MenuRoute.SignIn();
-        var fan = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Follow(cabinet));
+        var fan = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Tap(cabinet));
         Assert.StartsWith("https://profile.club.example/elk/settings?elk_token=ott-8c2e51f4a7b9&locale=en&", fan.Url);
         Assert.DoesNotContain(fan, app.Screens.Closed);
         await NotificationJobsTests.Back(app, fan);
 
         // Signed in but given no one-time token, the page is shown and then closes itself.
         await MenuRoute.Store(app, "ott", new { ott = (string)null });
-        var refused = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Follow(cabinet));
+        var refused = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Tap(cabinet));
         await AppHarness.Until(() => app.Screens.Closed.Contains(refused));
         Assert.Contains(refused, app.Screens.Closed);
         Assert.Null(refused.Url);
