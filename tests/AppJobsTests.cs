@@ -16,7 +16,19 @@ using Meldabex.Core.ViewModels.Quiz.Pages;
 using Meldabex.Core.ViewModels.Search;
 using Meldabex.Core.ViewModels.Team.Person;
 using Meldabex.Core.ViewModels.Web;
+using Android.App;
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+using Meldabex.Droid.Phone;
+using Meldabex.Droid.Phone.Controls;
+using AndroidX.AppCompat.Widget;
+using Meldabex.Droid.Phone.Views.Cabinet;
+using Meldabex.Droid.Phone.Views.Quiz;
+using Meldabex.Droid.Phone.Views.Search;
 using MvvmCross;
+using MvvmCross.Base;
+using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.Commands;
 using Xunit;
 
@@ -26,32 +38,47 @@ public class AppJobsTests
 {
     private static void Follow(string deeplink) => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo(deeplink);
 
+    /// <summary>Follows a link tapped on the screen: on the main thread.</summary>
+    private static void Tap(string deeplink) => MvxMainThread.Run(() => Follow(deeplink));
+
     [Fact]
     public async Task Job59_quiz_blocks_incomplete_answers_and_sends_all_three()
     {
         await using var app = await AppHarness.Start();
-        await MenuRoute.Next<QuizViewModel>(app, () => Follow("quiz://id=9"));
+        var failed = await MenuRoute.Next<QuizViewModel>(app, () => Tap("quiz://id=9"));
         Assert.Equal(new[] { GlobalResources.FailToLoadData }, AppHarness.Logged("alert"));
+        await AppHarness.Until(() => app.Screens.Closed.Contains(failed));
 
-        var quiz = await MenuRoute.Next<QuizViewModel>(app, () => Follow("quiz://id=1"));
+        var quiz = await MenuRoute.Next<QuizViewModel>(app, () => Tap("quiz://id=1"));
         await AppHarness.Until(() => quiz.Pages.Count == 3);
+        // The quiz screen: a pager page per question, the page shown follows the button.
+        var screen = NotificationJobsTests.Fragment<QuizFragment>(app, quiz).View;
+        var pager = screen.FindViewById<NonSwipeableMvxViewPager>(Resource.Id.viewpager);
+        var next = screen.FindViewById(Resource.Id.doneButton);
+        View Page() => ((AndroidX.Fragment.App.Fragment)pager.LiveItems[pager.CurrentItem]).View;
+        string Question() => Page().FindViewById<TextView>(Resource.Id.titleTextView).Text;
+
         var single = (QuizSingleSelectListVM)quiz.Pages[0];
-        quiz.NextOrSendCommand.Execute();
+        Assert.Equal((single.Question, single.Items), (Question(), Page().FindViewById<MvxRecyclerView>(Resource.Id.recyclerView).ItemsSource));
+        NotificationJobsTests.Tap(next);
         single.SelectionChangedCommand.Execute(single.Items[2]);
-        quiz.NextOrSendCommand.Execute();
-        Assert.Equal(("1/3", 0), (quiz.PageIndicator, quiz.PageSelectedIndex));
+        NotificationJobsTests.Tap(next);
+        Assert.Equal(("1/3", 0), (screen.FindViewById<TextView>(Resource.Id.CountTextView).Text, pager.CurrentItem));
         single.Items[2].CustomAnswer = "The goalkeeper";
-        quiz.NextOrSendCommand.Execute();
+        NotificationJobsTests.Tap(next);
 
         var multiple = (QuizMultiSelectListVM)quiz.Pages[1];
+        Assert.Equal(multiple.Question, Question());
         multiple.SelectionChangedCommand.Execute(multiple.Items[0]);
         multiple.SelectionChangedCommand.Execute(multiple.Items[1]);
-        quiz.NextOrSendCommand.Execute();
+        NotificationJobsTests.Tap(next);
         var text = (QuizTextVM)quiz.Pages[2];
-        quiz.NextOrSendCommand.Execute();
+        Assert.Equal(text.Question, Question());
+        NotificationJobsTests.Tap(next);
         Assert.True(quiz.LastPage);
         text.Value = "More food stalls";
-        quiz.NextOrSendCommand.Execute();
+        Assert.Equal(text.Value, Page().FindViewById<EditText>(Resource.Id.detailsEditText).Text);
+        NotificationJobsTests.Tap(next);
         await AppHarness.Until(() => app.Screens.Closed.Contains(quiz));
 
         var sent = Assert.Single(await MenuRoute.Stored(app, "v2/quiz/1/answers"))["Answers"];
@@ -80,9 +107,11 @@ public class AppJobsTests
         await search.SearchCommand.ExecuteAsync();
         Assert.Equal(7, search.SearchResultItems.Count);
 
-        await MenuRoute.Next<NewsContentsPagesViewModel>(app, () => search.ItemClickCommand.Execute(search.SearchResultItems[1]));
-        await MenuRoute.Next<MatchViewModel>(app, () => search.ItemClickCommand.Execute(search.SearchResultItems[0]));
-        var person = await MenuRoute.Next<PersonViewModel>(app, () => search.ItemClickCommand.Execute(search.SearchResultItems[5]));
+        // The screen's result rows open the results; back to the results after each.
+        var results = NotificationJobsTests.Fragment<SearchResultFragment>(app, search).View.FindViewById<MvxRecyclerView>(Resource.Id.searchResultRecyclerView);
+        await NotificationJobsTests.Back(app, await MenuRoute.Next<NewsContentsPagesViewModel>(app, () => NotificationJobsTests.TapRow(results, 1)));
+        await NotificationJobsTests.Back(app, await MenuRoute.Next<MatchViewModel>(app, () => NotificationJobsTests.TapRow(results, 0)));
+        var person = await MenuRoute.Next<PersonViewModel>(app, () => NotificationJobsTests.TapRow(results, 5));
         Assert.Equal("Daniel Hale", person.Model.FullName);
     }
 
@@ -96,11 +125,16 @@ public class AppJobsTests
 
         await ((MvxAsyncCommand<LangItemVm>)settings.LangChangedCommand).ExecuteAsync(settings.Languages[0]);
         var russian = MenuResources.Shop;
-        await ((MvxAsyncCommand<LangItemVm>)settings.LangChangedCommand).ExecuteAsync(settings.Languages[0]);
         await AppHarness.Until(() => app.Top is MainViewModel);
         Assert.IsType<MainViewModel>(app.Top);
+        Assert.Contains(settings, app.Screens.Closed);
         Assert.Equal("ru-RU", Mvx.IoCProvider.Resolve<IConnectionService>().Headers["Accept-Language"]);
 
+        // Back to English from the settings, opened again from the menu; the current language changes nothing.
+        menu = await MenuRoute.OpenMenu(app);
+        settings = await MenuRoute.Tap<SettingsV2ViewModel>(app, menu, MenuItemType.Settings);
+        await ((MvxAsyncCommand<LangItemVm>)settings.LangChangedCommand).ExecuteAsync(settings.Languages[0]);
+        Assert.Same(settings, app.Top);
         await ((MvxAsyncCommand<LangItemVm>)settings.LangChangedCommand).ExecuteAsync(settings.Languages[1]);
         await AppHarness.Until(() => app.Top is MainViewModel);
         Assert.IsType<MainViewModel>(app.Top);
@@ -116,8 +150,11 @@ public class AppJobsTests
         var settings = await MenuRoute.Tap<SettingsV2ViewModel>(app, menu, MenuItemType.Settings);
         Assert.Equal(new[] { "GOALS", "LINE-UPS", "CLUB NEWS" }, settings.NotificationItems.Select(i => i.Name));
 
-        settings.NotificationItems[0].Enabled = false;
-        settings.NotificationItems[2].Enabled = true;
+        // The switches of the screen's rows (the language header comes first).
+        var list = NotificationJobsTests.Fragment<SettingsV2Fragment>(app, settings).View.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView);
+        Assert.Equal("LINE-UPS", NotificationJobsTests.Row(list, 2).FindViewById<TextView>(Resource.Id.titleTextView).Text);
+        NotificationJobsTests.Row(list, 1).FindViewById<SwitchCompat>(Resource.Id.notificationSwitch).Toggle();
+        NotificationJobsTests.Row(list, 3).FindViewById<SwitchCompat>(Resource.Id.notificationSwitch).Toggle();
         // Each toggle saves the list in the background: wait until the server holds both.
         bool[] stored = null;
         for (var i = 0; i < 100 && !(stored?.SequenceEqual(new[] { false, true, true }) ?? false); i++, await Task.Delay(50))
@@ -126,6 +163,17 @@ public class AppJobsTests
 
         settings.NotificationEnabled = false;
         Assert.Empty(settings.NotificationItems);
+        Assert.Single(AppHarness.Logged("activity"));
+
+        // In the system settings the user turns the app's notifications off, then on again, coming
+        // back to the app each time (MainActivity, single top, is paused and resumed with its screens).
+        var system = (NotificationManager)app.Activity.GetSystemService("notification");
+        foreach (var enabled in new[] { false, true })
+        {
+            system.AreNotificationsEnabled = enabled;
+            app.Activity.StartActivity(new Intent(app.Activity, typeof(MainActivity)).SetFlags(ActivityFlags.SingleTop));
+            Assert.Equal((enabled, enabled ? 3 : 0), (settings.NotificationEnabled, settings.NotificationItems.Count));
+        }
     }
 
     [Fact]
@@ -134,17 +182,27 @@ public class AppJobsTests
         await using var app = await AppHarness.Start();
         const string cabinet = "webview://url=https%3A%2F%2Fprofile.club.example%2Felk%2Fsettings&title=Settings&RequiresOttStr=True";
 
-        var page = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Follow("webview://url=https%3A%2F%2Fclub.example%2Fclub%2Fhistory%2F&title=History"));
+        var page = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Tap("webview://url=https%3A%2F%2Fclub.example%2Fclub%2Fhistory%2F&title=History"));
         Assert.Equal(("https://club.example/club/history/", "HISTORY"), (page.Url, page.ViewModelTitle));
+        await NotificationJobsTests.Back(app, page);
 
-        var guest = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Follow(cabinet));
-        Assert.Contains(guest, app.Screens.Closed);
+        // Logged out, the token page loads nothing: its view model closes itself while it loads, before the presenter shows it.
+        var guest = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Tap(cabinet));
         Assert.Null(guest.Url);
+        await NotificationJobsTests.Back(app, guest);
 
         await MenuRoute.SignIn();
-        var fan = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Follow(cabinet));
+        var fan = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Tap(cabinet));
         Assert.StartsWith("https://profile.club.example/elk/settings?elk_token=ott-8c2e51f4a7b9&locale=en&", fan.Url);
         Assert.DoesNotContain(fan, app.Screens.Closed);
+        await NotificationJobsTests.Back(app, fan);
+
+        // Signed in but given no one-time token, the page is shown and then closes itself.
+        await MenuRoute.Store(app, "ott", new { ott = (string)null });
+        var refused = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Tap(cabinet));
+        await AppHarness.Until(() => app.Screens.Closed.Contains(refused));
+        Assert.Contains(refused, app.Screens.Closed);
+        Assert.Null(refused.Url);
     }
 
     [Fact]
