@@ -151,13 +151,19 @@ public class MenuJobsTests
         Assert.Equal(new[] { "Foundation", "Trophies", "Stadium" }, club.Title.Items.Select(c => c.Title));
         Assert.Contains("founded in 1921", club.HtmlContent);
 
-        club.Title.SelectionChangedCommand.Execute(club.Title.Items[2]);
+        // The history page's web view shows the history; the category list and the managers page are the club screen's.
+        var screen = TeamRoute.ScreenOf(app, club);
+        var pages = TeamRoute.Pages(screen);
+        var web = TeamRoute.Views(pages[0].View).OfType<Android.Webkit.WebView>().Single();
+        Assert.Equal(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(club.HtmlContent)), web.LoadedData.Data);
+        TeamRoute.Tap(TeamRoute.List(screen.View, club.Title.Items), club.Title.Items[2]);
         await AppHarness.Until(() => club.HtmlContent.Contains("38,000"));
         Assert.Contains("Arena opened in 2014", club.HtmlContent);
+        Assert.Equal(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(club.HtmlContent)), web.LoadedData.Data);
 
         var board = Assert.Single(club.Items);
         Assert.Equal(2, board.Items.Count);
-        var person = await MenuRoute.Next<PersonViewModel>(app, () => club.SelectionChangedCommand.Execute(board.Items[1]));
+        var person = await MenuRoute.Next<PersonViewModel>(app, () => TeamRoute.TapRow(TeamRoute.List(pages[1].View, club.Items), 1));
         Assert.Equal(("372", "Helen Vance", PersonType.Manager), (person.Model.Id, person.Model.FullName, person.PersonType));
     }
 

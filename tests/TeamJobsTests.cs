@@ -17,6 +17,14 @@ using Meldabex.Core.ViewModels.Team.Person.Pages.Info.Items.News;
 using Meldabex.Core.ViewModels.Team.Person.Pages.Info.Items.Stats;
 using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
 using Meldabex.Core.Services;
+using Meldabex.Core.ViewModels;
+using Meldabex.Droid.Phone;
+using AndroidX.Fragment.App;
+using AndroidX.RecyclerView.Widget;
+using Google.Android.Material.Tabs;
+using MvvmCross.DroidX.RecyclerView;
+using MvvmCross.Platforms.Android.Views;
+using View = Android.Views.View;
 using MvvmCross;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -35,19 +43,28 @@ public class TeamJobsTests
         var standings = tables.SelectedItem.Items.OfType<TTTeamGroupItemVm>().Single();
         Assert.Equal("Northport City", standings.Items.Cast<TablesTeamItemVm>().First().Name);
 
+        // The pager holds one page per tournament, its tab titled with it, each page listing its tournament.
+        var screen = TeamRoute.ScreenOf(app, tables);
+        var tabs = screen.View.FindViewById<TabLayout>(Resource.Id.tabLayout);
+        Assert.Equal(tables.Items.Select(t => t.Tab), Enumerable.Range(0, tabs.TabCount).Select(i => tabs.GetTabAt(i).Text));
+        Assert.Equal(tables.Items, TeamRoute.PageModels(screen));
         var cup = tables.Items[1];
+        tabs.GetTabAt(1).Select();
         tables.SelectionChangedCmd.Execute(cup);
         await AppHarness.Until(() => cup.Items.Count > 0);
         var round = Assert.IsType<TTMatchGroupItemVm>(Assert.Single(cup.Items));
-        cup.SelectionChangedCommand.Execute(round.MatchItems.Single());
-        var match = await app.Shown<MatchViewModel>();
+        var rows = TeamRoute.List(TeamRoute.Pages(screen)[1].View, cup.Items);
+        var match = await FeedSteps.Opens<MatchViewModel>(app, () => TeamRoute.TapRow(rows, 1));
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("WES", match.InfoSection.OnTheRoadTeam.Name);
+        await TeamRoute.Back(app, match);
 
-        tables.Season.SelectionChangedCommand.Execute(tables.Season.Items[1]);
+        screen = TeamRoute.ScreenOf(app, tables);
+        TeamRoute.Tap(TeamRoute.List(screen.View, tables.Season.Items), tables.Season.Items[1]);
         await AppHarness.Until(() => tables.Items.Count == 1);
         Assert.Equal("Premier League", Assert.Single(tables.Items).Tab);
         Assert.Equal("26", tables.Season.SelectedItem.ID);
+        Assert.Equal(tables.Items, TeamRoute.PageModels(screen));
     }
 
     [Fact]
@@ -58,15 +75,21 @@ public class TeamJobsTests
         Assert.Equal(new[] { "GOALKEEPERS", "DEFENDERS", "MIDFIELDERS", "FORWARDS" }, team.PlayersItems.Select(g => g.Title));
         Assert.Equal(new[] { "Robert Lindqvist", "Anna Moretti" }, team.CoachesItems.Single().Items.Select(c => c.Name));
 
-        team.CoachSelectionCommand.Execute(team.CoachesItems[0].Items[1]);
-        var coach = await app.Shown<PersonViewModel>();
+        // The players page lists the squad, the coaches page the coaches; a row tap opens the person.
+        var screen = TeamRoute.ScreenOf(app, team);
+        var pages = TeamRoute.Pages(screen);
+        Assert.NotNull(TeamRoute.List(pages[0].View, team.PlayersItems));
+        var coach = await FeedSteps.Opens<PersonViewModel>(app, () => TeamRoute.TapRow(TeamRoute.List(pages[1].View, team.CoachesItems), 1));
         Assert.Equal("ANNA MORETTI", coach.PersonName);
         Assert.DoesNotContain(coach.Items, p => p is PersonStatsPageViewModel);
+        await TeamRoute.Back(app, coach);
 
-        team.Title.SelectionChangedCommand.Execute(team.Title.Items[1]);
+        screen = TeamRoute.ScreenOf(app, team);
+        TeamRoute.Tap(TeamRoute.List(screen.View, team.Title.Items), team.Title.Items[1]);
         await AppHarness.Until(() => team.PlayersItems.FirstOrDefault()?.Title == "PLAYERS");
         Assert.Equal(2, team.PlayersItems.Single().Items.Count);
         Assert.Equal("Peter Walsh", team.CoachesItems.Single().Items.Single().Name);
+        Assert.NotNull(TeamRoute.List(TeamRoute.Pages(screen)[0].View, team.PlayersItems));
     }
 
     [Fact]
@@ -83,8 +106,9 @@ public class TeamJobsTests
         }
         await using var app = await AppHarness.Start(data);
         var hale = await OpenPlayer(app, "FORWARDS");
-        var info = await StartPage<PersonInfoPageViewModel>(hale);
+        var info = await StartPage<PersonInfoPageViewModel>(app, hale);
         await AppHarness.Until(() => info.Items.OfType<PersonInfoNewsItemVM>().Any());
+        var list = TeamRoute.List(TeamRoute.PageOf(app, hale, info).View, info.Items);
 
         Assert.Single(info.Items.OfType<PersonInfoShortStatsItemVM>());
         Assert.Single(info.Items.OfType<PersonInfoBiographyItemVM>());
@@ -95,10 +119,11 @@ public class TeamJobsTests
         await AppHarness.Until(() => newsItem.Items.Count == 12);
         Assert.Equal(12, newsItem.Items.Count);
 
-        info.SelectionChangedCommand.Execute(newsItem.Items[11]);
-        await app.Shown<NewsContentsPagesViewModel>();
+        var article = await FeedSteps.Opens<NewsContentsPagesViewModel>(app, () => list.ItemClick.Execute(newsItem.Items[11]));
 
-        // A deeplink opens a person by id and type.
+        // A deeplink opens a person by id and type (back on the team screen: the presenter pops back to a person screen it holds).
+        await TeamRoute.Back(app, article);
+        await TeamRoute.Back(app, hale);
         Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("person://id=351&type=Coach");
         await AppHarness.Until(() => app.Screens.Shown.OfType<PersonViewModel>().Count() == 2);
         var coach = await app.Shown<PersonViewModel>();
@@ -111,17 +136,26 @@ public class TeamJobsTests
     {
         await using var app = await AppHarness.Start();
         var hale = await OpenPlayer(app, "FORWARDS");
-        var stats = await StartPage<PersonStatsPageViewModel>(hale);
+        var stats = await StartPage<PersonStatsPageViewModel>(app, hale);
         await AppHarness.Until(() => stats.Items.Count > 0);
 
         Assert.Equal(new[] { "27", "26" }, stats.Seasons.Items.Select(s => s.ID));
         Assert.Equal(2, stats.Items.Count);
-        stats.SeasonsPickerCommand.Execute();
+        var page = TeamRoute.PageOf(app, hale, stats).View;
+        Assert.NotNull(TeamRoute.List(page, stats.Items));
+        var season = TeamRoute.Views(page).OfType<Android.Widget.TextView>().Single();
+        Assert.Equal(stats.Seasons.Subtitle, season.Text);
+        season.PerformClick();
         Assert.True(stats.PickerVisible);
+        var seasons = ": " + string.Join(" | ", stats.Seasons.Items.Select(s => s.Tab));
+        await AppHarness.Until(() => AppHarness.Logged("dialog").Any(d => d.EndsWith(seasons)));
+        Assert.Contains(AppHarness.Logged("dialog"), d => d.EndsWith(seasons));
         stats.Seasons.SelectionChangedCommand.Execute(stats.Seasons.Items[1]);
         Assert.Equal("26", stats.Seasons.SelectedItem.ID);
+        Assert.Equal(stats.Seasons.Subtitle, season.Text);
         await AppHarness.Until(() => !stats.Loading);
         Assert.Equal(2, stats.Items.Count);
+        Assert.NotNull(TeamRoute.List(page, stats.Items));
     }
 
     [Fact]
@@ -129,15 +163,16 @@ public class TeamJobsTests
     {
         await using var app = await AppHarness.Start();
         var hale = await OpenPlayer(app, "FORWARDS");
-        var media = (await StartPage<PersonMediaPageViewModel>(hale)).MediaContentFrame;
+        var page = await StartPage<PersonMediaPageViewModel>(app, hale);
+        var media = page.MediaContentFrame;
         await AppHarness.Until(() => media.HasPhoto && media.HasVideos);
 
         Assert.Equal(2, media.Photos.Count);
-        media.PhotoSelectionChangedCommand.Execute(media.Photos[1]);
-        await app.Shown<PhotoViewerViewModel>();
+        var view = TeamRoute.PageOf(app, hale, page).View;
+        var viewer = await FeedSteps.Opens<PhotoViewerViewModel>(app, () => TeamRoute.Tap(TeamRoute.List(view, media.Photos), media.Photos[1]));
+        await TeamRoute.Back(app, viewer);
 
-        media.VideoSelectionChangedCommand.Execute(media.Videos.Single());
-        var video = await app.Shown<VideoNewsContentViewModel>();
+        var video = await FeedSteps.Opens<VideoNewsContentViewModel>(app, () => TeamRoute.Tap(TeamRoute.List(view, media.Videos), media.Videos.Single()));
         Assert.NotNull(video);
     }
 
@@ -162,14 +197,71 @@ public class TeamJobsTests
         return person;
     }
 
-    /// <summary>Swipes to a page of the person screen: the pager starts a page the first time it shows it.</summary>
-    private static async Task<T> StartPage<T>(PersonViewModel person) where T : class, IPersonPageViewModel
+    /// <summary>Taps the tab of a page of the person screen: the pager shows the page, and starts it the first time it makes it.</summary>
+    private static async Task<T> StartPage<T>(AppHarness app, PersonViewModel person) where T : class, IPersonPageViewModel
     {
         var page = person.Items.OfType<T>().Single();
-        person.SelectionChangedCommand.Execute(page);
-        if (!page.Started)
-            ((MvvmCross.ViewModels.IMvxViewModel)page).Start();
+        var screen = TeamRoute.ScreenOf(app, person);
+        screen.View.FindViewById<TabLayout>(Resource.Id.tabs).GetTabAt(person.Items.IndexOf(page)).Select();
+        Assert.Same(page, screen.View.FindViewById<Meldabex.Droid.Phone.Base.Controls.MvxViewPager>(Resource.Id.viewPager).SelectedItem);
+        Assert.True(page.Started);
         await AppHarness.Loaded((MvvmCross.ViewModels.IMvxViewModel)page);
         return page;
+    }
+}
+
+/// <summary>Reaches a screen's content as a user does: its fragment, the pages its pager holds, its lists and their rows.</summary>
+internal static class TeamRoute
+{
+    /// <summary>The fragment shown in MainActivity for the view model.</summary>
+    public static Fragment ScreenOf(AppHarness app, MvvmCross.ViewModels.IMvxViewModel viewModel) =>
+        app.Activity.SupportFragmentManager.Fragments.Last(f => (f as IMvxFragmentView)?.ViewModel == viewModel);
+
+    /// <summary>The page fragments the screen's pager holds, in page order.</summary>
+    public static List<Fragment> Pages(Fragment screen) =>
+        screen.ChildFragmentManager.Fragments.Where(p => p is IMvxFragmentView).OrderBy(p => p.Tag).ToList();
+
+    /// <summary>The view models of the pages the screen's pager holds.</summary>
+    public static IEnumerable<object> PageModels(Fragment screen) => Pages(screen).Select(p => ((IMvxFragmentView)p).ViewModel);
+
+    /// <summary>The page fragment of a page of the screen of the view model.</summary>
+    public static Fragment PageOf(AppHarness app, MvvmCross.ViewModels.IMvxViewModel viewModel, object page) =>
+        Pages(ScreenOf(app, viewModel)).Single(p => ((IMvxFragmentView)p).ViewModel == page);
+
+    public static IEnumerable<View> Views(View root)
+    {
+        yield return root;
+        if (root is Android.Views.ViewGroup group)
+            for (var i = 0; i < group.ChildCount; i++)
+                foreach (var view in Views(group.GetChildAt(i)))
+                    yield return view;
+    }
+
+    /// <summary>The list in the view that shows the items.</summary>
+    public static MvxRecyclerView List(View root, System.Collections.IEnumerable items) =>
+        Views(root).OfType<MvxRecyclerView>().Single(l => ReferenceEquals(l.ItemsSource, items));
+
+    /// <summary>Taps a row as a user would: the list makes the row's holder, binds it to its item, and the row is clicked.</summary>
+    public static void TapRow(RecyclerView list, int position)
+    {
+        var adapter = list.GetAdapter();
+        var holder = adapter.CreateViewHolder(list, adapter.GetItemViewType(position));
+        adapter.BindViewHolder(holder, position);
+        holder.ItemView.PerformClick();
+    }
+
+    /// <summary>Taps the item in a list: its item click runs with the item.</summary>
+    public static void Tap(MvxRecyclerView list, object item)
+    {
+        Assert.Contains(item, list.ItemsSource.Cast<object>());
+        list.ItemClick.Execute(item);
+    }
+
+    /// <summary>Goes back from the screen (its back arrow) and waits until its fragment is removed.</summary>
+    public static async Task Back(AppHarness app, BasePageViewModel screen)
+    {
+        screen.CloseCommand.Execute(null);
+        await AppHarness.Until(() => app.Screens.Closed.Contains(screen));
+        Assert.Contains(screen, app.Screens.Closed);
     }
 }

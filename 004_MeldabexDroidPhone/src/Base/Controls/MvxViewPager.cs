@@ -16,17 +16,26 @@ namespace Meldabex.Droid.Phone.Base.Controls
         {
         }
 
+        private IEnumerable _itemsSource;
+
+        /// <summary>An adapter set after the items (a layout binding runs at inflation) gets them.</summary>
         public new IMvxViewPagerAdapter Adapter
         {
             get => base.Adapter as IMvxViewPagerAdapter;
-            set => base.Adapter = value as PagerAdapter;
+            set
+            {
+                base.Adapter = value as PagerAdapter;
+                if (value != null && value.ItemsSource == null && _itemsSource != null)
+                    value.ItemsSource = _itemsSource;
+            }
         }
 
         public IEnumerable ItemsSource
         {
-            get => Adapter?.ItemsSource;
+            get => Adapter?.ItemsSource ?? _itemsSource;
             set
             {
+                _itemsSource = value;
                 if (Adapter != null)
                     Adapter.ItemsSource = value;
             }

@@ -92,8 +92,8 @@ public class ClubFragment : MeldabexCommonFragment<ClubViewModel>
         set
         {
             // Base64 keeps WebView.LoadData from misreading '#', '%' or '?' in raw markup. For
-            // example, "<p>100%</p>" survives intact.
-            var base64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(value));
+            // example, "<p>100%</p>" survives intact. The binding sets null before the history loads.
+            var base64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(value ?? string.Empty));
             _webView.LoadData(base64, "text/html; charset=utf-8", "base64");
         }
     }
