@@ -129,6 +129,8 @@ public class TeamJobsTests
         var coach = await app.Shown<PersonViewModel>();
         await AppHarness.Until(() => coach.Items.Count > 0);
         Assert.Equal("ROBERT LINDQVIST", coach.PersonName);
+        await AppHarness.Until(() => TeamRoute.PageModels(TeamRoute.ScreenOf(app, coach)).Count() == coach.Items.Count);
+        Assert.Equal(coach.Items, TeamRoute.PageModels(TeamRoute.ScreenOf(app, coach)));
     }
 
     [Fact]
