@@ -32,7 +32,7 @@ namespace Meldabex.Droid.Phone.Base.Controls
 
         public IEnumerable ItemsSource
         {
-            get => Adapter?.ItemsSource ?? _itemsSource;
+            get => Adapter != null ? Adapter.ItemsSource : _itemsSource;
             set
             {
                 _itemsSource = value;
