@@ -156,14 +156,15 @@ public class MenuJobsTests
         var pages = TeamRoute.Pages(screen);
         var web = TeamRoute.Views(pages[0].View).OfType<Android.Webkit.WebView>().Single();
         Assert.Equal(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(club.HtmlContent)), web.LoadedData.Data);
-        TeamRoute.Tap(TeamRoute.List(screen.View, club.Title.Items), club.Title.Items[2]);
+        TeamRoute.Tap(await TeamRoute.List(screen.View, () => club.Title.Items), club.Title.Items[2]);
         await AppHarness.Until(() => club.HtmlContent.Contains("38,000"));
         Assert.Contains("Arena opened in 2014", club.HtmlContent);
         Assert.Equal(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(club.HtmlContent)), web.LoadedData.Data);
 
         var board = Assert.Single(club.Items);
         Assert.Equal(2, board.Items.Count);
-        var person = await MenuRoute.Next<PersonViewModel>(app, () => TeamRoute.TapRow(TeamRoute.List(pages[1].View, club.Items), 1));
+        var managers = await TeamRoute.List(pages[1].View, () => club.Items);
+        var person = await MenuRoute.Next<PersonViewModel>(app, () => TeamRoute.TapRow(managers, 1));
         Assert.Equal(("372", "Helen Vance", PersonType.Manager), (person.Model.Id, person.Model.FullName, person.PersonType));
     }
 

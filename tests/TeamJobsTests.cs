@@ -47,24 +47,24 @@ public class TeamJobsTests
         var screen = TeamRoute.ScreenOf(app, tables);
         var tabs = screen.View.FindViewById<TabLayout>(Resource.Id.tabLayout);
         Assert.Equal(tables.Items.Select(t => t.Tab), Enumerable.Range(0, tabs.TabCount).Select(i => tabs.GetTabAt(i).Text));
-        Assert.Equal(tables.Items, TeamRoute.PageModels(screen));
+        Assert.Equal(tables.Items, await TeamRoute.PagesFor(screen, tables.Items));
         var cup = tables.Items[1];
         tabs.GetTabAt(1).Select();
         tables.SelectionChangedCmd.Execute(cup);
         await AppHarness.Until(() => cup.Items.Count > 0);
         var round = Assert.IsType<TTMatchGroupItemVm>(Assert.Single(cup.Items));
-        var rows = TeamRoute.List(TeamRoute.Pages(screen)[1].View, cup.Items);
+        var rows = await TeamRoute.List(TeamRoute.Pages(screen)[1].View, () => cup.Items);
         var match = await FeedSteps.Opens<MatchViewModel>(app, () => TeamRoute.TapRow(rows, 1));
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("WES", match.InfoSection.OnTheRoadTeam.Name);
         await TeamRoute.Back(app, match);
 
         screen = TeamRoute.ScreenOf(app, tables);
-        TeamRoute.Tap(TeamRoute.List(screen.View, tables.Season.Items), tables.Season.Items[1]);
+        TeamRoute.Tap(await TeamRoute.List(screen.View, () => tables.Season.Items), tables.Season.Items[1]);
         await AppHarness.Until(() => tables.Items.Count == 1);
         Assert.Equal("Premier League", Assert.Single(tables.Items).Tab);
         Assert.Equal("26", tables.Season.SelectedItem.ID);
-        Assert.Equal(tables.Items, TeamRoute.PageModels(screen));
+        Assert.Equal(tables.Items, await TeamRoute.PagesFor(screen, tables.Items));
     }
 
     [Fact]
@@ -78,18 +78,19 @@ public class TeamJobsTests
         // The players page lists the squad, the coaches page the coaches; a row tap opens the person.
         var screen = TeamRoute.ScreenOf(app, team);
         var pages = TeamRoute.Pages(screen);
-        Assert.NotNull(TeamRoute.List(pages[0].View, team.PlayersItems));
-        var coach = await FeedSteps.Opens<PersonViewModel>(app, () => TeamRoute.TapRow(TeamRoute.List(pages[1].View, team.CoachesItems), 1));
+        Assert.NotNull(await TeamRoute.List(pages[0].View, () => team.PlayersItems));
+        var coaches = await TeamRoute.List(pages[1].View, () => team.CoachesItems);
+        var coach = await FeedSteps.Opens<PersonViewModel>(app, () => TeamRoute.TapRow(coaches, 1));
         Assert.Equal("ANNA MORETTI", coach.PersonName);
         Assert.DoesNotContain(coach.Items, p => p is PersonStatsPageViewModel);
         await TeamRoute.Back(app, coach);
 
         screen = TeamRoute.ScreenOf(app, team);
-        TeamRoute.Tap(TeamRoute.List(screen.View, team.Title.Items), team.Title.Items[1]);
-        await AppHarness.Until(() => team.PlayersItems.FirstOrDefault()?.Title == "PLAYERS");
+        TeamRoute.Tap(await TeamRoute.List(screen.View, () => team.Title.Items), team.Title.Items[1]);
+        await AppHarness.Until(() => team.PlayersItems.FirstOrDefault()?.Title == "PLAYERS" && !team.Loading);
         Assert.Equal(2, team.PlayersItems.Single().Items.Count);
         Assert.Equal("Peter Walsh", team.CoachesItems.Single().Items.Single().Name);
-        Assert.NotNull(TeamRoute.List(TeamRoute.Pages(screen)[0].View, team.PlayersItems));
+        Assert.NotNull(await TeamRoute.List(TeamRoute.Pages(screen)[0].View, () => team.PlayersItems));
     }
 
     [Fact]
@@ -108,7 +109,7 @@ public class TeamJobsTests
         var hale = await OpenPlayer(app, "FORWARDS");
         var info = await StartPage<PersonInfoPageViewModel>(app, hale);
         await AppHarness.Until(() => info.Items.OfType<PersonInfoNewsItemVM>().Any());
-        var list = TeamRoute.List(TeamRoute.PageOf(app, hale, info).View, info.Items);
+        var list = await TeamRoute.List(TeamRoute.PageOf(app, hale, info).View, () => info.Items);
 
         Assert.Single(info.Items.OfType<PersonInfoShortStatsItemVM>());
         Assert.Single(info.Items.OfType<PersonInfoBiographyItemVM>());
@@ -129,8 +130,7 @@ public class TeamJobsTests
         var coach = await app.Shown<PersonViewModel>();
         await AppHarness.Until(() => coach.Items.Count > 0);
         Assert.Equal("ROBERT LINDQVIST", coach.PersonName);
-        await AppHarness.Until(() => TeamRoute.PageModels(TeamRoute.ScreenOf(app, coach)).Count() == coach.Items.Count);
-        Assert.Equal(coach.Items, TeamRoute.PageModels(TeamRoute.ScreenOf(app, coach)));
+        Assert.Equal(coach.Items, await TeamRoute.PagesFor(TeamRoute.ScreenOf(app, coach), coach.Items));
     }
 
     [Fact]
@@ -144,7 +144,7 @@ public class TeamJobsTests
         Assert.Equal(new[] { "27", "26" }, stats.Seasons.Items.Select(s => s.ID));
         Assert.Equal(2, stats.Items.Count);
         var page = TeamRoute.PageOf(app, hale, stats).View;
-        Assert.NotNull(TeamRoute.List(page, stats.Items));
+        Assert.NotNull(await TeamRoute.List(page, () => stats.Items));
         var season = TeamRoute.Views(page).OfType<Android.Widget.TextView>().Single();
         Assert.Equal(stats.Seasons.Subtitle, season.Text);
         season.PerformClick();
@@ -157,7 +157,7 @@ public class TeamJobsTests
         Assert.Equal(stats.Seasons.Subtitle, season.Text);
         await AppHarness.Until(() => !stats.Loading);
         Assert.Equal(2, stats.Items.Count);
-        Assert.NotNull(TeamRoute.List(page, stats.Items));
+        Assert.NotNull(await TeamRoute.List(page, () => stats.Items));
     }
 
     [Fact]
@@ -171,10 +171,12 @@ public class TeamJobsTests
 
         Assert.Equal(2, media.Photos.Count);
         var view = TeamRoute.PageOf(app, hale, page).View;
-        var viewer = await FeedSteps.Opens<PhotoViewerViewModel>(app, () => TeamRoute.Tap(TeamRoute.List(view, media.Photos), media.Photos[1]));
+        var photos = await TeamRoute.List(view, () => media.Photos);
+        var viewer = await FeedSteps.Opens<PhotoViewerViewModel>(app, () => TeamRoute.Tap(photos, media.Photos[1]));
         await TeamRoute.Back(app, viewer);
 
-        var video = await FeedSteps.Opens<VideoNewsContentViewModel>(app, () => TeamRoute.Tap(TeamRoute.List(view, media.Videos), media.Videos.Single()));
+        var videos = await TeamRoute.List(view, () => media.Videos);
+        var video = await FeedSteps.Opens<VideoNewsContentViewModel>(app, () => TeamRoute.Tap(videos, media.Videos.Single()));
         Assert.NotNull(video);
     }
 
@@ -204,7 +206,9 @@ public class TeamJobsTests
     {
         var page = person.Items.OfType<T>().Single();
         var screen = TeamRoute.ScreenOf(app, person);
-        screen.View.FindViewById<TabLayout>(Resource.Id.tabs).GetTabAt(person.Items.IndexOf(page)).Select();
+        var tabs = screen.View.FindViewById<TabLayout>(Resource.Id.tabs);
+        await AppHarness.Until(() => tabs.TabCount == person.Items.Count);
+        tabs.GetTabAt(person.Items.IndexOf(page)).Select();
         Assert.Same(page, screen.View.FindViewById<Meldabex.Droid.Phone.Base.Controls.MvxViewPager>(Resource.Id.viewPager).SelectedItem);
         Assert.True(page.Started);
         await AppHarness.Loaded((MvvmCross.ViewModels.IMvxViewModel)page);
@@ -239,9 +243,19 @@ internal static class TeamRoute
                     yield return view;
     }
 
-    /// <summary>The list in the view that shows the items.</summary>
-    public static MvxRecyclerView List(View root, System.Collections.IEnumerable items) =>
-        Views(root).OfType<MvxRecyclerView>().Single(l => ReferenceEquals(l.ItemsSource, items));
+    /// <summary>The list in the view that shows the items, once it shows them (a change reaches the screen on the main thread).</summary>
+    public static async Task<MvxRecyclerView> List(View root, Func<System.Collections.IEnumerable> items)
+    {
+        await AppHarness.Until(() => Views(root).OfType<MvxRecyclerView>().Any(l => ReferenceEquals(l.ItemsSource, items())));
+        return Views(root).OfType<MvxRecyclerView>().Single(l => ReferenceEquals(l.ItemsSource, items()));
+    }
+
+    /// <summary>The view models of the pages, once the pager holds one page for each.</summary>
+    public static async Task<IEnumerable<object>> PagesFor(Fragment screen, System.Collections.IEnumerable items)
+    {
+        await AppHarness.Until(() => PageModels(screen).SequenceEqual(items.Cast<object>()));
+        return PageModels(screen);
+    }
 
     /// <summary>Taps a row as a user would: the list makes the row's holder, binds it to its item, and the row is clicked.</summary>
     public static void TapRow(RecyclerView list, int position)
