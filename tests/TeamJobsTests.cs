@@ -191,12 +191,15 @@ public class TeamJobsTests
         return team;
     }
 
-    /// <summary>Team screen → the first player of the group.</summary>
+    /// <summary>Team screen → a tap on the first player of the group.</summary>
     private static async Task<PersonViewModel> OpenPlayer(AppHarness app, string group)
     {
         var team = await OpenTeam(app);
-        team.PlayerSelectionCommand.Execute(team.PlayersItems.Single(g => g.Title == group).Items[0]);
+        // The players page lists the groups' players one after another.
+        var players = await TeamRoute.List(TeamRoute.Pages(TeamRoute.ScreenOf(app, team))[0].View, () => team.PlayersItems);
+        TeamRoute.TapRow(players, team.PlayersItems.TakeWhile(g => g.Title != group).Sum(g => g.Items.Count));
         var person = await app.Shown<PersonViewModel>();
+        Assert.Equal(team.PlayersItems.Single(g => g.Title == group).Items[0].Name, person.Model.FullName);
         await AppHarness.Until(() => person.Items.Count > 0);
         return person;
     }
