@@ -149,9 +149,9 @@ public class ConverterTests
     {
         var red = new Color(255, 0, 0);
         var text = (SpannableStringBuilder)Combine(new SpannableStringValueCombiner(),
-            red, "Meldabex", 14, red, FontStyle.Bold, " - ", "Eastbrook", new Color(0, 0, 255));
+            red, "Ember", 14, red, FontStyle.Bold, " - ", "Harbour", new Color(0, 0, 255));
 
-        Assert.Equal("Meldabex - Eastbrook", text.ToString());
+        Assert.Equal("Ember - Harbour", text.ToString());
         // The colour before any text styles nothing; each style covers the text just before it.
         Assert.Collection(text.Spans,
             span => Assert.Equal((14, 0, 5), (((AbsoluteSizeSpan)span.What).Size, span.Start, span.End)),

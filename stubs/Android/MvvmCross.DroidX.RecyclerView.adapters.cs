@@ -219,9 +219,10 @@ namespace MvvmCross.DroidX.RecyclerView
             }
         }
 
-        private void OnItemViewClick(object sender, EventArgs e) => ExecuteCommandOnItem(ItemClick, ((IMvxRecyclerViewHolder)sender).DataContext);
+        /// <summary>A row was tapped (sender: its holder): ItemClick runs with the row's item.</summary>
+        protected virtual void OnItemViewClick(object sender, EventArgs e) => ExecuteCommandOnItem(ItemClick, ((IMvxRecyclerViewHolder)sender).DataContext);
 
-        private void OnItemViewLongClick(object sender, EventArgs e) => ExecuteCommandOnItem(ItemLongClick, ((IMvxRecyclerViewHolder)sender).DataContext);
+        protected virtual void OnItemViewLongClick(object sender, EventArgs e) => ExecuteCommandOnItem(ItemLongClick, ((IMvxRecyclerViewHolder)sender).DataContext);
 
         public override void OnViewAttachedToWindow(Java.Lang.Object holder)
         {

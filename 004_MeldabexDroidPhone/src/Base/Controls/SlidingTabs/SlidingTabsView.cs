@@ -468,7 +468,7 @@ namespace Meldabex.Droid.Phone.Base.Controls.SlidingTabs
 				}
 			}
 
-			protected void OnItemViewClick(object sender, EventArgs e)
+			protected override void OnItemViewClick(object sender, EventArgs e)
 			{
 				_isClick = true;
 				SelectedIndex = (sender as MvxRecyclerViewHolder).LayoutPosition;
