@@ -35,13 +35,13 @@ public class AccountJobsTests
         await MenuRoute.SignIn();
         await AppHarness.Until(() => menu.UserItem.Type == MenuItemType.User);
 
-        var cabinet = await MenuRoute.Next<CabinetV2ViewModel>(app, () => MenuRoute.Click(app, menu, Resource.Id.menu_user));
+        var cabinet = await app.Opens<CabinetV2ViewModel>(() => MenuRoute.Click(app, menu, Resource.Id.menu_user));
         await AppHarness.Until(() => cabinet.Url != null);
         Assert.StartsWith($"{ApiSettings.ProfileHost}?elk_token={Ott}&locale=en&logout_url=", cabinet.Url);
         cabinet.CloseCommand.Execute();
 
         await MenuRoute.Store(app, "ott", new { ott = "" });
-        var again = await MenuRoute.Next<CabinetV2ViewModel>(app, () => MenuRoute.Click(app, menu, Resource.Id.menu_user));
+        var again = await app.Opens<CabinetV2ViewModel>(() => MenuRoute.Click(app, menu, Resource.Id.menu_user));
         await AppHarness.Until(() => app.Screens.Closed.Contains(again));
         Assert.Null(again.Url);
         Assert.False(Alive);
@@ -95,7 +95,7 @@ public class AccountJobsTests
         var menu = await MenuRoute.OpenMenu(app);
 
         await MenuRoute.Tap<AuthV2ViewModel>(app, menu, MenuItemType.ClubCard);
-        Assert.Equal(0, MenuRoute.Count<WebWithHeaderViewModel>(app));
+        Assert.Equal(0, app.Count<WebWithHeaderViewModel>());
 
         await MenuRoute.SignIn();
         var card = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.ClubCard);
@@ -123,7 +123,7 @@ public class AccountJobsTests
         await using var app = await AppHarness.Start();
         var menu = await MenuRoute.OpenMenu(app);
 
-        var plain = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => menu.DiscountCommand.Execute(null));
+        var plain = await app.Opens<WebWithHeaderViewModel>(() => menu.DiscountCommand.Execute(null));
         // The page cleared the stack, the menu too: the user goes back through the Menu tab.
         menu = await MenuRoute.OpenMenu(app);
         var tagged = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.DiscountCard);
@@ -139,12 +139,12 @@ public class AccountJobsTests
         await using var app = await AppHarness.Start();
         var menu = await MenuRoute.OpenMenu(app);
 
-        var denied = await MenuRoute.Next<AuthV2ViewModel>(app, () => MenuRoute.Click(app, menu, Resource.Id.menu_user));
+        var denied = await app.Opens<AuthV2ViewModel>(() => MenuRoute.Click(app, menu, Resource.Id.menu_user));
         var refusal = new Uri(ApiSettings.RedirectUrl + "?error=access_denied");
         denied.CabinetAccess(refusal, denied.CabinetAccess(refusal));
         Assert.Contains(denied, app.Screens.Closed);
 
-        var auth = await MenuRoute.Next<AuthV2ViewModel>(app, () => MenuRoute.Click(app, menu, Resource.Id.menu_user));
+        var auth = await app.Opens<AuthV2ViewModel>(() => MenuRoute.Click(app, menu, Resource.Id.menu_user));
         Assert.StartsWith(ApiSettings.PassHost + "/auth?response_type=code&client_id=", auth.Url);
         await AppHarness.Until(() => SignInPage(app).Url == auth.Url);
         Assert.Equal(auth.Url, SignInPage(app).Url);
@@ -163,7 +163,7 @@ public class AccountJobsTests
         Assert.Equal("Alex Carter", menu.UserItem.Title);
 
         // Signed out, the page opens again; its Google button goes to Google's sign-in screen.
-        var google = await MenuRoute.Next<AuthV2ViewModel>(app, () => MenuRoute.Click(app, menu, Resource.Id.menu_logout));
+        var google = await app.Opens<AuthV2ViewModel>(() => MenuRoute.Click(app, menu, Resource.Id.menu_logout));
         GoogleSignIn.AccountServerAuthCode = "g-4ut4-c0de";
         MvxMainThread.Run(() => SignInPage(app).LoadUrl("https://auth.sportclub.example/auth/socialite/google"));
         await AppHarness.Until(() => app.Screens.Closed.Contains(google));
@@ -184,12 +184,12 @@ public class AccountJobsTests
         await AppHarness.Until(() => menu.UserItem.LogoutVisible && MenuRoute.Row(menu, MenuItemType.MyTickets) != null);
         var registrations = (await MenuRoute.Stored(app, "v2/push/devices")).Count();
 
-        await MenuRoute.Next<AuthV2ViewModel>(app, () => MenuRoute.Click(app, menu, Resource.Id.menu_logout));
+        await app.Opens<AuthV2ViewModel>(() => MenuRoute.Click(app, menu, Resource.Id.menu_logout));
         await AppHarness.Until(() => menu.UserItem.Type == MenuItemType.SignIn);
 
         Assert.False(Alive);
         Assert.False(menu.UserItem.LogoutVisible);
-        Assert.Equal(ViewStates.Gone, MenuRoute.ScreenOf(app, menu).FindViewById(Resource.Id.menu_logout).Visibility);
+        Assert.Equal(ViewStates.Gone, app.ScreenOf(menu).View.FindViewById(Resource.Id.menu_logout).Visibility);
         Assert.Null(MenuRoute.Row(menu, MenuItemType.MyTickets));
         var devices = await MenuRoute.Stored(app, "v2/push/devices");
         Assert.Equal(registrations + 1, devices.Count());
@@ -206,7 +206,7 @@ public class AccountJobsTests
         var link = new Intent(app.Activity, typeof(MainActivity)).SetAction(Intent.ActionView)
             .SetData(Android.Net.Uri.Parse($"{DeeplinksConst.URL_SCHEME}://{DeeplinksConst.ACTIVATE_URL}?code=7310&type=0")).AddFlags(ActivityFlags.SingleTop);
         app.Activity.StartActivity(link);
-        await AppHarness.Until(() => MenuRoute.Count<MainViewModel>(app) == 2);
+        await AppHarness.Until(() => app.Count<MainViewModel>() == 2);
 
         var email = await MenuRoute.Stored(app, "activate/email");
         Assert.Equal(("7310", "alex.carter@mail.example"), ((string)email["code"], (string)email["email"]));
@@ -217,7 +217,7 @@ public class AccountJobsTests
         AppSettings.Phone = "+79001234567";
         AppSettings.PhoneCode = "5521";
         await MenuRoute.OpenMenu(app);
-        await AppHarness.Until(() => MenuRoute.Count<MainViewModel>(app) == 3);
+        await AppHarness.Until(() => app.Count<MainViewModel>() == 3);
         Assert.True(Alive);
         Assert.Equal("5521", (string)(await MenuRoute.Stored(app, "activate/phone"))["code"]);
         Assert.Equal("", AppSettings.PhoneCode);

@@ -1,5 +1,7 @@
 using Android.Content;
 using Android.Runtime;
+using Android.Views;
+using AndroidX.RecyclerView.Widget;
 using AndroidX.Fragment.App;
 using DeviceServices;
 using Meldabex.API.Services.ApiCache;
@@ -10,6 +12,7 @@ using Meldabex.Droid.Phone;
 using Meldabex.Server;
 using MvvmCross;
 using MvvmCross.Base;
+using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.Platforms.Android.Views;
 using MvvmCross.ViewModels;
 using Newtonsoft.Json.Linq;
@@ -102,6 +105,67 @@ public sealed class AppHarness : IAsyncDisposable
         await Mvx.IoCProvider.Resolve<MvvmCross.Navigation.IMvxNavigationService>().Navigate<T>(bundle);
         return await Shown<T>();
     }
+
+    /// <summary>The fragment of MainActivity that shows the view model.</summary>
+    public Fragment ScreenOf(IMvxViewModel viewModel) =>
+        Activity.SupportFragmentManager.Fragments.Last(f => (f as IMvxFragmentView)?.ViewModel == viewModel);
+
+    /// <summary>How many screens of type T have been shown.</summary>
+    public int Count<T>() => Screens.Shown.OfType<T>().Count();
+
+    /// <summary>Runs the tap and returns the next screen of type T it shows, once loaded.</summary>
+    public async Task<T> Opens<T>(Action tap) where T : class, IMvxViewModel
+    {
+        var before = Count<T>();
+        tap();
+        await Until(() => Count<T>() > before);
+        Xunit.Assert.True(Count<T>() > before, $"{typeof(T).Name} was not shown");
+        return await Shown<T>();
+    }
+
+    /// <summary>Goes back from the screen (its back arrow) as a user would, and waits until its fragment is removed.</summary>
+    public async Task Back(BasePageViewModel screen)
+    {
+        screen.CloseCommand.Execute(null);
+        await Until(() => Screens.Closed.Contains(screen));
+        Xunit.Assert.Contains(screen, Screens.Closed);
+    }
+
+    /// <summary>A tap on the view, on the main thread.</summary>
+    public static void Tap(View view) => MvxMainThread.Run(() => { view.PerformClick(); });
+
+    /// <summary>The row of a list at the position, as the list shows it: its holder made and bound to its item (on the main thread).</summary>
+    public static View Row(RecyclerView list, int position) => Holder(list, position).ItemView;
+
+    /// <summary>The row of a list that shows the item.</summary>
+    public static View RowOf(RecyclerView list, object item) =>
+        Enumerable.Range(0, list.GetAdapter().ItemCount).Select(i => Holder(list, i))
+            .FirstOrDefault(h => (h as IMvxRecyclerViewHolder)?.DataContext == item)?.ItemView
+        ?? throw new Xunit.Sdk.XunitException($"No row of the list shows {item}");
+
+    private static RecyclerView.ViewHolder Holder(RecyclerView list, int position) => MvxMainThread.Run(() =>
+    {
+        var adapter = list.GetAdapter();
+        var holder = adapter.CreateViewHolder(list, adapter.GetItemViewType(position));
+        adapter.BindViewHolder(holder, position);
+        return holder;
+    });
+
+    public static void TapRow(RecyclerView list, int position) => Tap(Row(list, position));
+
+    /// <summary>The view and every view inside it.</summary>
+    public static IEnumerable<View> Views(View root)
+    {
+        yield return root;
+        if (root is ViewGroup group)
+            for (var i = 0; i < group.ChildCount; i++)
+                foreach (var view in Views(group.GetChildAt(i)))
+                    yield return view;
+    }
+
+    /// <summary>The list in the view that shows the items.</summary>
+    public static MvxRecyclerView List(View root, System.Collections.IEnumerable items) =>
+        Views(root).OfType<MvxRecyclerView>().Single(l => ReferenceEquals(l.ItemsSource, items));
 
     /// <summary>What the app asked of the device, of one kind (alert, browser, share, ...).</summary>
     public static string[] Logged(string kind) => DeviceLog.Entries.Where(e => e.Kind == kind).Select(e => e.Text).ToArray();

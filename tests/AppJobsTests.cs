@@ -45,14 +45,14 @@ public class AppJobsTests
     public async Task Job59_quiz_blocks_incomplete_answers_and_sends_all_three()
     {
         await using var app = await AppHarness.Start();
-        var failed = await MenuRoute.Next<QuizViewModel>(app, () => Tap("quiz://id=9"));
+        var failed = await app.Opens<QuizViewModel>(() => Tap("quiz://id=9"));
         Assert.Equal(new[] { GlobalResources.FailToLoadData }, AppHarness.Logged("alert"));
         await AppHarness.Until(() => app.Screens.Closed.Contains(failed));
 
-        var quiz = await MenuRoute.Next<QuizViewModel>(app, () => Tap("quiz://id=1"));
+        var quiz = await app.Opens<QuizViewModel>(() => Tap("quiz://id=1"));
         await AppHarness.Until(() => quiz.Pages.Count == 3);
         // The quiz screen: a pager page per question, the page shown follows the button.
-        var screen = NotificationJobsTests.Fragment<QuizFragment>(app, quiz).View;
+        var screen = app.ScreenOf(quiz).View;
         var pager = screen.FindViewById<NonSwipeableMvxViewPager>(Resource.Id.viewpager);
         var next = screen.FindViewById(Resource.Id.doneButton);
         View Page() => ((AndroidX.Fragment.App.Fragment)pager.LiveItems[pager.CurrentItem]).View;
@@ -60,25 +60,25 @@ public class AppJobsTests
 
         var single = (QuizSingleSelectListVM)quiz.Pages[0];
         Assert.Equal((single.Question, single.Items), (Question(), Page().FindViewById<MvxRecyclerView>(Resource.Id.recyclerView).ItemsSource));
-        NotificationJobsTests.Tap(next);
+        AppHarness.Tap(next);
         single.SelectionChangedCommand.Execute(single.Items[2]);
-        NotificationJobsTests.Tap(next);
+        AppHarness.Tap(next);
         Assert.Equal(("1/3", 0), (screen.FindViewById<TextView>(Resource.Id.CountTextView).Text, pager.CurrentItem));
         single.Items[2].CustomAnswer = "The goalkeeper";
-        NotificationJobsTests.Tap(next);
+        AppHarness.Tap(next);
 
         var multiple = (QuizMultiSelectListVM)quiz.Pages[1];
         Assert.Equal(multiple.Question, Question());
         multiple.SelectionChangedCommand.Execute(multiple.Items[0]);
         multiple.SelectionChangedCommand.Execute(multiple.Items[1]);
-        NotificationJobsTests.Tap(next);
+        AppHarness.Tap(next);
         var text = (QuizTextVM)quiz.Pages[2];
         Assert.Equal(text.Question, Question());
-        NotificationJobsTests.Tap(next);
+        AppHarness.Tap(next);
         Assert.True(quiz.LastPage);
         text.Value = "More food stalls";
         Assert.Equal(text.Value, Page().FindViewById<EditText>(Resource.Id.detailsEditText).Text);
-        NotificationJobsTests.Tap(next);
+        AppHarness.Tap(next);
         await AppHarness.Until(() => app.Screens.Closed.Contains(quiz));
 
         var sent = Assert.Single(await MenuRoute.Stored(app, "v2/quiz/1/answers"))["Answers"];
@@ -95,7 +95,7 @@ public class AppJobsTests
         var box = (MenuSearchItemVM)MenuRoute.Row(menu, MenuItemType.Search);
         box.SearchText = "Hale";
 
-        var search = await MenuRoute.Next<SearchResultViewModel>(app, box.SearchCommand.Execute);
+        var search = await app.Opens<SearchResultViewModel>(box.SearchCommand.Execute);
         Assert.Equal("Hale", search.SearchText);
         Assert.Equal(new[] { "NEWS", "MEDIA", "MATCHES", "PODCASTS", "PEOPLE" }, search.SearchCategories.Select(c => c.CategoryText));
         Assert.Equal(new[] { "MatchItemVM", "NewsItemVm", "VideoNewsItemVm", "NewsItemVm", "EpisodeItemViewModel", "PersonSearchViewModel", "PersonSearchViewModel" },
@@ -108,10 +108,10 @@ public class AppJobsTests
         Assert.Equal(7, search.SearchResultItems.Count);
 
         // The screen's result rows open the results; back to the results after each.
-        var results = NotificationJobsTests.Fragment<SearchResultFragment>(app, search).View.FindViewById<MvxRecyclerView>(Resource.Id.searchResultRecyclerView);
-        await NotificationJobsTests.Back(app, await MenuRoute.Next<NewsContentsPagesViewModel>(app, () => NotificationJobsTests.TapRow(results, 1)));
-        await NotificationJobsTests.Back(app, await MenuRoute.Next<MatchViewModel>(app, () => NotificationJobsTests.TapRow(results, 0)));
-        var person = await MenuRoute.Next<PersonViewModel>(app, () => NotificationJobsTests.TapRow(results, 5));
+        var results = app.ScreenOf(search).View.FindViewById<MvxRecyclerView>(Resource.Id.searchResultRecyclerView);
+        await app.Back(await app.Opens<NewsContentsPagesViewModel>(() => AppHarness.TapRow(results, 1)));
+        await app.Back(await app.Opens<MatchViewModel>(() => AppHarness.TapRow(results, 0)));
+        var person = await app.Opens<PersonViewModel>(() => AppHarness.TapRow(results, 5));
         Assert.Equal("Daniel Hale", person.Model.FullName);
     }
 
@@ -151,10 +151,10 @@ public class AppJobsTests
         Assert.Equal(new[] { "GOALS", "LINE-UPS", "CLUB NEWS" }, settings.NotificationItems.Select(i => i.Name));
 
         // The switches of the screen's rows (the language header comes first).
-        var list = NotificationJobsTests.Fragment<SettingsV2Fragment>(app, settings).View.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView);
-        Assert.Equal("LINE-UPS", NotificationJobsTests.Row(list, 2).FindViewById<TextView>(Resource.Id.titleTextView).Text);
-        NotificationJobsTests.Row(list, 1).FindViewById<SwitchCompat>(Resource.Id.notificationSwitch).Toggle();
-        NotificationJobsTests.Row(list, 3).FindViewById<SwitchCompat>(Resource.Id.notificationSwitch).Toggle();
+        var list = app.ScreenOf(settings).View.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView);
+        Assert.Equal("LINE-UPS", AppHarness.Row(list, 2).FindViewById<TextView>(Resource.Id.titleTextView).Text);
+        AppHarness.Row(list, 1).FindViewById<SwitchCompat>(Resource.Id.notificationSwitch).Toggle();
+        AppHarness.Row(list, 3).FindViewById<SwitchCompat>(Resource.Id.notificationSwitch).Toggle();
         // Each toggle saves the list in the background: wait until the server holds both.
         bool[] stored = null;
         for (var i = 0; i < 100 && !(stored?.SequenceEqual(new[] { false, true, true }) ?? false); i++, await Task.Delay(50))
@@ -182,24 +182,24 @@ public class AppJobsTests
         await using var app = await AppHarness.Start();
         const string cabinet = "webview://url=https%3A%2F%2Fprofile.club.example%2Felk%2Fsettings&title=Settings&RequiresOttStr=True";
 
-        var page = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Tap("webview://url=https%3A%2F%2Fclub.example%2Fclub%2Fhistory%2F&title=History"));
+        var page = await app.Opens<WebWithHeaderViewModel>(() => Tap("webview://url=https%3A%2F%2Fclub.example%2Fclub%2Fhistory%2F&title=History"));
         Assert.Equal(("https://club.example/club/history/", "HISTORY"), (page.Url, page.ViewModelTitle));
-        await NotificationJobsTests.Back(app, page);
+        await app.Back(page);
 
         // Logged out, the token page loads nothing: its view model closes itself while it loads, before the presenter shows it.
-        var guest = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Tap(cabinet));
+        var guest = await app.Opens<WebWithHeaderViewModel>(() => Tap(cabinet));
         Assert.Null(guest.Url);
-        await NotificationJobsTests.Back(app, guest);
+        await app.Back(guest);
 
         await MenuRoute.SignIn();
-        var fan = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Tap(cabinet));
+        var fan = await app.Opens<WebWithHeaderViewModel>(() => Tap(cabinet));
         Assert.StartsWith("https://profile.club.example/elk/settings?elk_token=ott-8c2e51f4a7b9&locale=en&", fan.Url);
         Assert.DoesNotContain(fan, app.Screens.Closed);
-        await NotificationJobsTests.Back(app, fan);
+        await app.Back(fan);
 
         // Signed in but given no one-time token, the page is shown and then closes itself.
         await MenuRoute.Store(app, "ott", new { ott = (string)null });
-        var refused = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => Tap(cabinet));
+        var refused = await app.Opens<WebWithHeaderViewModel>(() => Tap(cabinet));
         await AppHarness.Until(() => app.Screens.Closed.Contains(refused));
         Assert.Contains(refused, app.Screens.Closed);
         Assert.Null(refused.Url);
@@ -210,11 +210,11 @@ public class AppJobsTests
     {
         await using var app = await AppHarness.Start();
 
-        var match = await MenuRoute.Next<MatchViewModel>(app, () => Follow("match://id=502"));
-        var current = await MenuRoute.Next<CurrentMatchViewModel>(app, () => Follow("current_match://id=502"));
-        var person = await MenuRoute.Next<PersonViewModel>(app, () => Follow("person://id=306&team_id=1&type=Player"));
-        await MenuRoute.Next<MatchesViewModel>(app, () => Follow("matches://matchesState=Calendar"));
-        await MenuRoute.Next<NewsContentPageViewModel>(app, () => Follow("news://id=5"));
+        var match = await app.Opens<MatchViewModel>(() => Follow("match://id=502"));
+        var current = await app.Opens<CurrentMatchViewModel>(() => Follow("current_match://id=502"));
+        var person = await app.Opens<PersonViewModel>(() => Follow("person://id=306&team_id=1&type=Player"));
+        await app.Opens<MatchesViewModel>(() => Follow("matches://matchesState=Calendar"));
+        await app.Opens<NewsContentPageViewModel>(() => Follow("news://id=5"));
 
         await AppHarness.Until(() => match.DataLoaded && current.HomeName != null);
         Assert.Equal(("306", "1"), (person.Model?.Id, person.TeamId));

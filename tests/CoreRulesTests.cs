@@ -27,7 +27,7 @@ public class CoreRulesTests
         var deeplinks = Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>();
         Assert.IsType<DeeplinkNavigationVmService>(deeplinks);
 
-        var details = await MenuRoute.Next<NotificationDetailsViewModel>(app, () => deeplinks.NavigateTo("notification://inbox/2026/id=%32"));
+        var details = await app.Opens<NotificationDetailsViewModel>(() => deeplinks.NavigateTo("notification://inbox/2026/id=%32"));
         await AppHarness.Until(() => details.Title != null);
         Assert.Equal("The winter collection is here", details.Title);
 
@@ -79,7 +79,7 @@ public class CoreRulesTests
     {
         await using var app = await AppHarness.Start();
         await MenuRoute.SignIn();
-        var video = await MenuRoute.Next<VideoNewsContentViewModel>(app,
+        var video = await app.Opens<VideoNewsContentViewModel>(
             () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("videoNews://id=201"));
         await AppHarness.Until(() => !video.Loading);
 

@@ -44,43 +44,11 @@ internal static class FeedSteps
         return main;
     }
 
-    /// <summary>Runs the action and returns the view model of type T that it shows, once loaded.</summary>
-    public static async Task<T> Opens<T>(AppHarness app, Action action) where T : class, IMvxViewModel
-    {
-        var before = Count<T>(app);
-        action();
-        await AppHarness.Until(() => Count<T>(app) > before);
-        Assert.True(Count<T>(app) > before, $"{typeof(T).Name} was not shown");
-        return await app.Shown<T>();
-    }
-
-    /// <summary>Taps a row of a list as a user would: the list makes the row's holder and binds it to its item, and the row is clicked.</summary>
-    public static void TapRow(AndroidX.RecyclerView.Widget.RecyclerView list, int position)
-    {
-        var adapter = list.GetAdapter();
-        var holder = adapter.CreateViewHolder(list, adapter.GetItemViewType(position));
-        adapter.BindViewHolder(holder, position);
-        holder.ItemView.PerformClick();
-    }
-
-        /// <summary>Goes back from the screen (its back arrow) and waits until its fragment is removed.</summary>
-    public static async Task Back(AppHarness app, BasePageViewModel screen)
-    {
-        screen.CloseCommand.Execute(null);
-        await AppHarness.Until(() => app.Screens.Closed.Contains(screen));
-        Assert.Contains(screen, app.Screens.Closed);
-    }
-
-    public static int Count<T>(AppHarness app)
-    {
-        return app.Screens.Shown.OfType<T>().Count();
-    }
-
     /// <summary>Taps a tab of the bottom bar (the bar is the host activity's view model).</summary>
     public static async Task<T> Tab<T>(AppHarness app, TabType tab) where T : class, IMvxViewModel
     {
         var bar = app.TabBar;
-        return await Opens<T>(app, () => bar.SelectionChangedCmd.Execute(bar.Items.Single(i => i.Type == tab)));
+        return await app.Opens<T>(() => bar.SelectionChangedCmd.Execute(bar.Items.Single(i => i.Type == tab)));
     }
 
     /// <summary>Signs in as the app does once it holds a token.</summary>
@@ -161,8 +129,8 @@ public class MainJobsTests
         await using var app = await AppHarness.Start(data);
         var main = await FeedSteps.Home(app);
 
-        await FeedSteps.Back(app, await FeedSteps.Opens<QuizViewModel>(app, () => main.BannerSelectionCommand.Execute(main.BannerItems[0])));
-        await FeedSteps.Back(app, await FeedSteps.Opens<MatchViewModel>(app, () => main.BannerSelectionCommand.Execute(main.BannerItems[1])));
+        await app.Back(await app.Opens<QuizViewModel>(() => main.BannerSelectionCommand.Execute(main.BannerItems[0])));
+        await app.Back(await app.Opens<MatchViewModel>(() => main.BannerSelectionCommand.Execute(main.BannerItems[1])));
         main.BannerSelectionCommand.Execute(main.BannerItems[2]);
         Assert.Equal(new[] { "https://www.shop.club.example/winter/" }, AppHarness.Logged("browser"));
 
@@ -181,10 +149,10 @@ public class MainJobsTests
 
         foreach (var (card, opponent) in new[] { (0, "RIV"), (2, "EAS") })
         {
-            var match = await FeedSteps.Opens<MatchViewModel>(app, () => main.ClosestMatchesSelectionCommand.Execute(main.ClosestMatches[card]));
+            var match = await app.Opens<MatchViewModel>(() => main.ClosestMatchesSelectionCommand.Execute(main.ClosestMatches[card]));
             await AppHarness.Until(() => match.InfoSection != null);
             Assert.Equal(opponent, match.InfoSection.OnTheRoadTeam.Name);
-            await FeedSteps.Back(app, match);
+            await app.Back(match);
         }
     }
 
@@ -196,16 +164,16 @@ public class MainJobsTests
         var noVoteLink = (ClosestMatchAfterGameItemVm)main.ClosestMatches[0];
         var ended = (ClosestMatchAfterGameItemVm)main.ClosestMatches[1];
 
-        var match = await FeedSteps.Opens<MatchViewModel>(app, () => ended.ShowStatisticCommand.Execute());
+        var match = await app.Opens<MatchViewModel>(() => ended.ShowStatisticCommand.Execute());
         await AppHarness.Until(() => match.DataLoaded);
         Assert.Equal("RIV", match.InfoSection.OnTheRoadTeam.Name);
         Assert.Equal(2, match.SelectedTabIndex);
-        await FeedSteps.Back(app, match);
+        await app.Back(match);
 
-        var review = await FeedSteps.Opens<VideoNewsContentViewModel>(app, () => ended.WatchReviewCommand.Execute());
+        var review = await app.Opens<VideoNewsContentViewModel>(() => ended.WatchReviewCommand.Execute());
         await AppHarness.Until(() => review.VideoUrl != null);
         Assert.Equal("https://video.club.example/201.mp4", review.VideoUrl);
-        await FeedSteps.Back(app, review);
+        await app.Back(review);
 
         Assert.True(ended.IsBestPlayerVisible);
         Assert.True(noVoteLink.IsBestPlayerVisible);
@@ -221,10 +189,10 @@ public class MainJobsTests
         var main = await FeedSteps.Home(app);
         var upcoming = main.ClosestMatches.OfType<ClosestMatchBeforeGameItemVm>().ToArray();
 
-        var web = await FeedSteps.Opens<WebWithHeaderViewModel>(app, () => upcoming[0].TvBroadcastCommand.Execute());
+        var web = await app.Opens<WebWithHeaderViewModel>(() => upcoming[0].TvBroadcastCommand.Execute());
         Assert.Equal("https://club.example/club/calendar/broadcasts/", web.Url);
         Assert.Equal("BROADCASTS", web.ViewModelTitle);
-        await FeedSteps.Back(app, web);
+        await app.Back(web);
 
         var shown = app.Screens.Shown.Count;
         Assert.False(upcoming[1].TranslationsAvailable);
@@ -241,16 +209,16 @@ public class MainJobsTests
         var live = (ClosestMatchInGameItemVm)main.ClosestMatches[1];
         Assert.True(live.HasTicket);
 
-        await FeedSteps.Back(app, await FeedSteps.Opens<AuthV2ViewModel>(app, () => live.YourTicketsCommand.Execute()));
+        await app.Back(await app.Opens<AuthV2ViewModel>(() => live.YourTicketsCommand.Execute()));
         await FeedSteps.SignIn(app);
-        await FeedSteps.Back(app, await FeedSteps.Opens<CabinetV2ViewModel>(app, () => live.YourTicketsCommand.Execute()));
+        await app.Back(await app.Opens<CabinetV2ViewModel>(() => live.YourTicketsCommand.Execute()));
 
         var howToGet = live.Buttons.Single(b => b.Name == "How to get there");
-        var web = await FeedSteps.Opens<WebWithHeaderViewModel>(app, () => live.ButtonSelectionChangedCmd.Execute(howToGet));
+        var web = await app.Opens<WebWithHeaderViewModel>(() => live.ButtonSelectionChangedCmd.Execute(howToGet));
         Assert.Equal("https://hello.club.example/how-to-get/", web.Url);
-        await FeedSteps.Back(app, web);
+        await app.Back(web);
         var stadium = live.Buttons.Single(b => b.Name == "At the stadium");
-        await FeedSteps.Opens<OnMatchViewModel>(app, () => live.ButtonSelectionChangedCmd.Execute(stadium));
+        await app.Opens<OnMatchViewModel>(() => live.ButtonSelectionChangedCmd.Execute(stadium));
     }
 
     [Fact]
@@ -271,9 +239,9 @@ public class MainJobsTests
         screen.BestPlayersTabs.GetTabAt(2).Select();
         Assert.Equal("Ivan Petrov", frame.FocusedPlayer.Model.FullName);
 
-        var person = await FeedSteps.Opens<PersonViewModel>(app, () => FeedSteps.TapRow(screen.BestPlayers, 1));
+        var person = await app.Opens<PersonViewModel>(() => AppHarness.TapRow(screen.BestPlayers, 1));
         Assert.Equal("302", person.Model.Id);
-        await FeedSteps.Back(app, person);
+        await app.Back(person);
 
         screen.BestPlayersTabs.GetTabAt(0).Select();
         var shown = app.Screens.Shown.Count;
@@ -281,7 +249,7 @@ public class MainJobsTests
         Assert.Equal(shown, app.Screens.Shown.Count);
         Assert.Empty(AppHarness.Logged("alert"));
 
-        await FeedSteps.Opens<TeamViewModel>(app, () => frame.AllStatsCmd.Execute());
+        await app.Opens<TeamViewModel>(() => frame.AllStatsCmd.Execute());
     }
 
     [Fact]
@@ -291,14 +259,14 @@ public class MainJobsTests
         var main = await FeedSteps.Home(app);
         var tv = main.MeldabexTv;
 
-        var video = await FeedSteps.Opens<VideoNewsContentViewModel>(app, () => tv.SelectionChangedCmd.Execute(tv.Items[1]));
+        var video = await app.Opens<VideoNewsContentViewModel>(() => tv.SelectionChangedCmd.Execute(tv.Items[1]));
         await AppHarness.Until(() => video.VideoUrl != null);
         Assert.Equal("Okafor's winner from every angle", video.Title);
-        await FeedSteps.Back(app, video);
+        await app.Back(video);
 
         tv.FocusedVideoIndexChangedCmd.Execute(2);
         Assert.Equal("Hale: we wanted it more", tv.FocusedVideoTitle);
-        video = await FeedSteps.Opens<VideoNewsContentViewModel>(app, () => tv.ReviewMatchCmd.Execute());
+        video = await app.Opens<VideoNewsContentViewModel>(() => tv.ReviewMatchCmd.Execute());
         await AppHarness.Until(() => video.VideoUrl != null);
         Assert.Equal("https://video.club.example/203.mp4", video.VideoUrl);
     }
@@ -313,14 +281,14 @@ public class MainJobsTests
         Assert.Equal(new[] { "Northport City", "Meldabex", "Harbour Rovers", "Riverside United", "Westfield Town" },
             league.Items.Cast<TablesTeamItemVm>().Select(t => t.Name));
 
-        var table = await FeedSteps.Opens<TablesViewModel>(app, () => league.AllTableCmd.Execute());
+        var table = await app.Opens<TablesViewModel>(() => league.AllTableCmd.Execute());
         Assert.Equal(("1", "pl27"), (table.TeamId, table.TournamentId));
-        await FeedSteps.Back(app, table);
+        await app.Back(table);
 
         var cup = Assert.IsType<TableMatchGroupItemVm>(snippet.Items[1]);
         main.TablesFrameVM.SelectionChangedCmd.Execute(cup);
         Assert.Same(cup, snippet.SelectedItem);
-        var match = await FeedSteps.Opens<MatchViewModel>(app, () => cup.SelectionChangedCommand.Execute(cup.MatchItems[0]));
+        var match = await app.Opens<MatchViewModel>(() => cup.SelectionChangedCommand.Execute(cup.MatchItems[0]));
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("WES", match.InfoSection.OnTheRoadTeam.Name);
     }
@@ -333,16 +301,16 @@ public class MainJobsTests
 
         for (var i = 0; i < 2; i++)
         {
-            var pages = await FeedSteps.Opens<NewsContentsPagesViewModel>(app, () => main.NewsSelectionCommand.Execute(main.NewsItems[i]));
+            var pages = await app.Opens<NewsContentsPagesViewModel>(() => main.NewsSelectionCommand.Execute(main.NewsItems[i]));
             await AppHarness.Until(() => pages.Items.Count == 2);
             Assert.Equal(i, pages.CurrentPage);
             Assert.Equal(((NewsItemVm)main.NewsItems[i]).Title, pages.Items[pages.CurrentPage].Title);
-            await FeedSteps.Back(app, pages);
+            await app.Back(pages);
         }
 
         var screen = app.Activity.SupportFragmentManager.Fragments.OfType<MainFragment>().Single();
         Assert.Equal("ALL NEWS", screen.AllNews.Text);
-        var news = await FeedSteps.Opens<NewsViewModel>(app, () => screen.AllNews.PerformClick());
+        var news = await app.Opens<NewsViewModel>(() => screen.AllNews.PerformClick());
         await AppHarness.Until(() => news.Items.Count > 0);
         Assert.Equal("Okafor named player of the month", news.Items.OfType<NewsItemVm>().First().Title);
     }

@@ -51,44 +51,44 @@ public class MatchJobsTests
         // The list comes in date order, so the nearest upcoming match (502, today) is the one selected.
         Assert.Equal(new[] { "498", "499", "501", "502", "503", "504" }, Ids(matches));
         Assert.Equal("502", ((MatchItemVM)matches.SelectedItem).Id);
-        var screen = ScreenOf(app, matches);
+        var screen = app.ScreenOf(matches);
 
         // The calendar page starts on this month and its arrows stop at the first and last months with matches.
         screen.View.FindViewById<TabLayout>(Resource.Id.matchesTabLayout).GetTabAt(1).Select();
         await AppHarness.Until(() => matches.CurrentMonthDate != null);
         Assert.Equal(new DateTimeOffset(2026, 12, 1, 0, 0, 0, TimeSpan.Zero), matches.CurrentMonthDate);
         var calendar = Page<MatchesCalendarFragment>(screen).View;
-        var (previous, next) = (Views(calendar).OfType<ImageView>().First(), Views(calendar).OfType<ImageView>().Last());
+        var (previous, next) = (AppHarness.Views(calendar).OfType<ImageView>().First(), AppHarness.Views(calendar).OfType<ImageView>().Last());
         next.PerformClick();
         Assert.Equal(12, matches.CurrentMonthDate.Value.Month);
         previous.PerformClick();
         previous.PerformClick();
         Assert.Equal(11, matches.CurrentMonthDate.Value.Month);
-        Assert.Contains(Views(calendar).OfType<TextView>(), t => t.Text == matches.SelectedMonth);
+        Assert.Contains(AppHarness.Views(calendar).OfType<TextView>(), t => t.Text == matches.SelectedMonth);
         matches.SelectedDate = new DateTimeOffset(2026, 11, 28, 0, 0, 0, TimeSpan.Zero);
         Assert.Equal("498", ((MatchItemVM)matches.SelectedItem).Id);
-        await AppHarness.Until(() => Views(calendar).OfType<TextView>().Any(t => t.Text == "HAR"));
-        Assert.Contains(Views(calendar).OfType<TextView>(), t => t.Text == "HAR");
+        await AppHarness.Until(() => AppHarness.Views(calendar).OfType<TextView>().Any(t => t.Text == "HAR"));
+        Assert.Contains(AppHarness.Views(calendar).OfType<TextView>(), t => t.Text == "HAR");
 
-        Tap(List(screen.View, matches.Season.Items), matches.Season.Items[1]);
+        Tap(AppHarness.List(screen.View, matches.Season.Items), matches.Season.Items[1]);
         await AppHarness.Until(() => Ids(matches).SequenceEqual(new[] { "402", "401" }));
         Assert.Equal(new[] { "402", "401" }, Ids(matches));
 
-        Tap(List(screen.View, matches.Title.Items), matches.Title.Items[1]);
+        Tap(AppHarness.List(screen.View, matches.Title.Items), matches.Title.Items[1]);
         await AppHarness.Until(() => Ids(matches).SequenceEqual(new[] { "601" }));
         Assert.Equal("127", matches.Season.SelectedItem.ID);
         Assert.Equal(new[] { "601" }, Ids(matches));
 
-        var schedule = List(Page<MatchesScheduleFragment>(screen).View, matches.Items);
-        var match = await FeedSteps.Opens<MatchViewModel>(app, () => RowOf(schedule, matches.Items.OfType<MatchItemVM>().Single()).ItemView.PerformClick());
+        var schedule = AppHarness.List(Page<MatchesScheduleFragment>(screen).View, matches.Items);
+        var match = await app.Opens<MatchViewModel>(() => AppHarness.RowOf(schedule, matches.Items.OfType<MatchItemVM>().Single()).PerformClick());
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("MEY", match.InfoSection.HomeTeam.Name);
 
         // The matches deeplink with the calendar state opens the calendar page.
-        await Back(app, match);
+        await app.Back(match);
         await FeedSteps.Tab<MainViewModel>(app, TabType.Main);
-        var linked = await FeedSteps.Opens<MatchesViewModel>(app, () => Deeplinks().NavigateTo("matches://matchesState=Calendar"));
-        var pager = ScreenOf(app, linked).View.FindViewById<ViewPager>(Resource.Id.matchesViewPager);
+        var linked = await app.Opens<MatchesViewModel>(() => Deeplinks().NavigateTo("matches://matchesState=Calendar"));
+        var pager = app.ScreenOf(linked).View.FindViewById<ViewPager>(Resource.Id.matchesViewPager);
         await AppHarness.Until(() => pager.CurrentItem == 1);
         Assert.Equal(MatchesState.Calendar, linked.State);
         Assert.Equal(1, pager.CurrentItem);
@@ -100,8 +100,8 @@ public class MatchJobsTests
         await using var app = await AppHarness.Start();
         var matches = await Matches(app);
 
-        var calendar = Page<MatchesCalendarFragment>(ScreenOf(app, matches)).View;
-        Views(calendar).OfType<TextView>().Single(t => t.Text == matches.RemainderText).PerformClick();
+        var calendar = Page<MatchesCalendarFragment>(app.ScreenOf(matches)).View;
+        AppHarness.Views(calendar).OfType<TextView>().Single(t => t.Text == matches.RemainderText).PerformClick();
 
         Assert.Contains(DeviceLog.Entries, e => e.Kind == "browser" && e.Text.Contains("/ical.php"));
     }
@@ -111,21 +111,21 @@ public class MatchJobsTests
     {
         await using var app = await AppHarness.Start();
         var matches = await Matches(app);
-        var schedule = List(Page<MatchesScheduleFragment>(ScreenOf(app, matches)).View, matches.Items);
+        var schedule = AppHarness.List(Page<MatchesScheduleFragment>(app.ScreenOf(matches)).View, matches.Items);
         var rows = matches.Items.OfType<MatchItemVM>().ToDictionary(m => m.Id);
         void TapButton(string id, Func<MatchItemVM, string> title) =>
-            Views(RowOf(schedule, rows[id]).ItemView).OfType<TextView>().Single(t => t.Text == title(rows[id])).PerformClick();
+            AppHarness.Views(AppHarness.RowOf(schedule, rows[id])).OfType<TextView>().Single(t => t.Text == title(rows[id])).PerformClick();
 
         // A row without a broadcast link does nothing.
         TapButton("504", m => m.TranslationsText);
-        var web = await FeedSteps.Opens<WebWithHeaderViewModel>(app, () => TapButton("503", m => m.TranslationsText));
+        var web = await app.Opens<WebWithHeaderViewModel>(() => TapButton("503", m => m.TranslationsText));
         Assert.Single(app.Screens.Shown.OfType<WebWithHeaderViewModel>());
-        await Back(app, web);
+        await app.Back(web);
 
-        var video = await FeedSteps.Opens<VideoNewsContentViewModel>(app, () => TapButton("501", m => m.VideoReviewText));
-        await Back(app, video);
+        var video = await app.Opens<VideoNewsContentViewModel>(() => TapButton("501", m => m.VideoReviewText));
+        await app.Back(video);
 
-        await FeedSteps.Opens<SettingsV2ViewModel>(app, () => TapButton("502", m => m.RemainderText));
+        await app.Opens<SettingsV2ViewModel>(() => TapButton("502", m => m.RemainderText));
     }
 
     [Fact]
@@ -136,9 +136,9 @@ public class MatchJobsTests
         foreach (var (id, home, score) in new[] { ("502", "NOR", "1"), ("501", "Meldabex", "2") })
         {
             if (match != null)
-                await Back(app, match);
+                await app.Back(match);
             match = await OpenMatch(app, id);
-            var header = ScreenOf(app, match).View;
+            var header = app.ScreenOf(match).View;
             Assert.Equal(home, match.InfoSection.HomeTeam.Name);
             Assert.Equal(home, header.FindViewById<TextView>(Resource.Id.homeTeamNameTextView).Text);
             Assert.Equal(score, header.FindViewById<TextView>(Resource.Id.homeTeamScoreTextView).Text);
@@ -154,12 +154,12 @@ public class MatchJobsTests
                 Assert.Matches("^(4[5-9]|[5-8][0-9]|90):[0-5][0-9]$", clock.Text);
             }
         }
-        var view = ScreenOf(app, match).View;
-        Assert.Equal(new[] { "18'", "64'", "77'" }, List(view, match.InfoSection.Events).ItemsSource.Cast<EventItemViewModel>().Select(e => e.Minute));
+        var view = app.ScreenOf(match).View;
+        Assert.Equal(new[] { "18'", "64'", "77'" }, AppHarness.List(view, match.InfoSection.Events).ItemsSource.Cast<EventItemViewModel>().Select(e => e.Minute));
 
         view.FindViewById<MvxSwipeRefreshLayout>(Resource.Id.swiperefreshlayout).RefreshCommand.Execute(null);
         await AppHarness.Until(() => !match.Reloading);
-        Assert.Equal(3, List(view, match.InfoSection.Events).ItemsSource.Cast<object>().Count());
+        Assert.Equal(3, AppHarness.List(view, match.InfoSection.Events).ItemsSource.Cast<object>().Count());
     }
 
     [Fact]
@@ -169,7 +169,7 @@ public class MatchJobsTests
         var match = await OpenMatch(app, "501");
         var live = match.Tabs.OfType<MatchLiveTabViewModel>().Single();
         await AppHarness.Until(() => live.Items.OfType<StatisticSectionViewModel>().Any());
-        var list = List(TabPage(app, match, live), live.Items);
+        var list = AppHarness.List(TabPage(app, match, live), live.Items);
 
         Assert.Contains(live.Items.OfType<EventItemViewModel>(), e => e.Text == "Okafor curls it into the top corner.");
         var news = live.Items.OfType<NewsItemViewModel>().ToList();
@@ -177,10 +177,10 @@ public class MatchJobsTests
 
         live.Items.OfType<StatisticSectionViewModel>().Single().OpenAllStatisticCommand.Execute(null);
         Assert.IsType<MatchStatisticsTabViewModel>(match.Tabs[match.SelectedTabIndex]);
-        Assert.Equal(match.SelectedTabIndex, ScreenOf(app, match).View.FindViewById<SlidingTabsView>(Resource.Id.slidingTabsView).SelectedIndex);
+        Assert.Equal(match.SelectedTabIndex, app.ScreenOf(match).View.FindViewById<SlidingTabsView>(Resource.Id.slidingTabsView).SelectedIndex);
 
-        var article = await FeedSteps.Opens<NewsContentsPagesViewModel>(app, () => RowOf(list, news[1]).ItemView.PerformClick());
-        await Back(app, article);
+        var article = await app.Opens<NewsContentsPagesViewModel>(() => AppHarness.RowOf(list, news[1]).PerformClick());
+        await app.Back(article);
 
         // Only a player of our team opens the person screen.
         var lineUps = live.Items.OfType<CompositionTeamsSectionViewModel>().Single();
@@ -220,7 +220,7 @@ public class MatchJobsTests
         var match = await OpenMatch(app, "502");
         var stats = match.Tabs.OfType<MatchStatisticsTabViewModel>().Single();
         await AppHarness.Until(() => stats.Items.OfType<HistoryMatchesSectionViewModel>().Any());
-        var list = List(TabPage(app, match, stats), stats.Items);
+        var list = AppHarness.List(TabPage(app, match, stats), stats.Items);
 
         Assert.IsType<StatisticSectionViewModel>(stats.Items[0]);
         Assert.Equal(2, stats.Items.OfType<TeamFormSectionViewModel>().Single().Items.Length);
@@ -228,7 +228,7 @@ public class MatchJobsTests
         Assert.Contains("Northport City", history.Title);
         Assert.Equal(2, history.PreviousMatches.Length);
         Assert.Equal(new[] { "1", "1" }, history.AllMatchesStatistics.Select(s => s.Value));
-        Assert.Contains(Views(RowOf(list, history).ItemView).OfType<TextView>(), t => t.Text == history.Title);
+        Assert.Contains(AppHarness.Views(AppHarness.RowOf(list, history)).OfType<TextView>(), t => t.Text == history.Title);
     }
 
     [Fact]
@@ -236,16 +236,16 @@ public class MatchJobsTests
     {
         await using var app = await AppHarness.Start();
         // A match with no events yet (503, upcoming) shows its card without an event and without an alert.
-        var upcoming = await FeedSteps.Opens<CurrentMatchViewModel>(app, () => Deeplinks().NavigateTo("current_match://id=503"));
+        var upcoming = await app.Opens<CurrentMatchViewModel>(() => Deeplinks().NavigateTo("current_match://id=503"));
         await AppHarness.Until(() => upcoming.HomeName != null);
         Assert.False(upcoming.HasEvent);
         Assert.Empty(AppHarness.Logged("alert"));
-        ScreenOf(app, upcoming).View.FindViewById(Resource.Id.CloseButton).PerformClick();
+        app.ScreenOf(upcoming).View.FindViewById(Resource.Id.CloseButton).PerformClick();
         await AppHarness.Until(() => app.Screens.Closed.Contains(upcoming));
 
-        var card = await FeedSteps.Opens<CurrentMatchViewModel>(app, () => Deeplinks().NavigateTo("current_match://id=501"));
+        var card = await app.Opens<CurrentMatchViewModel>(() => Deeplinks().NavigateTo("current_match://id=501"));
         await AppHarness.Until(() => card.HomeName != null);
-        var texts = Views(ScreenOf(app, card).View).OfType<TextView>().Select(t => t.Text).ToList();
+        var texts = AppHarness.Views(app.ScreenOf(card).View).OfType<TextView>().Select(t => t.Text).ToList();
 
         Assert.Equal("MELDABEX", card.HomeName);
         Assert.Equal("2", card.HomeTeamScore);
@@ -255,8 +255,8 @@ public class MatchJobsTests
         Assert.Contains("Hale", texts);
         Assert.Contains("18'", texts);
 
-        var details = Views(ScreenOf(app, card).View).OfType<LinearLayout>().First();
-        var match = await FeedSteps.Opens<MatchViewModel>(app, () => details.PerformClick());
+        var details = AppHarness.Views(app.ScreenOf(card).View).OfType<LinearLayout>().First();
+        var match = await app.Opens<MatchViewModel>(() => details.PerformClick());
         Assert.Contains(card, app.Screens.Closed);
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("RIV", match.InfoSection.OnTheRoadTeam.Name);
@@ -264,25 +264,8 @@ public class MatchJobsTests
 
     private static TeamPlayerItemViewModel FirstPlayer(CompositionTeamTabItemViewModel team) => team.MainPlayers.Concat(team.SparePlayers).First();
 
-    /// <summary>The fragment shown in MainActivity for the view model.</summary>
-    private static Fragment ScreenOf(AppHarness app, IMvxViewModel viewModel) =>
-        app.Activity.SupportFragmentManager.Fragments.Last(f => (f as IMvxFragmentView)?.ViewModel == viewModel);
-
     /// <summary>The page fragment of type T that the screen's pager holds.</summary>
     private static T Page<T>(Fragment screen) where T : Fragment => screen.ChildFragmentManager.Fragments.OfType<T>().Single();
-
-    private static IEnumerable<View> Views(View root)
-    {
-        yield return root;
-        if (root is Android.Views.ViewGroup group)
-            for (var i = 0; i < group.ChildCount; i++)
-                foreach (var view in Views(group.GetChildAt(i)))
-                    yield return view;
-    }
-
-    /// <summary>The list in the view that shows the items.</summary>
-    private static MvxRecyclerView List(View root, System.Collections.IEnumerable items) =>
-        Views(root).OfType<MvxRecyclerView>().Single(l => ReferenceEquals(l.ItemsSource, items));
 
     /// <summary>Taps the item in a list: its item click runs with the item.</summary>
     private static void Tap(MvxRecyclerView list, object item)
@@ -291,31 +274,9 @@ public class MatchJobsTests
         list.ItemClick.Execute(item);
     }
 
-    /// <summary>The row of the item as the list makes it: the holder of its view type, bound to its position.</summary>
-    private static RecyclerView.ViewHolder RowOf(RecyclerView list, object item)
-    {
-        var adapter = list.GetAdapter();
-        for (var position = 0; position < adapter.ItemCount; position++)
-        {
-            var holder = adapter.CreateViewHolder(list, adapter.GetItemViewType(position));
-            adapter.BindViewHolder(holder, position);
-            if ((holder as IMvxRecyclerViewHolder)?.DataContext == item)
-                return holder;
-        }
-        throw new Xunit.Sdk.XunitException($"No row of the list shows {item}");
-    }
-
     /// <summary>The page of a match centre tab, as the tabs' content list makes it.</summary>
     private static View TabPage(AppHarness app, MatchViewModel match, object tab) =>
-        RowOf(ScreenOf(app, match).View.FindViewById<SlidingTabsView>(Resource.Id.slidingTabsView).ContentRecyclerView, tab).ItemView;
-
-    /// <summary>Goes back from the screen (its back arrow) and waits until its fragment is removed.</summary>
-    private static async Task Back(AppHarness app, BasePageViewModel screen)
-    {
-        screen.CloseCommand.Execute(null);
-        await AppHarness.Until(() => app.Screens.Closed.Contains(screen));
-        Assert.Contains(screen, app.Screens.Closed);
-    }
+        AppHarness.RowOf(app.ScreenOf(match).View.FindViewById<SlidingTabsView>(Resource.Id.slidingTabsView).ContentRecyclerView, tab);
 
     private static IDeeplinkNavigationVmService Deeplinks() => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>();
 

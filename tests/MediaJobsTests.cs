@@ -35,7 +35,7 @@ public class MediaJobsTests
         MenuItemVM PhotosRow() => menu.Items?.ToArray().SelectMany(g => g.Items ?? new List<MenuItemVM>())
             .FirstOrDefault(r => r.Type == MenuItemType.Photos);
         await AppHarness.Until(() => PhotosRow() != null);
-        var photos = await FeedSteps.Opens<PhotoNewsViewModel>(app, () => menu.SelectionChangedCommand.Execute(PhotosRow()));
+        var photos = await app.Opens<PhotoNewsViewModel>(() => menu.SelectionChangedCommand.Execute(PhotosRow()));
         await AppHarness.Until(() => photos.Items.OfType<PhotoNewsItemVm>().Any());
         return photos;
     }
@@ -47,7 +47,7 @@ public class MediaJobsTests
     private static async Task<PhotoNewsContentViewModel> Gallery(AppHarness app, PhotoNewsViewModel photos, string title)
     {
         var item = photos.Items.OfType<PhotoNewsItemVm>().Single(g => g.Title == title);
-        var gallery = await FeedSteps.Opens<PhotoNewsContentViewModel>(app, () => PhotosList(app, Resource.Id.recyclerView).ItemClick.Execute(item));
+        var gallery = await app.Opens<PhotoNewsContentViewModel>(() => PhotosList(app, Resource.Id.recyclerView).ItemClick.Execute(item));
         await AppHarness.Until(() => gallery.Items?.Count > 0 && !gallery.Loading);
         return gallery;
     }
@@ -100,7 +100,7 @@ public class MediaJobsTests
         Assert.Equal(new[] { "Meldabex", "Tickets" }, gallery.Tags.Select(t => t.Name));
         gallery.SelectionTagChangedCommand.Execute(gallery.Tags[1]);
         Assert.Equal(new[] { "https://tickets.club.example/" }, AppHarness.Logged("browser"));
-        await FeedSteps.Opens<MatchesViewModel>(app, () => gallery.SelectionTagChangedCommand.Execute(gallery.Tags[0]));
+        await app.Opens<MatchesViewModel>(() => gallery.SelectionTagChangedCommand.Execute(gallery.Tags[0]));
 
         await FeedSteps.SignIn(app);
         gallery.Comment = "What a night";
@@ -109,7 +109,7 @@ public class MediaJobsTests
         Assert.Equal("What a night", gallery.CommentsItems[0].Text);
         Assert.Equal("What a night", (string)(await FeedSteps.Get(app, "v2/comments/photo/102")).Single()["text"]);
 
-        var linked = await FeedSteps.Opens<PhotoNewsContentViewModel>(app,
+        var linked = await app.Opens<PhotoNewsContentViewModel>(
             () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("photoNews://id=101"));
         await AppHarness.Until(() => linked.Items?.Count == 3);
         Assert.Equal("Meldabex 3-0 Westfield Town", linked.Title);
@@ -121,7 +121,7 @@ public class MediaJobsTests
         await using var app = await AppHarness.Start();
         var gallery = await Gallery(app, await Photos(app), "Meldabex 2-1 Riverside United");
 
-        var viewer = await FeedSteps.Opens<PhotoViewerViewModel>(app, () => GalleryPager(app).ItemClick.Execute(gallery.Items[1]));
+        var viewer = await app.Opens<PhotoViewerViewModel>(() => GalleryPager(app).ItemClick.Execute(gallery.Items[1]));
         // The viewer's pager holds the photos and shows the one tapped; a swipe shows the next.
         var screen = app.Activity.SupportFragmentManager.Fragments.OfType<PhotoViewerFragment>().Single().View;
         var pager = screen.FindViewById<MvxViewPager>(Resource.Id.viewpager);
@@ -138,7 +138,7 @@ public class MediaJobsTests
         await AppHarness.Until(() => app.Screens.Closed.Contains(viewer));
         Assert.Contains(viewer, app.Screens.Closed);
 
-        viewer = await FeedSteps.Opens<PhotoViewerViewModel>(app, () => GalleryPager(app).ItemClick.Execute(gallery.Items[0]));
+        viewer = await app.Opens<PhotoViewerViewModel>(() => GalleryPager(app).ItemClick.Execute(gallery.Items[0]));
         Assert.Equal($"1 {GlobalResources.Of} 3", viewer.Title);
     }
 
@@ -156,7 +156,7 @@ public class MediaJobsTests
         await AppHarness.Until(() => tv.Items.OfType<VideoNewsItemVm>().First().Title == "Lindqvist before Northport");
         Assert.Equal(new[] { "Lindqvist before Northport", "Hale: we wanted it more" }, tv.Items.OfType<VideoNewsItemVm>().Select(v => v.Title));
 
-        var video = await FeedSteps.Opens<VideoNewsContentViewModel>(app, () => tv.SelectionChangedCommand.Execute(tv.Items.OfType<VideoNewsItemVm>().Last()));
+        var video = await app.Opens<VideoNewsContentViewModel>(() => tv.SelectionChangedCommand.Execute(tv.Items.OfType<VideoNewsItemVm>().Last()));
         Assert.Equal("Hale: we wanted it more", video.Title);
     }
 
@@ -165,11 +165,11 @@ public class MediaJobsTests
     {
         await using var app = await AppHarness.Start();
         var tv = await TvTab(app);
-        var video = await FeedSteps.Opens<VideoNewsContentViewModel>(app, () => tv.SelectionChangedCommand.Execute(tv.Items.OfType<VideoNewsItemVm>().Last()));
+        var video = await app.Opens<VideoNewsContentViewModel>(() => tv.SelectionChangedCommand.Execute(tv.Items.OfType<VideoNewsItemVm>().Last()));
         await AppHarness.Until(() => video.VideoUrl != null && !video.Loading);
 
         Assert.Equal("https://video.club.example/201.mp4", video.VideoUrl);
-        await FeedSteps.Opens<MatchesViewModel>(app, () => video.SelectionTagChangedCommand.Execute(Assert.Single(video.Tags)));
+        await app.Opens<MatchesViewModel>(() => video.SelectionTagChangedCommand.Execute(Assert.Single(video.Tags)));
 
         await FeedSteps.SignIn(app);
         video.Comment = "Goal of the season";
@@ -177,7 +177,7 @@ public class MediaJobsTests
         await AppHarness.Until(() => video.CommentsItems.Count == 1);
         Assert.Equal("Goal of the season", (string)(await FeedSteps.Get(app, "v2/comments/video/201")).Single()["text"]);
 
-        var linked = await FeedSteps.Opens<VideoNewsContentViewModel>(app,
+        var linked = await app.Opens<VideoNewsContentViewModel>(
             () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("videoNews://id=204"));
         await AppHarness.Until(() => linked.VideoUrl != null);
         Assert.Equal(("Lindqvist before Northport", "https://video.club.example/204.mp4"), (linked.Title, linked.VideoUrl));

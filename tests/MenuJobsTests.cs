@@ -41,7 +41,7 @@ internal static class MenuRoute
     public static async Task<MenuViewModel> OpenMenu(AppHarness app)
     {
         var tabBar = app.TabBar;
-        var menu = await Next<MenuViewModel>(app, () => tabBar.SelectionChangedCmd.Execute(tabBar.Items.Single(t => t.Type == TabType.Menu)));
+        var menu = await app.Opens<MenuViewModel>(() => tabBar.SelectionChangedCmd.Execute(tabBar.Items.Single(t => t.Type == TabType.Menu)));
         await AppHarness.Until(() => Row(menu, MenuItemType.Settings) != null);
         return menu;
     }
@@ -51,7 +51,7 @@ internal static class MenuRoute
 
     /// <summary>Taps a menu row and returns the screen of type T it opens.</summary>
     public static Task<T> Tap<T>(AppHarness app, MenuViewModel menu, MenuItemType type) where T : class, IMvxViewModel =>
-        Next<T>(app, () => TapRow(app, menu, type));
+        app.Opens<T>(() => TapRow(app, menu, type));
 
     /// <summary>Taps the row on the menu screen; a type the menu lists no row for goes to its command.</summary>
     public static void TapRow(AppHarness app, MenuViewModel menu, MenuItemType type)
@@ -60,42 +60,11 @@ internal static class MenuRoute
         if (row == null)
             menu.SelectionChangedCommand.Execute(new MenuItemVM { Type = type });
         else
-            Click(RowView(ScreenOf(app, menu), Resource.Id.menu_recycler, row));
+            AppHarness.Tap(AppHarness.RowOf(app.ScreenOf(menu).View.FindViewById<MvxRecyclerView>(Resource.Id.menu_recycler), row));
     }
-
-    /// <summary>The view of the screen (fragment in MainActivity) that shows the view model.</summary>
-    public static View ScreenOf(AppHarness app, IMvxViewModel viewModel) =>
-        app.Activity.SupportFragmentManager.Fragments.Last(f => (f as IMvxFragmentView)?.ViewModel == viewModel).View;
-
-    /// <summary>The item's row of the screen's list, made and bound as the list does when it shows the row.</summary>
-    public static View RowView(View screen, int listId, object item) => MvxMainThread.Run(() =>
-    {
-        var list = screen.FindViewById<MvxRecyclerView>(listId);
-        var adapter = (MvxRecyclerAdapter)list.Adapter;
-        var position = Enumerable.Range(0, adapter.ItemCount).First(i => adapter.GetItem(i) == item);
-        var holder = adapter.CreateViewHolder(list, adapter.GetItemViewType(position));
-        adapter.BindViewHolder(holder, position);
-        return holder.ItemView;
-    });
-
-    public static void Click(View view) => MvxMainThread.Run(() => view.PerformClick());
 
     /// <summary>Taps the view of that id on the screen of the view model.</summary>
-    public static void Click(AppHarness app, IMvxViewModel screen, int viewId) => Click(ScreenOf(app, screen).FindViewById(viewId));
-
-    /// <summary>Runs the action and returns the next view model of type T shown after it, once loaded.</summary>
-    public static async Task<T> Next<T>(AppHarness app, Action action) where T : class, IMvxViewModel
-    {
-        var before = Count<T>(app);
-        action();
-        await AppHarness.Until(() => Count<T>(app) > before);
-        return await app.Shown<T>();
-    }
-
-    public static int Count<T>(AppHarness app)
-    {
-        return app.Screens.Shown.OfType<T>().Count();
-    }
+    public static void Click(AppHarness app, IMvxViewModel screen, int viewId) => AppHarness.Tap(app.ScreenOf(screen).View.FindViewById(viewId));
 
     /// <summary>Starts the session with the stored token, as the app does for a returning user.</summary>
 
@@ -132,14 +101,14 @@ public class MenuJobsTests
         Assert.Equal(new[] { MenuItemType.Settings }, groups[^1]);
         Assert.Equal(MenuItemType.SignIn, menu.UserItem.Type);
         var tickets = MenuRoute.Row(menu, MenuItemType.Tickets);
-        Assert.Equal(tickets.Title, ((TextView)MenuRoute.RowView(MenuRoute.ScreenOf(app, menu), Resource.Id.menu_recycler, tickets)).Text);
+        Assert.Equal(tickets.Title, ((TextView)AppHarness.RowOf(app.ScreenOf(menu).View.FindViewById<MvxRecyclerView>(Resource.Id.menu_recycler), tickets)).Text);
 
         await MenuRoute.SignIn();
         await AppHarness.Until(() => MenuRoute.Row(menu, MenuItemType.MyTickets) != null);
         Assert.Equal(new[] { MenuItemType.MyTickets, MenuItemType.ClubCard }, menu.Items[1].Items.Select(i => i.Type));
         await AppHarness.Until(() => menu.UserItem.Type == MenuItemType.User);
         Assert.Equal("Alex Carter", menu.UserItem.Title);
-        Assert.Equal("Alex Carter", MenuRoute.ScreenOf(app, menu).FindViewById<TextView>(Resource.Id.menu_user).Text);
+        Assert.Equal("Alex Carter", app.ScreenOf(menu).View.FindViewById<TextView>(Resource.Id.menu_user).Text);
     }
 
     [Fact]
@@ -205,7 +174,7 @@ public class MenuJobsTests
         var board = Assert.Single(club.Items);
         Assert.Equal(2, board.Items.Count);
         var managers = await TeamRoute.List(pages[1].View, () => club.Items);
-        var person = await MenuRoute.Next<PersonViewModel>(app, () => TeamRoute.TapRow(managers, 1));
+        var person = await app.Opens<PersonViewModel>(() => TeamRoute.TapRow(managers, 1));
         Assert.Equal(("372", "Helen Vance", PersonType.Manager), (person.Model.Id, person.Model.FullName, person.PersonType));
     }
 
@@ -221,9 +190,9 @@ public class MenuJobsTests
         var urls = new List<string>();
         foreach (var item in contacts.Items)
         {
-            var row = MenuRoute.RowView(MenuRoute.ScreenOf(app, contacts), Resource.Id.contacts_list, item);
+            var row = AppHarness.RowOf(app.ScreenOf(contacts).View.FindViewById<MvxRecyclerView>(Resource.Id.contacts_list), item);
             Assert.Equal(item.Title, ((TextView)row).Text);
-            var web = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => MenuRoute.Click(row));
+            var web = await app.Opens<WebWithHeaderViewModel>(() => AppHarness.Tap(row));
             urls.Add(web.Url);
             web.CloseCommand.Execute();
         }
@@ -236,7 +205,7 @@ public class MenuJobsTests
         await using var app = await AppHarness.Start();
         var deeplinks = Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>();
 
-        var auth = await MenuRoute.Next<AuthV2ViewModel>(app, () => deeplinks.NavigateTo("stadium_services://type=SeatServe"));
+        var auth = await app.Opens<AuthV2ViewModel>(() => deeplinks.NavigateTo("stadium_services://type=SeatServe"));
         // The user backs out of the sign-in page and of the food page below it.
         auth.CloseCommand.Execute();
         (await app.Shown<StadiumServicesViewModel>()).CloseCommand.Execute();
@@ -244,14 +213,14 @@ public class MenuJobsTests
         await MenuRoute.SignIn();
         await MenuRoute.Store(app, "user/data", new { Phone = (string)null });
         Acr.UserDialogs.UserDialogs.PromptAnswer = "+7 900 555 00 00";
-        var food = await MenuRoute.Next<StadiumServicesViewModel>(app, () => deeplinks.NavigateTo("stadium_services://type=SeatServe"));
+        var food = await app.Opens<StadiumServicesViewModel>(() => deeplinks.NavigateTo("stadium_services://type=SeatServe"));
         await AppHarness.Until(() => food.Url != null);
 
         Assert.Single(AppHarness.Logged("prompt"));
         Assert.Equal("+7 900 555 00 00", (string)(await MenuRoute.Stored(app, "user/data"))["Phone"]);
         Assert.Equal("https://stadium-food.example/app/#/login/seatserve-3b9f7d21?lang=", food.Url);
 
-        var merchandise = await MenuRoute.Next<WebWithHeaderViewModel>(app, () => deeplinks.NavigateTo("stadium_services://type=OrderMerchandise"));
+        var merchandise = await app.Opens<WebWithHeaderViewModel>(() => deeplinks.NavigateTo("stadium_services://type=OrderMerchandise"));
         Assert.Equal(ApiSettings.StadiumShopUrl, merchandise.Url);
     }
 
@@ -259,14 +228,14 @@ public class MenuJobsTests
     public async Task Job56_on_match_hub_opens_hints_confirms_the_photo_and_checks_in()
     {
         await using var app = await AppHarness.Start();
-        var onMatch = await MenuRoute.Next<OnMatchViewModel>(app,
+        var onMatch = await app.Opens<OnMatchViewModel>(
             () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("onMatch://"));
         await AppHarness.Until(() => onMatch.Items.Count == 3);
 
-        var hints = MenuRoute.ScreenOf(app, onMatch).FindViewById<MvxViewPager>(Resource.Id.home_onMatch_pager);
+        var hints = app.ScreenOf(onMatch).View.FindViewById<MvxViewPager>(Resource.Id.home_onMatch_pager);
         Assert.Equal(onMatch.Items[0].Title, ((TextView)((ViewGroup)HintPage(hints, 0)).GetChildAt(0)).Text);
-        MenuRoute.Click(HintPage(hints, 0));
-        var match = await MenuRoute.Next<MatchViewModel>(app, () => MenuRoute.Click(HintPage(hints, 2)));
+        AppHarness.Tap(HintPage(hints, 0));
+        var match = await app.Opens<MatchViewModel>(() => AppHarness.Tap(HintPage(hints, 2)));
         Assert.False(match.DataLoaded);
 
         Acr.UserDialogs.UserDialogs.ConfirmAnswer = false;

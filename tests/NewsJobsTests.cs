@@ -36,7 +36,7 @@ public class NewsJobsTests
     {
         var tab = await NewsTab(app);
         var item = tab.Items.OfType<NewsItemVm>().Single(n => n.Title == title);
-        var pages = await FeedSteps.Opens<NewsContentsPagesViewModel>(app, () => tab.SelectionChangedCommand.Execute(item));
+        var pages = await app.Opens<NewsContentsPagesViewModel>(() => tab.SelectionChangedCommand.Execute(item));
         await AppHarness.Until(() => pages.Items.Count > 0);
         return await ShowPage(app, pages, pages.CurrentPage);
     }
@@ -81,7 +81,7 @@ public class NewsJobsTests
     {
         await using var app = await AppHarness.Start();
         var tab = await NewsTab(app);
-        var pages = await FeedSteps.Opens<NewsContentsPagesViewModel>(app,
+        var pages = await app.Opens<NewsContentsPagesViewModel>(
             () => tab.SelectionChangedCommand.Execute(tab.Items.OfType<NewsItemVm>().ElementAt(1)));
         await AppHarness.Until(() => pages.Items.Count == 8);
         Assert.Equal(1, pages.CurrentPage);
@@ -100,7 +100,7 @@ public class NewsJobsTests
         await AppHarness.Until(() => AppHarness.Logged("share").Length == 1);
         Assert.EndsWith("Okafor named player of the month | https://club.example/news/1/", Assert.Single(AppHarness.Logged("share")));
 
-        var linked = await FeedSteps.Opens<NewsContentPageViewModel>(app,
+        var linked = await app.Opens<NewsContentPageViewModel>(
             () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("news://id=4"));
         await AppHarness.Until(() => linked.HtmlContent != null && !linked.Loading);
         Assert.Equal("Christmas visit to the children's hospital", linked.Title);
@@ -139,7 +139,7 @@ public class NewsJobsTests
         // The new comment lists with its author, the signed-in user, whose profile it opens.
         var mine = page.CommentsItems[2];
         Assert.Equal(("u7", "alex_fan", "https://img.club.example/users/u7.jpg"), (mine.UserId, mine.UserName, mine.PhotoUrl));
-        var profile = await FeedSteps.Opens<ProfileViewModel>(app, () => mine.ShowProfileCommand.Execute(null));
+        var profile = await app.Opens<ProfileViewModel>(() => mine.ShowProfileCommand.Execute(null));
         Assert.Equal("alex_fan", profile.Nickname);
     }
 
@@ -173,7 +173,7 @@ public class NewsJobsTests
         await Task.Delay(300);
         Assert.Equal(shown, app.Screens.Shown.Count);
 
-        var profile = await FeedSteps.Opens<ProfileViewModel>(app, () => page.CommentsItems[0].ShowProfileCommand.Execute(null));
+        var profile = await app.Opens<ProfileViewModel>(() => page.CommentsItems[0].ShowProfileCommand.Execute(null));
         await AppHarness.Until(() => profile.Items.Count > 0);
         Assert.Equal(("alex_fan", "35", "41", "6"), (profile.Nickname, profile.Rating, profile.Upvotes, profile.Downvotes));
         profile.SocialSelectionChangedCommand.Execute(profile.SocialLinks[0]);
@@ -181,11 +181,11 @@ public class NewsJobsTests
         // A tap on a visited match in the profile's list.
         var visited = app.Activity.SupportFragmentManager.Fragments.OfType<ProfileFragment>()
             .Single(f => f.ViewModel == profile).View.FindViewById<MvxRecyclerView>(Resource.Id.recycler);
-        var match = await FeedSteps.Opens<MatchViewModel>(app, () => visited.ItemClick.Execute(profile.Items[1]));
+        var match = await app.Opens<MatchViewModel>(() => visited.ItemClick.Execute(profile.Items[1]));
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("WES", match.InfoSection.OnTheRoadTeam.Name);
 
-        profile = await FeedSteps.Opens<ProfileViewModel>(app, () => page.CommentsItems[1].TryShowProfileCommand.Execute("mia_north"));
+        profile = await app.Opens<ProfileViewModel>(() => page.CommentsItems[1].TryShowProfileCommand.Execute("mia_north"));
         Assert.Equal("mia_north", profile.Nickname);
     }
 }

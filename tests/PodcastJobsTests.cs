@@ -52,7 +52,7 @@ public class PodcastJobsTests
         var podcast = await app.Shown<MediaPodcastViewModel>();
         Assert.Equal("The Dressing Room", podcast.Podcast.Title);
         Assert.Equal(new[] { 2, 1 }, podcast.Episodes.Select(e => e.EpisodeId));
-        await Back(app, podcast);
+        await app.Back(podcast);
 
         // From a new episode of the other podcast, "all episodes" opens that podcast.
         newEpisodes.Items[0].ShowCommand.Execute(null);
@@ -84,7 +84,7 @@ public class PodcastJobsTests
             await ((IMvxAsyncCommand)episode.Actions.Single(a => a.TypeButton == TypeEpisodeButtonEnum.Share).ClickCommand).ExecuteAsync();
             await AppHarness.Until(() => DeviceLog.Entries.Count(e => e.Kind == "share") == index + 1);
             Assert.Contains(item.ShareLink, DeviceLog.Entries.Last(e => e.Kind == "share").Text);
-            await Back(app, episode);
+            await app.Back(episode);
         }
     }
 
@@ -171,14 +171,6 @@ public class PodcastJobsTests
         await AppHarness.Until(() => tab.IsSelected);
         await AppHarness.Until(() => !tab.Loading && tab.Filter.SelectedItem != null);
         return tab;
-    }
-
-    /// <summary>Goes back from the screen (its back arrow) and waits until its fragment is removed.</summary>
-    private static async Task Back(AppHarness app, BasePageViewModel screen)
-    {
-        screen.CloseCommand.Execute(null);
-        await AppHarness.Until(() => app.Screens.Closed.Contains(screen));
-        Assert.Contains(screen, app.Screens.Closed);
     }
 
     private static async Task UntilAsync(Func<Task<bool>> condition)

@@ -54,7 +54,7 @@ public class TeamJobsTests
         await AppHarness.Until(() => cup.Items.Count > 0);
         var round = Assert.IsType<TTMatchGroupItemVm>(Assert.Single(cup.Items));
         var rows = await TeamRoute.List(TeamRoute.Pages(screen)[1].View, () => cup.Items);
-        var match = await FeedSteps.Opens<MatchViewModel>(app, () => TeamRoute.TapRow(rows, 1));
+        var match = await app.Opens<MatchViewModel>(() => TeamRoute.TapRow(rows, 1));
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("WES", match.InfoSection.OnTheRoadTeam.Name);
         await TeamRoute.Back(app, match);
@@ -80,7 +80,7 @@ public class TeamJobsTests
         var pages = TeamRoute.Pages(screen);
         Assert.NotNull(await TeamRoute.List(pages[0].View, () => team.PlayersItems));
         var coaches = await TeamRoute.List(pages[1].View, () => team.CoachesItems);
-        var coach = await FeedSteps.Opens<PersonViewModel>(app, () => TeamRoute.TapRow(coaches, 1));
+        var coach = await app.Opens<PersonViewModel>(() => TeamRoute.TapRow(coaches, 1));
         Assert.Equal("ANNA MORETTI", coach.PersonName);
         Assert.DoesNotContain(coach.Items, p => p is PersonStatsPageViewModel);
         await TeamRoute.Back(app, coach);
@@ -120,7 +120,7 @@ public class TeamJobsTests
         await AppHarness.Until(() => newsItem.Items.Count == 12);
         Assert.Equal(12, newsItem.Items.Count);
 
-        var article = await FeedSteps.Opens<NewsContentsPagesViewModel>(app, () => list.ItemClick.Execute(newsItem.Items[11]));
+        var article = await app.Opens<NewsContentsPagesViewModel>(() => list.ItemClick.Execute(newsItem.Items[11]));
 
         // A deeplink opens a person by id and type (back on the team screen: the presenter pops back to a person screen it holds).
         await TeamRoute.Back(app, article);
@@ -172,11 +172,11 @@ public class TeamJobsTests
         Assert.Equal(2, media.Photos.Count);
         var view = TeamRoute.PageOf(app, hale, page).View;
         var photos = await TeamRoute.List(view, () => media.Photos);
-        var viewer = await FeedSteps.Opens<PhotoViewerViewModel>(app, () => TeamRoute.Tap(photos, media.Photos[1]));
+        var viewer = await app.Opens<PhotoViewerViewModel>(() => TeamRoute.Tap(photos, media.Photos[1]));
         await TeamRoute.Back(app, viewer);
 
         var videos = await TeamRoute.List(view, () => media.Videos);
-        var video = await FeedSteps.Opens<VideoNewsContentViewModel>(app, () => TeamRoute.Tap(videos, media.Videos.Single()));
+        var video = await app.Opens<VideoNewsContentViewModel>(() => TeamRoute.Tap(videos, media.Videos.Single()));
         Assert.NotNull(video);
     }
 
