@@ -116,11 +116,15 @@ public class TeamJobsTests
         Assert.Single(info.Items.OfType<PersonInfoAchievementsItemVM>());
         var newsItem = info.Items.OfType<PersonInfoNewsItemVM>().Single();
         Assert.Equal(10, newsItem.Items.Count);
-        info.MoreCommand.Execute();
+        // The list shows each block, then the news rows; showing its last row pages in more news.
+        var rows = Rows(list);
+        Assert.Equal(info.Items.Cast<object>().Concat(newsItem.Items.Take(10)), rows.Take(info.Items.Count + 10).Select(r => r.DataContext));
+        var achievements = info.Items.OfType<PersonInfoAchievementsItemVM>().Single();
+        Assert.Same(achievements.Items, rows[info.Items.IndexOf(achievements)].ItemView.FindViewById<MvxRecyclerView>(Resource.Id.recyclerAchievements).ItemsSource);
         await AppHarness.Until(() => newsItem.Items.Count == 12);
         Assert.Equal(12, newsItem.Items.Count);
 
-        var article = await FeedSteps.Opens<NewsContentsPagesViewModel>(app, () => list.ItemClick.Execute(newsItem.Items[11]));
+        var article = await FeedSteps.Opens<NewsContentsPagesViewModel>(app, () => MvvmCross.Base.MvxMainThread.Run(() => TeamRoute.TapRow(list, info.Items.Count + 11)));
 
         // A deeplink opens a person by id and type (back on the team screen: the presenter pops back to a person screen it holds).
         await TeamRoute.Back(app, article);
@@ -203,6 +207,18 @@ public class TeamJobsTests
         await AppHarness.Until(() => person.Items.Count > 0);
         return person;
     }
+
+    /// <summary>The rows of a list as it shows them: each made for its type and bound to its position, on the main thread.</summary>
+    private static List<MvxRecyclerViewHolder> Rows(RecyclerView list) => MvvmCross.Base.MvxMainThread.Run(() =>
+    {
+        var adapter = list.GetAdapter();
+        return Enumerable.Range(0, adapter.ItemCount).Select(i =>
+        {
+            var holder = adapter.CreateViewHolder(list, adapter.GetItemViewType(i));
+            adapter.BindViewHolder(holder, i);
+            return (MvxRecyclerViewHolder)holder;
+        }).ToList();
+    });
 
     /// <summary>Taps the tab of a page of the person screen: the pager shows the page, and starts it the first time it makes it.</summary>
     private static async Task<T> StartPage<T>(AppHarness app, PersonViewModel person) where T : class, IPersonPageViewModel

@@ -48,6 +48,23 @@ namespace Meldabex.Droid.Phone.Views.Team.Person.Info
         {
         }
 
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+            var recycler = view.FindViewById<MvxRecyclerView>(Resource.Id.recycler);
+            // Each block is a section; only the news block has rows of its own (its news), so the
+            // paging that the list's end starts loads more of them.
+            recycler.Adapter = new NestedVMGroupingPagingMvxRecyclerAdapter(ViewModel,
+                (source) => (source as MvxObservableCollection<IPersonInfoItemVM>)
+                    .Select(t => (t as PersonInfoNewsItemVM)?.Items as System.Collections.IEnumerable ?? new object[0]).ToList(),
+                new PersonInfoTemplateSelector(), BindingContext)
+            {
+                ReloadOnAllItemsSourceSets = true,
+                TuneViewHolderOnCreate = PrepareInnerRecycler,
+                TuneSectionHeaderOnBind = PrepareBiography
+            };
+        }
+
         /// <summary>
         /// Achievement cells get a grid of 3 columns on large screens and 2 otherwise.
         /// </summary>
