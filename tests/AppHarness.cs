@@ -137,11 +137,20 @@ public sealed class AppHarness : IAsyncDisposable
     /// <summary>The row of a list at the position, as the list shows it: its holder made and bound to its item (on the main thread).</summary>
     public static View Row(RecyclerView list, int position) => Holder(list, position).ItemView;
 
-    /// <summary>The row of a list that shows the item.</summary>
-    public static View RowOf(RecyclerView list, object item) =>
-        Enumerable.Range(0, list.GetAdapter().ItemCount).Select(i => Holder(list, i))
-            .FirstOrDefault(h => (h as IMvxRecyclerViewHolder)?.DataContext == item)?.ItemView
-        ?? throw new Xunit.Sdk.XunitException($"No row of the list shows {item}");
+    /// <summary>The row of a list that shows the item, once the list shows it (a change reaches the screen on the main thread).</summary>
+    public static View RowOf(RecyclerView list, object item) => RowOf(list, shown => shown == item);
+
+    public static View RowOf(RecyclerView list, Func<object, bool> item)
+    {
+        for (var i = 0; i < 100; i++, Thread.Sleep(50))
+        {
+            var row = Enumerable.Range(0, list.GetAdapter().ItemCount).Select(p => Holder(list, p))
+                .FirstOrDefault(h => item((h as IMvxRecyclerViewHolder)?.DataContext));
+            if (row != null)
+                return row.ItemView;
+        }
+        throw new Xunit.Sdk.XunitException($"No row of the list shows {item}");
+    }
 
     private static RecyclerView.ViewHolder Holder(RecyclerView list, int position) => MvxMainThread.Run(() =>
     {
@@ -152,6 +161,8 @@ public sealed class AppHarness : IAsyncDisposable
     });
 
     public static void TapRow(RecyclerView list, int position) => Tap(Row(list, position));
+
+    public static void TapItem(RecyclerView list, object item) => Tap(RowOf(list, item));
 
     /// <summary>The view and every view inside it.</summary>
     public static IEnumerable<View> Views(View root)

@@ -70,11 +70,11 @@ public class MatchJobsTests
         await AppHarness.Until(() => AppHarness.Views(calendar).OfType<TextView>().Any(t => t.Text == "HAR"));
         Assert.Contains(AppHarness.Views(calendar).OfType<TextView>(), t => t.Text == "HAR");
 
-        Tap(AppHarness.List(screen.View, matches.Season.Items), matches.Season.Items[1]);
+        AppHarness.TapItem(AppHarness.List(screen.View, matches.Season.Items), matches.Season.Items[1]);
         await AppHarness.Until(() => Ids(matches).SequenceEqual(new[] { "402", "401" }));
         Assert.Equal(new[] { "402", "401" }, Ids(matches));
 
-        Tap(AppHarness.List(screen.View, matches.Title.Items), matches.Title.Items[1]);
+        AppHarness.TapItem(AppHarness.List(screen.View, matches.Title.Items), matches.Title.Items[1]);
         await AppHarness.Until(() => Ids(matches).SequenceEqual(new[] { "601" }));
         Assert.Equal("127", matches.Season.SelectedItem.ID);
         Assert.Equal(new[] { "601" }, Ids(matches));
@@ -266,13 +266,6 @@ public class MatchJobsTests
 
     /// <summary>The page fragment of type T that the screen's pager holds.</summary>
     private static T Page<T>(Fragment screen) where T : Fragment => screen.ChildFragmentManager.Fragments.OfType<T>().Single();
-
-    /// <summary>Taps the item in a list: its item click runs with the item.</summary>
-    private static void Tap(MvxRecyclerView list, object item)
-    {
-        Assert.Contains(item, list.ItemsSource.Cast<object>());
-        list.ItemClick.Execute(item);
-    }
 
     /// <summary>The page of a match centre tab, as the tabs' content list makes it.</summary>
     private static View TabPage(AppHarness app, MatchViewModel match, object tab) =>

@@ -56,11 +56,10 @@ internal static class MenuRoute
     /// <summary>Taps the row on the menu screen; a type the menu lists no row for goes to its command.</summary>
     public static void TapRow(AppHarness app, MenuViewModel menu, MenuItemType type)
     {
-        var row = Row(menu, type);
-        if (row == null)
+        if (Row(menu, type) == null)
             menu.SelectionChangedCommand.Execute(new MenuItemVM { Type = type });
         else
-            AppHarness.Tap(AppHarness.RowOf(app.ScreenOf(menu).View.FindViewById<MvxRecyclerView>(Resource.Id.menu_recycler), row));
+            AppHarness.Tap(AppHarness.RowOf(app.ScreenOf(menu).View.FindViewById<MvxRecyclerView>(Resource.Id.menu_recycler), row => (row as MenuItemVM)?.Type == type));
     }
 
     /// <summary>Taps the view of that id on the screen of the view model.</summary>
@@ -162,11 +161,11 @@ public class MenuJobsTests
         Assert.Contains("founded in 1921", club.HtmlContent);
 
         // The history page's web view shows the history; the category list and the managers page are the club screen's.
-        var screen = TeamRoute.ScreenOf(app, club);
+        var screen = app.ScreenOf(club);
         var pages = TeamRoute.Pages(screen);
-        var web = TeamRoute.Views(pages[0].View).OfType<Android.Webkit.WebView>().Single();
+        var web = AppHarness.Views(pages[0].View).OfType<Android.Webkit.WebView>().Single();
         Assert.Equal(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(club.HtmlContent)), web.LoadedData.Data);
-        TeamRoute.Tap(await TeamRoute.List(screen.View, () => club.Title.Items), club.Title.Items[2]);
+        AppHarness.TapItem(await TeamRoute.List(screen.View, () => club.Title.Items), club.Title.Items[2]);
         await AppHarness.Until(() => club.HtmlContent.Contains("38,000"));
         Assert.Contains("Arena opened in 2014", club.HtmlContent);
         Assert.Equal(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(club.HtmlContent)), web.LoadedData.Data);
@@ -174,7 +173,7 @@ public class MenuJobsTests
         var board = Assert.Single(club.Items);
         Assert.Equal(2, board.Items.Count);
         var managers = await TeamRoute.List(pages[1].View, () => club.Items);
-        var person = await app.Opens<PersonViewModel>(() => TeamRoute.TapRow(managers, 1));
+        var person = await app.Opens<PersonViewModel>(() => AppHarness.TapRow(managers, 1));
         Assert.Equal(("372", "Helen Vance", PersonType.Manager), (person.Model.Id, person.Model.FullName, person.PersonType));
     }
 

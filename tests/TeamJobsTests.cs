@@ -44,7 +44,7 @@ public class TeamJobsTests
         Assert.Equal("Northport City", standings.Items.Cast<TablesTeamItemVm>().First().Name);
 
         // The pager holds one page per tournament, its tab titled with it, each page listing its tournament.
-        var screen = TeamRoute.ScreenOf(app, tables);
+        var screen = app.ScreenOf(tables);
         var tabs = screen.View.FindViewById<TabLayout>(Resource.Id.tabLayout);
         Assert.Equal(tables.Items.Select(t => t.Tab), Enumerable.Range(0, tabs.TabCount).Select(i => tabs.GetTabAt(i).Text));
         Assert.Equal(tables.Items, await TeamRoute.PagesFor(screen, tables.Items));
@@ -54,13 +54,13 @@ public class TeamJobsTests
         await AppHarness.Until(() => cup.Items.Count > 0);
         var round = Assert.IsType<TTMatchGroupItemVm>(Assert.Single(cup.Items));
         var rows = await TeamRoute.List(TeamRoute.Pages(screen)[1].View, () => cup.Items);
-        var match = await app.Opens<MatchViewModel>(() => TeamRoute.TapRow(rows, 1));
+        var match = await app.Opens<MatchViewModel>(() => AppHarness.TapRow(rows, 1));
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("WES", match.InfoSection.OnTheRoadTeam.Name);
-        await TeamRoute.Back(app, match);
+        await app.Back(match);
 
-        screen = TeamRoute.ScreenOf(app, tables);
-        TeamRoute.Tap(await TeamRoute.List(screen.View, () => tables.Season.Items), tables.Season.Items[1]);
+        screen = app.ScreenOf(tables);
+        AppHarness.TapItem(await TeamRoute.List(screen.View, () => tables.Season.Items), tables.Season.Items[1]);
         await AppHarness.Until(() => tables.Items.Count == 1);
         Assert.Equal("Premier League", Assert.Single(tables.Items).Tab);
         Assert.Equal("26", tables.Season.SelectedItem.ID);
@@ -76,17 +76,17 @@ public class TeamJobsTests
         Assert.Equal(new[] { "Robert Lindqvist", "Anna Moretti" }, team.CoachesItems.Single().Items.Select(c => c.Name));
 
         // The players page lists the squad, the coaches page the coaches; a row tap opens the person.
-        var screen = TeamRoute.ScreenOf(app, team);
+        var screen = app.ScreenOf(team);
         var pages = TeamRoute.Pages(screen);
         Assert.NotNull(await TeamRoute.List(pages[0].View, () => team.PlayersItems));
         var coaches = await TeamRoute.List(pages[1].View, () => team.CoachesItems);
-        var coach = await app.Opens<PersonViewModel>(() => TeamRoute.TapRow(coaches, 1));
+        var coach = await app.Opens<PersonViewModel>(() => AppHarness.TapRow(coaches, 1));
         Assert.Equal("ANNA MORETTI", coach.PersonName);
         Assert.DoesNotContain(coach.Items, p => p is PersonStatsPageViewModel);
-        await TeamRoute.Back(app, coach);
+        await app.Back(coach);
 
-        screen = TeamRoute.ScreenOf(app, team);
-        TeamRoute.Tap(await TeamRoute.List(screen.View, () => team.Title.Items), team.Title.Items[1]);
+        screen = app.ScreenOf(team);
+        AppHarness.TapItem(await TeamRoute.List(screen.View, () => team.Title.Items), team.Title.Items[1]);
         await AppHarness.Until(() => team.PlayersItems.FirstOrDefault()?.Title == "PLAYERS" && !team.Loading);
         Assert.Equal(2, team.PlayersItems.Single().Items.Count);
         Assert.Equal("Peter Walsh", team.CoachesItems.Single().Items.Single().Name);
@@ -116,21 +116,25 @@ public class TeamJobsTests
         Assert.Single(info.Items.OfType<PersonInfoAchievementsItemVM>());
         var newsItem = info.Items.OfType<PersonInfoNewsItemVM>().Single();
         Assert.Equal(10, newsItem.Items.Count);
-        info.MoreCommand.Execute();
+        // The list shows each block, then the news rows; showing its last row pages in more news.
+        var rows = Rows(list);
+        Assert.Equal(info.Items.Cast<object>().Concat(newsItem.Items.Take(10)), rows.Take(info.Items.Count + 10).Select(r => r.DataContext));
+        var achievements = info.Items.OfType<PersonInfoAchievementsItemVM>().Single();
+        Assert.Same(achievements.Items, rows[info.Items.IndexOf(achievements)].ItemView.FindViewById<MvxRecyclerView>(Resource.Id.recyclerAchievements).ItemsSource);
         await AppHarness.Until(() => newsItem.Items.Count == 12);
         Assert.Equal(12, newsItem.Items.Count);
 
-        var article = await app.Opens<NewsContentsPagesViewModel>(() => list.ItemClick.Execute(newsItem.Items[11]));
+        var article = await app.Opens<NewsContentsPagesViewModel>(() => AppHarness.TapRow(list, info.Items.Count + 11));
 
         // A deeplink opens a person by id and type (back on the team screen: the presenter pops back to a person screen it holds).
-        await TeamRoute.Back(app, article);
-        await TeamRoute.Back(app, hale);
+        await app.Back(article);
+        await app.Back(hale);
         Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("person://id=351&type=Coach");
         await AppHarness.Until(() => app.Screens.Shown.OfType<PersonViewModel>().Count() == 2);
         var coach = await app.Shown<PersonViewModel>();
         await AppHarness.Until(() => coach.Items.Count > 0);
         Assert.Equal("ROBERT LINDQVIST", coach.PersonName);
-        Assert.Equal(coach.Items, await TeamRoute.PagesFor(TeamRoute.ScreenOf(app, coach), coach.Items));
+        Assert.Equal(coach.Items, await TeamRoute.PagesFor(app.ScreenOf(coach), coach.Items));
     }
 
     [Fact]
@@ -145,7 +149,7 @@ public class TeamJobsTests
         Assert.Equal(2, stats.Items.Count);
         var page = TeamRoute.PageOf(app, hale, stats).View;
         Assert.NotNull(await TeamRoute.List(page, () => stats.Items));
-        var season = TeamRoute.Views(page).OfType<Android.Widget.TextView>().Single();
+        var season = AppHarness.Views(page).OfType<Android.Widget.TextView>().Single();
         Assert.Equal(stats.Seasons.Subtitle, season.Text);
         season.PerformClick();
         Assert.True(stats.PickerVisible);
@@ -172,11 +176,11 @@ public class TeamJobsTests
         Assert.Equal(2, media.Photos.Count);
         var view = TeamRoute.PageOf(app, hale, page).View;
         var photos = await TeamRoute.List(view, () => media.Photos);
-        var viewer = await app.Opens<PhotoViewerViewModel>(() => TeamRoute.Tap(photos, media.Photos[1]));
-        await TeamRoute.Back(app, viewer);
+        var viewer = await app.Opens<PhotoViewerViewModel>(() => AppHarness.TapItem(photos, media.Photos[1]));
+        await app.Back(viewer);
 
         var videos = await TeamRoute.List(view, () => media.Videos);
-        var video = await app.Opens<VideoNewsContentViewModel>(() => TeamRoute.Tap(videos, media.Videos.Single()));
+        var video = await app.Opens<VideoNewsContentViewModel>(() => AppHarness.TapItem(videos, media.Videos.Single()));
         Assert.NotNull(video);
     }
 
@@ -196,19 +200,31 @@ public class TeamJobsTests
     {
         var team = await OpenTeam(app);
         // The players page lists the groups' players one after another.
-        var players = await TeamRoute.List(TeamRoute.Pages(TeamRoute.ScreenOf(app, team))[0].View, () => team.PlayersItems);
-        TeamRoute.TapRow(players, team.PlayersItems.TakeWhile(g => g.Title != group).Sum(g => g.Items.Count));
+        var players = await TeamRoute.List(TeamRoute.Pages(app.ScreenOf(team))[0].View, () => team.PlayersItems);
+        AppHarness.TapRow(players, team.PlayersItems.TakeWhile(g => g.Title != group).Sum(g => g.Items.Count));
         var person = await app.Shown<PersonViewModel>();
         Assert.Equal(team.PlayersItems.Single(g => g.Title == group).Items[0].Name, person.Model.FullName);
         await AppHarness.Until(() => person.Items.Count > 0);
         return person;
     }
 
+    /// <summary>The rows of a list as it shows them: each made for its type and bound to its position, on the main thread.</summary>
+    private static List<MvxRecyclerViewHolder> Rows(RecyclerView list) => MvvmCross.Base.MvxMainThread.Run(() =>
+    {
+        var adapter = list.GetAdapter();
+        return Enumerable.Range(0, adapter.ItemCount).Select(i =>
+        {
+            var holder = adapter.CreateViewHolder(list, adapter.GetItemViewType(i));
+            adapter.BindViewHolder(holder, i);
+            return (MvxRecyclerViewHolder)holder;
+        }).ToList();
+    });
+
     /// <summary>Taps the tab of a page of the person screen: the pager shows the page, and starts it the first time it makes it.</summary>
     private static async Task<T> StartPage<T>(AppHarness app, PersonViewModel person) where T : class, IPersonPageViewModel
     {
         var page = person.Items.OfType<T>().Single();
-        var screen = TeamRoute.ScreenOf(app, person);
+        var screen = app.ScreenOf(person);
         var tabs = screen.View.FindViewById<TabLayout>(Resource.Id.tabs);
         await AppHarness.Until(() => tabs.TabCount == person.Items.Count);
         tabs.GetTabAt(person.Items.IndexOf(page)).Select();
@@ -222,10 +238,6 @@ public class TeamJobsTests
 /// <summary>Reaches a screen's content as a user does: its fragment, the pages its pager holds, its lists and their rows.</summary>
 internal static class TeamRoute
 {
-    /// <summary>The fragment shown in MainActivity for the view model.</summary>
-    public static Fragment ScreenOf(AppHarness app, MvvmCross.ViewModels.IMvxViewModel viewModel) =>
-        app.Activity.SupportFragmentManager.Fragments.Last(f => (f as IMvxFragmentView)?.ViewModel == viewModel);
-
     /// <summary>The page fragments the screen's pager holds, in page order.</summary>
     public static List<Fragment> Pages(Fragment screen) =>
         screen.ChildFragmentManager.Fragments.Where(p => p is IMvxFragmentView).OrderBy(p => p.Tag).ToList();
@@ -235,22 +247,13 @@ internal static class TeamRoute
 
     /// <summary>The page fragment of a page of the screen of the view model.</summary>
     public static Fragment PageOf(AppHarness app, MvvmCross.ViewModels.IMvxViewModel viewModel, object page) =>
-        Pages(ScreenOf(app, viewModel)).Single(p => ((IMvxFragmentView)p).ViewModel == page);
-
-    public static IEnumerable<View> Views(View root)
-    {
-        yield return root;
-        if (root is Android.Views.ViewGroup group)
-            for (var i = 0; i < group.ChildCount; i++)
-                foreach (var view in Views(group.GetChildAt(i)))
-                    yield return view;
-    }
+        Pages(app.ScreenOf(viewModel)).Single(p => ((IMvxFragmentView)p).ViewModel == page);
 
     /// <summary>The list in the view that shows the items, once it shows them (a change reaches the screen on the main thread).</summary>
     public static async Task<MvxRecyclerView> List(View root, Func<System.Collections.IEnumerable> items)
     {
-        await AppHarness.Until(() => Views(root).OfType<MvxRecyclerView>().Any(l => ReferenceEquals(l.ItemsSource, items())));
-        return Views(root).OfType<MvxRecyclerView>().Single(l => ReferenceEquals(l.ItemsSource, items()));
+        await AppHarness.Until(() => AppHarness.Views(root).OfType<MvxRecyclerView>().Any(l => ReferenceEquals(l.ItemsSource, items())));
+        return AppHarness.Views(root).OfType<MvxRecyclerView>().Single(l => ReferenceEquals(l.ItemsSource, items()));
     }
 
     /// <summary>The view models of the pages, once the pager holds one page for each.</summary>
@@ -260,27 +263,4 @@ internal static class TeamRoute
         return PageModels(screen);
     }
 
-    /// <summary>Taps a row as a user would: the list makes the row's holder, binds it to its item, and the row is clicked.</summary>
-    public static void TapRow(RecyclerView list, int position)
-    {
-        var adapter = list.GetAdapter();
-        var holder = adapter.CreateViewHolder(list, adapter.GetItemViewType(position));
-        adapter.BindViewHolder(holder, position);
-        holder.ItemView.PerformClick();
-    }
-
-    /// <summary>Taps the item in a list: its item click runs with the item.</summary>
-    public static void Tap(MvxRecyclerView list, object item)
-    {
-        Assert.Contains(item, list.ItemsSource.Cast<object>());
-        list.ItemClick.Execute(item);
-    }
-
-    /// <summary>Goes back from the screen (its back arrow) and waits until its fragment is removed.</summary>
-    public static async Task Back(AppHarness app, BasePageViewModel screen)
-    {
-        screen.CloseCommand.Execute(null);
-        await AppHarness.Until(() => app.Screens.Closed.Contains(screen));
-        Assert.Contains(screen, app.Screens.Closed);
-    }
 }
