@@ -22,6 +22,9 @@ using Meldabex.Core.ViewModels.Team.Person;
 using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
 using Meldabex.Droid.Phone.Views.Main;
 using Meldabex.Core.ViewModels.Web;
+using Meldabex.Droid.Phone;
+using AndroidX.Fragment.App;
+using MvvmCross.DroidX.RecyclerView;
 using MvvmCross;
 using MvvmCross.ViewModels;
 using Newtonsoft.Json.Linq;
@@ -128,14 +131,16 @@ public class MainJobsTests
         ((JArray)data["v2/banners/main"]).Add(new JObject { ["Title"] = "Season greetings", ["Links"] = new JArray() });
         await using var app = await AppHarness.Start(data);
         var main = await FeedSteps.Home(app);
+        var pager = ((MainFragment)app.ScreenOf(main)).TopSliderViewPager;
+        void TapBanner(int i) => AppHarness.Tap(((Fragment)pager.LiveItems[i]).View);
 
-        await app.Back(await app.Opens<QuizViewModel>(() => main.BannerSelectionCommand.Execute(main.BannerItems[0])));
-        await app.Back(await app.Opens<MatchViewModel>(() => main.BannerSelectionCommand.Execute(main.BannerItems[1])));
-        main.BannerSelectionCommand.Execute(main.BannerItems[2]);
+        await app.Back(await app.Opens<QuizViewModel>(() => TapBanner(0)));
+        await app.Back(await app.Opens<MatchViewModel>(() => TapBanner(1)));
+        TapBanner(2);
         Assert.Equal(new[] { "https://www.shop.club.example/winter/" }, AppHarness.Logged("browser"));
 
         var shown = app.Screens.Shown.Count;
-        main.BannerSelectionCommand.Execute(main.BannerItems[3]);
+        TapBanner(3);
         await Task.Delay(300);
         Assert.Equal(shown, app.Screens.Shown.Count);
         Assert.Single(AppHarness.Logged("browser"));
@@ -146,10 +151,11 @@ public class MainJobsTests
     {
         await using var app = await AppHarness.Start();
         var main = await FeedSteps.Home(app);
+        var screen = (MainFragment)app.ScreenOf(main);
 
         foreach (var (card, opponent) in new[] { (0, "RIV"), (2, "EAS") })
         {
-            var match = await app.Opens<MatchViewModel>(() => main.ClosestMatchesSelectionCommand.Execute(main.ClosestMatches[card]));
+            var match = await app.Opens<MatchViewModel>(() => AppHarness.TapRow(screen.MatchSlider, card));
             await AppHarness.Until(() => match.InfoSection != null);
             Assert.Equal(opponent, match.InfoSection.OnTheRoadTeam.Name);
             await app.Back(match);
@@ -163,14 +169,15 @@ public class MainJobsTests
         var main = await FeedSteps.Home(app);
         var noVoteLink = (ClosestMatchAfterGameItemVm)main.ClosestMatches[0];
         var ended = (ClosestMatchAfterGameItemVm)main.ClosestMatches[1];
+        var card = AppHarness.Row(((MainFragment)app.ScreenOf(main)).MatchSlider, 1);
 
-        var match = await app.Opens<MatchViewModel>(() => ended.ShowStatisticCommand.Execute());
+        var match = await app.Opens<MatchViewModel>(() => AppHarness.Tap(card.FindViewById(Resource.Id.item_vh_closest_match_btn_stats)));
         await AppHarness.Until(() => match.DataLoaded);
         Assert.Equal("RIV", match.InfoSection.OnTheRoadTeam.Name);
         Assert.Equal(2, match.SelectedTabIndex);
         await app.Back(match);
 
-        var review = await app.Opens<VideoNewsContentViewModel>(() => ended.WatchReviewCommand.Execute());
+        var review = await app.Opens<VideoNewsContentViewModel>(() => AppHarness.Tap(card.FindViewById(Resource.Id.item_vh_closest_match_btn_review)));
         await AppHarness.Until(() => review.VideoUrl != null);
         Assert.Equal("https://video.club.example/201.mp4", review.VideoUrl);
         await app.Back(review);
@@ -188,15 +195,17 @@ public class MainJobsTests
         await using var app = await AppHarness.Start(FeedSteps.DataWithMoreCards());
         var main = await FeedSteps.Home(app);
         var upcoming = main.ClosestMatches.OfType<ClosestMatchBeforeGameItemVm>().ToArray();
+        var slider = ((MainFragment)app.ScreenOf(main)).MatchSlider;
+        void TapBroadcast(ClosestMatchBeforeGameItemVm card) => AppHarness.Tap(AppHarness.RowOf(slider, card).FindViewById(Resource.Id.translationsButton));
 
-        var web = await app.Opens<WebWithHeaderViewModel>(() => upcoming[0].TvBroadcastCommand.Execute());
+        var web = await app.Opens<WebWithHeaderViewModel>(() => TapBroadcast(upcoming[0]));
         Assert.Equal("https://club.example/club/calendar/broadcasts/", web.Url);
         Assert.Equal("BROADCASTS", web.ViewModelTitle);
         await app.Back(web);
 
         var shown = app.Screens.Shown.Count;
         Assert.False(upcoming[1].TranslationsAvailable);
-        upcoming[1].TvBroadcastCommand.Execute();
+        TapBroadcast(upcoming[1]);
         await Task.Delay(300);
         Assert.Equal(shown, app.Screens.Shown.Count);
     }
@@ -208,17 +217,20 @@ public class MainJobsTests
         var main = await FeedSteps.Home(app);
         var live = (ClosestMatchInGameItemVm)main.ClosestMatches[1];
         Assert.True(live.HasTicket);
+        var card = AppHarness.Row(((MainFragment)app.ScreenOf(main)).MatchSlider, 1);
+        var tickets = card.FindViewById(Resource.Id.yourTicketsButton);
+        var buttons = card.FindViewById<MvxRecyclerView>(Resource.Id.onStadiumButtonsRecyclerView);
 
-        await app.Back(await app.Opens<AuthV2ViewModel>(() => live.YourTicketsCommand.Execute()));
+        await app.Back(await app.Opens<AuthV2ViewModel>(() => AppHarness.Tap(tickets)));
         await FeedSteps.SignIn(app);
-        await app.Back(await app.Opens<CabinetV2ViewModel>(() => live.YourTicketsCommand.Execute()));
+        await app.Back(await app.Opens<CabinetV2ViewModel>(() => AppHarness.Tap(tickets)));
 
         var howToGet = live.Buttons.Single(b => b.Name == "How to get there");
-        var web = await app.Opens<WebWithHeaderViewModel>(() => live.ButtonSelectionChangedCmd.Execute(howToGet));
+        var web = await app.Opens<WebWithHeaderViewModel>(() => AppHarness.TapItem(buttons, howToGet));
         Assert.Equal("https://hello.club.example/how-to-get/", web.Url);
         await app.Back(web);
         var stadium = live.Buttons.Single(b => b.Name == "At the stadium");
-        await app.Opens<OnMatchViewModel>(() => live.ButtonSelectionChangedCmd.Execute(stadium));
+        await app.Opens<OnMatchViewModel>(() => AppHarness.TapItem(buttons, stadium));
     }
 
     [Fact]
@@ -245,7 +257,8 @@ public class MainJobsTests
 
         screen.BestPlayersTabs.GetTabAt(0).Select();
         var shown = app.Screens.Shown.Count;
-        await frame.SelectionChangedCmd.ExecuteAsync(frame.Items.Single(p => p.Model.Id == "999"));
+        AppHarness.TapItem(screen.BestPlayers, frame.Items.Single(p => p.Model.Id == "999"));
+        await Task.Delay(300);
         Assert.Equal(shown, app.Screens.Shown.Count);
         Assert.Empty(AppHarness.Logged("alert"));
 
@@ -259,7 +272,7 @@ public class MainJobsTests
         var main = await FeedSteps.Home(app);
         var tv = main.MeldabexTv;
 
-        var video = await app.Opens<VideoNewsContentViewModel>(() => tv.SelectionChangedCmd.Execute(tv.Items[1]));
+        var video = await app.Opens<VideoNewsContentViewModel>(() => AppHarness.TapRow(((MainFragment)app.ScreenOf(main)).MeldabexTV, 1));
         await AppHarness.Until(() => video.VideoUrl != null);
         Assert.Equal("Okafor's winner from every angle", video.Title);
         await app.Back(video);
@@ -285,10 +298,16 @@ public class MainJobsTests
         Assert.Equal(("1", "pl27"), (table.TeamId, table.TournamentId));
         await app.Back(table);
 
+        // The full table cleared the screens below it (ClearAndPush): the user goes to the home tab again.
+        await FeedSteps.Tab<MainViewModel>(app, TabType.Main);
+        main = await FeedSteps.Home(app);
+        snippet = main.TablesFrameVM.SelectedItem;
         var cup = Assert.IsType<TableMatchGroupItemVm>(snippet.Items[1]);
-        main.TablesFrameVM.SelectionChangedCmd.Execute(cup);
+        var tables = ((MainFragment)app.ScreenOf(main)).Tables;
+        AppHarness.TapRow(tables, 1);
         Assert.Same(cup, snippet.SelectedItem);
-        var match = await app.Opens<MatchViewModel>(() => cup.SelectionChangedCommand.Execute(cup.MatchItems[0]));
+        var matches = AppHarness.Row(tables, 1).FindViewById<MvxRecyclerView>(Resource.Id.tableMatches);
+        var match = await app.Opens<MatchViewModel>(() => AppHarness.TapRow(matches, 0));
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("WES", match.InfoSection.OnTheRoadTeam.Name);
     }
@@ -298,17 +317,17 @@ public class MainJobsTests
     {
         await using var app = await AppHarness.Start();
         var main = await FeedSteps.Home(app);
+        var screen = (MainFragment)app.ScreenOf(main);
 
         for (var i = 0; i < 2; i++)
         {
-            var pages = await app.Opens<NewsContentsPagesViewModel>(() => main.NewsSelectionCommand.Execute(main.NewsItems[i]));
+            var pages = await app.Opens<NewsContentsPagesViewModel>(() => AppHarness.TapRow(screen.News, i));
             await AppHarness.Until(() => pages.Items.Count == 2);
             Assert.Equal(i, pages.CurrentPage);
             Assert.Equal(((NewsItemVm)main.NewsItems[i]).Title, pages.Items[pages.CurrentPage].Title);
             await app.Back(pages);
         }
 
-        var screen = app.Activity.SupportFragmentManager.Fragments.OfType<MainFragment>().Single();
         Assert.Equal("ALL NEWS", screen.AllNews.Text);
         var news = await app.Opens<NewsViewModel>(() => screen.AllNews.PerformClick());
         await AppHarness.Until(() => news.Items.Count > 0);

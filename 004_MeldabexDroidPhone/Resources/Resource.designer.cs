@@ -572,6 +572,12 @@ namespace Meldabex.Droid.Phone
             public const int onmatch_checkin = 0x7f09e004;
             public const int matchesTabLayout = 0x7f0903d3;
             public const int matchesViewPager = 0x7f090469;
+            public const int tableMatches = 0x7f09025b;
+            public const int tableTeams = 0x7f0903d5;
+            public const int tableTeamNumber = 0x7f0902ca;
+            public const int tableTeamName = 0x7f0903f0;
+            public const int tableTeamMatchesCount = 0x7f09025a;
+            public const int tableTeamScore = 0x7f09034f;
         }
 
         public partial class Layout
@@ -779,6 +785,11 @@ namespace Meldabex.Droid.Phone
             public const int fragment_matches_calendar = 0x7f0c017a;
             public const int item_matches_schedule_match = 0x7f0ba000;
             public const int item_quiz_answer = 0x7f0bf000;
+            public const int item_table_match = 0x7f0c00e7;
+            public const int item_table_team = 0x7f0c00e9;
+            public const int item_closest_match_teams = 0x7f0b9a00;
+            public const int item_closest_match_not_finished = 0x7f0b9a01;
+            public const int item_meldabex_tv = 0x7f0b9a02;
         }
 
         public partial class Menu

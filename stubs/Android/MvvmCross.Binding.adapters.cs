@@ -263,7 +263,7 @@ namespace MvvmCross.Binding.BindingContext
     /// <summary>
     /// Converters and combiners named in bindings, as MvvmCross registers them from the loaded
     /// assemblies: "Name" is the NameValueConverter (or NameConverter) class, and the
-    /// NameValueCombiner class; "And" is the built-in combiner.
+    /// NameValueCombiner class, either with a leading "Mvx" ("And" is the built-in MvxAndValueCombiner).
     /// </summary>
     internal static partial class MvxBindingNames
     {
@@ -280,7 +280,7 @@ namespace MvvmCross.Binding.BindingContext
                 AppDomain.CurrentDomain.GetAssemblies()
                     .SelectMany(LoadableTypes)
                     .Where(t => !t.IsAbstract && kind.IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
-                    .FirstOrDefault(t => suffixes.Any(suffix => t.Name == name + suffix))
+                    .FirstOrDefault(t => suffixes.Any(suffix => t.Name == name + suffix || t.Name == "Mvx" + name + suffix))
                 ?? throw new InvalidOperationException($"No {kind.Name} is named {name}"));
 
         private static IEnumerable<Type> LoadableTypes(System.Reflection.Assembly assembly)

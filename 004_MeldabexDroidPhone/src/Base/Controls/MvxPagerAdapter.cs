@@ -98,6 +98,9 @@ namespace Meldabex.Droid.Phone.Base.Controls
             // A page of an item that is not a view model (a hint) is bound to the item itself.
             if (viewModel == null && page is IMvxBindingContextOwner owner && owner.BindingContext != null)
                 owner.BindingContext.DataContext = item;
+            // A tap on the page runs ItemClick (as it is then) with the page's item.
+            if (page.View != null)
+                page.View.Click += (sender, e) => { if (ItemClick?.CanExecute(item) == true) ItemClick.Execute(item); };
             return page;
         }
 
