@@ -1,9 +1,8 @@
-// Stand-in for MvvmCross's layout bindings (MvxBind), custom target bindings and converter lookup by name (not served here): written from this app's callers.
+// Stand-in for MvvmCross's layout bindings (MvxBind) and custom target bindings (not served here): written from this app's callers.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Android.Views;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Binding.Bindings.Target;
@@ -146,7 +145,7 @@ namespace MvvmCross.Binding.BindingContext
             if (call > 0 && source.EndsWith(")"))
             {
                 var arguments = Split(source.Substring(call + 1, source.Length - call - 2), ',');
-                converter = MvxValueConverterLookup.Find(source.Substring(0, call).Trim());
+                converter = MvxBindingNames.Converter(source.Substring(0, call).Trim());
                 source = arguments.FirstOrDefault() ?? string.Empty;
                 if (arguments.Count > 1)
                     parameter = Literal(arguments[1]);
@@ -157,7 +156,7 @@ namespace MvvmCross.Binding.BindingContext
                 var key = equals < 0 ? option : option.Substring(0, equals).Trim();
                 var value = equals < 0 ? string.Empty : option.Substring(equals + 1).Trim();
                 if (key == "Converter")
-                    converter = MvxValueConverterLookup.Find(value);
+                    converter = MvxBindingNames.Converter(value);
                 else if (key == "ConverterParameter")
                     parameter = Literal(value);
                 else if (key == "Mode")
@@ -216,57 +215,6 @@ namespace MvvmCross.Binding.BindingContext
             }
 
             public IMvxBindingContext BindingContext { get; set; }
-        }
-    }
-
-    /// <summary>
-    /// The value converters a binding may name, as MvvmCross registers them: every converter class
-    /// of the loaded app assemblies and of MvvmCross, by its name less "ValueConverter" (or
-    /// "Converter") and less a leading "Mvx".
-    /// </summary>
-    public static partial class MvxValueConverterLookup
-    {
-        private static readonly ConcurrentDictionary<string, Type> _types = new ConcurrentDictionary<string, Type>();
-
-        public static IMvxValueConverter Find(string name)
-        {
-            var type = _types.GetOrAdd(name, n => Converters().FirstOrDefault(t => NameOf(t) == n));
-            if (type == null)
-                throw new InvalidOperationException($"No value converter is named {name}");
-            return (IMvxValueConverter)Activator.CreateInstance(type);
-        }
-
-        private static string NameOf(Type type)
-        {
-            var name = type.Name;
-            foreach (var suffix in new[] { "ValueConverter", "Converter" })
-            {
-                if (name.EndsWith(suffix))
-                {
-                    name = name.Substring(0, name.Length - suffix.Length);
-                    break;
-                }
-            }
-            return name.StartsWith("Mvx") ? name.Substring(3) : name;
-        }
-
-        private static IEnumerable<Type> Converters()
-        {
-            var mvvmCross = typeof(IMvxValueConverter).Assembly;
-            return AppDomain.CurrentDomain.GetAssemblies()
-                .Where(a => a == mvvmCross || (!a.IsDynamic && a.GetReferencedAssemblies().Any(r => r.Name == mvvmCross.GetName().Name)))
-                .SelectMany(a =>
-                {
-                    try
-                    {
-                        return a.GetTypes();
-                    }
-                    catch (ReflectionTypeLoadException e)
-                    {
-                        return e.Types.Where(t => t != null);
-                    }
-                })
-                .Where(t => !t.IsAbstract && typeof(IMvxValueConverter).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null);
         }
     }
 }
