@@ -172,6 +172,8 @@ public class AppJobsTests
         {
             system.AreNotificationsEnabled = enabled;
             app.Activity.StartActivity(new Intent(app.Activity, typeof(MainActivity)).SetFlags(ActivityFlags.SingleTop));
+            // The list changes on the main thread, once the work running there is done.
+            await AppHarness.Until(() => settings.NotificationItems.Count == (enabled ? 3 : 0));
             Assert.Equal((enabled, enabled ? 3 : 0), (settings.NotificationEnabled, settings.NotificationItems.Count));
         }
     }
