@@ -14,9 +14,10 @@ namespace Android.Views
     /// Builds a layout's views from the app's layout files (Resources/layout/*.xml embedded in the
     /// app assembly): a view per element, its Id from android:id through the app's Resource.Id,
     /// children added to groups; include inflates the named layout, merge adds its children to
-    /// the parent. MvxItemTemplate sets a list's template; MvxBind is handed to the binding
-    /// inflation under way (MvxLayoutBindings). Tags resolve to view classes by full name, then simple name, ignoring case;
-    /// an unknown tag becomes a plain ViewGroup (with children) or View.
+    /// the parent; a child gets its parent's kind of LayoutParams. MvxItemTemplate sets a list's
+    /// template; MvxBind is handed to the binding inflation under way (MvxLayoutBindings). Tags
+    /// resolve to view classes by full name, then simple name, ignoring case; an unknown tag
+    /// becomes a plain ViewGroup (with children) or View.
     /// </summary>
     internal static class LayoutFiles
     {
