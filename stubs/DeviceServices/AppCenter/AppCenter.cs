@@ -27,7 +27,7 @@ namespace Microsoft.AppCenter.Crashes
     {
         public static void TrackError(Exception exception, IDictionary<string, string> properties = null)
         {
-            var text = exception.GetType().Name + ": " + exception.Message;
+            var text = exception.GetType().Name + ": " + exception.Message + (exception.StackTrace != null ? "\n" + exception.StackTrace : string.Empty);
             if (properties != null && properties.Count > 0)
                 text += " {" + string.Join(", ", properties.Select(p => p.Key + "=" + p.Value)) + "}";
             DeviceLog.Record("crash", text);
