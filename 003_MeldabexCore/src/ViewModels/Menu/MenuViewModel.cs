@@ -994,6 +994,8 @@ namespace Meldabex.Core.ViewModels.Menu
                     await StartSession();
                     await UserService.GetMergedOrders(OnUnbindCTS);
                 }
+                // The match-day order sorts the rows built above, once the session is known.
+                await CheckInGameMatch();
             });
 
             _showPopupButtonToken = Messenger.Subscribe<MenuShowPopupButtonMessage>(OnShowPopupButton);
@@ -1012,8 +1014,6 @@ namespace Meldabex.Core.ViewModels.Menu
             {
                 Task.Run(GetVerificationCodeAndFinishRegistration);
             }
-
-            Task.Run(CheckInGameMatch);
         }
 
         public override void ViewDestroy(bool viewFinishing = true)
