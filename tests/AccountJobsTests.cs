@@ -38,7 +38,7 @@ public class AccountJobsTests
         var cabinet = await app.Opens<CabinetV2ViewModel>(() => MenuRoute.Click(app, menu, Resource.Id.menu_user));
         await AppHarness.Until(() => cabinet.Url != null);
         Assert.StartsWith($"{ApiSettings.ProfileHost}?elk_token={Ott}&locale=en&logout_url=", cabinet.Url);
-        cabinet.CloseCommand.Execute();
+        await app.Back(cabinet);
 
         await MenuRoute.Store(app, "ott", new { ott = "" });
         var again = await app.Opens<CabinetV2ViewModel>(() => MenuRoute.Click(app, menu, Resource.Id.menu_user));
@@ -55,7 +55,7 @@ public class AccountJobsTests
 
         var guest = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.Tickets);
         Assert.Equal(ApiSettings.TicketsHost, guest.Url);
-        guest.CloseCommand.Execute();
+        await app.Back(guest);
 
         await MenuRoute.SignIn();
         var fan = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.Tickets);
@@ -73,10 +73,10 @@ public class AccountJobsTests
         await AppHarness.Until(() => MenuRoute.Row(menu, MenuItemType.MyTickets) != null);
 
         var upcoming = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.MyTickets);
-        upcoming.CloseCommand.Execute();
+        await app.Back(upcoming);
         await MenuRoute.Store(app, "v2_2/user/has_tickets", new { HasTickets = false });
         var football = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.MyTickets);
-        football.CloseCommand.Execute();
+        await app.Back(football);
         // Without a one-time token the page closes itself in Initialize, after it was shown.
         await MenuRoute.Store(app, "ott", new { ott = "" });
         var refused = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.MyTickets);
@@ -109,7 +109,7 @@ public class AccountJobsTests
         var menu = await MenuRoute.OpenMenu(app);
 
         var guest = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.Shop);
-        guest.CloseCommand.Execute();
+        await app.Back(guest);
         await MenuRoute.SignIn();
         var fan = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, MenuItemType.Shop);
 

@@ -130,7 +130,7 @@ public class MenuJobsTests
             var web = await MenuRoute.Tap<WebWithHeaderViewModel>(app, menu, page.Key);
             Assert.Equal(page.Value, web.Url);
             Assert.True(MenuRoute.Row(menu, page.Key).Selected);
-            web.CloseCommand.Execute();
+            await app.Back(web);
         }
         Assert.Null(MenuRoute.Row(menu, MenuItemType.Career));
     }
@@ -193,7 +193,7 @@ public class MenuJobsTests
             Assert.Equal(item.Title, ((TextView)row).Text);
             var web = await app.Opens<WebWithHeaderViewModel>(() => AppHarness.Tap(row));
             urls.Add(web.Url);
-            web.CloseCommand.Execute();
+            await app.Back(web);
         }
         Assert.Equal(new[] { ApiSettings.ShopsOnMapUrl, ApiSettings.StadiumUrl }, urls);
     }
@@ -206,8 +206,8 @@ public class MenuJobsTests
 
         var auth = await app.Opens<AuthV2ViewModel>(() => deeplinks.NavigateTo("stadium_services://type=SeatServe"));
         // The user backs out of the sign-in page and of the food page below it.
-        auth.CloseCommand.Execute();
-        (await app.Shown<StadiumServicesViewModel>()).CloseCommand.Execute();
+        await app.Back(auth);
+        await app.Back(await app.Shown<StadiumServicesViewModel>());
 
         await MenuRoute.SignIn();
         await MenuRoute.Store(app, "user/data", new { Phone = (string)null });

@@ -32,6 +32,8 @@ public class NotificationJobsTests
         var missing = await OpenNotification(app, "99");
         missing.CopyLinkCommand.Execute();
         Assert.Empty(AppHarness.Logged("clipboard"));
+        // The user goes back once the screen says the notification could not be loaded.
+        await AppHarness.Until(() => AppHarness.Logged("alert").Length > 0);
         await app.Back(missing);
 
         var titles = new List<string>();
