@@ -50,7 +50,7 @@ namespace Android.App
         public static Context Context => _current;
 
         /// <summary>The main thread's context: a post runs after the work running on the main thread (MvxMainThread), a send waits for it.</summary>
-        public static SynchronizationContext SynchronizationContext { get; } = new MainThreadSynchronizationContext();
+        public static SynchronizationContext SynchronizationContext => MvxMainThread.Context;
 
         public AndroidManifest Manifest { get; private set; }
 
@@ -114,12 +114,6 @@ namespace Android.App
             void OnActivityStopped(Activity activity);
         }
 
-        private sealed class MainThreadSynchronizationContext : SynchronizationContext
-        {
-            public override void Post(SendOrPostCallback d, object state) => MvxMainThread.Post(() => d(state));
-
-            public override void Send(SendOrPostCallback d, object state) => MvxMainThread.Run(() => d(state));
-        }
     }
 
     /// <summary>The package, version and components the app's AndroidManifest.xml declares.</summary>

@@ -9,7 +9,9 @@ namespace MvvmCross.Base
     /// on Android. Run waits for the lock (a send); Request runs inline on the main thread, else
     /// now when the main thread is free, else after the work running there (MvvmCross's
     /// RequestMainThreadAction); Post always runs after the work running on the main thread
-    /// (Handler.post). Queued work runs in order before the lock is let go.
+    /// (Handler.post). Queued work runs in order before the lock is let go. Work on the main
+    /// thread has the main thread's SynchronizationContext (Context), so what it awaits goes on
+    /// on the main thread, after the work running there, as on Android.
     /// </summary>
     public static class MvxMainThread
     {
@@ -19,13 +21,18 @@ namespace MvvmCross.Base
         [ThreadStatic]
         private static int _depth;
 
+        [ThreadStatic]
+        private static SynchronizationContext _outerContext;
+
+        public static SynchronizationContext Context { get; } = new MainThreadSynchronizationContext();
+
         public static bool IsOnMainThread => _depth > 0;
 
         /// <summary>Runs action on this thread as the main thread, once the main thread is free.</summary>
         public static void Run(Action action)
         {
             if (_depth == 0)
-                Monitor.Enter(_lock);
+                Enter();
             _depth++;
             try
             {
@@ -58,7 +65,11 @@ namespace MvvmCross.Base
         {
             _queue.Enqueue(action);
             if (_depth == 0 && Monitor.TryEnter(_lock))
+            {
+                _outerContext = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(Context);
                 ExitDraining();
+            }
         }
 
         /// <summary>Runs the work on the main thread and completes with its result (ExecuteOnMainThreadAsync).</summary>
@@ -107,10 +118,27 @@ namespace MvvmCross.Base
                 {
                     _depth--;
                 }
+                SynchronizationContext.SetSynchronizationContext(_outerContext);
                 Monitor.Exit(_lock);
                 if (_queue.IsEmpty || !Monitor.TryEnter(_lock))
                     return;
+                _outerContext = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(Context);
             }
+        }
+
+        private static void Enter()
+        {
+            Monitor.Enter(_lock);
+            _outerContext = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(Context);
+        }
+
+        private sealed class MainThreadSynchronizationContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) => MvxMainThread.Post(() => d(state));
+
+            public override void Send(SendOrPostCallback d, object state) => MvxMainThread.Run(() => d(state));
         }
 
         /// <summary>As MvvmCross masks what main-thread work throws: written to the console and kept in Errors.</summary>

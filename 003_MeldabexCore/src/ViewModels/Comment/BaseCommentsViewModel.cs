@@ -55,8 +55,8 @@ namespace Meldabex.Core.ViewModels.Comment
         public IMvxCommand SendCommentCommand => _sendCommentCommand ?? (_sendCommentCommand = new MvxCommand<BaseCommentsItemViewModel>(OnSendCommentExecute));
 
         /// <summary>
-        /// Setting the id starts a load at once in the background. If a load is already running it
-        /// is skipped because of the Loading guard.
+        /// Setting the id starts a load at once in the background. If a comments load is already
+        /// running it is skipped (LoadingNewMessages).
         /// </summary>
         public string ContentId { get => _contentId; set { SetProperty(ref _contentId, value); Task.Run(() => LoadComments()); } }
         public bool LoadingNewMessages { get => _loadingNewMessages; set => SetProperty(ref _loadingNewMessages, value); }
@@ -89,10 +89,11 @@ namespace Meldabex.Core.ViewModels.Comment
         /// </summary>
         private async Task LoadComments(bool reloading = false)
         {
-            if (Loading)
+            // The page's own content load holds Loading too: only a comments load stops this one.
+            if (LoadingNewMessages)
                 return;
 
-            Loading = true;
+            LoadingNewMessages = Loading = true;
 
             try
             {
@@ -135,7 +136,7 @@ namespace Meldabex.Core.ViewModels.Comment
             catch (ConnectionException error) { OnConnectionException(error); }
             catch (Exception error) { OnException(error); }
 
-            Loading = false;
+            LoadingNewMessages = Loading = false;
         }
 
         private async void OnSendCommentExecute(BaseCommentsItemViewModel item)
