@@ -3,6 +3,7 @@ using Android.Widget;
 using DeviceServices;
 using Meldabex.API;
 using Meldabex.API.Models;
+using Meldabex.Core;
 using Meldabex.Core.Services;
 using Meldabex.Core.ViewModels.Auth;
 using Meldabex.Core.ViewModels.Club;
@@ -42,7 +43,9 @@ internal static class MenuRoute
     {
         var tabBar = app.TabBar;
         var menu = await app.Opens<MenuViewModel>(() => tabBar.SelectionChangedCmd.Execute(tabBar.Items.Single(t => t.Type == TabType.Menu)));
-        await AppHarness.Until(() => Row(menu, MenuItemType.Settings) != null);
+        // The rows are built once the other language's rows are dropped.
+        await AppHarness.Until(() => Row(menu, MenuItemType.Settings) != null
+                                     && (AppSettings.SettingsCulture.IsRussianLanguage() || Row(menu, MenuItemType.Career) == null));
         return menu;
     }
 

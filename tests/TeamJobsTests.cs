@@ -117,8 +117,9 @@ public class TeamJobsTests
         var newsItem = info.Items.OfType<PersonInfoNewsItemVM>().Single();
         Assert.Equal(10, newsItem.Items.Count);
         // The list shows each block, then the news rows; showing its last row pages in more news.
+        var blocksAndNews = info.Items.Cast<object>().Concat(newsItem.Items.Take(10)).ToList();
         var rows = Rows(list);
-        Assert.Equal(info.Items.Cast<object>().Concat(newsItem.Items.Take(10)), rows.Take(info.Items.Count + 10).Select(r => r.DataContext));
+        Assert.Equal(blocksAndNews, rows.Take(info.Items.Count + 10).Select(r => r.DataContext));
         var achievements = info.Items.OfType<PersonInfoAchievementsItemVM>().Single();
         Assert.Same(achievements.Items, rows[info.Items.IndexOf(achievements)].ItemView.FindViewById<MvxRecyclerView>(Resource.Id.recyclerAchievements).ItemsSource);
         await AppHarness.Until(() => newsItem.Items.Count == 12);

@@ -7,10 +7,14 @@ namespace MvvmCross.ViewModels
 {
     /// <summary>
     /// An ObservableCollection with range changes. AddRange raises one Add event for the added
-    /// items; the other range changes raise one Reset.
+    /// items; the other range changes raise one Reset. As in MvvmCross, the change events are
+    /// raised on the main thread.
     /// </summary>
     public class MvxObservableCollection<T> : ObservableCollection<T>
     {
+        protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
+            => MvvmCross.Base.MvxMainThread.Request(() => base.OnCollectionChanged(e));
+
         public MvxObservableCollection()
         {
         }

@@ -921,6 +921,11 @@ namespace Meldabex.Core.ViewModels.Menu
                     }
                 }
             }
+            catch (ConnectionException ce)
+            {
+                // A request cancelled when the menu goes away is no failure.
+                OnConnectionException(ce);
+            }
             catch (Exception ex)
             {
                 OnException(ex);
@@ -988,14 +993,14 @@ namespace Meldabex.Core.ViewModels.Menu
             Task.Run(async () =>
             {
                 await SetupItems();
+                // The match-day order sorts the rows built above.
+                _ = CheckInGameMatch();
                 _userChangedToken = Messenger.Subscribe<UserChangedMessage>(OnUserChangedMessage);
                 if (!AppSettings.Token.IsNullOrEmtpy())
                 {
                     await StartSession();
                     await UserService.GetMergedOrders(OnUnbindCTS);
                 }
-                // The match-day order sorts the rows built above, once the session is known.
-                await CheckInGameMatch();
             });
 
             _showPopupButtonToken = Messenger.Subscribe<MenuShowPopupButtonMessage>(OnShowPopupButton);
