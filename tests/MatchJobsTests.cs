@@ -155,7 +155,10 @@ public class MatchJobsTests
             }
         }
         var view = app.ScreenOf(match).View;
-        Assert.Equal(new[] { "18'", "64'", "77'" }, AppHarness.List(view, match.InfoSection.Events).ItemsSource.Cast<EventItemViewModel>().Select(e => e.Minute));
+        // The header's event rows: our goals on the goal card, the visitors' goal on the team card.
+        var events = AppHarness.List(view, match.InfoSection.Events);
+        Assert.Equal(new[] { "18'", "64'", "77'" }, Enumerable.Range(0, 3).Select(i => AppHarness.Row(events, i))
+            .Select(row => (row.FindViewById<TextView>(Resource.Id.eventTimeLabel) ?? row.FindViewById<TextView>(Resource.Id.eventTimeTextView)).Text));
 
         view.FindViewById<MvxSwipeRefreshLayout>(Resource.Id.swiperefreshlayout).RefreshCommand.Execute(null);
         await AppHarness.Until(() => !match.Reloading);

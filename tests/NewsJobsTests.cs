@@ -1,3 +1,6 @@
+using Android.Text;
+using Android.Text.Style;
+using Android.Widget;
 using Meldabex.Core.Resources.Global;
 using Meldabex.Core.Services;
 using Meldabex.Core.ViewModels.Cabinet.Profile;
@@ -6,6 +9,7 @@ using Meldabex.Core.ViewModels.Media;
 using Meldabex.Core.ViewModels.Media.Items;
 using Meldabex.Core.ViewModels.News.Items;
 using Meldabex.Core.ViewModels.News.NewsContent;
+using Meldabex.Core.ViewModels.PhotoNews.PhotoNewsContent;
 using Meldabex.Core.ViewModels.TabBar.Items;
 using Meldabex.Droid.Phone;
 using Meldabex.Droid.Phone.Base.Controls;
@@ -187,5 +191,15 @@ public class NewsJobsTests
 
         profile = await app.Opens<ProfileViewModel>(() => page.CommentsItems[1].TryShowProfileCommand.Execute("mia_north"));
         Assert.Equal("mia_north", profile.Nickname);
+
+        // A tap on "@alex_fan" in the text of a gallery's comment.
+        var gallery = await app.Opens<PhotoNewsContentViewModel>(() => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("photoNews://id=101"));
+        await AppHarness.Until(() => gallery.CommentsItems.Count == 1);
+        var comments = app.ScreenOf(gallery).View.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView);
+        var text = AppHarness.RowOf(comments, gallery.CommentsItems[0]).FindViewById<TextView>(Resource.Id.contentTextView);
+        var mention = Assert.Single(((ISpanned)text.TextFormatted).Spans);
+        Assert.Equal("@alex_fan", text.Text[mention.Start..mention.End]);
+        profile = await app.Opens<ProfileViewModel>(() => MvxMainThread.Run(() => ((ClickableSpan)mention.What).OnClick(text)));
+        Assert.Equal("alex_fan", profile.Nickname);
     }
 }

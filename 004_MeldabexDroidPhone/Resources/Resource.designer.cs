@@ -76,6 +76,20 @@ namespace Meldabex.Droid.Phone
             public const int new_yellow = 0x7f054009;
             public const int new_yellowWinLine = 0x7f05400a;
             public const int white = 0x7f05400b;
+            public const int eventOurTeamText = 0x7f05004b;
+            public const int eventBorderGray = 0x7f05004d;
+            public const int eventBlueBackground = 0x7f050089;
+            public const int eventCardBackground = 0x7f05008a;
+            public const int eventRedBackground = 0x7f05008b;
+            public const int eventYellowBackground = 0x7f05008c;
+            public const int eventOwnGoalBackground = 0x7f05008d;
+            public const int eventDefaultBackground = 0x7f05008e;
+            public const int eventBadgeText = 0x7f05008f;
+            public const int eventRed = 0x7f050090;
+            public const int eventYellowGradientEnd = 0x7f050091;
+            public const int eventYellowGradientStart = 0x7f050092;
+            public const int eventOurTeam = 0x7f05033d;
+            public const int eventYellow = 0x7f050368;
         }
 
         public partial class Drawable
@@ -578,6 +592,34 @@ namespace Meldabex.Droid.Phone
             public const int tableTeamName = 0x7f0903f0;
             public const int tableTeamMatchesCount = 0x7f09025a;
             public const int tableTeamScore = 0x7f09034f;
+            public const int eventBackgroundView = 0x7f090089;
+            public const int eventTimeTextView = 0x7f09040f;
+            public const int eventCenterImageView = 0x7f0900d9;
+            public const int eventCenterView = 0x7f0900db;
+            public const int eventDescriptionTextView = 0x7f090124;
+            public const int eventTopRightImageView = 0x7f090435;
+            public const int eventTopRightTextView = 0x7f090436;
+            public const int eventTopRightView = 0x7f090437;
+            public const int eventTopScoreLinearLayout = 0x7f090352;
+            public const int eventTopHomeTeamScoreTextView = 0x7f090432;
+            public const int eventTopScoreSeparator = 0x7f090439;
+            public const int eventTopOnTheRoadTeamScoreTextView = 0x7f090434;
+            public const int eventOtherTeamLogoImageView = 0x7f0902f0;
+            public const int eventBottomScoreLinearLayout = 0x7f0900ac;
+            public const int eventBottomHomeTeamScoreTextView = 0x7f0900a4;
+            public const int eventBottomOnTheRoadTeamScoreTextView = 0x7f0900ab;
+            public const int eventBottomLeftView = 0x7f0900a8;
+            public const int eventBottomScoreSeparator = 0x7f0900ad;
+            public const int eventBottomLeftTextView = 0x7f0900a7;
+            public const int eventBottomView = 0x7f0900b0;
+            public const int eventBottomTextView = 0x7f0900af;
+            public const int eventFirstCard = 0x7f09017f;
+            public const int eventSecondCard = 0x7f09036f;
+            public const int eventBackgroundLogoFrameLayout = 0x7f09008a;
+            public const int eventLogoImageView = 0x7f090492;
+            public const int eventTopScoreView = 0x7f090438;
+            public const int eventHomeTeamScoreTextView = 0x7f0901d8;
+            public const int eventOnTheRoadTeamScoreTextView = 0x7f0902de;
         }
 
         public partial class Layout

@@ -81,8 +81,7 @@ public class RecycleViewBindableAdapter : MvxRecyclerAdapter
 
     private View InflateViewForHolder(ViewGroup parent, int viewType, MvxAndroidBindingContext itemBindingContext, ITemplateSelector templateSelector)
     {
-        int itemTemplateId = templateSelector.GetItemLayoutId(viewType);
-        return base.InflateViewForHolder(parent, itemTemplateId, itemBindingContext);
+        return base.InflateViewForHolder(parent, viewType, itemBindingContext);
     }
 
     protected virtual void InitView(View view)

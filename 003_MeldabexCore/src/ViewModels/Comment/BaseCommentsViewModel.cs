@@ -295,7 +295,7 @@ namespace Meldabex.Core.ViewModels.Comment
             
             try
             {
-                var user = await UserService.LoadPublicProfile(id, _commentsCTS.Token);
+                var user = await UserService.LoadPublicProfile(id.Trim(' ').TrimStart('@'), _commentsCTS.Token);
 
                 if (user != null)
                     ShowViewModel<ProfileViewModel>(new ProfileBundle(user, NavigationType.DoublePush));

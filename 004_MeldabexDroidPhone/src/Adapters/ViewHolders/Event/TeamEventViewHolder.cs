@@ -94,7 +94,7 @@ namespace Meldabex.Droid.Phone.Adapters.ViewHolders.Event
             {
                 // A goal always shows the shared goal label whatever Title says; every other type
                 // shows Title as it is.
-                descriptionTextView.Text = ViewModel.EventType == EventType.Goal
+                descriptionTextView.Text = ViewModel?.EventType == EventType.Goal
                     ? MatchesResources.EventGoal
                     : value;
             }
