@@ -89,8 +89,9 @@ namespace MvvmCross.Binding.BindingContext
     /// <summary>
     /// The bindings a layout writes in its views' MvxBind attributes, made live against the binding
     /// context that inflates the layout: "Target Source; Target Source, Converter=Name,
-    /// ConverterParameter=Value, Mode=OneWay|TwoWay; Target Name(Source)", Source a property path
-    /// of the context's data context ("." or nothing: the data context itself).
+    /// ConverterParameter=Value, Mode=OneWay|TwoWay; Target Name(Source); Target Name(Source,
+    /// 'Value' or ParameterSource)", Source a property path of the context's data context ("."
+    /// or nothing: the data context itself).
     /// </summary>
     public static partial class MvxLayoutBindings
     {
@@ -147,8 +148,10 @@ namespace MvvmCross.Binding.BindingContext
                 var arguments = Split(source.Substring(call + 1, source.Length - call - 2), ',');
                 converter = MvxBindingNames.Converter(source.Substring(0, call).Trim());
                 source = arguments.FirstOrDefault() ?? string.Empty;
+                // Tibet: a quoted text or a number is the parameter itself; a name is a source
+                // path whose value is the parameter.
                 if (arguments.Count > 1)
-                    parameter = Literal(arguments[1]);
+                    parameter = IsLiteral(arguments[1]) ? Literal(arguments[1]) : new MvxSourceParameter(arguments[1].Split('.'));
             }
             foreach (var option in parts.Skip(1))
             {
@@ -166,6 +169,9 @@ namespace MvvmCross.Binding.BindingContext
             var path = string.IsNullOrEmpty(source) || source == "." ? Array.Empty<string>() : source.Split('.');
             new MvxLiveBinding(owner, target, targetName, path, converter, parameter, twoWay ?? MvxTargetBindings.IsTwoWayByDefault(target, targetName)).Start();
         }
+
+        private static bool IsLiteral(string text)
+            => text[0] == '\'' || text[0] == '"' || double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out _);
 
         private static object Literal(string text)
         {
@@ -216,5 +222,16 @@ namespace MvvmCross.Binding.BindingContext
 
             public IMvxBindingContext BindingContext { get; set; }
         }
+    }
+
+    /// <summary>A converter parameter read from a source path of the data context.</summary>
+    internal sealed class MvxSourceParameter
+    {
+        public MvxSourceParameter(string[] path)
+        {
+            Path = path;
+        }
+
+        public string[] Path { get; }
     }
 }

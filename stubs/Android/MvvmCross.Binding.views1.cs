@@ -231,10 +231,17 @@ namespace MvvmCross.Binding.BindingContext
                 node.PropertyChanged -= handler;
             _subscriptions.Clear();
 
+            Subscribe(_path);
+            if (_converterParameter is MvxSourceParameter parameter)
+                Subscribe(parameter.Path);
+        }
+
+        private void Subscribe(string[] path)
+        {
             var current = _root;
-            for (var i = 0; i < _path.Length && current != null; i++)
+            for (var i = 0; i < path.Length && current != null; i++)
             {
-                var name = _path[i];
+                var name = path[i];
                 if (current is INotifyPropertyChanged notifying)
                 {
                     PropertyChangedEventHandler handler = (sender, e) =>
@@ -252,13 +259,18 @@ namespace MvvmCross.Binding.BindingContext
             }
         }
 
-        private object ReadSource()
+        private object ReadSource() => Read(_path);
+
+        private object Read(string[] path)
         {
             var current = _root;
-            for (var i = 0; i < _path.Length && current != null; i++)
-                current = MvxBindingReflection.GetValue(current, _path[i]);
+            for (var i = 0; i < path.Length && current != null; i++)
+                current = MvxBindingReflection.GetValue(current, path[i]);
             return current;
         }
+
+        /// <summary>The converter's parameter: a source path's value, read at each update, or the fixed value given.</summary>
+        private object Parameter() => _converterParameter is MvxSourceParameter parameter ? Read(parameter.Path) : _converterParameter;
 
         /// <summary>What the converter or the target throws is logged and the binding goes on, as in MvvmCross.</summary>
         private void UpdateTarget()
@@ -268,7 +280,7 @@ namespace MvvmCross.Binding.BindingContext
             {
                 var value = ReadSource();
                 if (_converter != null)
-                    value = _converter.Convert(value, MvxTargetBindings.TargetType(_target, _targetName), _converterParameter, CultureInfo.CurrentUICulture);
+                    value = _converter.Convert(value, MvxTargetBindings.TargetType(_target, _targetName), Parameter(), CultureInfo.CurrentUICulture);
                 MvxTargetBindings.SetValue(_target, _targetName, value);
             }
             catch (Exception e)
@@ -296,7 +308,7 @@ namespace MvvmCross.Binding.BindingContext
             try
             {
                 var value = _converter != null
-                    ? _converter.ConvertBack(targetValue, property.PropertyType, _converterParameter, CultureInfo.CurrentUICulture)
+                    ? _converter.ConvertBack(targetValue, property.PropertyType, Parameter(), CultureInfo.CurrentUICulture)
                     : targetValue;
                 property.SetValue(parent, MvxBindingReflection.Coerce(value, property.PropertyType));
             }
