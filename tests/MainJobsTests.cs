@@ -23,6 +23,8 @@ using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
 using Meldabex.Droid.Phone.Views.Main;
 using Meldabex.Core.ViewModels.Web;
 using Meldabex.Droid.Phone;
+using Meldabex.Droid.Phone.Converters;
+using Android.Widget;
 using AndroidX.Fragment.App;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross;
@@ -47,11 +49,18 @@ internal static class FeedSteps
         return main;
     }
 
-    /// <summary>Taps a tab of the bottom bar (the bar is the host activity's view model).</summary>
+    /// <summary>Taps the tab's cell in MainActivity's tab bar; then each cell's icon shows whether it is the tab selected.</summary>
     public static async Task<T> Tab<T>(AppHarness app, TabType tab) where T : class, IMvxViewModel
     {
-        var bar = app.TabBar;
-        return await app.Opens<T>(() => bar.SelectionChangedCmd.Execute(bar.Items.Single(i => i.Type == tab)));
+        var list = app.Activity.FindViewById<MvxRecyclerView>(Resource.Id.tabView);
+        var cells = app.TabBar.Items;
+        var screen = await app.Opens<T>(() => AppHarness.TapItem(list, cells.Single(i => i.Type == tab)));
+        var converter = new TabBarItemValueConverter();
+        var expected = cells.Select(i => (int)converter.Convert(i.Type == tab, typeof(int), i.Type, null)).ToArray();
+        int[] Icons() => cells.Select((_, p) => AppHarness.Views(AppHarness.Row(list, p)).OfType<ImageView>().Single().ImageResourceId).ToArray();
+        await AppHarness.Until(() => Icons().SequenceEqual(expected));
+        Assert.Equal(expected, Icons());
+        return screen;
     }
 
     /// <summary>Signs in as the app does once it holds a token.</summary>

@@ -41,8 +41,7 @@ internal static class MenuRoute
     /// <summary>Taps the Menu tab and waits until its rows are built.</summary>
     public static async Task<MenuViewModel> OpenMenu(AppHarness app)
     {
-        var tabBar = app.TabBar;
-        var menu = await app.Opens<MenuViewModel>(() => tabBar.SelectionChangedCmd.Execute(tabBar.Items.Single(t => t.Type == TabType.Menu)));
+        var menu = await FeedSteps.Tab<MenuViewModel>(app, TabType.Menu);
         // The rows are built once the other language's rows are dropped.
         await AppHarness.Until(() => Row(menu, MenuItemType.Settings) != null
                                      && (AppSettings.SettingsCulture.IsRussianLanguage() || Row(menu, MenuItemType.Career) == null));

@@ -785,6 +785,7 @@ namespace Meldabex.Droid.Phone
             public const int fragment_matches_calendar = 0x7f0c017a;
             public const int item_matches_schedule_match = 0x7f0ba000;
             public const int item_quiz_answer = 0x7f0bf000;
+            public const int item_tab_bar = 0x7f0bd000;
             public const int item_table_match = 0x7f0c00e7;
             public const int item_table_team = 0x7f0c00e9;
             public const int item_closest_match_teams = 0x7f0b9a00;
