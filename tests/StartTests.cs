@@ -1,4 +1,7 @@
+using Android.Widget;
 using Meldabex.Core;
+using Meldabex.Droid.Phone;
+using Meldabex.Droid.Phone.Base.Controls;
 using Meldabex.Droid.Phone.Views.Main;
 using Meldabex.Droid.Phone.Views.Onboarding;
 using Meldabex.Core.ViewModels.Main;
@@ -15,10 +18,17 @@ public class StartTests
         await using (var app = await AppHarness.Start(onboardingDone: false))
         {
             var onboarding = await app.Shown<OnboardingViewModel>();
-            onboarding.ChangeSlideCommand.Execute(2);
+            var screen = app.ScreenOf(onboarding).View;
+            var pager = screen.FindViewById<MvxViewPager>(Resource.Id.viewpager);
+            var next = screen.FindViewById<Button>(Resource.Id.onboarding_next_button);
+            AppHarness.Tap(next);
+            AppHarness.Tap(next);
+            await AppHarness.Until(() => onboarding.PageIndex == 2);
+            Assert.Equal(2, pager.CurrentItem);
             Assert.Equal(2, onboarding.PageIndex);
 
-            onboarding.Items[2].OpenMainCommand.Execute(null);
+            var slide = ((AndroidX.Fragment.App.Fragment)pager.LiveItems[2]).View;
+            AppHarness.Tap(AppHarness.Views(slide).OfType<Button>().Single());
 
             var main = await app.Shown<MainViewModel>();
             Assert.True(AppSettings.HideOnboarding);

@@ -44,6 +44,9 @@ namespace Meldabex.Droid.Phone.Views.Onboarding
             set.Bind(nextButton).For(v => v.Text).To(vm => vm.ButtonNextTitle);
             set.Apply();
 
+            _viewPager.PageSelected += (sender, e) => ViewModel?.ChangeSlideCommand.Execute(e.Position);
+            nextButton.Click += (sender, e) => _viewPager.CurrentItem++;
+
             // Set once the pages are in, so the indicator gets a dot for each.
             _viewPager.Pager = view.FindViewById<PageIndicatorLayout>(Resource.Id.onboarding_page_indicator);
         }
