@@ -28,6 +28,7 @@ using Android.Widget;
 using AndroidX.Fragment.App;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross;
+using MvvmCross.Base;
 using MvvmCross.ViewModels;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -49,7 +50,7 @@ internal static class FeedSteps
         return main;
     }
 
-    /// <summary>Taps the tab's cell in MainActivity's tab bar; then each cell's icon shows whether it is the tab selected.</summary>
+    /// <summary>Taps the tab's cell in MainActivity's tab bar; while its screen is on top, each cell's icon shows whether it is the tab selected.</summary>
     public static async Task<T> Tab<T>(AppHarness app, TabType tab) where T : class, IMvxViewModel
     {
         var list = app.Activity.FindViewById<MvxRecyclerView>(Resource.Id.tabView);
@@ -57,9 +58,13 @@ internal static class FeedSteps
         var screen = await app.Opens<T>(() => AppHarness.TapItem(list, cells.Single(i => i.Type == tab)));
         var converter = new TabBarItemValueConverter();
         var expected = cells.Select(i => (int)converter.Convert(i.Type == tab, typeof(int), i.Type, null)).ToArray();
-        int[] Icons() => cells.Select((_, p) => AppHarness.Views(AppHarness.Row(list, p)).OfType<ImageView>().Single().ImageResourceId).ToArray();
-        await AppHarness.Until(() => Icons().SequenceEqual(expected));
-        Assert.Equal(expected, Icons());
+        // Read together on the main thread: a screen may move on by itself (the menu finishing an activation).
+        (bool OnTop, int[] Icons) Now() => MvxMainThread.Run(() => (app.Top == screen,
+            cells.Select((_, p) => AppHarness.Views(AppHarness.Row(list, p)).OfType<ImageView>().Single().ImageResourceId).ToArray()));
+        await AppHarness.Until(() => Now() is var now && (!now.OnTop || now.Icons.SequenceEqual(expected)));
+        var shown = Now();
+        if (shown.OnTop)
+            Assert.Equal(expected, shown.Icons);
         return screen;
     }
 
