@@ -23,9 +23,12 @@ using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
 using Meldabex.Droid.Phone.Views.Main;
 using Meldabex.Core.ViewModels.Web;
 using Meldabex.Droid.Phone;
+using Meldabex.Droid.Phone.Converters;
+using Android.Widget;
 using AndroidX.Fragment.App;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross;
+using MvvmCross.Base;
 using MvvmCross.ViewModels;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -47,11 +50,22 @@ internal static class FeedSteps
         return main;
     }
 
-    /// <summary>Taps a tab of the bottom bar (the bar is the host activity's view model).</summary>
+    /// <summary>Taps the tab's cell in MainActivity's tab bar; while its screen is on top, each cell's icon shows whether it is the tab selected.</summary>
     public static async Task<T> Tab<T>(AppHarness app, TabType tab) where T : class, IMvxViewModel
     {
-        var bar = app.TabBar;
-        return await app.Opens<T>(() => bar.SelectionChangedCmd.Execute(bar.Items.Single(i => i.Type == tab)));
+        var list = app.Activity.FindViewById<MvxRecyclerView>(Resource.Id.tabView);
+        var cells = app.TabBar.Items;
+        var screen = await app.Opens<T>(() => AppHarness.TapItem(list, cells.Single(i => i.Type == tab)));
+        var converter = new TabBarItemValueConverter();
+        var expected = cells.Select(i => (int)converter.Convert(i.Type == tab, typeof(int), i.Type, null)).ToArray();
+        // Read together on the main thread: a screen may move on by itself (the menu finishing an activation).
+        (bool OnTop, int[] Icons) Now() => MvxMainThread.Run(() => (app.Top == screen,
+            cells.Select((_, p) => AppHarness.Views(AppHarness.Row(list, p)).OfType<ImageView>().Single().ImageResourceId).ToArray()));
+        await AppHarness.Until(() => Now() is var now && (!now.OnTop || now.Icons.SequenceEqual(expected)));
+        var shown = Now();
+        if (shown.OnTop)
+            Assert.Equal(expected, shown.Icons);
+        return screen;
     }
 
     /// <summary>Signs in as the app does once it holds a token.</summary>
