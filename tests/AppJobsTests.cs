@@ -41,6 +41,9 @@ public class AppJobsTests
     /// <summary>Follows a link tapped on the screen: on the main thread.</summary>
     private static void Tap(string deeplink) => MvxMainThread.Run(() => Follow(deeplink));
 
+    /// <summary>Types the text into the field, on the main thread.</summary>
+    private static void Type(EditText field, string text) => MvxMainThread.Run(() => field.Text = text);
+
     [Fact]
     public async Task Job59_quiz_blocks_incomplete_answers_and_sends_all_three()
     {
@@ -64,7 +67,7 @@ public class AppJobsTests
         single.SelectionChangedCommand.Execute(single.Items[2]);
         AppHarness.Tap(next);
         Assert.Equal(("1/3", 0), (screen.FindViewById<TextView>(Resource.Id.CountTextView).Text, pager.CurrentItem));
-        single.Items[2].CustomAnswer = "The goalkeeper";
+        Type(AppHarness.Views(AppHarness.Row(Page().FindViewById<MvxRecyclerView>(Resource.Id.recyclerView), 2)).OfType<EditText>().Single(), "The goalkeeper");
         AppHarness.Tap(next);
 
         var multiple = (QuizMultiSelectListVM)quiz.Pages[1];
@@ -76,8 +79,7 @@ public class AppJobsTests
         Assert.Equal(text.Question, Question());
         AppHarness.Tap(next);
         Assert.True(quiz.LastPage);
-        text.Value = "More food stalls";
-        Assert.Equal(text.Value, Page().FindViewById<EditText>(Resource.Id.detailsEditText).Text);
+        Type(Page().FindViewById<EditText>(Resource.Id.detailsEditText), "More food stalls");
         AppHarness.Tap(next);
         await AppHarness.Until(() => app.Screens.Closed.Contains(quiz));
 
@@ -103,7 +105,9 @@ public class AppJobsTests
 
         await search.CategoryClickCommand.ExecuteAsync(search.SearchCategories[4]);
         Assert.Equal(new[] { 5 }, search.SearchCategories.Where(c => c.IsSelected).Select(c => c.Type));
-        search.ClearCommand.Execute();
+        // A query typed into the screen's field is the one searched.
+        Type(app.ScreenOf(search).View.FindViewById<EditText>(Resource.Id.searchEditText), "Riverside");
+        Assert.Equal("Riverside", search.SearchText);
         await search.SearchCommand.ExecuteAsync();
         Assert.Equal(7, search.SearchResultItems.Count);
 

@@ -208,6 +208,17 @@ namespace Android.Text
 
         public int LinkColor { get; set; }
     }
+
+    /// <summary>A text view's new text, as its TextChanged event tells it.</summary>
+    public partial class TextChangedEventArgs : EventArgs
+    {
+        public TextChangedEventArgs(IEnumerable<char> text)
+        {
+            Text = text;
+        }
+
+        public IEnumerable<char> Text { get; }
+    }
 }
 
 namespace Android.Text.Style

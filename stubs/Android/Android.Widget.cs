@@ -1,4 +1,5 @@
 // Stand-in for Android.Widget of Xamarin.Android (not served here): written from this app's callers.
+using System;
 using Android.Content;
 using Android.Graphics;
 using Android.Views;
@@ -31,7 +32,22 @@ namespace Android.Widget
         {
         }
 
-        public string Text { get; set; }
+        private string _text;
+
+        /// <summary>The text; a new text (typed or set by the code) raises TextChanged, as Android tells its text watchers.</summary>
+        public string Text
+        {
+            get => _text;
+            set
+            {
+                if (_text == value)
+                    return;
+                _text = value;
+                TextChanged?.Invoke(this, new Android.Text.TextChangedEventArgs(value));
+            }
+        }
+
+        public event EventHandler<Android.Text.TextChangedEventArgs> TextChanged;
 
         public Typeface Typeface { get; set; }
     }

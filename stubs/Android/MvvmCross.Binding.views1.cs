@@ -394,11 +394,13 @@ namespace MvvmCross.Binding.BindingContext
             throw new InvalidOperationException($"{target.GetType().Name} has no default binding target: name it with For");
         }
 
-        /// <summary>MvvmCross's default mode: two-way where the target reports changes of the property ("{Name}Changed", a compound button's CheckedChange), else one-way.</summary>
+        /// <summary>MvvmCross's default mode: two-way where the target reports changes of the property ("{Name}Changed", a compound button's CheckedChange), else one-way; a text view's Text is two-way only in a field the user types into (EditText).</summary>
         public static bool IsTwoWayByDefault(object target, string name)
         {
             if (target is CompoundButton && name == "Checked")
                 return true;
+            if (target is TextView && !(target is EditText) && name == "Text")
+                return false;
             var property = MvxBindingReflection.FindProperty(target.GetType(), name);
             return property != null && property.CanRead && property.CanWrite
                 && MvvmCross.Binding.Bindings.Target.Construction.MvxTargetBindingFactoryRegistry.Current.Create(target, name) == null
