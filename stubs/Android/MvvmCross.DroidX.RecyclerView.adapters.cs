@@ -23,6 +23,16 @@ namespace MvvmCross.DroidX.RecyclerView.ItemTemplates
 
         int GetItemLayoutId(int fromViewType);
     }
+
+    /// <summary>A list's selector when it is given none: every item gets ItemTemplateId as its view type, and a view type is its layout.</summary>
+    public partial class MvxDefaultTemplateSelector : IMvxTemplateSelector
+    {
+        public int ItemTemplateId { get; set; }
+
+        public int GetItemViewType(object forItemObject) => ItemTemplateId;
+
+        public int GetItemLayoutId(int fromViewType) => fromViewType;
+    }
 }
 
 namespace MvvmCross.DroidX.RecyclerView
@@ -252,12 +262,13 @@ namespace MvvmCross.DroidX.RecyclerView
     /// <summary>
     /// A list whose adapter is an MvxRecyclerAdapter: ItemsSource, ItemTemplateSelector and the
     /// item commands are the adapter's, and so is the row layout MvxItemTemplate gives
-    /// (ItemTemplateId). Given before an adapter is set, they are kept and handed to it when it comes.
+    /// (ItemTemplateId, kept by the list's default selector until another is given). Given before
+    /// an adapter is set, they are kept and handed to it when it comes.
     /// </summary>
     public partial class MvxRecyclerView
     {
         private IEnumerable _pendingItemsSource;
-        private IMvxTemplateSelector _pendingTemplateSelector;
+        private IMvxTemplateSelector _pendingTemplateSelector = new MvxDefaultTemplateSelector();
         private ICommand _pendingItemClick;
         private ICommand _pendingItemLongClick;
         private int _pendingItemTemplateId;
@@ -302,7 +313,12 @@ namespace MvvmCross.DroidX.RecyclerView
         public int ItemTemplateId
         {
             get => Adapter?.ItemTemplateId ?? _pendingItemTemplateId;
-            set => Keep(ref _pendingItemTemplateId, value, adapter => adapter.ItemTemplateId = value);
+            set
+            {
+                if (_pendingTemplateSelector is MvxDefaultTemplateSelector selector)
+                    selector.ItemTemplateId = value;
+                Keep(ref _pendingItemTemplateId, value, adapter => adapter.ItemTemplateId = value);
+            }
         }
 
         public IMvxTemplateSelector ItemTemplateSelector
