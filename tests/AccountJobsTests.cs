@@ -38,7 +38,15 @@ public class AccountJobsTests
         var cabinet = await app.Opens<CabinetV2ViewModel>(() => MenuRoute.Click(app, menu, Resource.Id.menu_user));
         await AppHarness.Until(() => cabinet.Url != null);
         Assert.StartsWith($"{ApiSettings.ProfileHost}?elk_token={Ott}&locale=en&logout_url=", cabinet.Url);
-        await app.Back(cabinet);
+        // The page shows the cabinet; its log-out link logs the user out and closes it.
+        var page = app.ScreenOf(cabinet).View.FindViewById<ChromeWebView>(Resource.Id.webView);
+        await AppHarness.Until(() => page.Url == cabinet.Url);
+        var signIn = await app.Opens<AuthV2ViewModel>(() => MvxMainThread.Run(() => page.Navigate(ApiSettings.LogoutUrl)));
+        await AppHarness.Until(() => menu.UserItem.Type == MenuItemType.SignIn);
+        Assert.Equal((cabinet.Url, false, true), (page.Url, Alive, app.Screens.Closed.Contains(cabinet)));
+        await app.Back(signIn);
+        await MenuRoute.SignIn();
+        await AppHarness.Until(() => menu.UserItem.Type == MenuItemType.User);
 
         await MenuRoute.Store(app, "ott", new { ott = "" });
         var again = await app.Opens<CabinetV2ViewModel>(() => MenuRoute.Click(app, menu, Resource.Id.menu_user));
@@ -140,8 +148,9 @@ public class AccountJobsTests
         var menu = await MenuRoute.OpenMenu(app);
 
         var denied = await app.Opens<AuthV2ViewModel>(() => MenuRoute.Click(app, menu, Resource.Id.menu_user));
-        var refusal = new Uri(ApiSettings.RedirectUrl + "?error=access_denied");
-        denied.CabinetAccess(refusal, denied.CabinetAccess(refusal));
+        // The page redirects: a refusal closes it, a code signs in.
+        MvxMainThread.Run(() => SignInPage(app).Navigate(ApiSettings.RedirectUrl + "?error=access_denied"));
+        await AppHarness.Until(() => app.Screens.Closed.Contains(denied));
         Assert.Contains(denied, app.Screens.Closed);
 
         var auth = await app.Opens<AuthV2ViewModel>(() => MenuRoute.Click(app, menu, Resource.Id.menu_user));
@@ -149,8 +158,7 @@ public class AccountJobsTests
         await AppHarness.Until(() => SignInPage(app).Url == auth.Url);
         Assert.Equal(auth.Url, SignInPage(app).Url);
         Assert.Equal(StopLoadingType.Unknown, auth.CabinetAccess(new Uri(auth.Url)));
-        var redirect = new Uri(ApiSettings.RedirectUrl + "?code=c0de-42");
-        auth.CabinetAccess(redirect, auth.CabinetAccess(redirect));
+        MvxMainThread.Run(() => SignInPage(app).Navigate(ApiSettings.RedirectUrl + "?code=c0de-42"));
         await AppHarness.Until(() => app.Screens.Closed.Contains(auth));
 
         var exchange = await MenuRoute.Stored(app, "token");
@@ -165,7 +173,7 @@ public class AccountJobsTests
         // Signed out, the page opens again; its Google button goes to Google's sign-in screen.
         var google = await app.Opens<AuthV2ViewModel>(() => MenuRoute.Click(app, menu, Resource.Id.menu_logout));
         GoogleSignIn.AccountServerAuthCode = "g-4ut4-c0de";
-        MvxMainThread.Run(() => SignInPage(app).LoadUrl("https://auth.sportclub.example/auth/socialite/google"));
+        MvxMainThread.Run(() => SignInPage(app).Navigate("https://auth.sportclub.example/auth/socialite/google"));
         await AppHarness.Until(() => app.Screens.Closed.Contains(google));
         var social = await MenuRoute.Stored(app, "token");
         Assert.Equal(("social", "google", "g-4ut4-c0de"), ((string)social["grant_type"], (string)social["provider"], (string)social["token"]));

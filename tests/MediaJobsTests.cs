@@ -22,6 +22,7 @@ using Meldabex.Droid.Phone.Views.PhotoNews.PhotoNewsContent;
 using Meldabex.Droid.Phone.Views.PhotoViewer;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross;
+using MvvmCross.Base;
 using Xunit;
 
 namespace Meldabex.Tests;
@@ -169,6 +170,13 @@ public class MediaJobsTests
         await AppHarness.Until(() => video.VideoUrl != null && !video.Loading);
 
         Assert.Equal("https://video.club.example/201.mp4", video.VideoUrl);
+        // The header (the story list's first row) plays the video in its web view; a link tapped there opens in the browser.
+        var header = AppHarness.Row(app.ScreenOf(video).View.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView), 0);
+        var player = header.FindViewById<Android.Webkit.WebView>(Resource.Id.videoWebView);
+        await AppHarness.Until(() => player.Url == video.VideoUrl);
+        Assert.Equal((video.VideoUrl, 0), (player.Url, AppHarness.Logged("browser").Length));
+        MvxMainThread.Run(() => player.Navigate("https://club.example/tv/"));
+        Assert.Equal(new[] { "https://club.example/tv/" }, AppHarness.Logged("browser"));
         await app.Opens<MatchesViewModel>(() => video.SelectionTagChangedCommand.Execute(Assert.Single(video.Tags)));
 
         await FeedSteps.SignIn(app);

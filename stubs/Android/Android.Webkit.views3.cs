@@ -4,9 +4,10 @@ using Android.Graphics;
 namespace Android.Webkit
 {
     /// <summary>
-    /// A web view as plain state: nothing is fetched or drawn. Loading a page asks the client
-    /// whether the app takes the URL over (ShouldOverrideUrlLoading); if not, the page becomes
-    /// the current one and the client is told it started and finished.
+    /// A web view as plain state: nothing is fetched or drawn. A page loaded (LoadUrl, the app's
+    /// own load) becomes the current one and the client is told it started and finished. When the
+    /// page itself goes to an address (Navigate: a link tapped, a redirect), the client is asked
+    /// first whether the app takes the URL over (ShouldOverrideUrlLoading); if not, it loads.
     /// </summary>
     public partial class WebView
     {
@@ -22,11 +23,16 @@ namespace Android.Webkit
 
         public void LoadUrl(string url)
         {
-            if (WebViewClient != null && WebViewClient.ShouldOverrideUrlLoading(this, url))
-                return;
             Url = url;
             WebViewClient?.OnPageStarted(this, url, null);
             WebViewClient?.OnPageFinished(this, url);
+        }
+
+        /// <summary>The page shown goes to the address (stands for a link tapped in it or its redirect).</summary>
+        public void Navigate(string url)
+        {
+            if (WebViewClient == null || !WebViewClient.ShouldOverrideUrlLoading(this, url))
+                LoadUrl(url);
         }
 
         public void LoadData(string data, string mimeType, string encoding)
