@@ -134,7 +134,7 @@ public sealed class AppHarness : IAsyncDisposable
     /// <summary>A tap on the view, on the main thread.</summary>
     public static void Tap(View view) => MvxMainThread.Run(() => { view.PerformClick(); });
 
-    /// <summary>The row of a list at the position, as the list shows it: its holder made and bound to its item (on the main thread).</summary>
+    /// <summary>The row of a list at the position, as the list shows it: its holder made, bound to its item and attached (on the main thread).</summary>
     public static View Row(RecyclerView list, int position) => Holder(list, position).ItemView;
 
     /// <summary>The row of a list that shows the item, once the list shows it (a change reaches the screen on the main thread).</summary>
@@ -157,6 +157,7 @@ public sealed class AppHarness : IAsyncDisposable
         var adapter = list.GetAdapter();
         var holder = adapter.CreateViewHolder(list, adapter.GetItemViewType(position));
         adapter.BindViewHolder(holder, position);
+        adapter.OnViewAttachedToWindow(holder);
         return holder;
     });
 

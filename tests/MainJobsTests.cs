@@ -8,6 +8,7 @@ using Meldabex.Core.ViewModels.Main;
 using Meldabex.Core.ViewModels.Main.Frames.Tables;
 using Meldabex.Core.ViewModels.Main.Items.ClosestMatch;
 using Meldabex.Core.ViewModels.Matches.Match;
+using Meldabex.Core.ViewModels.Media.Abstract;
 using Meldabex.Core.ViewModels.News;
 using Meldabex.Core.ViewModels.News.Items;
 using Meldabex.Core.ViewModels.News.NewsContent;
@@ -21,6 +22,9 @@ using Meldabex.Core.ViewModels.Team;
 using Meldabex.Core.ViewModels.Team.Person;
 using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
 using Meldabex.Droid.Phone.Views.Main;
+using Meldabex.Droid.Phone.Views.Media;
+using Meldabex.Droid.Phone.Base.Controls.SlidingTabs;
+using Android.Views;
 using Meldabex.Core.ViewModels.Web;
 using Meldabex.Droid.Phone;
 using AndroidX.Fragment.App;
@@ -53,6 +57,22 @@ internal static class FeedSteps
         var bar = app.TabBar;
         return await app.Opens<T>(() => bar.SelectionChangedCmd.Execute(bar.Items.Single(i => i.Type == tab)));
     }
+
+    /// <summary>A page of the Media tab, shown as a user shows it: its content list lays the page out and a
+    /// tap on its header selects it. Returns the page's view.</summary>
+    public static async Task<View> MediaPage(AppHarness app, BaseMediaTabViewModel tab)
+    {
+        var tabs = app.Activity.SupportFragmentManager.Fragments.OfType<MediaFragment>().Single().View
+            .FindViewById<SlidingTabsView>(Resource.Id.content_sliding_tabs_view);
+        var page = AppHarness.RowOf(tabs.ContentRecyclerView, tab);
+        AppHarness.Tap(AppHarness.RowOf(tabs.HeaderRecyclerView, tab));
+        await AppHarness.Until(() => tab.IsSelected);
+        return page;
+    }
+
+    /// <summary>The titles (titleTextView) the rows of a list show, row by row.</summary>
+    public static string[] RowTitles(AndroidX.RecyclerView.Widget.RecyclerView list) => Enumerable.Range(0, list.GetAdapter().ItemCount)
+        .Select(p => AppHarness.Row(list, p).FindViewById<Android.Widget.TextView>(Resource.Id.titleTextView)?.Text).OfType<string>().ToArray();
 
     /// <summary>Signs in as the app does once it holds a token.</summary>
     public static async Task SignIn(AppHarness app)

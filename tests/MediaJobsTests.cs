@@ -17,6 +17,7 @@ using Meldabex.Core.ViewModels.VideoNews.Items;
 using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
 using Meldabex.Droid.Phone;
 using Meldabex.Droid.Phone.Base.Controls;
+using Meldabex.Droid.Phone.Controls;
 using Meldabex.Droid.Phone.Views.PhotoNews;
 using Meldabex.Droid.Phone.Views.PhotoNews.PhotoNewsContent;
 using Meldabex.Droid.Phone.Views.PhotoViewer;
@@ -147,16 +148,22 @@ public class MediaJobsTests
     {
         await using var app = await AppHarness.Start();
         var tv = await TvTab(app);
+        var page = await FeedSteps.MediaPage(app, tv);
+        var list = page.FindViewById<MvxRecyclerView>(Resource.Id.content_recycler_view);
+        var filter = page.FindViewById<ActionSheetButton>(Resource.Id.filterActionSheetButton);
 
         Assert.Equal(new[] { "Highlights", "Interviews" }, tv.Filter.Items.Select(c => c.Title));
-        Assert.Equal(new[] { "Okafor's winner from every angle", "Highlights: Meldabex 2-1 Riverside United" },
-            tv.Items.OfType<VideoNewsItemVm>().Select(v => v.Title));
+        Assert.Equal("Highlights", filter.Text);
+        Assert.Equal(new[] { "Okafor's winner from every angle", "Highlights: Meldabex 2-1 Riverside United" }, FeedSteps.RowTitles(list));
 
+        AppHarness.Tap(filter);
+        Assert.Contains("BottomActionSheetView shown", AppHarness.Logged("dialog"));
         tv.Filter.SelectionChangedCommand.Execute(tv.Filter.Items[1]);
         await AppHarness.Until(() => tv.Items.OfType<VideoNewsItemVm>().First().Title == "Lindqvist before Northport");
-        Assert.Equal(new[] { "Lindqvist before Northport", "Hale: we wanted it more" }, tv.Items.OfType<VideoNewsItemVm>().Select(v => v.Title));
+        Assert.Equal("Interviews", filter.Text);
+        Assert.Equal(new[] { "Lindqvist before Northport", "Hale: we wanted it more" }, FeedSteps.RowTitles(list));
 
-        var video = await app.Opens<VideoNewsContentViewModel>(() => tv.SelectionChangedCommand.Execute(tv.Items.OfType<VideoNewsItemVm>().Last()));
+        var video = await app.Opens<VideoNewsContentViewModel>(() => AppHarness.TapItem(list, tv.Items.OfType<VideoNewsItemVm>().Last()));
         Assert.Equal("Hale: we wanted it more", video.Title);
     }
 

@@ -9,6 +9,7 @@ using Meldabex.Core.ViewModels.News.NewsContent;
 using Meldabex.Core.ViewModels.TabBar.Items;
 using Meldabex.Droid.Phone;
 using Meldabex.Droid.Phone.Base.Controls;
+using Meldabex.Droid.Phone.Controls;
 using Meldabex.Droid.Phone.Views.Cabinet.Profile;
 using Meldabex.Droid.Phone.Views.News.NewsContent;
 using MvvmCross;
@@ -29,7 +30,6 @@ public class NewsJobsTests
         return news;
     }
 
-    private static string[] Titles(MediaNewsTabViewModel tab) => tab.Items.OfType<NewsItemVm>().Select(n => n.Title).ToArray();
 
     /// <summary>Opens the article pager from the News tab; the tapped article's page is the one shown.</summary>
     private static async Task<NewsContentPageViewModel> OpenArticle(AppHarness app, string title)
@@ -60,20 +60,27 @@ public class NewsJobsTests
     {
         await using var app = await AppHarness.Start();
         var tab = await NewsTab(app);
+        var page = await FeedSteps.MediaPage(app, tab);
+        var list = page.FindViewById<MvxRecyclerView>(Resource.Id.content_recycler_view);
+        var filter = page.FindViewById<ActionSheetButton>(Resource.Id.filterActionSheetButton);
 
         Assert.Equal(new[] { "Club news", "Match reports" }, tab.Filter.Items.Select(c => c.Title));
-        Assert.Equal(10, Titles(tab).Length);
-        Assert.Equal("Okafor named player of the month", Titles(tab)[0]);
-
-        tab.MoreCommand.Execute(null);
-        await AppHarness.Until(() => Titles(tab).Length == 12);
-        Assert.Equal(new[] { "Academy trials in January", "Club TV launches a weekly show" }, Titles(tab).Skip(10));
+        Assert.Equal("Club news", filter.Text);
+        // The first page's rows; the rows down to its end ask for the next page.
+        var first = FeedSteps.RowTitles(list);
+        Assert.Equal(10, first.Length);
+        Assert.Equal("Okafor named player of the month", first[0]);
+        await AppHarness.Until(() => FeedSteps.RowTitles(list).Length == 12);
+        Assert.Equal(new[] { "Academy trials in January", "Club TV launches a weekly show" }, FeedSteps.RowTitles(list).Skip(10));
         Assert.False(tab.CanLoadMore);
 
+        AppHarness.Tap(filter);
+        Assert.Contains("BottomActionSheetView shown", AppHarness.Logged("dialog"));
         tab.Filter.SelectionChangedCommand.Execute(tab.Filter.Items[1]);
-        await AppHarness.Until(() => Titles(tab).Length == 4);
+        await AppHarness.Until(() => tab.Items.Count(i => i is NewsItemVm) == 4);
+        Assert.Equal("Match reports", filter.Text);
         Assert.Equal(new[] { "Live: Northport City v Meldabex", "Preview: Meldabex v Eastbrook Athletic",
-            "Lindqvist after Riverside: a deserved win", "Report: Meldabex 2-1 Riverside United" }, Titles(tab));
+            "Lindqvist after Riverside: a deserved win", "Report: Meldabex 2-1 Riverside United" }, FeedSteps.RowTitles(list));
     }
 
     [Fact]

@@ -578,6 +578,13 @@ namespace Meldabex.Droid.Phone
             public const int tableTeamName = 0x7f0903f0;
             public const int tableTeamMatchesCount = 0x7f09025a;
             public const int tableTeamScore = 0x7f09034f;
+            public const int media_background_view = 0x7f090089;
+            public const int media_image_view = 0x7f0901ef;
+            public const int episode_badge_view = 0x7f090245;
+            public const int podcasts_scroll_view = 0x7f0902b6;
+            public const int media_content_layout = 0x7f0902fe;
+            public const int podcasts_recycler_view = 0x7f090313;
+            public const int media_caption_text_view = 0x7f09038e;
         }
 
         public partial class Layout
@@ -790,6 +797,10 @@ namespace Meldabex.Droid.Phone
             public const int item_closest_match_teams = 0x7f0b9a00;
             public const int item_closest_match_not_finished = 0x7f0b9a01;
             public const int item_meldabex_tv = 0x7f0b9a02;
+            public const int item_media_meldabex_podcast = 0x7f0c00bc;
+            public const int media_news_tab_item = 0x7f0c00bd;
+            public const int media_podcasts_tab_item = 0x7f0c00be;
+            public const int media_meldabex_tv_tab_item = 0x7f0c00bf;
         }
 
         public partial class Menu

@@ -14,6 +14,16 @@ namespace Meldabex.Droid.Phone.Adapters.TemplateSelectors
                                                   ITypeByResourceTemplateSelector
     {
         /// <summary>
+        /// An item's view type is its layout, the resource its holder type is found by; -1 for an
+        /// item of no added type.
+        /// </summary>
+        public override int GetItemViewType(object forItemObject)
+        {
+            var viewType = base.GetItemViewType(forItemObject);
+            return viewType < 0 ? viewType : GetItemLayoutId(viewType);
+        }
+
+        /// <summary>
         /// Reverse lookup from layout to view type. If several view types share the layout, the
         /// first match wins. If none matches, view type 0 is passed on.
         /// </summary>

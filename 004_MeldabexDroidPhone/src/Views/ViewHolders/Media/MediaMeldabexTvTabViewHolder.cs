@@ -62,9 +62,7 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Media
         {
             using var set = CreateBindingSet();
             set.Bind(contentRecyclerView).For(v => v.ItemsSource).To(vm => vm.Items);
-            // Binds to the adapter object present when BindData runs; a later attach replaces that
-            // adapter, so the binding does not follow it.
-            set.Bind(contentRecyclerView.Adapter).For(v => v.ItemClick).To(vm => vm.SelectionChangedCommand);
+            set.Bind(contentRecyclerView).For(v => v.ItemClick).To(vm => vm.SelectionChangedCommand);
 
             // Refreshing tracks Reloading both ways, so the spinner stops only when the view model
             // clears it.

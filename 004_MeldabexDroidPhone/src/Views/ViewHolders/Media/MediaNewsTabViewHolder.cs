@@ -44,7 +44,7 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Media
         {
             base.OnAttachedToWindow();
 
-            contentRecyclerView.Adapter = new Adapters.PagingMvxRecyclerAdapter(BindingContext, ViewModel);
+            contentRecyclerView.Adapter = new Adapters.RefreshRecyclerAdapter(BindingContext, ViewModel);
 
             contentRecyclerView.ItemTemplateSelector = new Adapters.TemplateSelectors.TypeByResourceTemplateSelector()
                 .AddElement<Core.ViewModels.News.Items.NewsItemVm, News.MediaNewsItemViewHolder>(Resource.Layout.item_media_news)
