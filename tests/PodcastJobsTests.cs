@@ -1,4 +1,6 @@
 using System.Globalization;
+using Android.Views;
+using Android.Widget;
 using DeviceServices;
 using Meldabex.Core;
 using Meldabex.Core.ViewModels;
@@ -13,6 +15,7 @@ using Meldabex.Droid.Phone;
 using Meldabex.Droid.Phone.Base.Controls.SlidingTabs;
 using Meldabex.Droid.Phone.Views.Media;
 using MvvmCross.Commands;
+using MvvmCross.DroidX.RecyclerView;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -24,31 +27,33 @@ public class PodcastJobsTests
     public async Task Job22_podcasts_tab_lists_new_episodes_and_podcasts_of_the_chosen_category()
     {
         await using var app = await AppHarness.Start();
-        var tab = await PodcastsTab(app);
+        var (tab, page) = await PodcastsPage(app);
         Assert.True(tab.IsSelected);
         var podcasts = tab.Items.OfType<MeldabexPodcastsSectionViewModel>().Single();
-        var newEpisodes = tab.Items.OfType<NewEpisodesSectionViewModel>().Single();
-        await AppHarness.Until(() => podcasts.Items.Count > 0 && newEpisodes.Items.Count > 0);
+        var newEpisodes = page.FindViewById(Resource.Id.newEpisodesLinearLayout);
+        var grid = page.FindViewById<MvxRecyclerView>(Resource.Id.podcasts_recycler_view);
+        await AppHarness.Until(() => Titles(newEpisodes).Length == 2 && FeedSteps.RowTitles(grid).Length == 1);
 
         Assert.Equal(new[] { "Club talk", "Matchday" }, tab.Filter.Items.Select(c => c.Title));
-        Assert.Equal(new[] { "Northport preview", "Weller: life between the posts" }, newEpisodes.Items.Select(e => e.Title));
-        Assert.Equal("The Dressing Room", Assert.Single(podcasts.Items).Title);
+        Assert.Equal(new[] { "ИЗБРАННЫЕ ЭПИЗОДЫ" }, Titles(page.FindViewById(Resource.Id.buttonsLinearLayout)));
+        Assert.Equal(new[] { "Northport preview", "Weller: life between the posts" }, Titles(newEpisodes));
+        Assert.Equal("The Dressing Room", Assert.Single(FeedSteps.RowTitles(grid)));
 
         tab.Filter.SelectionChangedCommand.Execute(tab.Filter.Items[1]);
         await AppHarness.Until(() => podcasts.Items[0].Title == "Full Time");
-        Assert.Equal("Full Time", Assert.Single(podcasts.Items).Title);
+        Assert.Equal("Full Time", Assert.Single(FeedSteps.RowTitles(grid)));
     }
 
     [Fact]
     public async Task Job23_podcast_page_lists_its_episodes()
     {
         await using var app = await AppHarness.Start();
-        var tab = await PodcastsTab(app);
+        var (tab, page) = await PodcastsPage(app);
         var podcasts = tab.Items.OfType<MeldabexPodcastsSectionViewModel>().Single();
         var newEpisodes = tab.Items.OfType<NewEpisodesSectionViewModel>().Single();
         await AppHarness.Until(() => podcasts.Items.Count > 0 && newEpisodes.Items.Count > 0);
 
-        podcasts.Items[0].ItemClickCommand.Execute();
+        AppHarness.TapItem(page.FindViewById<MvxRecyclerView>(Resource.Id.podcasts_recycler_view), podcasts.Items[0]);
         var podcast = await app.Shown<MediaPodcastViewModel>();
         Assert.Equal("The Dressing Room", podcast.Podcast.Title);
         Assert.Equal(new[] { 2, 1 }, podcast.Episodes.Select(e => e.EpisodeId));
@@ -156,22 +161,22 @@ public class PodcastJobsTests
     }
 
     /// <summary>Switches the UI to Russian (the Podcasts tab exists only then) and opens tab Media → Podcasts.</summary>
-    private static async Task<MediaPodcastsTabViewModel> PodcastsTab(AppHarness app)
+    private static async Task<MediaPodcastsTabViewModel> PodcastsTab(AppHarness app) => (await PodcastsPage(app)).Tab;
+
+    /// <summary>As PodcastsTab, with the page's view.</summary>
+    private static async Task<(MediaPodcastsTabViewModel Tab, View Page)> PodcastsPage(AppHarness app)
     {
         AppSettings.SettingsCulture = new CultureInfo("ru-RU");
         var media = await FeedSteps.Tab<MediaViewModel>(app, TabType.Media);
         var tab = media.Tabs.OfType<MediaPodcastsTabViewModel>().Single();
-        // A tap on the tab's title in the Media screen's header.
-        var screen = app.Activity.SupportFragmentManager.Fragments.OfType<MediaFragment>().Single();
-        var header = screen.View.FindViewById<SlidingTabsView>(Resource.Id.content_sliding_tabs_view).HeaderRecyclerView;
-        var adapter = header.GetAdapter();
-        var holder = adapter.CreateViewHolder(header, adapter.GetItemViewType(media.Tabs.IndexOf(tab)));
-        adapter.BindViewHolder(holder, media.Tabs.IndexOf(tab));
-        holder.ItemView.PerformClick();
-        await AppHarness.Until(() => tab.IsSelected);
+        var page = await FeedSteps.MediaPage(app, tab);
         await AppHarness.Until(() => !tab.Loading && tab.Filter.SelectedItem != null);
-        return tab;
+        return (tab, page);
     }
+
+    /// <summary>The titles (titleTextView) shown in a part of a page.</summary>
+    private static string[] Titles(View part) =>
+        AppHarness.Views(part).OfType<TextView>().Where(t => t.Id == Resource.Id.titleTextView).Select(t => t.Text).ToArray();
 
     private static async Task UntilAsync(Func<Task<bool>> condition)
     {

@@ -580,7 +580,6 @@ namespace Meldabex.Droid.Phone
             public const int tableTeamScore = 0x7f09034f;
             public const int media_background_view = 0x7f090089;
             public const int media_image_view = 0x7f0901ef;
-            public const int episode_badge_view = 0x7f090245;
             public const int podcasts_scroll_view = 0x7f0902b6;
             public const int media_content_layout = 0x7f0902fe;
             public const int podcasts_recycler_view = 0x7f090313;

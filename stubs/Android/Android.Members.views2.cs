@@ -100,7 +100,7 @@ namespace AndroidX.RecyclerView.Widget
 
         public void SetItemViewCacheSize(int size) => ItemViewCacheSize = size;
 
-        /// <summary>The holder laid out at the position; nothing lays rows out here, so there is none.</summary>
-        public ViewHolder FindViewHolderForAdapterPosition(int position) => null;
+        /// <summary>The holder laid out at the position: nothing lays rows out by itself here, so the row last made for this list's adapter and bound to the position, or none.</summary>
+        public ViewHolder FindViewHolderForAdapterPosition(int position) => _rows.FindLast(row => row.LayoutPosition == position);
     }
 }

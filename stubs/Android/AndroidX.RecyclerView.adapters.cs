@@ -12,6 +12,7 @@ namespace AndroidX.RecyclerView.Widget
     public partial class RecyclerView
     {
         private Adapter _adapter;
+        private readonly List<ViewHolder> _rows = new List<ViewHolder>();
         private readonly List<ItemDecoration> _itemDecorations = new List<ItemDecoration>();
         private readonly List<IOnItemTouchListener> _onItemTouchListeners = new List<IOnItemTouchListener>();
 
@@ -25,7 +26,11 @@ namespace AndroidX.RecyclerView.Widget
 
         public Adapter GetAdapter() => _adapter;
 
-        public virtual void SetAdapter(Adapter adapter) => _adapter = adapter;
+        public virtual void SetAdapter(Adapter adapter)
+        {
+            _adapter = adapter;
+            _rows.Clear();
+        }
 
         public void AddItemDecoration(ItemDecoration decor) => _itemDecorations.Add(decor);
 
@@ -82,12 +87,15 @@ namespace AndroidX.RecyclerView.Widget
 
             public abstract void OnBindViewHolder(ViewHolder holder, int position);
 
-            /// <summary>Creates the holder for the view type, as the list does before binding it.</summary>
+            /// <summary>Creates the holder for the view type, as the list does before binding it; made for a list, it is one of the list's rows.</summary>
             public ViewHolder CreateViewHolder(ViewGroup parent, int viewType)
             {
                 var holder = OnCreateViewHolder(parent, viewType);
                 if (holder != null)
+                {
                     holder.ItemViewType = viewType;
+                    (parent as RecyclerView)?._rows.Add(holder);
+                }
                 return holder;
             }
 

@@ -19,14 +19,13 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Media.Podcasts
         }
 
         /// <summary>
-        /// Write-only target for binding; the value is ignored and the icon is read back from
-        /// ViewModel.ItemType.
+        /// Write-only target for binding; the icon follows the bound ItemType.
         /// </summary>
         public SelectedEpisodType EpisodeType 
         { 
             set
             {
-                UpdateImage();
+                UpdateImage(value);
             }
         }
 
@@ -53,9 +52,9 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Media.Podcasts
             set.Bind(this).For(nameof(EpisodeType)).To(vm => vm.ItemType);
         }
 
-        private void UpdateImage()
+        private void UpdateImage(SelectedEpisodType type)
         {
-            var imageId = GetImageResource();
+            var imageId = GetImageResource(type);
             iconImageView.SetImageResource(imageId);
         }
 
@@ -64,9 +63,9 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Media.Podcasts
         /// <summary>
         /// Types other than Next and Previous give 0, which clears the icon.
         /// </summary>
-        private int GetImageResource()
+        private int GetImageResource(SelectedEpisodType type)
         {
-            switch (ViewModel.ItemType)
+            switch (type)
             {
                 case SelectedEpisodType.Next:
                     return Resource.Drawable.icon_next_episod;
