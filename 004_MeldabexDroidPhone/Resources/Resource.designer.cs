@@ -592,7 +592,7 @@ namespace Meldabex.Droid.Phone
             public const int tableTeamName = 0x7f0903f0;
             public const int tableTeamMatchesCount = 0x7f09025a;
             public const int tableTeamScore = 0x7f09034f;
-            public const int eventBackgroundView = 0x7f090089;
+            public const int cardBackgroundView = 0x7f090089;
             public const int eventTimeTextView = 0x7f09040f;
             public const int eventCenterImageView = 0x7f0900d9;
             public const int eventCenterView = 0x7f0900db;
@@ -620,6 +620,11 @@ namespace Meldabex.Droid.Phone
             public const int eventTopScoreView = 0x7f090438;
             public const int eventHomeTeamScoreTextView = 0x7f0901d8;
             public const int eventOnTheRoadTeamScoreTextView = 0x7f0902de;
+            public const int media_image_view = 0x7f0901ef;
+            public const int podcasts_scroll_view = 0x7f0902b6;
+            public const int media_content_layout = 0x7f0902fe;
+            public const int podcasts_recycler_view = 0x7f090313;
+            public const int media_caption_text_view = 0x7f09038e;
         }
 
         public partial class Layout
@@ -833,6 +838,10 @@ namespace Meldabex.Droid.Phone
             public const int item_closest_match_teams = 0x7f0b9a00;
             public const int item_closest_match_not_finished = 0x7f0b9a01;
             public const int item_meldabex_tv = 0x7f0b9a02;
+            public const int item_media_meldabex_podcast = 0x7f0c00bc;
+            public const int media_news_tab_item = 0x7f0c00bd;
+            public const int media_podcasts_tab_item = 0x7f0c00be;
+            public const int media_meldabex_tv_tab_item = 0x7f0c00bf;
         }
 
         public partial class Menu
