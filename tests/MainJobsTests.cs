@@ -23,6 +23,8 @@ using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
 using Meldabex.Droid.Phone.Views.Main;
 using Meldabex.Core.ViewModels.Web;
 using Meldabex.Droid.Phone;
+using Android.Views;
+using Android.Widget;
 using AndroidX.Fragment.App;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross;
@@ -60,6 +62,9 @@ internal static class FeedSteps
         var token = (string)(await Get(app, "token"))["access_token"];
         Assert.True(await Mvx.IoCProvider.Resolve<ISessionService>().StartByToken(token, CancellationToken.None));
     }
+
+    /// <summary>The texts a row shows, in the order of its TextViews.</summary>
+    public static string[] Texts(View row) => AppHarness.Views(row).OfType<TextView>().Select(t => t.Text).ToArray();
 
     public static async Task<JToken> Get(AppHarness app, string path) =>
         JToken.Parse(await Http.GetStringAsync(app.Server.Url + path));
@@ -105,6 +110,18 @@ public class MainJobsTests
         Assert.Equal("Premier League", main.BestPlayers.ChampionshipName);
         Assert.Equal("Daniel Hale", main.BestPlayers.FocusedPlayer.Model.FullName);
         Assert.Equal(new[] { "Premier League", "National Cup" }, main.TablesFrameVM.SelectedItem.Items.Select(t => t.Tab));
+
+        // The rows show their items: banner pages, news, Club TV, the live card's stadium buttons, table teams.
+        var screen = (MainFragment)app.ScreenOf(main);
+        Assert.Equal(main.BannerItems.Select(b => b.Title), 
+            Enumerable.Range(0, 3).Select(i => ((TextView)((Fragment)screen.TopSliderViewPager.LiveItems[i]).View).Text));
+        Assert.Equal(new[] { "Okafor named player of the month", ((NewsItemVm)main.NewsItems[1]).Date }, FeedSteps.Texts(AppHarness.Row(screen.News, 1)));
+        Assert.Equal("Okafor's winner from every angle", ((TextView)AppHarness.Row(screen.MeldabexTV, 1)).Text);
+        var buttons = AppHarness.Row(screen.MatchSlider, 1).FindViewById<MvxRecyclerView>(Resource.Id.onStadiumButtonsRecyclerView);
+        Assert.Equal(((ClosestMatchInGameItemVm)main.ClosestMatches[1]).Buttons.Select(b => b.Name),
+            Enumerable.Range(0, buttons.GetAdapter().ItemCount).Select(i => ((TextView)AppHarness.Row(buttons, i)).Text));
+        var teams = AppHarness.Row(screen.Tables, 0).FindViewById<MvxRecyclerView>(Resource.Id.tableTeams);
+        Assert.Equal(new[] { "2", "Meldabex", "16", "34" }, FeedSteps.Texts(AppHarness.Row(teams, 1)));
 
         // The live card's clock runs (second half, from the server's time).
         var live = (ClosestMatchInGameItemVm)main.ClosestMatches[1];
