@@ -348,6 +348,12 @@ public class MainJobsTests
         Assert.Equal("ALL NEWS", screen.AllNews.Text);
         var news = await app.Opens<NewsViewModel>(() => screen.AllNews.PerformClick());
         await AppHarness.Until(() => news.Items.Count > 0);
-        Assert.Equal("Okafor named player of the month", news.Items.OfType<NewsItemVm>().First().Title);
+        var first = news.Items.OfType<NewsItemVm>().First();
+        Assert.Equal("Okafor named player of the month", first.Title);
+        var list = AppHarness.List(app.ScreenOf(news).View, news.Items);
+        Assert.Equal(new[] { first.Title, first.Date }, FeedSteps.Texts(AppHarness.RowOf(list, first)));
+        var article = await app.Opens<NewsContentsPagesViewModel>(() => AppHarness.TapItem(list, first));
+        await AppHarness.Until(() => article.Items.Count > 0);
+        Assert.Equal(first.Title, article.Items[article.CurrentPage].Title);
     }
 }

@@ -30,6 +30,8 @@ namespace Meldabex.Droid.Phone.Views.News
 
             _recycler = view.FindViewById<MvxRecyclerView>(S.fragment_recycler);
             _recycler.Adapter = new Adapters.PagingMvxRecyclerAdapter(BindingContext, ViewModel, -1, Resource.Layout.view_more_item, false);
+            // News rows and the ad banners mixed among them.
+            _recycler.ItemTemplateSelector = new Adapters.AdFoxTemplateSelector { BaseItemId = Resource.Layout.item_news };
         }
 
         /// <summary>
