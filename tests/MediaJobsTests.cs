@@ -47,7 +47,7 @@ public class MediaJobsTests
     private static async Task<PhotoNewsContentViewModel> Gallery(AppHarness app, PhotoNewsViewModel photos, string title)
     {
         var item = photos.Items.OfType<PhotoNewsItemVm>().Single(g => g.Title == title);
-        var gallery = await app.Opens<PhotoNewsContentViewModel>(() => PhotosList(app, Resource.Id.recyclerView).ItemClick.Execute(item));
+        var gallery = await app.Opens<PhotoNewsContentViewModel>(() => AppHarness.TapItem(PhotosList(app, Resource.Id.recyclerView), item));
         await AppHarness.Until(() => gallery.Items?.Count > 0 && !gallery.Loading);
         return gallery;
     }
@@ -82,11 +82,14 @@ public class MediaJobsTests
             photos.Items.OfType<PhotoNewsItemVm>().Select(g => g.Title));
 
         var categories = PhotosList(app, Resource.Id.photonews_categories_recycler_view);
-        Assert.Same(photos.Title.Items, categories.ItemsSource);
-        Assert.Same(photos.Items, PhotosList(app, Resource.Id.recyclerView).ItemsSource);
-        categories.ItemClick.Execute(photos.Title.Items[1]);
+        var galleries = PhotosList(app, Resource.Id.recyclerView);
+        Assert.Equal("Training", AppHarness.Row(categories, 1).FindViewById<TextView>(Resource.Id.titleTextView).Text);
+        var first = photos.Items.OfType<PhotoNewsItemVm>().First();
+        Assert.Equal(new[] { first.Title, first.Date }, FeedSteps.Texts(AppHarness.RowOf(galleries, first)));
+        AppHarness.TapItem(categories, photos.Title.Items[1]);
         await AppHarness.Until(() => photos.Items.OfType<PhotoNewsItemVm>().Count() == 1);
-        Assert.Equal("Training in the snow", photos.Items.OfType<PhotoNewsItemVm>().Single().Title);
+        var training = photos.Items.OfType<PhotoNewsItemVm>().Single();
+        Assert.Equal("Training in the snow", FeedSteps.Texts(AppHarness.RowOf(galleries, training))[0]);
     }
 
     [Fact]

@@ -28,6 +28,8 @@ namespace Meldabex.Droid.Phone.Views.PhotoNews
                 BindingContext,
                 ViewModel,
                 noDataTemplateId: Resource.Layout.nodata_news);
+            // Gallery rows and the ad banners mixed among them.
+            recyclerView.ItemTemplateSelector = new AdFoxTemplateSelector { BaseItemId = Resource.Layout.item_news };
             // Tablets show two columns, phones one.
             recyclerView.SetLayoutManager(
                 new GridLayoutManager(
