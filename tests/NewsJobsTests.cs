@@ -1,3 +1,4 @@
+using Android.Widget;
 using Meldabex.Core.Resources.Global;
 using Meldabex.Core.Services;
 using Meldabex.Core.ViewModels.Cabinet.Profile;
@@ -175,13 +176,17 @@ public class NewsJobsTests
 
         var profile = await app.Opens<ProfileViewModel>(() => page.CommentsItems[0].ShowProfileCommand.Execute(null));
         await AppHarness.Until(() => profile.Items.Count > 0);
-        Assert.Equal(("alex_fan", "35", "41", "6"), (profile.Nickname, profile.Rating, profile.Upvotes, profile.Downvotes));
-        profile.SocialSelectionChangedCommand.Execute(profile.SocialLinks[0]);
-        Assert.Equal(new[] { "https://twitter.example/alex_fan" }, AppHarness.Logged("browser"));
-        // A tap on a visited match in the profile's list.
+        // The list's header shows the name, city, rating, up and down votes and the social links.
         var visited = app.Activity.SupportFragmentManager.Fragments.OfType<ProfileFragment>()
             .Single(f => f.ViewModel == profile).View.FindViewById<MvxRecyclerView>(Resource.Id.recycler);
-        var match = await app.Opens<MatchViewModel>(() => visited.ItemClick.Execute(profile.Items[1]));
+        var header = AppHarness.Row(visited, 0);
+        Assert.Equal(new[] { "alex_fan", "Meldabex", "35", "41", "6" }, FeedSteps.Texts(header));
+        var socials = AppHarness.Views(header).OfType<MvxRecyclerView>().Single();
+        Assert.NotEqual(0, ((ImageView)AppHarness.RowOf(socials, profile.SocialLinks[0])).ImageResourceId);
+        AppHarness.TapItem(socials, profile.SocialLinks[0]);
+        Assert.Equal(new[] { "https://twitter.example/alex_fan" }, AppHarness.Logged("browser"));
+        // A tap on a visited match in the profile's list.
+        var match = await app.Opens<MatchViewModel>(() => AppHarness.TapItem(visited, profile.Items[1]));
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("WES", match.InfoSection.OnTheRoadTeam.Name);
 
