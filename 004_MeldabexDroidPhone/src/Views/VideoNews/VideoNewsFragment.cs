@@ -31,9 +31,10 @@ namespace Meldabex.Droid.Phone.Views.VideoNews
 
             var titleTextView = view.FindViewById<TextView>(Resource.Id.tv_title);
             var recyclerView = view.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView);
-            // The paging adapter loads more pages through the view model as the list nears its end.
-            recyclerView.Adapter = new PagingMvxRecyclerAdapter(BindingContext, ViewModel);
-            recyclerView.ItemTemplateSelector = new TemplateSelector()
+            // The paging adapter loads more pages through the view model as the list nears its end,
+            // and makes each row's holder the selector gives.
+            recyclerView.Adapter = new RefreshRecyclerAdapter(BindingContext, ViewModel);
+            recyclerView.ItemTemplateSelector = new TypeByResourceTemplateSelector()
                 .AddElement<VideoNewsItemVm, MediaMeldabexTvVideoItemViewHolder>(Resource.Layout.item_media_meldabex_tv_video)
                 .AddElement<AFBannerFrame, AFBannerFrameItemViewHolder>(Resource.Layout.banner_frame_item);
             // Tablets show two columns, phones one.
