@@ -13,6 +13,7 @@ using Meldabex.Core.ViewModels.PhotoNews.PhotoNewsContent;
 using Meldabex.Core.ViewModels.PhotoViewer;
 using Meldabex.Core.ViewModels.PhotoViewer.Items;
 using Meldabex.Core.ViewModels.TabBar.Items;
+using Meldabex.Core.ViewModels.VideoNews;
 using Meldabex.Core.ViewModels.VideoNews.Items;
 using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
 using Meldabex.Droid.Phone;
@@ -161,6 +162,15 @@ public class MediaJobsTests
 
         var video = await app.Opens<VideoNewsContentViewModel>(() => tv.SelectionChangedCommand.Execute(tv.Items.OfType<VideoNewsItemVm>().Last()));
         Assert.Equal("Hale: we wanted it more", video.Title);
+
+        // The video list screen: its rows show their titles, a tap plays the video.
+        var videos = await app.Navigate<VideoNewsViewModel>();
+        await AppHarness.Until(() => videos.Items.OfType<VideoNewsItemVm>().Any());
+        var list = AppHarness.List(app.ScreenOf(videos).View, videos.Items);
+        var first = videos.Items.OfType<VideoNewsItemVm>().First();
+        Assert.Equal(first.Title, AppHarness.RowOf(list, first).FindViewById<TextView>(Resource.Id.titleTextView).Text);
+        video = await app.Opens<VideoNewsContentViewModel>(() => AppHarness.TapItem(list, first));
+        Assert.Equal(first.Title, video.Title);
     }
 
     [Fact]
