@@ -182,7 +182,12 @@ public class MediaJobsTests
         await AppHarness.Until(() => video.VideoUrl != null && !video.Loading);
 
         Assert.Equal("https://video.club.example/201.mp4", video.VideoUrl);
-        await app.Opens<MatchesViewModel>(() => video.SelectionTagChangedCommand.Execute(Assert.Single(video.Tags)));
+        // The tag row in the video's header shows its name and opens what it links to.
+        var header = AppHarness.Row(app.ScreenOf(video).View.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView), 0);
+        var tags = header.FindViewById<MvxRecyclerView>(Resource.Id.tagsRecyclerView);
+        var tag = Assert.Single(video.Tags);
+        Assert.Equal("Meldabex", AppHarness.RowOf(tags, tag).FindViewById<TextView>(Resource.Id.nameTextView).Text);
+        await app.Opens<MatchesViewModel>(() => AppHarness.TapItem(tags, tag));
 
         await FeedSteps.SignIn(app);
         video.Comment = "Goal of the season";

@@ -3,9 +3,11 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using MvvmCross.DroidX.RecyclerView;
+using MvvmCross.Platforms.Android.Binding.BindingContext;
 using Meldabex.Core.Resources.VideoNews;
 using Meldabex.Core.ViewModels.PhotoNews.Items;
 using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
+using Meldabex.Droid.Phone.Adapters;
 using Meldabex.Droid.Phone.Adapters.TemplateSelectors;
 using Meldabex.Droid.Phone.Base.Controls;
 using Meldabex.Droid.Phone.Base.Controls.GlideLoader;
@@ -59,6 +61,8 @@ namespace Meldabex.Droid.Phone.Views.VideoNews
             var tagsRecyclerView = header.FindViewById<MvxRecyclerView>(Resource.Id.tagsRecyclerView);
 
             tagsRecyclerView.SetLayoutManager(new LinearLayoutManager(Context, (int)Orientation.Horizontal, false));
+            // The bindable adapter makes the tag rows as the selector's VideoNewsTagItemViewHolder.
+            tagsRecyclerView.Adapter = new RecycleViewBindableAdapter((IMvxAndroidBindingContext)BindingContext);
             tagsRecyclerView.ItemTemplateSelector = new TemplateSelector()
                 .AddElement<TagItemVM, VideoNewsTagItemViewHolder>(Resource.Layout.item_videonews_tag);
 
