@@ -13,6 +13,7 @@ using Meldabex.Core.ViewModels.PhotoNews.PhotoNewsContent;
 using Meldabex.Core.ViewModels.PhotoViewer;
 using Meldabex.Core.ViewModels.PhotoViewer.Items;
 using Meldabex.Core.ViewModels.TabBar.Items;
+using Meldabex.Core.ViewModels.VideoNews;
 using Meldabex.Core.ViewModels.VideoNews.Items;
 using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
 using Meldabex.Droid.Phone;
@@ -49,7 +50,7 @@ public class MediaJobsTests
     private static async Task<PhotoNewsContentViewModel> Gallery(AppHarness app, PhotoNewsViewModel photos, string title)
     {
         var item = photos.Items.OfType<PhotoNewsItemVm>().Single(g => g.Title == title);
-        var gallery = await app.Opens<PhotoNewsContentViewModel>(() => PhotosList(app, Resource.Id.recyclerView).ItemClick.Execute(item));
+        var gallery = await app.Opens<PhotoNewsContentViewModel>(() => AppHarness.TapItem(PhotosList(app, Resource.Id.recyclerView), item));
         await AppHarness.Until(() => gallery.Items?.Count > 0 && !gallery.Loading);
         return gallery;
     }
@@ -84,11 +85,14 @@ public class MediaJobsTests
             photos.Items.OfType<PhotoNewsItemVm>().Select(g => g.Title));
 
         var categories = PhotosList(app, Resource.Id.photonews_categories_recycler_view);
-        Assert.Same(photos.Title.Items, categories.ItemsSource);
-        Assert.Same(photos.Items, PhotosList(app, Resource.Id.recyclerView).ItemsSource);
-        categories.ItemClick.Execute(photos.Title.Items[1]);
+        var galleries = PhotosList(app, Resource.Id.recyclerView);
+        Assert.Equal("Training", AppHarness.Row(categories, 1).FindViewById<TextView>(Resource.Id.titleTextView).Text);
+        var first = photos.Items.OfType<PhotoNewsItemVm>().First();
+        Assert.Equal(new[] { first.Title, first.Date }, FeedSteps.Texts(AppHarness.RowOf(galleries, first)));
+        AppHarness.TapItem(categories, photos.Title.Items[1]);
         await AppHarness.Until(() => photos.Items.OfType<PhotoNewsItemVm>().Count() == 1);
-        Assert.Equal("Training in the snow", photos.Items.OfType<PhotoNewsItemVm>().Single().Title);
+        var training = photos.Items.OfType<PhotoNewsItemVm>().Single();
+        Assert.Equal("Training in the snow", FeedSteps.Texts(AppHarness.RowOf(galleries, training))[0]);
     }
 
     [Fact]
@@ -166,6 +170,15 @@ public class MediaJobsTests
 
         var video = await app.Opens<VideoNewsContentViewModel>(() => AppHarness.TapItem(list, tv.Items.OfType<VideoNewsItemVm>().Last()));
         Assert.Equal("Hale: we wanted it more", video.Title);
+
+        // The video list screen: its rows show their titles, a tap plays the video.
+        var videos = await app.Navigate<VideoNewsViewModel>();
+        await AppHarness.Until(() => videos.Items.OfType<VideoNewsItemVm>().Any());
+        var videoList = AppHarness.List(app.ScreenOf(videos).View, videos.Items);
+        var first = videos.Items.OfType<VideoNewsItemVm>().First();
+        Assert.Equal(first.Title, AppHarness.RowOf(videoList, first).FindViewById<TextView>(Resource.Id.titleTextView).Text);
+        video = await app.Opens<VideoNewsContentViewModel>(() => AppHarness.TapItem(videoList, first));
+        Assert.Equal(first.Title, video.Title);
     }
 
     [Fact]
@@ -184,7 +197,11 @@ public class MediaJobsTests
         Assert.Equal((video.VideoUrl, 0), (player.Url, AppHarness.Logged("browser").Length));
         MvxMainThread.Run(() => player.Navigate("https://club.example/tv/"));
         Assert.Equal(new[] { "https://club.example/tv/" }, AppHarness.Logged("browser"));
-        await app.Opens<MatchesViewModel>(() => video.SelectionTagChangedCommand.Execute(Assert.Single(video.Tags)));
+        // The tag row in the header shows its name and opens what it links to.
+        var tags = header.FindViewById<MvxRecyclerView>(Resource.Id.tagsRecyclerView);
+        var tag = Assert.Single(video.Tags);
+        Assert.Equal("Meldabex", AppHarness.RowOf(tags, tag).FindViewById<TextView>(Resource.Id.nameTextView).Text);
+        await app.Opens<MatchesViewModel>(() => AppHarness.TapItem(tags, tag));
 
         await FeedSteps.SignIn(app);
         video.Comment = "Goal of the season";

@@ -842,6 +842,7 @@ namespace Meldabex.Droid.Phone
             public const int media_news_tab_item = 0x7f0c00bd;
             public const int media_podcasts_tab_item = 0x7f0c00be;
             public const int media_meldabex_tv_tab_item = 0x7f0c00bf;
+            public const int item_profile_social = 0x7f0b9a03;
         }
 
         public partial class Menu
