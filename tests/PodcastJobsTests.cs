@@ -1,4 +1,6 @@
 using System.Globalization;
+using Android.Views;
+using Android.Widget;
 using DeviceServices;
 using Meldabex.Core;
 using Meldabex.Core.ViewModels;
@@ -79,6 +81,10 @@ public class PodcastJobsTests
             Assert.Equal(item.Title, episode.Episode.Title);
             Assert.False(episode.IsEmptyTimeLine);
             Assert.Equal(new[] { "Introduction", "The week at the club" }, episode.TimeLineItems.Select(t => t.Title));
+            var timeline = (ViewGroup)app.ScreenOf(episode).View.FindViewById(Resource.Id.timeline_linear_layout);
+            await AppHarness.Until(() => timeline.ChildCount == 2);
+            Assert.Equal(episode.TimeLineItems.Select(t => (t.TimeText, t.Title)), Enumerable.Range(0, timeline.ChildCount).Select(i => timeline.GetChildAt(i))
+                .Select(row => (row.FindViewById<TextView>(Resource.Id.timeline_time_text_view).Text, row.FindViewById<TextView>(Resource.Id.timeline_title_text_view).Text)));
 
             // Share, and the favourite check that follows it, end before the user goes back.
             await ((IMvxAsyncCommand)episode.Actions.Single(a => a.TypeButton == TypeEpisodeButtonEnum.Share).ClickCommand).ExecuteAsync();

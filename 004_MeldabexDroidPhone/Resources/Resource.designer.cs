@@ -561,6 +561,8 @@ namespace Meldabex.Droid.Phone
             public const int selected_episodes_linear_layout = 0x7f090379;
             public const int selected_episodes_empty_view = 0x7f090161;
             public const int episode_rounded_view = 0x7f090145;
+            public const int timeline_time_text_view = 0x7f090411;
+            public const int timeline_title_text_view = 0x7f090124;
             public const int photoviewer_title_text_view = 0x7f09c000;
             public const int photoviewer_share_view = 0x7f09c001;
             public const int photoviewer_close_view = 0x7f09c002;
