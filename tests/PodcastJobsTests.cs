@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Reflection;
 using Android.Views;
 using Android.Widget;
 using DeviceServices;
@@ -13,8 +14,10 @@ using Meldabex.Core.ViewModels.Media.Items.Podcasts.NewEpisodesSection;
 using Meldabex.Core.ViewModels.TabBar.Items;
 using Meldabex.Droid.Phone;
 using Meldabex.Droid.Phone.Base.Controls.SlidingTabs;
+using Meldabex.Droid.Phone.Controls;
 using Meldabex.Droid.Phone.Views.Media;
 using MvvmCross.Commands;
+using MvvmCross.DroidX.RecyclerView;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -141,7 +144,13 @@ public class PodcastJobsTests
         Assert.True(selected.ShowFilter);
         Assert.Equal(new[] { "Все", "The Dressing Room", "Full Time" }, selected.Filter.Items.Select(c => c.Title));
 
-        selected.Filter.SelectionChangedCommand.Execute(selected.Filter.Items[2]);
+        // The filter button opens its sheet, whose rows show the podcasts; a tap on one filters.
+        var button = app.ScreenOf(selected).View.FindViewById<ActionSheetButton>(Resource.Id.filter_action_sheet_button);
+        AppHarness.Tap(button);
+        var sheet = (Android.App.Dialog)typeof(ActionSheetButton).GetField("bottomActionSheetView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(button);
+        var rows = AppHarness.Views(sheet.Window.DecorView).OfType<MvxRecyclerView>().Single();
+        Assert.Equal(selected.Filter.Items.Select(c => c.Title), Enumerable.Range(0, 3).Select(i => AppHarness.Row(rows, i).FindViewById<TextView>(Resource.Id.titleTextView).Text));
+        AppHarness.TapRow(rows, 2);
         await AppHarness.Until(() => selected.SelectedEpisodesItems.Count == 2);
         Assert.Equal(new[] { 3, 4 }, selected.SelectedEpisodesItems.Select(e => e.EpisodeId));
     }

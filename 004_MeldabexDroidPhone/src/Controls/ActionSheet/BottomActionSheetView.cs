@@ -53,8 +53,8 @@ namespace Meldabex.Droid.Phone.Controls.ActionSheet
         }
 
         /// <summary>
-        /// The list's adapter; a plain recycler adapter over the sheet's binding context until one is
-        /// given.
+        /// The list's adapter; until one is given, an adapter over the sheet's binding context that
+        /// makes each row with the holder its template selector names.
         /// </summary>
         public IMvxRecyclerAdapter Adapter
         {
@@ -104,7 +104,7 @@ namespace Meldabex.Droid.Phone.Controls.ActionSheet
 
         private IMvxRecyclerAdapter CreateDefaultAdapter()
         {
-            var adapter = new MvxRecyclerAdapter(BindingContext as IMvxAndroidBindingContext);
+            var adapter = new Adapters.RecycleViewBindableAdapter(BindingContext as IMvxAndroidBindingContext);
             if (_itemTemplateSelector != null)
                 adapter.ItemTemplateSelector = _itemTemplateSelector;
             return adapter;
