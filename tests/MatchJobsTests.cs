@@ -70,11 +70,18 @@ public class MatchJobsTests
         await AppHarness.Until(() => AppHarness.Views(calendar).OfType<TextView>().Any(t => t.Text == "HAR"));
         Assert.Contains(AppHarness.Views(calendar).OfType<TextView>(), t => t.Text == "HAR");
 
-        AppHarness.TapItem(AppHarness.List(screen.View, matches.Season.Items), matches.Season.Items[1]);
+        // The team and season rows show their names; a tap on one picks it.
+        void TapCategory(System.Collections.IEnumerable items, object item, string name)
+        {
+            var row = (TextView)AppHarness.RowOf(AppHarness.List(screen.View, items), item);
+            Assert.Equal(name, row.Text);
+            AppHarness.Tap(row);
+        }
+        TapCategory(matches.Season.Items, matches.Season.Items[1], "2025/26");
         await AppHarness.Until(() => Ids(matches).SequenceEqual(new[] { "402", "401" }));
         Assert.Equal(new[] { "402", "401" }, Ids(matches));
 
-        AppHarness.TapItem(AppHarness.List(screen.View, matches.Title.Items), matches.Title.Items[1]);
+        TapCategory(matches.Title.Items, matches.Title.Items[1], "Youth team");
         await AppHarness.Until(() => Ids(matches).SequenceEqual(new[] { "601" }));
         Assert.Equal("127", matches.Season.SelectedItem.ID);
         Assert.Equal(new[] { "601" }, Ids(matches));
