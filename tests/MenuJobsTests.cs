@@ -168,7 +168,9 @@ public class MenuJobsTests
         var pages = TeamRoute.Pages(screen);
         var web = AppHarness.Views(pages[0].View).OfType<Android.Webkit.WebView>().Single();
         Assert.Equal(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(club.HtmlContent)), web.LoadedData.Data);
-        AppHarness.TapItem(await TeamRoute.List(screen.View, () => club.Title.Items), club.Title.Items[2]);
+        var categories = await TeamRoute.List(screen.View, () => club.Title.Items);
+        Assert.Equal("Stadium", ((TextView)AppHarness.RowOf(categories, club.Title.Items[2])).Text);
+        AppHarness.TapItem(categories, club.Title.Items[2]);
         await AppHarness.Until(() => club.HtmlContent.Contains("38,000"));
         Assert.Contains("Arena opened in 2014", club.HtmlContent);
         Assert.Equal(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(club.HtmlContent)), web.LoadedData.Data);
@@ -176,6 +178,7 @@ public class MenuJobsTests
         var board = Assert.Single(club.Items);
         Assert.Equal(2, board.Items.Count);
         var managers = await TeamRoute.List(pages[1].View, () => club.Items);
+        Assert.Equal(board.Items[1].Name, AppHarness.Views(AppHarness.Row(managers, 1)).OfType<TextView>().Single().Text);
         var person = await app.Opens<PersonViewModel>(() => AppHarness.TapRow(managers, 1));
         Assert.Equal(("372", "Helen Vance", PersonType.Manager), (person.Model.Id, person.Model.FullName, person.PersonType));
     }
