@@ -206,7 +206,14 @@ public class MatchJobsTests
         var match = await OpenMatch(app, "502");
         var lineUps = match.Tabs.OfType<MatchCompositionTabViewModel>().Single();
         await AppHarness.Until(() => lineUps.IsInitialized);
-        var scheme = TabPage(app, match, lineUps).FindViewById<TextView>(Resource.Id.placementOfPlayersTextView);
+        var page = TabPage(app, match, lineUps);
+        var scheme = page.FindViewById<TextView>(Resource.Id.placementOfPlayersTextView);
+        // Each side's panel lists its players, a row with the number and name of each.
+        string[] Rows(int id) => AppHarness.Views(page).Where(v => v.Id == id).Select(v => ((TextView)v).Text).ToArray();
+        var players = lineUps.Items.SelectMany(t => t.MainPlayers.Concat(t.SparePlayers)).ToList();
+        await AppHarness.Until(() => Rows(Resource.Id.composition_tab_list_item_player_name_text_view).Length == players.Count);
+        Assert.Equal(players.Select(p => p.Name), Rows(Resource.Id.composition_tab_list_item_player_name_text_view));
+        Assert.Equal(players.Select(p => p.Number), Rows(Resource.Id.composition_tab_list_item_player_number_text_view));
 
         // The away side is ours in match 502, so it is selected first; each side shows its starters on the pitch.
         Assert.Equal(1, lineUps.SelectedIndex);

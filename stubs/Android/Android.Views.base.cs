@@ -365,6 +365,7 @@ namespace Android.Views
                 AddView(child);
                 return;
             }
+            child.LayoutParameters = OwnLayoutParams(child.LayoutParameters);
             child.Parent = this;
             _children.Insert(index, child);
             OnChildViewAdded(child);

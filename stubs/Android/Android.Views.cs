@@ -115,9 +115,28 @@ namespace Android.Views
 
         public void AddView(View child)
         {
+            child.LayoutParameters = OwnLayoutParams(child.LayoutParameters);
             child.Parent = this;
             _children.Add(child);
             OnChildViewAdded(child);
+        }
+
+        /// <summary>
+        /// As checkLayoutParams and generateLayoutParams on adding a child: the params themselves when
+        /// they are of this group's own kind (the nearest nested LayoutParams class up its type chain)
+        /// or the group has no kind, else params of its kind with their size.
+        /// </summary>
+        internal LayoutParams OwnLayoutParams(LayoutParams source)
+        {
+            for (var type = GetType(); type != null && type != typeof(ViewGroup); type = type.BaseType)
+            {
+                var constructor = type.GetNestedType("LayoutParams")?.GetConstructor(new[] { typeof(int), typeof(int) });
+                if (constructor != null && typeof(LayoutParams).IsAssignableFrom(constructor.DeclaringType))
+                    return source == null || constructor.DeclaringType.IsInstanceOfType(source)
+                        ? source
+                        : (LayoutParams)constructor.Invoke(new object[] { source.Width, source.Height });
+            }
+            return source;
         }
 
         public void RemoveView(View child)

@@ -139,25 +139,16 @@ namespace Android.Views
                     }
                 }
                 var view = Create(assembly, context, child);
-                view.LayoutParameters = LayoutParamsOf(group, child) ?? view.LayoutParameters;
+                view.LayoutParameters = LayoutParamsOf(group, child);
                 group.AddView(view);
             }
         }
 
-        /// <summary>
-        /// As the parent's generateLayoutParams: the LayoutParams of the parent's own kind (the
-        /// nearest nested LayoutParams class up its type chain), sized by layout_width/height.
-        /// </summary>
+        /// <summary>The LayoutParams of the parent's own kind (ViewGroup.OwnLayoutParams), sized by layout_width/height.</summary>
         private static ViewGroup.LayoutParams LayoutParamsOf(ViewGroup group, XElement element)
         {
             int Size(string name) => (string)element.Attribute(AndroidNs + name) is "wrap_content" ? ViewGroup.LayoutParams.WrapContent : ViewGroup.LayoutParams.MatchParent;
-            for (var type = group.GetType(); type != null && type != typeof(ViewGroup); type = type.BaseType)
-            {
-                var constructor = type.GetNestedType("LayoutParams")?.GetConstructor(new[] { typeof(int), typeof(int) });
-                if (constructor != null && typeof(ViewGroup.LayoutParams).IsAssignableFrom(constructor.DeclaringType))
-                    return (ViewGroup.LayoutParams)constructor.Invoke(new object[] { Size("layout_width"), Size("layout_height") });
-            }
-            return null;
+            return group.OwnLayoutParams(new ViewGroup.LayoutParams(Size("layout_width"), Size("layout_height")));
         }
 
         /// <summary>The app's Resource.Id value of "@+id/name" or "@id/name"; null without an id or for an unknown name.</summary>
