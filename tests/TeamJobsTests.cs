@@ -149,7 +149,13 @@ public class TeamJobsTests
         Assert.Equal(new[] { "27", "26" }, stats.Seasons.Items.Select(s => s.ID));
         Assert.Equal(2, stats.Items.Count);
         var page = TeamRoute.PageOf(app, hale, stats).View;
-        Assert.NotNull(await TeamRoute.List(page, () => stats.Items));
+        // Each group's rows show its parameters, name and value.
+        async Task<string[]> Rows()
+        {
+            var list = await TeamRoute.List(page, () => stats.Items);
+            return stats.Items.SelectMany(g => g.Items).SelectMany(p => AppHarness.Views(AppHarness.RowOf(list, p)).OfType<Android.Widget.TextView>().Select(t => t.Text)).ToArray();
+        }
+        Assert.Equal(new[] { "Matches", "16", "Goals", "7", "Assists", "4", "Matches", "3", "Goals", "2" }, await Rows());
         var season = AppHarness.Views(page).OfType<Android.Widget.TextView>().Single();
         Assert.Equal(stats.Seasons.Subtitle, season.Text);
         season.PerformClick();
@@ -162,7 +168,7 @@ public class TeamJobsTests
         Assert.Equal(stats.Seasons.Subtitle, season.Text);
         await AppHarness.Until(() => !stats.Loading);
         Assert.Equal(2, stats.Items.Count);
-        Assert.NotNull(await TeamRoute.List(page, () => stats.Items));
+        Assert.Equal(10, (await Rows()).Length);
     }
 
     [Fact]

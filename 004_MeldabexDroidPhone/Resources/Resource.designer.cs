@@ -793,6 +793,7 @@ namespace Meldabex.Droid.Phone
             public const int item_closest_match_not_finished = 0x7f0b9a01;
             public const int item_meldabex_tv = 0x7f0b9a02;
             public const int item_category = 0x7f0bb000;
+            public const int item_person_page_stats_parameter = 0x7f0bb001;
         }
 
         public partial class Menu
