@@ -20,6 +20,7 @@ using Meldabex.Core.ViewModels.Web;
 using Android.App;
 using Android.Content;
 using Android.Views;
+using Android.Views.InputMethods;
 using Android.Widget;
 using Meldabex.Droid.Phone;
 using Meldabex.Droid.Phone.Controls;
@@ -95,10 +96,12 @@ public class AppJobsTests
     {
         await using var app = await AppHarness.Start();
         var menu = await MenuRoute.OpenMenu(app);
-        var box = (MenuSearchItemVM)MenuRoute.Row(menu, MenuItemType.Search);
-        box.SearchText = "Hale";
+        // The query typed into the menu's search row is searched on the keyboard's search key.
+        var row = AppHarness.RowOf(app.ScreenOf(menu).View.FindViewById<MvxRecyclerView>(Resource.Id.menu_recycler), MenuRoute.Row(menu, MenuItemType.Search));
+        var field = row.FindViewById<EditText>(Resource.Id.search_edit_text);
+        Type(field, "Hale");
 
-        var search = await app.Opens<SearchResultViewModel>(box.SearchCommand.Execute);
+        var search = await app.Opens<SearchResultViewModel>(() => MvxMainThread.Run(() => field.OnEditorAction(ImeAction.Search)));
         Assert.Equal("Hale", search.SearchText);
         Assert.Equal(new[] { "NEWS", "MEDIA", "MATCHES", "PODCASTS", "PEOPLE" }, search.SearchCategories.Select(c => c.CategoryText));
         Assert.Equal(new[] { "MatchItemVM", "NewsItemVm", "VideoNewsItemVm", "NewsItemVm", "EpisodeItemViewModel", "PersonSearchViewModel", "PersonSearchViewModel" },
