@@ -7,6 +7,7 @@ using Meldabex.Core.ViewModels.Cabinet;
 using Meldabex.Core.ViewModels.Cabinet.Settings;
 using Meldabex.Core.ViewModels.CurrentMatch;
 using Meldabex.Core.ViewModels.Matches;
+using Meldabex.Core.ViewModels.Matches.Items;
 using Meldabex.Core.ViewModels.Matches.Match;
 using Meldabex.Core.ViewModels.Menu.Items;
 using Meldabex.Core.ViewModels.Menu.Models;
@@ -19,6 +20,7 @@ using Meldabex.Core.ViewModels.Web;
 using Android.App;
 using Android.Content;
 using Android.Views;
+using Android.Views.InputMethods;
 using Android.Widget;
 using Meldabex.Droid.Phone;
 using Meldabex.Droid.Phone.Controls;
@@ -94,10 +96,12 @@ public class AppJobsTests
     {
         await using var app = await AppHarness.Start();
         var menu = await MenuRoute.OpenMenu(app);
-        var box = (MenuSearchItemVM)MenuRoute.Row(menu, MenuItemType.Search);
-        box.SearchText = "Hale";
+        // The query typed into the menu's search row is searched on the keyboard's search key.
+        var row = AppHarness.RowOf(app.ScreenOf(menu).View.FindViewById<MvxRecyclerView>(Resource.Id.menu_recycler), MenuRoute.Row(menu, MenuItemType.Search));
+        var field = row.FindViewById<EditText>(Resource.Id.search_edit_text);
+        Type(field, "Hale");
 
-        var search = await app.Opens<SearchResultViewModel>(box.SearchCommand.Execute);
+        var search = await app.Opens<SearchResultViewModel>(() => MvxMainThread.Run(() => field.OnEditorAction(ImeAction.Search)));
         Assert.Equal("Hale", search.SearchText);
         Assert.Equal(new[] { "NEWS", "MEDIA", "MATCHES", "PODCASTS", "PEOPLE" }, search.SearchCategories.Select(c => c.CategoryText));
         Assert.Equal(new[] { "MatchItemVM", "NewsItemVm", "VideoNewsItemVm", "NewsItemVm", "EpisodeItemViewModel", "PersonSearchViewModel", "PersonSearchViewModel" },
@@ -113,6 +117,9 @@ public class AppJobsTests
 
         // The screen's result rows open the results; back to the results after each.
         var results = app.ScreenOf(search).View.FindViewById<MvxRecyclerView>(Resource.Id.searchResultRecyclerView);
+        var found = (MatchItemVM)search.SearchResultItems[0];
+        Assert.Equal(new[] { found.MatchDate, found.HomeTeam.Name, found.OnTheRoadTeam.Name }, AppHarness.Views(AppHarness.Row(results, 0)).OfType<TextView>().Select(t => t.Text));
+        Assert.Equal("Daniel Hale", ((TextView)AppHarness.Row(results, 5)).Text);
         await app.Back(await app.Opens<NewsContentsPagesViewModel>(() => AppHarness.TapRow(results, 1)));
         await app.Back(await app.Opens<MatchViewModel>(() => AppHarness.TapRow(results, 0)));
         var person = await app.Opens<PersonViewModel>(() => AppHarness.TapRow(results, 5));

@@ -70,11 +70,18 @@ public class MatchJobsTests
         await AppHarness.Until(() => AppHarness.Views(calendar).OfType<TextView>().Any(t => t.Text == "HAR"));
         Assert.Contains(AppHarness.Views(calendar).OfType<TextView>(), t => t.Text == "HAR");
 
-        AppHarness.TapItem(AppHarness.List(screen.View, matches.Season.Items), matches.Season.Items[1]);
+        // The team and season rows show their names; a tap on one picks it.
+        void TapCategory(System.Collections.IEnumerable items, object item, string name)
+        {
+            var row = (TextView)AppHarness.RowOf(AppHarness.List(screen.View, items), item);
+            Assert.Equal(name, row.Text);
+            AppHarness.Tap(row);
+        }
+        TapCategory(matches.Season.Items, matches.Season.Items[1], "2025/26");
         await AppHarness.Until(() => Ids(matches).SequenceEqual(new[] { "402", "401" }));
         Assert.Equal(new[] { "402", "401" }, Ids(matches));
 
-        AppHarness.TapItem(AppHarness.List(screen.View, matches.Title.Items), matches.Title.Items[1]);
+        TapCategory(matches.Title.Items, matches.Title.Items[1], "Youth team");
         await AppHarness.Until(() => Ids(matches).SequenceEqual(new[] { "601" }));
         Assert.Equal("127", matches.Season.SelectedItem.ID);
         Assert.Equal(new[] { "601" }, Ids(matches));
@@ -202,7 +209,14 @@ public class MatchJobsTests
         var match = await OpenMatch(app, "502");
         var lineUps = match.Tabs.OfType<MatchCompositionTabViewModel>().Single();
         await AppHarness.Until(() => lineUps.IsInitialized);
-        var scheme = TabPage(app, match, lineUps).FindViewById<TextView>(Resource.Id.placementOfPlayersTextView);
+        var page = TabPage(app, match, lineUps);
+        var scheme = page.FindViewById<TextView>(Resource.Id.placementOfPlayersTextView);
+        // Each side's panel lists its players, a row with the number and name of each.
+        string[] Rows(int id) => AppHarness.Views(page).Where(v => v.Id == id).Select(v => ((TextView)v).Text).ToArray();
+        var players = lineUps.Items.SelectMany(t => t.MainPlayers.Concat(t.SparePlayers)).ToList();
+        await AppHarness.Until(() => Rows(Resource.Id.composition_tab_list_item_player_name_text_view).Length == players.Count);
+        Assert.Equal(players.Select(p => p.Name), Rows(Resource.Id.composition_tab_list_item_player_name_text_view));
+        Assert.Equal(players.Select(p => p.Number), Rows(Resource.Id.composition_tab_list_item_player_number_text_view));
 
         // The away side is ours in match 502, so it is selected first; each side shows its starters on the pitch.
         Assert.Equal(1, lineUps.SelectedIndex);

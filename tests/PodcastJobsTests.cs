@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Reflection;
 using Android.Views;
 using Android.Widget;
 using DeviceServices;
@@ -13,6 +14,7 @@ using Meldabex.Core.ViewModels.Media.Items.Podcasts.NewEpisodesSection;
 using Meldabex.Core.ViewModels.TabBar.Items;
 using Meldabex.Droid.Phone;
 using Meldabex.Droid.Phone.Base.Controls.SlidingTabs;
+using Meldabex.Droid.Phone.Controls;
 using Meldabex.Droid.Phone.Views.Media;
 using MvvmCross.Commands;
 using MvvmCross.DroidX.RecyclerView;
@@ -84,6 +86,10 @@ public class PodcastJobsTests
             Assert.Equal(item.Title, episode.Episode.Title);
             Assert.False(episode.IsEmptyTimeLine);
             Assert.Equal(new[] { "Introduction", "The week at the club" }, episode.TimeLineItems.Select(t => t.Title));
+            var timeline = (ViewGroup)app.ScreenOf(episode).View.FindViewById(Resource.Id.timeline_linear_layout);
+            await AppHarness.Until(() => timeline.ChildCount == 2);
+            Assert.Equal(episode.TimeLineItems.Select(t => (t.TimeText, t.Title)), Enumerable.Range(0, timeline.ChildCount).Select(i => timeline.GetChildAt(i))
+                .Select(row => (row.FindViewById<TextView>(Resource.Id.timeline_time_text_view).Text, row.FindViewById<TextView>(Resource.Id.cardDescriptionTextView).Text)));
 
             // Share, and the favourite check that follows it, end before the user goes back.
             await ((IMvxAsyncCommand)episode.Actions.Single(a => a.TypeButton == TypeEpisodeButtonEnum.Share).ClickCommand).ExecuteAsync();
@@ -140,7 +146,13 @@ public class PodcastJobsTests
         Assert.True(selected.ShowFilter);
         Assert.Equal(new[] { "Все", "The Dressing Room", "Full Time" }, selected.Filter.Items.Select(c => c.Title));
 
-        selected.Filter.SelectionChangedCommand.Execute(selected.Filter.Items[2]);
+        // The filter button opens its sheet, whose rows show the podcasts; a tap on one filters.
+        var button = app.ScreenOf(selected).View.FindViewById<ActionSheetButton>(Resource.Id.filter_action_sheet_button);
+        AppHarness.Tap(button);
+        var sheet = (Android.App.Dialog)typeof(ActionSheetButton).GetField("bottomActionSheetView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(button);
+        var rows = AppHarness.Views(sheet.Window.DecorView).OfType<MvxRecyclerView>().Single();
+        Assert.Equal(selected.Filter.Items.Select(c => c.Title), Enumerable.Range(0, 3).Select(i => AppHarness.Row(rows, i).FindViewById<TextView>(Resource.Id.titleTextView).Text));
+        AppHarness.TapRow(rows, 2);
         await AppHarness.Until(() => selected.SelectedEpisodesItems.Count == 2);
         Assert.Equal(new[] { 3, 4 }, selected.SelectedEpisodesItems.Select(e => e.EpisodeId));
     }

@@ -575,6 +575,7 @@ namespace Meldabex.Droid.Phone
             public const int selected_episodes_linear_layout = 0x7f090379;
             public const int selected_episodes_empty_view = 0x7f090161;
             public const int episode_rounded_view = 0x7f090145;
+            public const int timeline_time_text_view = 0x7f090411;
             public const int photoviewer_title_text_view = 0x7f09c000;
             public const int photoviewer_share_view = 0x7f09c001;
             public const int photoviewer_close_view = 0x7f09c002;
@@ -596,7 +597,7 @@ namespace Meldabex.Droid.Phone
             public const int eventTimeTextView = 0x7f09040f;
             public const int eventCenterImageView = 0x7f0900d9;
             public const int eventCenterView = 0x7f0900db;
-            public const int eventDescriptionTextView = 0x7f090124;
+            public const int cardDescriptionTextView = 0x7f090124;
             public const int eventTopRightImageView = 0x7f090435;
             public const int eventTopRightTextView = 0x7f090436;
             public const int eventTopRightView = 0x7f090437;
@@ -843,6 +844,8 @@ namespace Meldabex.Droid.Phone
             public const int media_podcasts_tab_item = 0x7f0c00be;
             public const int media_meldabex_tv_tab_item = 0x7f0c00bf;
             public const int item_profile_social = 0x7f0b9a03;
+            public const int item_category = 0x7f0bb000;
+            public const int item_person_page_stats_parameter = 0x7f0bb001;
         }
 
         public partial class Menu
