@@ -19,13 +19,14 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Media.Podcasts
         }
 
         /// <summary>
-        /// Write-only target for binding; the icon follows the bound ItemType.
+        /// Write-only target for binding; the value is ignored and the icon is read back from
+        /// ViewModel.ItemType.
         /// </summary>
         public SelectedEpisodType EpisodeType 
         { 
             set
             {
-                UpdateImage(value);
+                UpdateImage();
             }
         }
 
@@ -52,9 +53,9 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Media.Podcasts
             set.Bind(this).For(nameof(EpisodeType)).To(vm => vm.ItemType);
         }
 
-        private void UpdateImage(SelectedEpisodType type)
+        private void UpdateImage()
         {
-            var imageId = GetImageResource(type);
+            var imageId = GetImageResource();
             iconImageView.SetImageResource(imageId);
         }
 
@@ -63,9 +64,9 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Media.Podcasts
         /// <summary>
         /// Types other than Next and Previous give 0, which clears the icon.
         /// </summary>
-        private int GetImageResource(SelectedEpisodType type)
+        private int GetImageResource()
         {
-            switch (type)
+            switch (ViewModel?.ItemType)
             {
                 case SelectedEpisodType.Next:
                     return Resource.Drawable.icon_next_episod;
