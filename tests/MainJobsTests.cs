@@ -95,6 +95,14 @@ internal static class FeedSteps
         Assert.True(await Mvx.IoCProvider.Resolve<ISessionService>().StartByToken(token, CancellationToken.None));
     }
 
+    /// <summary>Taps a filter button and returns the list of the sheet it opens, its rows showing the categories.</summary>
+    public static MvxRecyclerView FilterSheet(View button)
+    {
+        AppHarness.Tap(button);
+        var sheet = Android.App.Dialog.Showing.Last();
+        return AppHarness.Views(sheet.Window.DecorView).OfType<MvxRecyclerView>().Single();
+    }
+
     /// <summary>The texts a row shows, in the order of its TextViews.</summary>
     public static string[] Texts(View row) => AppHarness.Views(row).OfType<TextView>().Select(t => t.Text).ToArray();
 

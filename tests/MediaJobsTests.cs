@@ -157,13 +157,12 @@ public class MediaJobsTests
         var list = page.FindViewById<MvxRecyclerView>(Resource.Id.content_recycler_view);
         var filter = page.FindViewById<ActionSheetButton>(Resource.Id.filterActionSheetButton);
 
-        Assert.Equal(new[] { "Highlights", "Interviews" }, tv.Filter.Items.Select(c => c.Title));
         Assert.Equal("Highlights", filter.Text);
         Assert.Equal(new[] { "Okafor's winner from every angle", "Highlights: Meldabex 2-1 Riverside United" }, FeedSteps.RowTitles(list));
 
-        AppHarness.Tap(filter);
-        Assert.Contains("BottomActionSheetView shown", AppHarness.Logged("dialog"));
-        tv.Filter.SelectionChangedCommand.Execute(tv.Filter.Items[1]);
+        var sheet = FeedSteps.FilterSheet(filter);
+        Assert.Equal(new[] { "Highlights", "Interviews" }, FeedSteps.RowTitles(sheet));
+        AppHarness.TapItem(sheet, tv.Filter.Items[1]);
         await AppHarness.Until(() => tv.Items.OfType<VideoNewsItemVm>().First().Title == "Lindqvist before Northport");
         Assert.Equal("Interviews", filter.Text);
         Assert.Equal(new[] { "Lindqvist before Northport", "Hale: we wanted it more" }, FeedSteps.RowTitles(list));

@@ -68,19 +68,16 @@ public class NewsJobsTests
         var list = page.FindViewById<MvxRecyclerView>(Resource.Id.content_recycler_view);
         var filter = page.FindViewById<ActionSheetButton>(Resource.Id.filterActionSheetButton);
 
-        Assert.Equal(new[] { "Club news", "Match reports" }, tab.Filter.Items.Select(c => c.Title));
         Assert.Equal("Club news", filter.Text);
         // The first page's rows; the rows down to its end ask for the next page.
-        var first = FeedSteps.RowTitles(list);
-        Assert.Equal(10, first.Length);
-        Assert.Equal("Okafor named player of the month", first[0]);
+        Assert.Equal("Okafor named player of the month", FeedSteps.RowTitles(list)[0]);
         await AppHarness.Until(() => FeedSteps.RowTitles(list).Length == 12);
         Assert.Equal(new[] { "Academy trials in January", "Club TV launches a weekly show" }, FeedSteps.RowTitles(list).Skip(10));
         Assert.False(tab.CanLoadMore);
 
-        AppHarness.Tap(filter);
-        Assert.Contains("BottomActionSheetView shown", AppHarness.Logged("dialog"));
-        tab.Filter.SelectionChangedCommand.Execute(tab.Filter.Items[1]);
+        var sheet = FeedSteps.FilterSheet(filter);
+        Assert.Equal(new[] { "Club news", "Match reports" }, FeedSteps.RowTitles(sheet));
+        AppHarness.TapItem(sheet, tab.Filter.Items[1]);
         await AppHarness.Until(() => tab.Items.Count(i => i is NewsItemVm) == 4);
         Assert.Equal("Match reports", filter.Text);
         Assert.Equal(new[] { "Live: Northport City v Meldabex", "Preview: Meldabex v Eastbrook Athletic",

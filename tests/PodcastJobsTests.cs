@@ -1,5 +1,4 @@
 using System.Globalization;
-using System.Reflection;
 using Android.Views;
 using Android.Widget;
 using DeviceServices;
@@ -148,10 +147,8 @@ public class PodcastJobsTests
 
         // The filter button opens its sheet, whose rows show the podcasts; a tap on one filters.
         var button = app.ScreenOf(selected).View.FindViewById<ActionSheetButton>(Resource.Id.filter_action_sheet_button);
-        AppHarness.Tap(button);
-        var sheet = (Android.App.Dialog)typeof(ActionSheetButton).GetField("bottomActionSheetView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(button);
-        var rows = AppHarness.Views(sheet.Window.DecorView).OfType<MvxRecyclerView>().Single();
-        Assert.Equal(selected.Filter.Items.Select(c => c.Title), Enumerable.Range(0, 3).Select(i => AppHarness.Row(rows, i).FindViewById<TextView>(Resource.Id.titleTextView).Text));
+        var rows = FeedSteps.FilterSheet(button);
+        Assert.Equal(selected.Filter.Items.Select(c => c.Title), FeedSteps.RowTitles(rows));
         AppHarness.TapRow(rows, 2);
         await AppHarness.Until(() => selected.SelectedEpisodesItems.Count == 2);
         Assert.Equal(new[] { 3, 4 }, selected.SelectedEpisodesItems.Select(e => e.EpisodeId));

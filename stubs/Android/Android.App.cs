@@ -433,9 +433,10 @@ namespace Android.App
         Ok = -1
     }
 
-    /// <summary>A window of a dialog; Show records it in DeviceLog (no screen here).</summary>
+    /// <summary>A window of a dialog; Show records it in DeviceLog (no screen here) and adds it to the windows showing.</summary>
     public partial class Dialog : Java.Lang.Object, IDialogInterface
     {
+        private static readonly List<Dialog> _showing = new List<Dialog>();
         private bool _created;
         private View _content;
         private readonly EventHandler _cancelHandler;
@@ -475,6 +476,16 @@ namespace Android.App
 
         public bool IsShowing { get; private set; }
 
+        /// <summary>The dialogs on the screen, the last shown last.</summary>
+        public static IReadOnlyList<Dialog> Showing
+        {
+            get
+            {
+                lock (_showing)
+                    return _showing.ToArray();
+            }
+        }
+
         public Window Window { get; } = new Window();
 
         public void SetContentView(int layoutResID) => SetContentView(new LayoutInflater(Context).Inflate(layoutResID, null));
@@ -498,6 +509,8 @@ namespace Android.App
                 OnCreate(null);
             }
             IsShowing = true;
+            lock (_showing)
+                _showing.Add(this);
             DeviceLog.Record("dialog", GetType().Name + " shown");
             OnWindowFocusChanged(true);
         }
@@ -507,6 +520,8 @@ namespace Android.App
             if (!IsShowing)
                 return;
             IsShowing = false;
+            lock (_showing)
+                _showing.Remove(this);
             DeviceLog.Record("dialog", GetType().Name + " dismissed");
             OnWindowFocusChanged(false);
         }
