@@ -628,7 +628,7 @@ namespace Meldabex.Core.ViewModels.Menu
             Task.Run(async () =>
             {
                 await Mvx.IoCProvider.Resolve<IPushNotificationsService>().ResendToken();
-                await ReplaceMyPurchasesGroup();
+                await InvokeOnMainThreadAsync(ReplaceMyPurchasesGroup);
 
                 if (!SessionService.Alive)
                 {
@@ -992,7 +992,7 @@ namespace Meldabex.Core.ViewModels.Menu
 
             Task.Run(async () =>
             {
-                await SetupItems();
+                await InvokeOnMainThreadAsync(SetupItems);
                 // The match-day order sorts the rows built above.
                 _ = CheckInGameMatch();
                 _userChangedToken = Messenger.Subscribe<UserChangedMessage>(OnUserChangedMessage);
