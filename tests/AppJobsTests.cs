@@ -118,7 +118,7 @@ public class AppJobsTests
         // The screen's result rows open the results; back to the results after each.
         var results = app.ScreenOf(search).View.FindViewById<MvxRecyclerView>(Resource.Id.searchResultRecyclerView);
         var found = (MatchItemVM)search.SearchResultItems[0];
-        Assert.Equal(new[] { found.MatchDate, found.HomeTeam.Name, found.OnTheRoadTeam.Name }, AppHarness.Views(AppHarness.Row(results, 0)).OfType<TextView>().Select(t => t.Text));
+        Assert.Equal(new[] { found.MatchDate, found.HomeTeam.Name, found.OnTheRoadTeam.Name }, FeedSteps.Texts(AppHarness.Row(results, 0)));
         Assert.Equal("Daniel Hale", ((TextView)AppHarness.Row(results, 5)).Text);
         await app.Back(await app.Opens<NewsContentsPagesViewModel>(() => AppHarness.TapRow(results, 1)));
         await app.Back(await app.Opens<MatchViewModel>(() => AppHarness.TapRow(results, 0)));

@@ -153,7 +153,7 @@ public class TeamJobsTests
         async Task<string[]> Rows()
         {
             var list = await TeamRoute.List(page, () => stats.Items);
-            return stats.Items.SelectMany(g => g.Items).SelectMany(p => AppHarness.Views(AppHarness.RowOf(list, p)).OfType<Android.Widget.TextView>().Select(t => t.Text)).ToArray();
+            return stats.Items.SelectMany(g => g.Items).SelectMany(p => FeedSteps.Texts(AppHarness.RowOf(list, p))).ToArray();
         }
         Assert.Equal(new[] { "Matches", "16", "Goals", "7", "Assists", "4", "Matches", "3", "Goals", "2" }, await Rows());
         var season = AppHarness.Views(page).OfType<Android.Widget.TextView>().Single();
