@@ -166,6 +166,9 @@ public class MatchJobsTests
         var events = AppHarness.List(view, match.InfoSection.Events);
         Assert.Equal(new[] { "18'", "64'", "77'" }, Enumerable.Range(0, 3).Select(i => AppHarness.Row(events, i))
             .Select(row => (row.FindViewById<TextView>(Resource.Id.eventTimeLabel) ?? row.FindViewById<TextView>(Resource.Id.eventTimeTextView)).Text));
+        // The ended match's goal rows under the score: minute and scorer.
+        Assert.Equal(new[] { "77", "Okafor" }, FeedSteps.Texts(AppHarness.Row(AppHarness.List(view, match.InfoSection.Score.HomeTeamGoals), 1)));
+        Assert.Equal(new[] { "64", "Dunmore" }, FeedSteps.Texts(AppHarness.Row(AppHarness.List(view, match.InfoSection.Score.OnTheRoadTeamGoals), 0)));
 
         view.FindViewById<MvxSwipeRefreshLayout>(Resource.Id.swiperefreshlayout).RefreshCommand.Execute(null);
         await AppHarness.Until(() => !match.Reloading);
