@@ -364,6 +364,7 @@ public class MainJobsTests
         AppHarness.TapRow(tables, 1);
         Assert.Same(cup, snippet.SelectedItem);
         var matches = AppHarness.Row(tables, 1).FindViewById<MvxRecyclerView>(Resource.Id.tableMatches);
+        Assert.Equal(new[] { "2 December 2026", "Meldabex", "WES" }, FeedSteps.Texts(AppHarness.Row(matches, 0)));
         var match = await app.Opens<MatchViewModel>(() => AppHarness.TapRow(matches, 0));
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("WES", match.InfoSection.OnTheRoadTeam.Name);
