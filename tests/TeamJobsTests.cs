@@ -48,19 +48,27 @@ public class TeamJobsTests
         var tabs = screen.View.FindViewById<TabLayout>(Resource.Id.tabLayout);
         Assert.Equal(tables.Items.Select(t => t.Tab), Enumerable.Range(0, tabs.TabCount).Select(i => tabs.GetTabAt(i).Text));
         Assert.Equal(tables.Items, await TeamRoute.PagesFor(screen, tables.Items));
+        // The standings page: the group's header (its title and column captions), then its team rows.
+        var standingsRows = await TeamRoute.List(TeamRoute.Pages(screen)[0].View, () => tables.SelectedItem.Items);
+        Assert.Equal(new[] { "Premier League", "TEAM", "M", "P" }, FeedSteps.Texts(AppHarness.Row(standingsRows, 0)));
+        Assert.Equal(new[] { "1", "Northport City", "16", "36" }, FeedSteps.Texts(AppHarness.Row(standingsRows, 1)));
         var cup = tables.Items[1];
         tabs.GetTabAt(1).Select();
         tables.SelectionChangedCmd.Execute(cup);
         await AppHarness.Until(() => cup.Items.Count > 0);
         var round = Assert.IsType<TTMatchGroupItemVm>(Assert.Single(cup.Items));
         var rows = await TeamRoute.List(TeamRoute.Pages(screen)[1].View, () => cup.Items);
+        Assert.Equal(new[] { "Quarter-final" }, FeedSteps.Texts(AppHarness.Row(rows, 0)));
+        Assert.Equal(new[] { "2 December 2026", "Meldabex", "WES" }, FeedSteps.Texts(AppHarness.Row(rows, 1)));
         var match = await app.Opens<MatchViewModel>(() => AppHarness.TapRow(rows, 1));
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("WES", match.InfoSection.OnTheRoadTeam.Name);
         await app.Back(match);
 
         screen = app.ScreenOf(tables);
-        AppHarness.TapItem(await TeamRoute.List(screen.View, () => tables.Season.Items), tables.Season.Items[1]);
+        var seasons = await TeamRoute.List(screen.View, () => tables.Season.Items);
+        Assert.Equal(new[] { "2025/26" }, FeedSteps.Texts(AppHarness.RowOf(seasons, tables.Season.Items[1])));
+        AppHarness.TapItem(seasons, tables.Season.Items[1]);
         await AppHarness.Until(() => tables.Items.Count == 1);
         Assert.Equal("Premier League", Assert.Single(tables.Items).Tab);
         Assert.Equal("26", tables.Season.SelectedItem.ID);
