@@ -846,6 +846,8 @@ namespace Meldabex.Droid.Phone
             public const int item_profile_social = 0x7f0b9a03;
             public const int item_category = 0x7f0bb000;
             public const int item_person_page_stats_parameter = 0x7f0bb001;
+            public const int item_person_page_media_photo = 0x7f0ba800;
+            public const int item_person_page_media_video = 0x7f0ba801;
         }
 
         public partial class Menu
