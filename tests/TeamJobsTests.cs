@@ -75,18 +75,23 @@ public class TeamJobsTests
         Assert.Equal(new[] { "GOALKEEPERS", "DEFENDERS", "MIDFIELDERS", "FORWARDS" }, team.PlayersItems.Select(g => g.Title));
         Assert.Equal(new[] { "Robert Lindqvist", "Anna Moretti" }, team.CoachesItems.Single().Items.Select(c => c.Name));
 
-        // The players page lists the squad, the coaches page the coaches; a row tap opens the person.
+        // The players page lists the squad, the coaches page the coaches (a row: photo, number, name, age and citizenship); a row tap opens the person.
         var screen = app.ScreenOf(team);
         var pages = TeamRoute.Pages(screen);
-        Assert.NotNull(await TeamRoute.List(pages[0].View, () => team.PlayersItems));
+        var player = AppHarness.Row(await TeamRoute.List(pages[0].View, () => team.PlayersItems), 0);
+        Assert.Equal(new[] { "1", "Tom Weller", "29 years, England" }, FeedSteps.Texts(player));
+        Assert.Equal("https://img.club.example/people/301-small.jpg", Preview(player));
         var coaches = await TeamRoute.List(pages[1].View, () => team.CoachesItems);
+        Assert.Equal(new[] { null, "Anna Moretti", null }, FeedSteps.Texts(AppHarness.Row(coaches, 1)));
         var coach = await app.Opens<PersonViewModel>(() => AppHarness.TapRow(coaches, 1));
         Assert.Equal("ANNA MORETTI", coach.PersonName);
         Assert.DoesNotContain(coach.Items, p => p is PersonStatsPageViewModel);
         await app.Back(coach);
 
         screen = app.ScreenOf(team);
-        AppHarness.TapItem(await TeamRoute.List(screen.View, () => team.Title.Items), team.Title.Items[1]);
+        var teams = await TeamRoute.List(screen.View, () => team.Title.Items);
+        Assert.Equal(new[] { "Youth team" }, FeedSteps.Texts(AppHarness.RowOf(teams, team.Title.Items[1])));
+        AppHarness.TapItem(teams, team.Title.Items[1]);
         await AppHarness.Until(() => team.PlayersItems.FirstOrDefault()?.Title == "PLAYERS" && !team.Loading);
         Assert.Equal(2, team.PlayersItems.Single().Items.Count);
         Assert.Equal("Peter Walsh", team.CoachesItems.Single().Items.Single().Name);
@@ -121,7 +126,15 @@ public class TeamJobsTests
         var rows = Rows(list);
         Assert.Equal(blocksAndNews, rows.Take(info.Items.Count + 10).Select(r => r.DataContext));
         var achievements = info.Items.OfType<PersonInfoAchievementsItemVM>().Single();
-        Assert.Same(achievements.Items, rows[info.Items.IndexOf(achievements)].ItemView.FindViewById<MvxRecyclerView>(Resource.Id.recyclerAchievements).ItemsSource);
+        var achievementList = rows[info.Items.IndexOf(achievements)].ItemView.FindViewById<MvxRecyclerView>(Resource.Id.recyclerAchievements);
+        Assert.Same(achievements.Items, achievementList.ItemsSource);
+        // The rows show the parameters, the achievements, the news heading and each news' title and date.
+        var stats = info.Items.OfType<PersonInfoShortStatsItemVM>().Single();
+        var statList = AppHarness.List(rows[info.Items.IndexOf(stats)].ItemView, stats.Items);
+        Assert.Equal(new[] { "Matches", "15", "Goals", "1", "Minutes", "800" }, stats.Items.SelectMany(p => FeedSteps.Texts(AppHarness.RowOf(statList, p))));
+        Assert.Equal(new[] { "League champion", "2025/26" }, FeedSteps.Texts(AppHarness.Row(achievementList, 0)));
+        Assert.Equal(new[] { "News" }, FeedSteps.Texts(rows[info.Items.IndexOf(newsItem)].ItemView));
+        Assert.Equal(new[] { newsItem.Items[0].Title, newsItem.Items[0].Date }, FeedSteps.Texts(rows[info.Items.Count].ItemView));
         await AppHarness.Until(() => newsItem.Items.Count == 12);
         Assert.Equal(12, newsItem.Items.Count);
 
@@ -182,12 +195,16 @@ public class TeamJobsTests
 
         Assert.Equal(2, media.Photos.Count);
         var view = TeamRoute.PageOf(app, hale, page).View;
-        var photos = await TeamRoute.List(view, () => media.Photos);
-        var viewer = await app.Opens<PhotoViewerViewModel>(() => AppHarness.TapItem(photos, media.Photos[1]));
+        // A photo row shows its preview, a video row its preview, title and date; a tap opens it.
+        var photo = AppHarness.RowOf(await TeamRoute.List(view, () => media.Photos), media.Photos[1]);
+        Assert.Equal("https://img.club.example/people/306/2-small.jpg", Preview(photo));
+        var viewer = await app.Opens<PhotoViewerViewModel>(() => AppHarness.Tap(photo));
         await app.Back(viewer);
 
-        var videos = await TeamRoute.List(view, () => media.Videos);
-        var video = await app.Opens<VideoNewsContentViewModel>(() => AppHarness.TapItem(videos, media.Videos.Single()));
+        var row = AppHarness.RowOf(await TeamRoute.List(view, () => media.Videos), media.Videos.Single());
+        Assert.Equal("https://img.club.example/video/203.jpg", Preview(row));
+        Assert.Equal(new[] { "Hale: we wanted it more", media.Videos.Single().Date }, FeedSteps.Texts(row));
+        var video = await app.Opens<VideoNewsContentViewModel>(() => AppHarness.Tap(row));
         Assert.NotNull(video);
     }
 
@@ -214,6 +231,9 @@ public class TeamJobsTests
         await AppHarness.Until(() => person.Items.Count > 0);
         return person;
     }
+
+    /// <summary>The address of the image a row shows.</summary>
+    private static string Preview(View row) => AppHarness.Views(row).OfType<Android.Widget.ImageView>().Single().ImageUri?.ToString();
 
     /// <summary>The rows of a list as it shows them: each made for its type and bound to its position, on the main thread.</summary>
     private static List<MvxRecyclerViewHolder> Rows(RecyclerView list) => MvvmCross.Base.MvxMainThread.Run(() =>
