@@ -1,4 +1,5 @@
 using Android.App;
+using Android.Views;
 using Android.Widget;
 using Firebase.Messaging;
 using Meldabex.Core;
@@ -37,23 +38,26 @@ public class NotificationJobsTests
         await app.Back(missing);
 
         var titles = new List<string>();
-        foreach (var id in new[] { "1", "2" })
+        foreach (var id in new[] { "1", "2", "3" })
         {
             var details = await OpenNotification(app, id);
             await AppHarness.Until(() => details.Title != null);
-            // The screen shows the title; its "more" sheet copies and opens the link.
+            // The screen shows the title; its "more" button, shown only when the notification has a link
+            // (not 3), opens the sheet that copies and opens the link.
             var view = app.ScreenOf(details).View;
             titles.Add(view.FindViewById<TextView>(Resource.Id.titleTextView).Text);
-            foreach (var action in new[] { Resource.Id.layout_actionSheetPicker_copyLink, Resource.Id.layout_actionSheetPicker_showLink })
-            {
-                AppHarness.Tap(view.FindViewById(Resource.Id.fragment_news_details_more));
-                AppHarness.Tap(view.FindViewById(action));
-            }
-            Assert.True(details.ShareAvailable);
+            var more = view.FindViewById(Resource.Id.fragment_news_details_more);
+            Assert.Equal(id == "3" ? ViewStates.Gone : ViewStates.Visible, MvxMainThread.Run(() => more.Visibility));
+            if (more.Visibility == ViewStates.Visible)
+                foreach (var action in new[] { Resource.Id.layout_actionSheetPicker_copyLink, Resource.Id.layout_actionSheetPicker_showLink })
+                {
+                    AppHarness.Tap(more);
+                    AppHarness.Tap(view.FindViewById(action));
+                }
             await app.Back(details);
         }
 
-        Assert.Equal(new[] { "Tickets for Meldabex v Eastbrook are on sale", "The winter collection is here" }, titles);
+        Assert.Equal(new[] { "Tickets for Meldabex v Eastbrook are on sale", "The winter collection is here", "The stadium gates open an hour earlier" }, titles);
         var links = new[] { "https://tickets.club.example/match/503/", "https://www.shop.club.example/winter/" };
         Assert.Equal(links, AppHarness.Logged("clipboard"));
         Assert.Equal(links, AppHarness.Logged("browser"));

@@ -26,6 +26,7 @@ using MvvmCross.DroidX.RecyclerView;
 using MvvmCross.Platforms.Android.Views;
 using View = Android.Views.View;
 using MvvmCross;
+using MvvmCross.Base;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -158,12 +159,16 @@ public class TeamJobsTests
         Assert.Equal(new[] { "Matches", "16", "Goals", "7", "Assists", "4", "Matches", "3", "Goals", "2" }, await Rows());
         var season = AppHarness.Views(page).OfType<Android.Widget.TextView>().Single();
         Assert.Equal(stats.Seasons.Subtitle, season.Text);
-        season.PerformClick();
-        Assert.True(stats.PickerVisible);
         var seasons = ": " + string.Join(" | ", stats.Seasons.Items.Select(s => s.Tab));
-        await AppHarness.Until(() => AppHarness.Logged("dialog").Any(d => d.EndsWith(seasons)));
-        Assert.Contains(AppHarness.Logged("dialog"), d => d.EndsWith(seasons));
-        stats.Seasons.SelectionChangedCommand.Execute(stats.Seasons.Items[1]);
+        int Dialogs() => AppHarness.Logged("dialog").Count(d => d.EndsWith(seasons));
+        season.PerformClick();
+        await AppHarness.Until(() => Dialogs() == 1);
+        // Back closes the season dialog; the next tap on the season opens it again, and the user picks a season in it.
+        MvxMainThread.Run(() => Android.App.Dialog.Showing.Last().Cancel());
+        season.PerformClick();
+        await AppHarness.Until(() => Dialogs() == 2);
+        Assert.Equal(2, Dialogs());
+        MvxMainThread.Run(() => ((Android.App.AlertDialog)Android.App.Dialog.Showing.Last()).ChooseItem(1));
         Assert.Equal("26", stats.Seasons.SelectedItem.ID);
         Assert.Equal(stats.Seasons.Subtitle, season.Text);
         await AppHarness.Until(() => !stats.Loading);

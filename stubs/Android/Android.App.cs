@@ -524,6 +524,7 @@ namespace Android.App
                 _showing.Remove(this);
             DeviceLog.Record("dialog", GetType().Name + " dismissed");
             OnWindowFocusChanged(false);
+            OnDismissed();
         }
 
         public void Cancel()

@@ -246,14 +246,6 @@ namespace Android.App
             _itemClick?.Invoke(this, new DialogClickEventArgs(which));
         }
 
-        public new void Dismiss()
-        {
-            var wasShowing = IsShowing;
-            base.Dismiss();
-            if (wasShowing)
-                OnDismissed();
-        }
-
         public new void Show()
         {
             base.Show();
