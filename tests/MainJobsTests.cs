@@ -305,6 +305,9 @@ public class MainJobsTests
         Assert.Equal(3, frame.CategoryItems.Count);
         screen.BestPlayersTabs.GetTabAt(1).Select();
         Assert.Equal(new[] { "Luke Adams", "Samuel Okafor" }, frame.Items.Select(p => p.Model.FullName));
+        // A swipe of the strip to the second card focuses its player; a new category starts from its first.
+        MvxMainThread.Run(() => screen.BestPlayers.SmoothScrollToPosition(1));
+        Assert.Equal("Samuel Okafor", frame.FocusedPlayer.Model.FullName);
         screen.BestPlayersTabs.GetTabAt(2).Select();
         Assert.Equal("Ivan Petrov", frame.FocusedPlayer.Model.FullName);
 
@@ -329,12 +332,14 @@ public class MainJobsTests
         var main = await FeedSteps.Home(app);
         var tv = main.MeldabexTv;
 
-        var video = await app.Opens<VideoNewsContentViewModel>(() => AppHarness.TapRow(((MainFragment)app.ScreenOf(main)).MeldabexTV, 1));
+        var strip = ((MainFragment)app.ScreenOf(main)).MeldabexTV;
+        var video = await app.Opens<VideoNewsContentViewModel>(() => AppHarness.TapRow(strip, 1));
         await AppHarness.Until(() => video.VideoUrl != null);
         Assert.Equal("Okafor's winner from every angle", video.Title);
         await app.Back(video);
 
-        tv.FocusedVideoIndexChangedCmd.Execute(2);
+        // A swipe of the strip to the third card focuses it: the match review plays that video.
+        MvxMainThread.Run(() => strip.SmoothScrollToPosition(2));
         Assert.Equal("Hale: we wanted it more", tv.FocusedVideoTitle);
         video = await app.Opens<VideoNewsContentViewModel>(() => tv.ReviewMatchCmd.Execute());
         await AppHarness.Until(() => video.VideoUrl != null);

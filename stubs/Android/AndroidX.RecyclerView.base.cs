@@ -67,9 +67,18 @@ namespace AndroidX.RecyclerView.Widget
             OnScrollChanged(ScrollOffsetX, ScrollOffsetY, ScrollOffsetX - x, ScrollOffsetY - y);
         }
 
-        public void ScrollToPosition(int position) => CurrentLayoutManager?.ScrollToPosition(position);
+        public void ScrollToPosition(int position) => ScrollTo(() => CurrentLayoutManager.ScrollToPosition(position));
 
-        public void SmoothScrollToPosition(int position) => CurrentLayoutManager?.SmoothScrollToPosition(this, new State(), position);
+        public void SmoothScrollToPosition(int position) => ScrollTo(() => CurrentLayoutManager.SmoothScrollToPosition(this, new State(), position));
+
+        /// <summary>The list is scrolled to an item (none without a layout manager): its scroll-change listeners hear that it scrolled.</summary>
+        private void ScrollTo(Action scroll)
+        {
+            if (CurrentLayoutManager == null)
+                return;
+            scroll();
+            OnScrollChanged(ScrollOffsetX, ScrollOffsetY, ScrollOffsetX, ScrollOffsetY);
+        }
 
         /// <summary>A smooth scroll: the list settles and comes to rest (nothing moves here).</summary>
         internal void Settle()
@@ -204,8 +213,8 @@ namespace AndroidX.RecyclerView.Widget
 
         public override bool CanScrollVertically() => Orientation == Vertical;
 
-        /// <summary>Every item counts as laid out: the first is 0 (-1 with no items).</summary>
-        public int FindFirstVisibleItemPosition() => ItemCount > 0 ? 0 : -1;
+        /// <summary>Every item from the one scrolled to (within the items; 0 if none) counts as laid out: it is the first (-1 with no items).</summary>
+        public int FindFirstVisibleItemPosition() => ItemCount > 0 ? Math.Clamp(ScrolledToPosition, 0, ItemCount - 1) : -1;
 
         public int FindFirstCompletelyVisibleItemPosition() => FindFirstVisibleItemPosition();
 
