@@ -164,13 +164,15 @@ public class AppJobsTests
         // The switches of the screen's rows (the language header comes first).
         var list = app.ScreenOf(settings).View.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView);
         Assert.Equal("LINE-UPS", AppHarness.Row(list, 2).FindViewById<TextView>(Resource.Id.titleTextView).Text);
-        AppHarness.Row(list, 1).FindViewById<SwitchCompat>(Resource.Id.notificationSwitch).Toggle();
-        AppHarness.Row(list, 3).FindViewById<SwitchCompat>(Resource.Id.notificationSwitch).Toggle();
-        // Each toggle saves the list in the background: wait until the server holds both.
-        bool[] stored = null;
-        for (var i = 0; i < 100 && !(stored?.SequenceEqual(new[] { false, true, true }) ?? false); i++, await Task.Delay(50))
-            stored = (await MenuRoute.Stored(app, "v2/notifications/events")).Select(e => (bool)e["Enabled"]).ToArray();
-        Assert.Equal(new[] { false, true, true }, stored);
+        // Each toggle saves the list in the background: the user toggles the next once the server holds it.
+        foreach (var (row, expected) in new[] { (1, new[] { false, true, false }), (3, new[] { false, true, true }) })
+        {
+            AppHarness.Row(list, row).FindViewById<SwitchCompat>(Resource.Id.notificationSwitch).Toggle();
+            bool[] stored = null;
+            for (var i = 0; i < 100 && !(stored?.SequenceEqual(expected) ?? false); i++, await Task.Delay(50))
+                stored = (await MenuRoute.Stored(app, "v2/notifications/events")).Select(e => (bool)e["Enabled"]).ToArray();
+            Assert.Equal(expected, stored);
+        }
 
         settings.NotificationEnabled = false;
         Assert.Empty(settings.NotificationItems);
