@@ -332,7 +332,8 @@ public class MainJobsTests
         var main = await FeedSteps.Home(app);
         var tv = main.MeldabexTv;
 
-        var strip = ((MainFragment)app.ScreenOf(main)).MeldabexTV;
+        var screen = (MainFragment)app.ScreenOf(main);
+        var strip = screen.MeldabexTV;
         var video = await app.Opens<VideoNewsContentViewModel>(() => AppHarness.TapRow(strip, 1));
         await AppHarness.Until(() => video.VideoUrl != null);
         Assert.Equal("Okafor's winner from every angle", video.Title);
@@ -340,8 +341,9 @@ public class MainJobsTests
 
         // A swipe of the strip to the third card focuses it: the match review plays that video.
         MvxMainThread.Run(() => strip.SmoothScrollToPosition(2));
-        Assert.Equal("Hale: we wanted it more", tv.FocusedVideoTitle);
-        video = await app.Opens<VideoNewsContentViewModel>(() => tv.ReviewMatchCmd.Execute());
+        Assert.Contains("Hale: we wanted it more", FeedSteps.Texts(screen.View));
+        var review = AppHarness.Views(screen.View).OfType<Button>().Single(b => b.Text == tv.MatchReviewText);
+        video = await app.Opens<VideoNewsContentViewModel>(() => AppHarness.Tap(review));
         await AppHarness.Until(() => video.VideoUrl != null);
         Assert.Equal("https://video.club.example/203.mp4", video.VideoUrl);
     }
