@@ -3,6 +3,8 @@ using Meldabex.Core.ViewModels.Matches.Items;
 using Meldabex.Core.ViewModels.Matches.Match;
 using Meldabex.Core.ViewModels.Menu;
 using Meldabex.Core.ViewModels.Menu.Items;
+using Meldabex.Core.Resources.Global;
+using Meldabex.Core.ViewModels.News;
 using Meldabex.Core.ViewModels.News.NewsContent;
 using Meldabex.Core.ViewModels.PhotoViewer;
 using Meldabex.Core.ViewModels.Tables;
@@ -15,6 +17,7 @@ using Meldabex.Core.ViewModels.Team.Person.Pages.Info.Items.Achievements;
 using Meldabex.Core.ViewModels.Team.Person.Pages.Info.Items.Biography;
 using Meldabex.Core.ViewModels.Team.Person.Pages.Info.Items.News;
 using Meldabex.Core.ViewModels.Team.Person.Pages.Info.Items.Stats;
+using Meldabex.Core.ViewModels.VideoNews;
 using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
 using Meldabex.Core.Services;
 using Meldabex.Core.ViewModels;
@@ -149,9 +152,12 @@ public class TeamJobsTests
 
         var article = await app.Opens<NewsContentsPagesViewModel>(() => AppHarness.TapRow(list, info.Items.Count + 11));
 
-        // A deeplink opens a person by id and type (back on the team screen: the presenter pops back to a person screen it holds).
+        // The news block's heading opens the news list (in place of the screens before it).
         await app.Back(article);
-        await app.Back(hale);
+        var all = await app.Opens<NewsViewModel>(() => AppHarness.Tap(rows[info.Items.IndexOf(newsItem)].ItemView));
+        await AppHarness.Until(() => all.Items.Count > 0);
+        Assert.Equal("Okafor named player of the month", FeedSteps.Texts(AppHarness.Row(AppHarness.List(app.ScreenOf(all).View, all.Items), 0))[0]);
+        // A deeplink opens a person by id and type.
         Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("person://id=351&type=Coach");
         await AppHarness.Until(() => app.Screens.Shown.OfType<PersonViewModel>().Count() == 2);
         var coach = await app.Shown<PersonViewModel>();
@@ -200,19 +206,38 @@ public class TeamJobsTests
     [Fact]
     public async Task Job40_person_media_opens_photos_and_videos()
     {
-        await using var app = await AppHarness.Start();
+        var data = AppHarness.Data();
+        var (photos, videos) = (data["v2/media/photo/person"], data["v2/media/video/person"]);
+        data.Remove("v2/media/photo/person");
+        data.Remove("v2/media/video/person");
+        await using var app = await AppHarness.Start(data);
         var hale = await OpenPlayer(app, "FORWARDS");
         var page = await StartPage<PersonMediaPageViewModel>(app, hale);
         var media = page.MediaContentFrame;
+        var view = TeamRoute.PageOf(app, hale, page).View;
+        // A failed load shows the repeat button; once the server has the media, a tap on it loads them.
+        var repeat = AppHarness.Views(view).OfType<Android.Widget.ImageButton>().Single();
+        await AppHarness.Until(() => repeat.Visibility == Android.Views.ViewStates.Visible);
+        await FeedSteps.Post(app, "v2/media/photo/person", photos);
+        await FeedSteps.Post(app, "v2/media/video/person", videos);
+        AppHarness.Tap(repeat);
         await AppHarness.Until(() => media.HasPhoto && media.HasVideos);
+        Assert.Equal(Android.Views.ViewStates.Gone, repeat.Visibility);
 
         Assert.Equal(2, media.Photos.Count);
-        var view = TeamRoute.PageOf(app, hale, page).View;
         // A photo row shows its preview, a video row its preview, title and date; a tap opens it.
         var photo = AppHarness.RowOf(await TeamRoute.List(view, () => media.Photos), media.Photos[1]);
         Assert.Equal("https://img.club.example/people/306/2-small.jpg", Preview(photo));
         var viewer = await app.Opens<PhotoViewerViewModel>(() => AppHarness.Tap(photo));
         await app.Back(viewer);
+        // The captions count the person's photos and videos; a tap on one shows them all.
+        Android.Widget.TextView Caption(string text) => AppHarness.Views(view).OfType<Android.Widget.TextView>().Single(t => t.Text == text);
+        viewer = await app.Opens<PhotoViewerViewModel>(() => AppHarness.Tap(Caption("2 photos")));
+        Assert.Equal($"1 {GlobalResources.Of} 2", app.ScreenOf(viewer).View.FindViewById<Android.Widget.TextView>(Resource.Id.photoviewer_title_text_view).Text);
+        await app.Back(viewer);
+        var all = await app.Opens<VideoNewsViewModel>(() => AppHarness.Tap(Caption("1 video")));
+        Assert.Equal(new[] { "Hale: we wanted it more" }, FeedSteps.RowTitles(AppHarness.List(app.ScreenOf(all).View, all.Items)));
+        await app.Back(all);
 
         var row = AppHarness.RowOf(await TeamRoute.List(view, () => media.Videos), media.Videos.Single());
         Assert.Equal("https://img.club.example/video/203.jpg", Preview(row));
