@@ -106,6 +106,13 @@ internal static class FeedSteps
     /// <summary>The texts a row shows, in the order of its TextViews.</summary>
     public static string[] Texts(View row) => AppHarness.Views(row).OfType<TextView>().Select(t => t.Text).ToArray();
 
+    /// <summary>Types the text into a story screen's comment input and taps the send button beside it.</summary>
+    public static void SendComment(View screen, string text)
+    {
+        MvxMainThread.Run(() => { AppHarness.Views(screen).OfType<EditText>().Single().Text = text; });
+        AppHarness.Tap(AppHarness.Views(screen).OfType<ImageButton>().Single());
+    }
+
     public static async Task<JToken> Get(AppHarness app, string path) =>
         JToken.Parse(await Http.GetStringAsync(app.Server.Url + path));
 

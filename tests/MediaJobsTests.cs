@@ -106,14 +106,16 @@ public class MediaJobsTests
         Assert.Equal(new[] { "Meldabex", "Tickets" }, gallery.Tags.Select(t => t.Name));
         gallery.SelectionTagChangedCommand.Execute(gallery.Tags[1]);
         Assert.Equal(new[] { "https://tickets.club.example/" }, AppHarness.Logged("browser"));
-        await app.Opens<MatchesViewModel>(() => gallery.SelectionTagChangedCommand.Execute(gallery.Tags[0]));
 
         await FeedSteps.SignIn(app);
-        gallery.Comment = "What a night";
-        gallery.SendCommentCommand.Execute(null);
+        var screen = app.ScreenOf(gallery).View;
+        FeedSteps.SendComment(screen, "What a night");
         await AppHarness.Until(() => gallery.CommentsItems.Count == 1);
-        Assert.Equal("What a night", gallery.CommentsItems[0].Text);
+        var comments = screen.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView);
+        Assert.Equal(new[] { "alex_fan", "What a night" }, FeedSteps.Texts(AppHarness.RowOf(comments, gallery.CommentsItems[0])));
         Assert.Equal("What a night", (string)(await FeedSteps.Get(app, "v2/comments/photo/102")).Single()["text"]);
+
+        await app.Opens<MatchesViewModel>(() => gallery.SelectionTagChangedCommand.Execute(gallery.Tags[0]));
 
         var linked = await app.Opens<PhotoNewsContentViewModel>(
             () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("photoNews://id=101"));
@@ -200,13 +202,15 @@ public class MediaJobsTests
         var tags = header.FindViewById<MvxRecyclerView>(Resource.Id.tagsRecyclerView);
         var tag = Assert.Single(video.Tags);
         Assert.Equal("Meldabex", AppHarness.RowOf(tags, tag).FindViewById<TextView>(Resource.Id.nameTextView).Text);
-        await app.Opens<MatchesViewModel>(() => AppHarness.TapItem(tags, tag));
 
         await FeedSteps.SignIn(app);
-        video.Comment = "Goal of the season";
-        video.SendCommentCommand.Execute(null);
+        FeedSteps.SendComment(app.ScreenOf(video).View, "Goal of the season");
         await AppHarness.Until(() => video.CommentsItems.Count == 1);
+        var comments = app.ScreenOf(video).View.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView);
+        Assert.Equal(new[] { "alex_fan", "Goal of the season" }, FeedSteps.Texts(AppHarness.RowOf(comments, video.CommentsItems[0])));
         Assert.Equal("Goal of the season", (string)(await FeedSteps.Get(app, "v2/comments/video/201")).Single()["text"]);
+
+        await app.Opens<MatchesViewModel>(() => AppHarness.TapItem(tags, tag));
 
         var linked = await app.Opens<VideoNewsContentViewModel>(
             () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("videoNews://id=204"));

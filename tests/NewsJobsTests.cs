@@ -1,5 +1,6 @@
 using Android.Text;
 using Android.Text.Style;
+using Android.Views;
 using Android.Widget;
 using Meldabex.Core.Resources.Global;
 using Meldabex.Core.Services;
@@ -34,16 +35,6 @@ public class NewsJobsTests
         return news;
     }
 
-
-    /// <summary>Opens the article pager from the News tab; the tapped article's page is the one shown.</summary>
-    private static async Task<NewsContentPageViewModel> OpenArticle(AppHarness app, string title)
-    {
-        var tab = await NewsTab(app);
-        var item = tab.Items.OfType<NewsItemVm>().Single(n => n.Title == title);
-        var pages = await app.Opens<NewsContentsPagesViewModel>(() => tab.SelectionChangedCommand.Execute(item));
-        await AppHarness.Until(() => pages.Items.Count > 0);
-        return await ShowPage(app, pages, pages.CurrentPage);
-    }
 
     /// <summary>Swipes the article pager to the page: the pager builds the page's fragment, which starts
     /// it, and reports the page to the view model.</summary>
@@ -116,38 +107,45 @@ public class NewsJobsTests
         Assert.Empty(AppHarness.Logged("alert"));
     }
 
+    /// <summary>Gallery 101 (by its deeplink) with its comment loaded; the screen's view and its comment list.</summary>
+    private static async Task<(PhotoNewsContentViewModel Gallery, View Screen, MvxRecyclerView Comments)> CommentedGallery(AppHarness app)
+    {
+        var gallery = await app.Opens<PhotoNewsContentViewModel>(() => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("photoNews://id=101"));
+        await AppHarness.Until(() => gallery.CommentsItems.Count == 1);
+        var screen = app.ScreenOf(gallery).View;
+        return (gallery, screen, screen.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView));
+    }
+
     [Fact]
     public async Task Job14_comments_need_a_session_are_clipped_and_a_reply_is_posted_and_listed()
     {
         await using var app = await AppHarness.Start();
-        var page = await OpenArticle(app, "Okafor named player of the month");
-        await AppHarness.Until(() => page.CommentsItems.Count == 2);
+        var (gallery, screen, comments) = await CommentedGallery(app);
+        var input = AppHarness.Views(screen).OfType<EditText>().Single();
 
-        page.Comment = "";
-        page.SendCommentCommand.Execute(null);
+        FeedSteps.SendComment(screen, "");
         Assert.Empty(AppHarness.Logged("alert"));
-        page.Comment = "Great news";
-        page.SendCommentCommand.Execute(null);
+        FeedSteps.SendComment(screen, "Great news");
         Assert.Equal(new[] { GlobalResources.NeedAuth }, AppHarness.Logged("alert"));
-        page.Comment = new string('a', 600);
-        Assert.Equal(500, page.Comment.Length);
+        MvxMainThread.Run(() => { input.Text = new string('a', 600); });
+        await AppHarness.Until(() => input.Text.Length == 500);
+        Assert.Equal(500, input.Text.Length);
 
         await FeedSteps.SignIn(app);
-        page.CommentsItems[0].ReplyCommand.Execute(null);
-        Assert.Equal("@alex_fan, ", page.Comment);
-        page.Comment += "see you at the Arena";
-        page.SendCommentCommand.Execute(null);
-
-        await AppHarness.Until(() => page.CommentsItems.Count == 3);
-        Assert.Equal("@alex_fan, see you at the Arena", page.CommentsItems[2].Text);
-        Assert.Equal("", page.Comment);
-        var stored = await FeedSteps.Get(app, "v2/comments/news/1");
-        Assert.Equal("@alex_fan, see you at the Arena", (string)stored.Last["text"]);
+        AppHarness.Tap(AppHarness.RowOf(comments, gallery.CommentsItems[0]).FindViewById(Resource.Id.AnswerButton));
+        await AppHarness.Until(() => input.Text == "@mia_north, ");
+        Assert.Equal("@mia_north, ", input.Text);
+        FeedSteps.SendComment(screen, input.Text + "see you at the Arena");
 
         // The new comment lists with its author, the signed-in user, whose profile it opens.
-        var mine = page.CommentsItems[2];
-        Assert.Equal(("u7", "alex_fan", "https://img.club.example/users/u7.jpg"), (mine.UserId, mine.UserName, mine.PhotoUrl));
-        var profile = await app.Opens<ProfileViewModel>(() => mine.ShowProfileCommand.Execute(null));
+        await AppHarness.Until(() => gallery.CommentsItems.Count == 2);
+        var mine = AppHarness.RowOf(comments, gallery.CommentsItems[1]);
+        Assert.Equal(new[] { "alex_fan", "@mia_north, see you at the Arena" }, FeedSteps.Texts(mine));
+        await AppHarness.Until(() => input.Text == "");
+        Assert.Equal("", input.Text);
+        var stored = await FeedSteps.Get(app, "v2/comments/photo/101");
+        Assert.Equal("@mia_north, see you at the Arena", (string)stored.Last["text"]);
+        var profile = await app.Opens<ProfileViewModel>(() => AppHarness.Tap(AppHarness.Views(mine).OfType<TextView>().First()));
         Assert.Equal("alex_fan", profile.Nickname);
     }
 
@@ -156,32 +154,44 @@ public class NewsJobsTests
     {
         await using var app = await AppHarness.Start();
         await FeedSteps.SignIn(app);
-        var page = await OpenArticle(app, "Okafor named player of the month");
-        await AppHarness.Until(() => page.CommentsItems.Count == 2);
+        var (gallery, _, comments) = await CommentedGallery(app);
+        var comment = gallery.CommentsItems[0];
+        var row = AppHarness.RowOf(comments, comment);
 
-        page.CommentsItems[0].UpVoteCommand.Execute(null);
-        await AppHarness.Until(() => page.CommentsItems[0].Rating == 5);
-        page.CommentsItems[1].DownVoteCommand.Execute(null);
-        await AppHarness.Until(() => page.CommentsItems[1].Rating == 1);
+        AppHarness.Tap(row.FindViewById(Resource.Id.LikeButton));
+        await AppHarness.Until(() => comment.Rating == 2);
+        Assert.Equal(2, (int)(await FeedSteps.Get(app, "v2/comments/photo/101")).Single()["Rating"]);
+        // The down vote button beside it.
+        AppHarness.Tap(AppHarness.Views(row.FindViewById(Resource.Id.messageLeftActionsView)).OfType<ImageButton>().Last());
+        await AppHarness.Until(() => comment.Rating == 1);
 
-        Assert.Equal(new[] { 5.0, 1.0 }, page.CommentsItems.Select(c => c.Rating));
-        var stored = await FeedSteps.Get(app, "v2/comments/news/1");
-        Assert.Equal(new[] { 5, 1 }, stored.Select(c => (int)c["Rating"]));
+        Assert.Equal(1.0, comment.Rating);
+        Assert.Equal(1, (int)(await FeedSteps.Get(app, "v2/comments/photo/101")).Single()["Rating"]);
     }
 
     [Fact]
     public async Task Job16_a_commenters_public_profile_shows_rating_links_and_visited_matches()
     {
         await using var app = await AppHarness.Start();
-        var page = await OpenArticle(app, "Okafor named player of the month");
-        await AppHarness.Until(() => page.CommentsItems.Count == 2);
+        var (gallery, _, comments) = await CommentedGallery(app);
+        var row = AppHarness.RowOf(comments, gallery.CommentsItems[0]);
 
         var shown = app.Screens.Shown.Count;
-        page.CommentsItems[0].TryShowProfileCommand.Execute("");
+        gallery.CommentsItems[0].TryShowProfileCommand.Execute("");
         await Task.Delay(300);
         Assert.Equal(shown, app.Screens.Shown.Count);
 
-        var profile = await app.Opens<ProfileViewModel>(() => page.CommentsItems[0].ShowProfileCommand.Execute(null));
+        // A tap on the comment's author.
+        var author = AppHarness.Views(row).OfType<TextView>().Single(t => t.Text == "mia_north");
+        var profile = await app.Opens<ProfileViewModel>(() => AppHarness.Tap(author));
+        Assert.Equal("mia_north", profile.Nickname);
+
+        // A tap on "@alex_fan" in the comment's text.
+        var text = row.FindViewById<TextView>(Resource.Id.contentTextView);
+        var mention = Assert.Single(((ISpanned)text.TextFormatted).Spans);
+        Assert.Equal("@alex_fan", text.Text[mention.Start..mention.End]);
+        profile = await app.Opens<ProfileViewModel>(() => MvxMainThread.Run(() => ((ClickableSpan)mention.What).OnClick(text)));
+        Assert.Equal("alex_fan", profile.Nickname);
         await AppHarness.Until(() => profile.Items.Count > 0);
         // The list's header shows the name, city, rating, up and down votes and the social links.
         var visited = app.Activity.SupportFragmentManager.Fragments.OfType<ProfileFragment>()
@@ -196,15 +206,5 @@ public class NewsJobsTests
         var match = await app.Opens<MatchViewModel>(() => AppHarness.TapItem(visited, profile.Items[1]));
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("WES", match.InfoSection.OnTheRoadTeam.Name);
-
-        // A tap on "@alex_fan" in the text of a gallery's comment.
-        var gallery = await app.Opens<PhotoNewsContentViewModel>(() => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("photoNews://id=101"));
-        await AppHarness.Until(() => gallery.CommentsItems.Count == 1);
-        var comments = app.ScreenOf(gallery).View.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView);
-        var text = AppHarness.RowOf(comments, gallery.CommentsItems[0]).FindViewById<TextView>(Resource.Id.contentTextView);
-        var mention = Assert.Single(((ISpanned)text.TextFormatted).Spans);
-        Assert.Equal("@alex_fan", text.Text[mention.Start..mention.End]);
-        profile = await app.Opens<ProfileViewModel>(() => MvxMainThread.Run(() => ((ClickableSpan)mention.What).OnClick(text)));
-        Assert.Equal("alex_fan", profile.Nickname);
     }
 }
