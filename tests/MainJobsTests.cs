@@ -222,11 +222,16 @@ public class MainJobsTests
     [Fact]
     public async Task Job05_an_ended_match_card_opens_its_stats_its_review_and_the_best_player_vote()
     {
-        await using var app = await AppHarness.Start(FeedSteps.DataWithMoreCards());
+        // One more ended card, without a best player: it shows its events and no vote.
+        var data = FeedSteps.DataWithMoreCards();
+        var noPlayer = (JObject)data["v2/matches/closest"][1].DeepClone();
+        noPlayer.Remove("Gdrive");
+        ((JArray)data["v2/matches/closest"]).Add(noPlayer);
+        await using var app = await AppHarness.Start(data);
         var main = await FeedSteps.Home(app);
-        var noVoteLink = (ClosestMatchAfterGameItemVm)main.ClosestMatches[0];
-        var ended = (ClosestMatchAfterGameItemVm)main.ClosestMatches[1];
-        var card = AppHarness.Row(((MainFragment)app.ScreenOf(main)).MatchSlider, 1);
+        var slider = ((MainFragment)app.ScreenOf(main)).MatchSlider;
+        var card = AppHarness.Row(slider, 1);
+        Button Vote(int position) => AppHarness.Views(AppHarness.Row(slider, position)).OfType<Button>().Single();
 
         var match = await app.Opens<MatchViewModel>(() => AppHarness.Tap(card.FindViewById(Resource.Id.item_vh_closest_match_btn_stats)));
         await AppHarness.Until(() => match.DataLoaded);
@@ -239,10 +244,13 @@ public class MainJobsTests
         Assert.Equal("https://video.club.example/201.mp4", review.VideoUrl);
         await app.Back(review);
 
-        Assert.True(ended.IsBestPlayerVisible);
-        Assert.True(noVoteLink.IsBestPlayerVisible);
-        await ended.VoteForBestPlayerCommand.ExecuteAsync();
-        await noVoteLink.VoteForBestPlayerCommand.ExecuteAsync();
+        // The best player's vote: on the cards that have one, a player without a vote link does nothing.
+        Assert.Equal(("Daniel Hale", ViewStates.Visible), (Vote(1).Text, Vote(1).Visibility));
+        Assert.Equal(("Samuel Okafor", ViewStates.Visible), (Vote(0).Text, Vote(0).Visibility));
+        Assert.Equal(ViewStates.Gone, Vote(5).Visibility);
+        AppHarness.Tap(Vote(0));
+        AppHarness.Tap(Vote(1));
+        await AppHarness.Until(() => AppHarness.Logged("browser").Length > 0);
         Assert.Equal(new[] { "https://club.example/vote/501/" }, AppHarness.Logged("browser"));
     }
 
