@@ -330,7 +330,8 @@ public class MainJobsTests
         Assert.Equal(shown, app.Screens.Shown.Count);
         Assert.Empty(AppHarness.Logged("alert"));
 
-        await app.Opens<TeamViewModel>(() => frame.AllStatsCmd.Execute());
+        var allStats = AppHarness.Views(screen.View).OfType<Button>().Single(b => b.Text == frame.AllStatsText);
+        await app.Opens<TeamViewModel>(() => AppHarness.Tap(allStats));
     }
 
     [Fact]
