@@ -367,7 +367,15 @@ public class MainJobsTests
         Assert.Equal(new[] { "Northport City", "Meldabex", "Harbour Rovers", "Riverside United", "Westfield Town" },
             league.Items.Cast<TablesTeamItemVm>().Select(t => t.Name));
 
-        var table = await app.Opens<TablesViewModel>(() => league.AllTableCmd.Execute());
+        // Each group card shows its title and the all-table button, which opens the full table of its tournament.
+        var tables = ((MainFragment)app.ScreenOf(main)).Tables;
+        Button AllTable(int card, string title)
+        {
+            var row = AppHarness.Row(tables, card);
+            Assert.Contains(title, FeedSteps.Texts(row));
+            return AppHarness.Views(row).OfType<Button>().Single(b => b.Text == league.AllTableText);
+        }
+        var table = await app.Opens<TablesViewModel>(() => AppHarness.Tap(AllTable(0, "Premier League")));
         Assert.Equal(("1", "pl27"), (table.TeamId, table.TournamentId));
         await app.Back(table);
 
@@ -376,7 +384,7 @@ public class MainJobsTests
         main = await FeedSteps.Home(app);
         snippet = main.TablesFrameVM.SelectedItem;
         var cup = Assert.IsType<TableMatchGroupItemVm>(snippet.Items[1]);
-        var tables = ((MainFragment)app.ScreenOf(main)).Tables;
+        tables = ((MainFragment)app.ScreenOf(main)).Tables;
         AppHarness.TapRow(tables, 1);
         Assert.Same(cup, snippet.SelectedItem);
         var matches = AppHarness.Row(tables, 1).FindViewById<MvxRecyclerView>(Resource.Id.tableMatches);
@@ -384,6 +392,9 @@ public class MainJobsTests
         var match = await app.Opens<MatchViewModel>(() => AppHarness.TapRow(matches, 0));
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("WES", match.InfoSection.OnTheRoadTeam.Name);
+        await app.Back(match);
+        table = await app.Opens<TablesViewModel>(() => AppHarness.Tap(AllTable(1, "National Cup")));
+        Assert.Equal(("1", "cup27"), (table.TeamId, table.TournamentId));
     }
 
     [Fact]
