@@ -227,7 +227,9 @@ public class MatchJobsTests
         Assert.Equal(new[] { "1", "4", "5", "8", "10", "9" }, lineUps.Items[1].MainPlayers.Select(p => p.Number));
         Assert.Equal(new[] { "11" }, lineUps.Items[1].SparePlayers.Select(p => p.Number));
         Assert.Equal(4, lineUps.Items[1].MainPlayersField.Count);
-        lineUps.Items[0].SelectCommand.Execute(null);
+        // A tap on the home team's title in the header strip switches to its side (a long name shows as the abbreviation).
+        var header = page.FindViewById(Resource.Id.headerRecyclerView);
+        AppHarness.Tap(AppHarness.Views(header).OfType<TextView>().Single(t => t.Text == "NOR"));
         Assert.Equal(0, lineUps.SelectedIndex);
         Assert.Equal("4-4-2", scheme.Text);
         Assert.Equal(new[] { "7", "1" }, lineUps.Items[0].MainPlayers.Select(p => p.Number));
