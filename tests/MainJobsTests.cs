@@ -222,7 +222,7 @@ public class MainJobsTests
     [Fact]
     public async Task Job05_an_ended_match_card_opens_its_stats_its_review_and_the_best_player_vote()
     {
-        // One more ended card, without a best player: it shows its events and no vote.
+        // One more ended card, without a best player: it shows no vote.
         var data = FeedSteps.DataWithMoreCards();
         var noPlayer = (JObject)data["v2/matches/closest"][1].DeepClone();
         noPlayer.Remove("Gdrive");
