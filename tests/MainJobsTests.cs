@@ -229,11 +229,16 @@ public class MainJobsTests
     [Fact]
     public async Task Job05_an_ended_match_card_opens_its_stats_its_review_and_the_best_player_vote()
     {
-        await using var app = await AppHarness.Start(FeedSteps.DataWithMoreCards());
+        // One more ended card, without a best player: it shows no vote.
+        var data = FeedSteps.DataWithMoreCards();
+        var noPlayer = (JObject)data["v2/matches/closest"][1].DeepClone();
+        noPlayer.Remove("Gdrive");
+        ((JArray)data["v2/matches/closest"]).Add(noPlayer);
+        await using var app = await AppHarness.Start(data);
         var main = await FeedSteps.Home(app);
-        var noVoteLink = (ClosestMatchAfterGameItemVm)main.ClosestMatches[0];
-        var ended = (ClosestMatchAfterGameItemVm)main.ClosestMatches[1];
-        var card = AppHarness.Row(((MainFragment)app.ScreenOf(main)).MatchSlider, 1);
+        var slider = ((MainFragment)app.ScreenOf(main)).MatchSlider;
+        var card = AppHarness.Row(slider, 1);
+        Button Vote(int position) => AppHarness.Views(AppHarness.Row(slider, position)).OfType<Button>().Single();
 
         var match = await app.Opens<MatchViewModel>(() => AppHarness.Tap(card.FindViewById(Resource.Id.item_vh_closest_match_btn_stats)));
         await AppHarness.Until(() => match.DataLoaded);
@@ -246,10 +251,13 @@ public class MainJobsTests
         Assert.Equal("https://video.club.example/201.mp4", review.VideoUrl);
         await app.Back(review);
 
-        Assert.True(ended.IsBestPlayerVisible);
-        Assert.True(noVoteLink.IsBestPlayerVisible);
-        await ended.VoteForBestPlayerCommand.ExecuteAsync();
-        await noVoteLink.VoteForBestPlayerCommand.ExecuteAsync();
+        // The best player's vote: on the cards that have one, a player without a vote link does nothing.
+        Assert.Equal(("Daniel Hale", ViewStates.Visible), (Vote(1).Text, Vote(1).Visibility));
+        Assert.Equal(("Samuel Okafor", ViewStates.Visible), (Vote(0).Text, Vote(0).Visibility));
+        Assert.Equal(ViewStates.Gone, Vote(5).Visibility);
+        AppHarness.Tap(Vote(0));
+        AppHarness.Tap(Vote(1));
+        await AppHarness.Until(() => AppHarness.Logged("browser").Length > 0);
         Assert.Equal(new[] { "https://club.example/vote/501/" }, AppHarness.Logged("browser"));
     }
 
@@ -329,7 +337,8 @@ public class MainJobsTests
         Assert.Equal(shown, app.Screens.Shown.Count);
         Assert.Empty(AppHarness.Logged("alert"));
 
-        await app.Opens<TeamViewModel>(() => frame.AllStatsCmd.Execute());
+        var allStats = AppHarness.Views(screen.View).OfType<Button>().Single(b => b.Text == frame.AllStatsText);
+        await app.Opens<TeamViewModel>(() => AppHarness.Tap(allStats));
     }
 
     [Fact]
@@ -365,7 +374,15 @@ public class MainJobsTests
         Assert.Equal(new[] { "Northport City", "Meldabex", "Harbour Rovers", "Riverside United", "Westfield Town" },
             league.Items.Cast<TablesTeamItemVm>().Select(t => t.Name));
 
-        var table = await app.Opens<TablesViewModel>(() => league.AllTableCmd.Execute());
+        // Each group card shows its title and the all-table button, which opens the full table of its tournament.
+        var tables = ((MainFragment)app.ScreenOf(main)).Tables;
+        Button AllTable(int card, string title)
+        {
+            var row = AppHarness.Row(tables, card);
+            Assert.Contains(title, FeedSteps.Texts(row));
+            return AppHarness.Views(row).OfType<Button>().Single(b => b.Text == league.AllTableText);
+        }
+        var table = await app.Opens<TablesViewModel>(() => AppHarness.Tap(AllTable(0, "Premier League")));
         Assert.Equal(("1", "pl27"), (table.TeamId, table.TournamentId));
         await app.Back(table);
 
@@ -374,7 +391,7 @@ public class MainJobsTests
         main = await FeedSteps.Home(app);
         snippet = main.TablesFrameVM.SelectedItem;
         var cup = Assert.IsType<TableMatchGroupItemVm>(snippet.Items[1]);
-        var tables = ((MainFragment)app.ScreenOf(main)).Tables;
+        tables = ((MainFragment)app.ScreenOf(main)).Tables;
         AppHarness.TapRow(tables, 1);
         Assert.Same(cup, snippet.SelectedItem);
         var matches = AppHarness.Row(tables, 1).FindViewById<MvxRecyclerView>(Resource.Id.tableMatches);
@@ -382,6 +399,9 @@ public class MainJobsTests
         var match = await app.Opens<MatchViewModel>(() => AppHarness.TapRow(matches, 0));
         await AppHarness.Until(() => match.InfoSection != null);
         Assert.Equal("WES", match.InfoSection.OnTheRoadTeam.Name);
+        await app.Back(match);
+        table = await app.Opens<TablesViewModel>(() => AppHarness.Tap(AllTable(1, "National Cup")));
+        Assert.Equal(("1", "cup27"), (table.TeamId, table.TournamentId));
     }
 
     [Fact]
