@@ -114,7 +114,7 @@ public class MatchJobsTests
     }
 
     [Fact]
-    public async Task Job30_match_row_buttons_open_broadcast_review_and_settings()
+    public async Task Job30_match_row_buttons_open_broadcast_review_settings_tickets_and_the_free_bet()
     {
         await using var app = await AppHarness.Start();
         var matches = await Matches(app);
@@ -132,7 +132,16 @@ public class MatchJobsTests
         var video = await app.Opens<VideoNewsContentViewModel>(() => TapButton("501", m => m.VideoReviewText));
         await app.Back(video);
 
-        await app.Opens<SettingsV2ViewModel>(() => TapButton("502", m => m.RemainderText));
+        var settings = await app.Opens<SettingsV2ViewModel>(() => TapButton("502", m => m.RemainderText));
+        await app.Back(settings);
+
+        // The upcoming match's tickets (job 42) and the partner's free bet (job 52).
+        var tickets = await app.Opens<WebWithHeaderViewModel>(() => TapButton("503", m => m.BuyTicketsText));
+        await AppHarness.Until(() => tickets.Url != null);
+        Assert.StartsWith("https://tickets.club.example/match/503/", tickets.Url);
+        await app.Back(tickets);
+        TapButton("503", m => m.FreebetText);
+        Assert.Contains(DeviceLog.Entries, e => e.Kind == "browser" && e.Text == "https://winline.example/freebet/");
     }
 
     [Fact]
