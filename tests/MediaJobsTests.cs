@@ -4,8 +4,6 @@ using Meldabex.Core.Services;
 using Meldabex.Core.ViewModels.Matches;
 using Meldabex.Core.ViewModels.Media;
 using Meldabex.Core.ViewModels.Media.Items;
-using Meldabex.Core.ViewModels.Menu;
-using Meldabex.Core.ViewModels.Menu.Items;
 using Meldabex.Core.ViewModels.Menu.Models;
 using Meldabex.Core.ViewModels.PhotoNews;
 using Meldabex.Core.ViewModels.PhotoNews.Items;
@@ -34,11 +32,7 @@ public class MediaJobsTests
     /// <summary>Tab Menu, then Media → Photos, once the first category's galleries have loaded.</summary>
     private static async Task<PhotoNewsViewModel> Photos(AppHarness app)
     {
-        var menu = await FeedSteps.Tab<MenuViewModel>(app, TabType.Menu);
-        MenuItemVM PhotosRow() => menu.Items?.ToArray().SelectMany(g => g.Items ?? new List<MenuItemVM>())
-            .FirstOrDefault(r => r.Type == MenuItemType.Photos);
-        await AppHarness.Until(() => PhotosRow() != null);
-        var photos = await app.Opens<PhotoNewsViewModel>(() => menu.SelectionChangedCommand.Execute(PhotosRow()));
+        var photos = await MenuRoute.Tap<PhotoNewsViewModel>(app, await MenuRoute.OpenMenu(app), MenuItemType.Photos);
         await AppHarness.Until(() => photos.Items.OfType<PhotoNewsItemVm>().Any());
         return photos;
     }
@@ -55,14 +49,15 @@ public class MediaJobsTests
         return gallery;
     }
 
-    /// <summary>The gallery's photo pager: the comment list's header, made and bound as the list shows it.</summary>
-    private static MvxViewPager GalleryPager(AppHarness app)
+    /// <summary>The gallery's header: the comment list's first row, with the photo pager and the tag list.</summary>
+    private static Android.Views.View GalleryHeader(AppHarness app)
+        => AppHarness.Row(app.Activity.SupportFragmentManager.Fragments.OfType<PhotoNewsContentFragment>().Last().View.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView), 0);
+
+    /// <summary>Swipes the gallery's photo pager to the photo and taps it.</summary>
+    private static void TapPhoto(AppHarness app, int position)
     {
-        var list = app.Activity.SupportFragmentManager.Fragments.OfType<PhotoNewsContentFragment>().Last().View.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView);
-        var adapter = list.GetAdapter();
-        var header = adapter.CreateViewHolder(list, adapter.GetItemViewType(0));
-        adapter.BindViewHolder(header, 0);
-        return header.ItemView.FindViewById<MvxViewPager>(Resource.Id.viewpager);
+        var pager = GalleryHeader(app).FindViewById<MvxViewPager>(Resource.Id.viewpager);
+        AppHarness.Tap(MvxMainThread.Run(() => { pager.CurrentItem = position; return (Android.Views.View)pager.LiveItems[position]; }));
     }
 
     /// <summary>Tab Media, its Club TV tab once the first category has loaded.</summary>
@@ -102,9 +97,11 @@ public class MediaJobsTests
         var gallery = await Gallery(app, await Photos(app), "Meldabex 2-1 Riverside United");
 
         Assert.Equal(3, gallery.Items.Count);
-        Assert.Same(gallery.Items, GalleryPager(app).ItemsSource);
-        Assert.Equal(new[] { "Meldabex", "Tickets" }, gallery.Tags.Select(t => t.Name));
-        gallery.SelectionTagChangedCommand.Execute(gallery.Tags[1]);
+        var header = GalleryHeader(app);
+        Assert.Same(gallery.Items, header.FindViewById<MvxViewPager>(Resource.Id.viewpager).ItemsSource);
+        var tags = header.FindViewById<MvxRecyclerView>(Resource.Id.viewPagerContentRecyclerView);
+        Assert.Equal(new[] { "Meldabex", "Tickets" }, gallery.Tags.Select(t => ((TextView)AppHarness.RowOf(tags, t)).Text));
+        AppHarness.TapItem(tags, gallery.Tags[1]);
         Assert.Equal(new[] { "https://tickets.club.example/" }, AppHarness.Logged("browser"));
 
         await FeedSteps.SignIn(app);
@@ -115,7 +112,7 @@ public class MediaJobsTests
         Assert.Equal(new[] { "alex_fan", "What a night" }, FeedSteps.Texts(AppHarness.RowOf(comments, gallery.CommentsItems[0])));
         Assert.Equal("What a night", (string)(await FeedSteps.Get(app, "v2/comments/photo/102")).Single()["text"]);
 
-        await app.Opens<MatchesViewModel>(() => gallery.SelectionTagChangedCommand.Execute(gallery.Tags[0]));
+        await app.Opens<MatchesViewModel>(() => AppHarness.TapItem(tags, gallery.Tags[0]));
 
         var linked = await app.Opens<PhotoNewsContentViewModel>(
             () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("photoNews://id=101"));
@@ -129,7 +126,7 @@ public class MediaJobsTests
         await using var app = await AppHarness.Start();
         var gallery = await Gallery(app, await Photos(app), "Meldabex 2-1 Riverside United");
 
-        var viewer = await app.Opens<PhotoViewerViewModel>(() => GalleryPager(app).ItemClick.Execute(gallery.Items[1]));
+        var viewer = await app.Opens<PhotoViewerViewModel>(() => TapPhoto(app, 1));
         // The viewer's pager holds the photos and shows the one tapped; a swipe shows the next.
         var screen = app.Activity.SupportFragmentManager.Fragments.OfType<PhotoViewerFragment>().Single().View;
         var pager = screen.FindViewById<MvxViewPager>(Resource.Id.viewpager);
@@ -146,7 +143,7 @@ public class MediaJobsTests
         await AppHarness.Until(() => app.Screens.Closed.Contains(viewer));
         Assert.Contains(viewer, app.Screens.Closed);
 
-        viewer = await app.Opens<PhotoViewerViewModel>(() => GalleryPager(app).ItemClick.Execute(gallery.Items[0]));
+        viewer = await app.Opens<PhotoViewerViewModel>(() => TapPhoto(app, 0));
         Assert.Equal($"1 {GlobalResources.Of} 3", viewer.Title);
     }
 
@@ -187,7 +184,8 @@ public class MediaJobsTests
     {
         await using var app = await AppHarness.Start();
         var tv = await TvTab(app);
-        var video = await app.Opens<VideoNewsContentViewModel>(() => tv.SelectionChangedCommand.Execute(tv.Items.OfType<VideoNewsItemVm>().Last()));
+        var list = (await FeedSteps.MediaPage(app, tv)).FindViewById<MvxRecyclerView>(Resource.Id.content_recycler_view);
+        var video = await app.Opens<VideoNewsContentViewModel>(() => AppHarness.TapItem(list, tv.Items.OfType<VideoNewsItemVm>().Last()));
         await AppHarness.Until(() => video.VideoUrl != null && !video.Loading);
 
         Assert.Equal("https://video.club.example/201.mp4", video.VideoUrl);
