@@ -62,20 +62,21 @@ public class AppJobsTests
         var next = screen.FindViewById(Resource.Id.doneButton);
         View Page() => ((AndroidX.Fragment.App.Fragment)pager.LiveItems[pager.CurrentItem]).View;
         string Question() => Page().FindViewById<TextView>(Resource.Id.titleTextView).Text;
+        MvxRecyclerView Answers() => Page().FindViewById<MvxRecyclerView>(Resource.Id.recyclerView);
 
         var single = (QuizSingleSelectListVM)quiz.Pages[0];
-        Assert.Equal((single.Question, single.Items), (Question(), Page().FindViewById<MvxRecyclerView>(Resource.Id.recyclerView).ItemsSource));
+        Assert.Equal((single.Question, single.Items), (Question(), Answers().ItemsSource));
         AppHarness.Tap(next);
-        single.SelectionChangedCommand.Execute(single.Items[2]);
+        AppHarness.TapItem(Answers(), single.Items[2]);
         AppHarness.Tap(next);
         Assert.Equal(("1/3", 0), (screen.FindViewById<TextView>(Resource.Id.CountTextView).Text, pager.CurrentItem));
-        Type(AppHarness.Views(AppHarness.Row(Page().FindViewById<MvxRecyclerView>(Resource.Id.recyclerView), 2)).OfType<EditText>().Single(), "The goalkeeper");
+        Type(AppHarness.Views(AppHarness.Row(Answers(), 2)).OfType<EditText>().Single(), "The goalkeeper");
         AppHarness.Tap(next);
 
         var multiple = (QuizMultiSelectListVM)quiz.Pages[1];
         Assert.Equal(multiple.Question, Question());
-        multiple.SelectionChangedCommand.Execute(multiple.Items[0]);
-        multiple.SelectionChangedCommand.Execute(multiple.Items[1]);
+        AppHarness.TapItem(Answers(), multiple.Items[0]);
+        AppHarness.TapItem(Answers(), multiple.Items[1]);
         AppHarness.Tap(next);
         var text = (QuizTextVM)quiz.Pages[2];
         Assert.Equal(text.Question, Question());
