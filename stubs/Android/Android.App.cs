@@ -501,8 +501,11 @@ namespace Android.App
 
         public T FindViewById<T>(int id) where T : View => _content?.FindViewById<T>(id);
 
+        /// <summary>Shows the dialog; one already showing stays as it is (as Android's show()).</summary>
         public void Show()
         {
+            if (IsShowing)
+                return;
             if (!_created)
             {
                 _created = true;
