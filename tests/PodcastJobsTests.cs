@@ -15,7 +15,7 @@ using Meldabex.Droid.Phone;
 using Meldabex.Droid.Phone.Base.Controls.SlidingTabs;
 using Meldabex.Droid.Phone.Controls;
 using Meldabex.Droid.Phone.Views.Media;
-using MvvmCross.Commands;
+using MvvmCross.Base;
 using MvvmCross.DroidX.RecyclerView;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -61,9 +61,9 @@ public class PodcastJobsTests
         await app.Back(podcast);
 
         // From a new episode of the other podcast, "all episodes" opens that podcast.
-        newEpisodes.Items[0].ShowCommand.Execute(null);
+        AppHarness.Tap(NewEpisode(page, 0).FindViewById(Resource.Id.tapView));
         var episode = await app.Shown<MediaEpisodeViewModel>();
-        episode.ShowAllEpisodesCommand.Execute(null);
+        AppHarness.Tap(app.ScreenOf(episode).View.FindViewById(Resource.Id.all_episodes_text_view));
         await AppHarness.Until(() => app.Screens.Shown.OfType<MediaPodcastViewModel>().Count() == 2);
         var other = await app.Shown<MediaPodcastViewModel>();
         Assert.Equal("Full Time", other.Podcast.Title);
@@ -74,12 +74,13 @@ public class PodcastJobsTests
     public async Task Job24_episode_page_shows_its_timeline_and_shares_its_link()
     {
         await using var app = await AppHarness.Start();
-        var newEpisodes = (await PodcastsTab(app)).Items.OfType<NewEpisodesSectionViewModel>().Single();
+        var (tab, page) = await PodcastsPage(app);
+        var newEpisodes = tab.Items.OfType<NewEpisodesSectionViewModel>().Single();
         await AppHarness.Until(() => newEpisodes.Items.Count == 2);
 
         foreach (var (item, index) in newEpisodes.Items.Select((item, index) => (item, index)).ToList())
         {
-            item.ShowCommand.Execute(null);
+            AppHarness.Tap(NewEpisode(page, index).FindViewById(Resource.Id.tapView));
             await AppHarness.Until(() => app.Screens.Shown.OfType<MediaEpisodeViewModel>().Count() == index + 1);
             var episode = await app.Shown<MediaEpisodeViewModel>();
             Assert.Equal(item.Title, episode.Episode.Title);
@@ -91,8 +92,11 @@ public class PodcastJobsTests
                 .Select(row => (row.FindViewById<TextView>(Resource.Id.timeline_time_text_view).Text, row.FindViewById<TextView>(Resource.Id.cardDescriptionTextView).Text)));
 
             // Share, and the favourite check that follows it, end before the user goes back.
-            await ((IMvxAsyncCommand)episode.Actions.Single(a => a.TypeButton == TypeEpisodeButtonEnum.Share).ClickCommand).ExecuteAsync();
+            var share = EpisodeButton(app, episode, 1);
+            Assert.Equal("ПОДЕЛИТЬСЯ", Assert.Single(FeedSteps.Texts(share)));
+            AppHarness.Tap(share);
             await AppHarness.Until(() => DeviceLog.Entries.Count(e => e.Kind == "share") == index + 1);
+            await AppHarness.Until(() => episode.Actions[1].ClickCommand.CanExecute(null));
             Assert.Contains(item.ShareLink, DeviceLog.Entries.Last(e => e.Kind == "share").Text);
             await app.Back(episode);
         }
@@ -102,29 +106,34 @@ public class PodcastJobsTests
     public async Task Job25_favourite_button_adds_and_removes_the_episode_on_the_server()
     {
         await using var app = await AppHarness.Start();
-        var newEpisodes = (await PodcastsTab(app)).Items.OfType<NewEpisodesSectionViewModel>().Single();
+        var (tab, page) = await PodcastsPage(app);
+        var newEpisodes = tab.Items.OfType<NewEpisodesSectionViewModel>().Single();
         await AppHarness.Until(() => newEpisodes.Items.Count == 2);
 
         // On the episode page: the button follows what the server then holds.
-        newEpisodes.Items[0].ShowCommand.Execute(null);
+        AppHarness.Tap(NewEpisode(page, 0).FindViewById(Resource.Id.tapView));
         var episode = await app.Shown<MediaEpisodeViewModel>();
         var favourite = episode.Actions[0];
-        Assert.Equal(TypeEpisodeButtonEnum.AddToSelected, favourite.TypeButton);
-        favourite.ClickCommand.Execute(null);
+        var button = EpisodeButton(app, episode, 0);
+        Assert.Equal("ДОБАВИТЬ В ИЗБРАННОЕ", Assert.Single(FeedSteps.Texts(button)));
+        AppHarness.Tap(button);
         await AppHarness.Until(() => favourite.TypeButton == TypeEpisodeButtonEnum.DeleteFromSelected);
-        Assert.Equal(TypeEpisodeButtonEnum.DeleteFromSelected, favourite.TypeButton);
+        Assert.Equal("УДАЛИТЬ ИЗ ИЗБРАННОГО", Assert.Single(FeedSteps.Texts(button)));
         Assert.Equal(new[] { 4 }, await SelectedIds(app));
 
         // On an episode row: its action menu adds the other episode.
         var row = newEpisodes.Items[1];
         await AppHarness.Until(() => row.ActionData.Items.Count > 0);
-        row.ActionData.SelectionChangedCommand.Execute(row.ActionData.Items.Single(b => b.ButtonType == TypeEpisodeButtonEnum.AddToSelected));
+        Touch(NewEpisode(page, 1).FindViewById(Resource.Id.moreImageView));
+        var sheet = AppHarness.Views(Android.App.Dialog.Showing.Last().Window.DecorView).OfType<MvxRecyclerView>().Single();
+        Assert.Equal(new[] { "ДОБАВИТЬ В ИЗБРАННОЕ", "ПЕРЕЙТИ К ПОДКАСТУ", "ПОДЕЛИТЬСЯ" }, FeedSteps.RowTitles(sheet));
+        AppHarness.TapRow(sheet, 0);
         await UntilAsync(async () => (await SelectedIds(app)).Length == 2);
         Assert.Equal(new[] { 4, 2 }, await SelectedIds(app));
 
-        favourite.ClickCommand.Execute(null);
+        AppHarness.Tap(button);
         await AppHarness.Until(() => favourite.TypeButton == TypeEpisodeButtonEnum.AddToSelected);
-        Assert.Equal(TypeEpisodeButtonEnum.AddToSelected, favourite.TypeButton);
+        Assert.Equal("ДОБАВИТЬ В ИЗБРАННОЕ", Assert.Single(FeedSteps.Texts(button)));
         Assert.Equal(new[] { 2 }, await SelectedIds(app));
     }
 
@@ -135,10 +144,12 @@ public class PodcastJobsTests
         var episodes = (JArray)data["v2/podcasts/episodes"];
         data["v2/podcasts/selected"] = new JArray(episodes.Where(e => (int)e["Id"] != 2).Select(e => e.DeepClone()));
         await using var app = await AppHarness.Start(data);
-        var buttons = (await PodcastsTab(app)).Items.OfType<MediaPodcastsButtonSectionViewModel>().Single();
+        var (tab, page) = await PodcastsPage(app);
+        var buttons = tab.Items.OfType<MediaPodcastsButtonSectionViewModel>().Single();
         await AppHarness.Until(() => buttons.Items.Count > 0);
 
-        buttons.Items.Single(b => b.ItemType == SelectedEpisodType.Selected).ClickCommand.Execute(null);
+        // The strip shows the one button, "Selected" (job 22).
+        Touch(((ViewGroup)page.FindViewById(Resource.Id.buttonsLinearLayout)).GetChildAt(0));
         var selected = await app.Shown<MediaSelectedEpisodesViewModel>();
         Assert.True(selected.IsHaveSelectedEpisodes);
         Assert.Equal(new[] { 1, 3, 4 }, selected.SelectedEpisodesItems.Select(e => e.EpisodeId));
@@ -158,21 +169,20 @@ public class PodcastJobsTests
     public async Task Job27_new_episodes_page_lists_every_new_episode()
     {
         await using var app = await AppHarness.Start();
-        var section = (await PodcastsTab(app)).Items.OfType<NewEpisodesSectionViewModel>().Single();
+        var (_, podcasts) = await PodcastsPage(app);
 
-        section.OpenMoreNewEpisodesCommand.Execute();
+        Touch(podcasts.FindViewById(Resource.Id.moreTextView));
         var page = await app.Shown<NewEpisodesViewModel>();
         Assert.Equal(new[] { 4, 2 }, page.Items.Select(e => e.EpisodeId));
+        var list = AppHarness.List(app.ScreenOf(page).View, page.Items);
+        Assert.Equal(new[] { "Northport preview", "Weller: life between the posts" }, FeedSteps.RowTitles(list));
 
-        page.ShowEpisodeCommand.Execute(page.Items[1]);
+        AppHarness.TapRow(list, 1);
         var episode = await app.Shown<MediaEpisodeViewModel>();
         Assert.Equal("Weller: life between the posts", episode.Episode.Title);
     }
 
-    /// <summary>Switches the UI to Russian (the Podcasts tab exists only then) and opens tab Media → Podcasts.</summary>
-    private static async Task<MediaPodcastsTabViewModel> PodcastsTab(AppHarness app) => (await PodcastsPage(app)).Tab;
-
-    /// <summary>As PodcastsTab, with the page's view.</summary>
+    /// <summary>Switches the UI to Russian (the Podcasts tab exists only then) and opens tab Media → Podcasts, with the page's view.</summary>
     private static async Task<(MediaPodcastsTabViewModel Tab, View Page)> PodcastsPage(AppHarness app)
     {
         AppSettings.SettingsCulture = new CultureInfo("ru-RU");
@@ -182,6 +192,20 @@ public class PodcastJobsTests
         await AppHarness.Until(() => !tab.Loading && tab.Filter.SelectedItem != null);
         return (tab, page);
     }
+
+    /// <summary>The row of the podcasts page's new episodes at the position.</summary>
+    private static View NewEpisode(View page, int index) => ((ViewGroup)page.FindViewById(Resource.Id.newEpisodesLinearLayout)).GetChildAt(index);
+
+    /// <summary>The episode page's action button row at the position (favourite, share).</summary>
+    private static View EpisodeButton(AppHarness app, MediaEpisodeViewModel episode, int index) =>
+        ((ViewGroup)app.ScreenOf(episode).View.FindViewById(Resource.Id.buttons_linear_layout)).GetChildAt(index);
+
+    /// <summary>A touch (down, then up) on a view that handles touches rather than clicks.</summary>
+    private static void Touch(View view) => MvxMainThread.Run(() =>
+    {
+        view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, 0, 0));
+        view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, 0, 0));
+    });
 
     /// <summary>The titles (titleTextView) shown in a part of a page.</summary>
     private static string[] Titles(View part) =>
