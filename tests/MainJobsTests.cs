@@ -30,6 +30,7 @@ using Meldabex.Droid.Phone;
 using Meldabex.Droid.Phone.Converters;
 using Android.Widget;
 using AndroidX.Fragment.App;
+using MvvmCross.DroidX;
 using MvvmCross.DroidX.RecyclerView;
 using MvvmCross;
 using MvvmCross.Base;
@@ -182,9 +183,12 @@ public class MainJobsTests
         var closest = (JArray)await FeedSteps.Get(app, "v2/matches/closest");
         await FeedSteps.Post(app, "v2/matches/closest", new JArray(closest[0], closest[1]));
         await FeedSteps.Post(app, "v2/news", new JArray(new JObject { ["ID"] = "99", ["Title"] = "Breaking", ["Type"] = 0 }));
-        await main.ReloadCommand.ExecuteAsync();
+        var refresh = AppHarness.Views(screen.View).OfType<MvxSwipeRefreshLayout>().Single();
+        MvxMainThread.Run(() => refresh.RefreshCommand.Execute(null));
+        Assert.True(refresh.Refreshing);
+        await AppHarness.Until(() => !refresh.Refreshing);
 
-        Assert.Equal(2, main.ClosestMatchesCount);
+        Assert.Equal((2, 2), (main.ClosestMatchesCount, screen.MatchSlider.GetAdapter().ItemCount));
         Assert.Equal(2, main.NewsItems.Count);
     }
 
