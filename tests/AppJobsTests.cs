@@ -108,12 +108,24 @@ public class AppJobsTests
         Assert.Equal(new[] { "MatchItemVM", "NewsItemVm", "VideoNewsItemVm", "NewsItemVm", "EpisodeItemViewModel", "PersonSearchViewModel", "PersonSearchViewModel" },
             search.SearchResultItems.Select(i => i.GetType().Name));
 
-        await search.CategoryClickCommand.ExecuteAsync(search.SearchCategories[4]);
+        // A tap on a category row, and the field's search key, each search again: new results replace the shown ones.
+        async Task Searched(Action tap)
+        {
+            var before = search.SearchResultItems[0];
+            tap();
+            await AppHarness.Until(() => search.SearchResultItems.Count == 7 && !search.SearchResultItems.Contains(before));
+            Assert.DoesNotContain(before, search.SearchResultItems);
+        }
+        var categories = app.ScreenOf(search).View.FindViewById<MvxRecyclerView>(Resource.Id.searchCategoriesRecyclerView);
+        await Searched(() => AppHarness.TapRow(categories, 4));
         Assert.Equal(new[] { 5 }, search.SearchCategories.Where(c => c.IsSelected).Select(c => c.Type));
+        Assert.Equal(new[] { false, false, false, false, true }, Enumerable.Range(0, 5)
+            .Select(i => AppHarness.Row(categories, i).FindViewById(Resource.Id.selectedIndicatorView).Visibility == ViewStates.Visible));
         // A query typed into the screen's field is the one searched.
-        Type(app.ScreenOf(search).View.FindViewById<EditText>(Resource.Id.searchEditText), "Riverside");
+        var query = app.ScreenOf(search).View.FindViewById<EditText>(Resource.Id.searchEditText);
+        Type(query, "Riverside");
         Assert.Equal("Riverside", search.SearchText);
-        await search.SearchCommand.ExecuteAsync();
+        await Searched(() => MvxMainThread.Run(() => query.OnEditorAction(ImeAction.Search)));
         Assert.Equal(7, search.SearchResultItems.Count);
 
         // The screen's result rows open the results; back to the results after each.
@@ -135,9 +147,20 @@ public class AppJobsTests
         var settings = await MenuRoute.Tap<SettingsV2ViewModel>(app, menu, MenuItemType.Settings);
         var english = MenuResources.Shop;
 
-        await ((MvxAsyncCommand<LangItemVm>)settings.LangChangedCommand).ExecuteAsync(settings.Languages[0]);
-        var russian = MenuResources.Shop;
+        // The header's language card opens the language dialog; the user picks a language in it.
+        async Task Pick(SettingsV2ViewModel screen, int language)
+        {
+            var list = app.ScreenOf(screen).View.FindViewById<MvxRecyclerView>(Resource.Id.recyclerView);
+            AppHarness.Tap(AppHarness.Row(list, 0).FindViewById(Resource.Id.langCardView));
+            await AppHarness.Until(() => Dialog.Showing.OfType<AlertDialog>().Any());
+            var dialog = Dialog.Showing.OfType<AlertDialog>().Single();
+            Assert.Equal(screen.Languages.Select(l => l.Name), dialog.Items);
+            MvxMainThread.Run(() => dialog.ChooseItem(language));
+        }
+
+        await Pick(settings, 0);
         await AppHarness.Until(() => app.Top is MainViewModel);
+        var russian = MenuResources.Shop;
         Assert.IsType<MainViewModel>(app.Top);
         Assert.Contains(settings, app.Screens.Closed);
         Assert.Equal("ru-RU", Mvx.IoCProvider.Resolve<IConnectionService>().Headers["Accept-Language"]);
@@ -145,9 +168,9 @@ public class AppJobsTests
         // Back to English from the settings, opened again from the menu; the current language changes nothing.
         menu = await MenuRoute.OpenMenu(app);
         settings = await MenuRoute.Tap<SettingsV2ViewModel>(app, menu, MenuItemType.Settings);
-        await ((MvxAsyncCommand<LangItemVm>)settings.LangChangedCommand).ExecuteAsync(settings.Languages[0]);
+        await Pick(settings, 0);
         Assert.Same(settings, app.Top);
-        await ((MvxAsyncCommand<LangItemVm>)settings.LangChangedCommand).ExecuteAsync(settings.Languages[1]);
+        await Pick(settings, 1);
         await AppHarness.Until(() => app.Top is MainViewModel);
         Assert.IsType<MainViewModel>(app.Top);
         Assert.NotEqual(english, russian);
@@ -175,8 +198,11 @@ public class AppJobsTests
             Assert.Equal(expected, stored);
         }
 
-        settings.NotificationEnabled = false;
+        // The header's switch turns the notifications off: the system settings open and the list keeps only the header.
+        MvxMainThread.Run(() => AppHarness.Views(AppHarness.Row(list, 0)).OfType<SwitchCompat>().Single().Toggle());
+        Assert.False(settings.NotificationEnabled);
         Assert.Empty(settings.NotificationItems);
+        Assert.Equal(1, list.GetAdapter().ItemCount);
         Assert.Single(AppHarness.Logged("activity"));
 
         // In the system settings the user turns the app's notifications off, then on again, coming
