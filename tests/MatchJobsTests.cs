@@ -18,10 +18,12 @@ using Meldabex.Core.ViewModels.TabBar.Items;
 using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
 using Meldabex.Core.ViewModels.Web;
 using MvvmCross;
+using MvvmCross.Base;
 using Meldabex.Core.ViewModels.Team.Person;
 using Meldabex.Core.ViewModels.Matches.Match.Items.Live.Items.Teams;
 using Meldabex.Core.ViewModels.Matches.Match.Items.Live.Items.Composition;
 using MvvmCross.ViewModels;
+using Android.Views;
 using Android.Widget;
 using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
@@ -197,7 +199,13 @@ public class MatchJobsTests
         var news = live.Items.OfType<NewsItemViewModel>().ToList();
         Assert.Equal(2, news.Count);
 
-        live.Items.OfType<StatisticSectionViewModel>().Single().OpenAllStatisticCommand.Execute(null);
+        // A touch on the statistics card's "all stats" text shows the Stats tab.
+        var allStats = AppHarness.RowOf(list, live.Items.OfType<StatisticSectionViewModel>().Single()).FindViewById(Resource.Id.FullStatisticTextView);
+        MvxMainThread.Run(() =>
+        {
+            allStats.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, 0, 0));
+            allStats.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, 0, 0));
+        });
         Assert.IsType<MatchStatisticsTabViewModel>(match.Tabs[match.SelectedTabIndex]);
         Assert.Equal(match.SelectedTabIndex, app.ScreenOf(match).View.FindViewById<SlidingTabsView>(Resource.Id.slidingTabsView).SelectedIndex);
 
@@ -206,9 +214,11 @@ public class MatchJobsTests
 
         // Only a player of our team opens the person screen.
         var lineUps = live.Items.OfType<CompositionTeamsSectionViewModel>().Single();
-        var (ours, theirs) = (FirstPlayer(lineUps.Items[0]), FirstPlayer(lineUps.Items[1]));
-        theirs.ShowCommand.Execute(null);
-        ours.ShowCommand.Execute(null);
+        var ours = FirstPlayer(lineUps.Items[0]);
+        // A tap on each team's first row in the line-up card, theirs then ours.
+        var teams = AppHarness.RowOf(list, lineUps).FindViewById<SlidingTabsView>(Resource.Id.contentSlidingTabsView).ContentRecyclerView;
+        foreach (var team in new[] { lineUps.Items[1], lineUps.Items[0] })
+            AppHarness.Tap(((ViewGroup)AppHarness.RowOf(teams, team).FindViewById(Resource.Id.mainPlayersRecyclerView)).GetChildAt(0));
         var person = await app.Shown<PersonViewModel>();
         Assert.Single(app.Screens.Shown.OfType<PersonViewModel>());
         Assert.Equal(ours.Name.ToUpperInvariant(), person.PersonName);
