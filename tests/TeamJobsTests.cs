@@ -58,7 +58,7 @@ public class TeamJobsTests
         Assert.Equal(new[] { "1", "Northport City", "16", "36" }, FeedSteps.Texts(AppHarness.Row(standingsRows, 1)));
         var cup = tables.Items[1];
         tabs.GetTabAt(1).Select();
-        tables.SelectionChangedCmd.Execute(cup);
+        Assert.Same(cup, tables.SelectedItem);
         await AppHarness.Until(() => cup.Items.Count > 0);
         var round = Assert.IsType<TTMatchGroupItemVm>(Assert.Single(cup.Items));
         var rows = await TeamRoute.List(TeamRoute.Pages(screen)[1].View, () => cup.Items);
@@ -251,8 +251,7 @@ public class TeamJobsTests
     {
         var menu = await FeedSteps.Tab<MenuViewModel>(app, TabType.Menu);
         await AppHarness.Until(() => menu.Items?.Any(g => g.Items?.Any(i => i.Type == MenuItemType.Team) == true) == true);
-        menu.SelectionChangedCommand.Execute(menu.Items.SelectMany(g => g.Items).First(i => i.Type == MenuItemType.Team));
-        var team = await app.Shown<TeamViewModel>();
+        var team = await MenuRoute.Tap<TeamViewModel>(app, menu, MenuItemType.Team);
         await AppHarness.Until(() => team.PlayersItems.Count > 0 && team.CoachesItems.Count > 0);
         return team;
     }

@@ -71,6 +71,8 @@ namespace Meldabex.Droid.Phone.Views.Tables
             // Tabs are linked only after the adapter is set, so they are built from the pager's
             // titles.
             tabLayout.SetupWithViewPager(viewPager);
+            // A tab tap or a swipe shows a tournament's page, which selects that tournament.
+            viewPager.PageSelected += (sender, e) => ViewModel.SelectionChangedCmd.Execute(viewPager.SelectedItem as TournamentItemVm);
         }
 
         /// <summary>
