@@ -80,8 +80,8 @@ public class NewsJobsTests
     {
         await using var app = await AppHarness.Start();
         var tab = await NewsTab(app);
-        var pages = await app.Opens<NewsContentsPagesViewModel>(
-            () => tab.SelectionChangedCommand.Execute(tab.Items.OfType<NewsItemVm>().ElementAt(1)));
+        var list = (await FeedSteps.MediaPage(app, tab)).FindViewById<MvxRecyclerView>(Resource.Id.content_recycler_view);
+        var pages = await app.Opens<NewsContentsPagesViewModel>(() => AppHarness.TapItem(list, tab.Items.OfType<NewsItemVm>().ElementAt(1)));
         await AppHarness.Until(() => pages.Items.Count == 8);
         Assert.Equal(1, pages.CurrentPage);
 
@@ -94,8 +94,8 @@ public class NewsJobsTests
         await AppHarness.Until(() => pages.Items.Count > 8);
         Assert.Equal(new[] { "Academy trials in January", "Club TV launches a weekly show" }, pages.Items.TakeLast(2).Select(p => p.Title));
 
-        pages.PageChangedCommand.Execute(0);
-        pages.ShareCommand.Execute(null);
+        await ShowPage(app, pages, 0);
+        AppHarness.Tap(app.ScreenOf(pages).View.FindViewById(Resource.Id.shareView));
         await AppHarness.Until(() => AppHarness.Logged("share").Length == 1);
         Assert.EndsWith("Okafor named player of the month | https://club.example/news/1/", Assert.Single(AppHarness.Logged("share")));
 
