@@ -57,6 +57,9 @@ namespace MvvmCross.ViewModels
         protected void InvokeOnMainThread(Action action, bool maskExceptions = true)
             => MvvmCross.Base.MvxMainThread.Request(action);
 
+        protected Task InvokeOnMainThreadAsync(Action action)
+            => InvokeOnMainThreadAsync(() => { action(); return Task.CompletedTask; });
+
         protected Task InvokeOnMainThreadAsync(Func<Task> action)
             => MvvmCross.Base.MvxMainThread.RunAsync(async () => { await action(); return true; });
 

@@ -171,7 +171,7 @@ namespace Meldabex.Core.ViewModels.Team.Person.Pages
 
                 if (!NewsInfoItem.Items.IsNullOrEmpty())
                 {
-                    Items.Add(NewsInfoItem);
+                    await InvokeOnMainThreadAsync(() => Items.Add(NewsInfoItem));
                     CanLoadMore = NewsInfoItem.CanLoadMore;
                     MoreCommand.RaiseCanExecuteChanged();
                 }
