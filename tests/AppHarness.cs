@@ -99,13 +99,6 @@ public sealed class AppHarness : IAsyncDisposable
         return viewModel;
     }
 
-    /// <summary>Navigates as the app does (through IoC and the presenter) and returns the loaded view model.</summary>
-    public async Task<T> Navigate<T>(IMvxBundle bundle = null) where T : class, IMvxViewModel
-    {
-        await Mvx.IoCProvider.Resolve<MvvmCross.Navigation.IMvxNavigationService>().Navigate<T>(bundle);
-        return await Shown<T>();
-    }
-
     /// <summary>The fragment of MainActivity that shows the view model.</summary>
     public Fragment ScreenOf(IMvxViewModel viewModel) =>
         Activity.SupportFragmentManager.Fragments.Last(f => (f as IMvxFragmentView)?.ViewModel == viewModel);

@@ -169,14 +169,6 @@ public class MediaJobsTests
         var video = await app.Opens<VideoNewsContentViewModel>(() => AppHarness.TapItem(list, tv.Items.OfType<VideoNewsItemVm>().Last()));
         Assert.Equal("Hale: we wanted it more", video.Title);
 
-        // The video list screen: its rows show their titles, a tap plays the video.
-        var videos = await app.Navigate<VideoNewsViewModel>();
-        await AppHarness.Until(() => videos.Items.OfType<VideoNewsItemVm>().Any());
-        var videoList = AppHarness.List(app.ScreenOf(videos).View, videos.Items);
-        var first = videos.Items.OfType<VideoNewsItemVm>().First();
-        Assert.Equal(first.Title, AppHarness.RowOf(videoList, first).FindViewById<TextView>(Resource.Id.titleTextView).Text);
-        video = await app.Opens<VideoNewsContentViewModel>(() => AppHarness.TapItem(videoList, first));
-        Assert.Equal(first.Title, video.Title);
     }
 
     [Fact]

@@ -17,6 +17,7 @@ using Meldabex.Core.ViewModels.Team.Person.Pages.Info.Items.Achievements;
 using Meldabex.Core.ViewModels.Team.Person.Pages.Info.Items.Biography;
 using Meldabex.Core.ViewModels.Team.Person.Pages.Info.Items.News;
 using Meldabex.Core.ViewModels.Team.Person.Pages.Info.Items.Stats;
+using Meldabex.Core.ViewModels.VideoNews.Items;
 using Meldabex.Core.ViewModels.VideoNews;
 using Meldabex.Core.ViewModels.VideoNews.VideoNewsContent;
 using Meldabex.Core.Services;
@@ -236,7 +237,12 @@ public class TeamJobsTests
         Assert.Equal($"1 {GlobalResources.Of} 2", app.ScreenOf(viewer).View.FindViewById<Android.Widget.TextView>(Resource.Id.photoviewer_title_text_view).Text);
         await app.Back(viewer);
         var all = await app.Opens<VideoNewsViewModel>(() => AppHarness.Tap(Caption("1 video")));
-        Assert.Equal(new[] { "Hale: we wanted it more" }, FeedSteps.RowTitles(AppHarness.List(app.ScreenOf(all).View, all.Items)));
+        var allList = AppHarness.List(app.ScreenOf(all).View, all.Items);
+        Assert.Equal(new[] { "Hale: we wanted it more" }, FeedSteps.RowTitles(allList));
+        // The video list screen (job 20) plays the row tapped.
+        var played = await app.Opens<VideoNewsContentViewModel>(() => AppHarness.TapItem(allList, all.Items.OfType<VideoNewsItemVm>().Single()));
+        Assert.Equal("Hale: we wanted it more", played.Title);
+        await app.Back(played);
         await app.Back(all);
 
         var row = AppHarness.RowOf(await TeamRoute.List(view, () => media.Videos), media.Videos.Single());
