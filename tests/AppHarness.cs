@@ -127,6 +127,13 @@ public sealed class AppHarness : IAsyncDisposable
     /// <summary>A tap on the view, on the main thread.</summary>
     public static void Tap(View view) => MvxMainThread.Run(() => { view.PerformClick(); });
 
+    /// <summary>A touch (down, then up) on a view that handles touches rather than clicks, on the main thread.</summary>
+    public static void Touch(View view) => MvxMainThread.Run(() =>
+    {
+        view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, 0, 0));
+        view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, 0, 0));
+    });
+
     /// <summary>The row of a list at the position, as the list shows it: its holder made, bound to its item and attached (on the main thread).</summary>
     public static View Row(RecyclerView list, int position) => Holder(list, position).ItemView;
 
@@ -167,6 +174,9 @@ public sealed class AppHarness : IAsyncDisposable
                 foreach (var view in Views(group.GetChildAt(i)))
                     yield return view;
     }
+
+    /// <summary>The text view (or button) in the view that shows the text.</summary>
+    public static Android.Widget.TextView Labelled(View root, string text) => Views(root).OfType<Android.Widget.TextView>().Single(t => t.Text == text);
 
     /// <summary>The list in the view that shows the items.</summary>
     public static MvxRecyclerView List(View root, System.Collections.IEnumerable items) =>

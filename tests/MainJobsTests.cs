@@ -341,7 +341,7 @@ public class MainJobsTests
         Assert.Equal(shown, app.Screens.Shown.Count);
         Assert.Empty(AppHarness.Logged("alert"));
 
-        var allStats = AppHarness.Views(screen.View).OfType<Button>().Single(b => b.Text == frame.AllStatsText);
+        var allStats = AppHarness.Labelled(screen.View, frame.AllStatsText);
         await app.Opens<TeamViewModel>(() => AppHarness.Tap(allStats));
     }
 
@@ -362,7 +362,7 @@ public class MainJobsTests
         // A swipe of the strip to the third card focuses it: the match review plays that video.
         MvxMainThread.Run(() => strip.SmoothScrollToPosition(2));
         Assert.Contains("Hale: we wanted it more", FeedSteps.Texts(screen.View));
-        var review = AppHarness.Views(screen.View).OfType<Button>().Single(b => b.Text == tv.MatchReviewText);
+        var review = AppHarness.Labelled(screen.View, tv.MatchReviewText);
         video = await app.Opens<VideoNewsContentViewModel>(() => AppHarness.Tap(review));
         await AppHarness.Until(() => video.VideoUrl != null);
         Assert.Equal("https://video.club.example/203.mp4", video.VideoUrl);
@@ -380,11 +380,11 @@ public class MainJobsTests
 
         // Each group card shows its title and the all-table button, which opens the full table of its tournament.
         var tables = ((MainFragment)app.ScreenOf(main)).Tables;
-        Button AllTable(int card, string title)
+        TextView AllTable(int card, string title)
         {
             var row = AppHarness.Row(tables, card);
             Assert.Contains(title, FeedSteps.Texts(row));
-            return AppHarness.Views(row).OfType<Button>().Single(b => b.Text == league.AllTableText);
+            return AppHarness.Labelled(row, league.AllTableText);
         }
         var table = await app.Opens<TablesViewModel>(() => AppHarness.Tap(AllTable(0, "Premier League")));
         Assert.Equal(("1", "pl27"), (table.TeamId, table.TournamentId));

@@ -110,7 +110,7 @@ public class MatchJobsTests
         var matches = await Matches(app);
 
         var calendar = Page<MatchesCalendarFragment>(app.ScreenOf(matches)).View;
-        AppHarness.Views(calendar).OfType<TextView>().Single(t => t.Text == matches.RemainderText).PerformClick();
+        AppHarness.Labelled(calendar, matches.RemainderText).PerformClick();
 
         Assert.Contains(DeviceLog.Entries, e => e.Kind == "browser" && e.Text.Contains("/ical.php"));
     }
@@ -123,7 +123,7 @@ public class MatchJobsTests
         var schedule = AppHarness.List(Page<MatchesScheduleFragment>(app.ScreenOf(matches)).View, matches.Items);
         var rows = matches.Items.OfType<MatchItemVM>().ToDictionary(m => m.Id);
         void TapButton(string id, Func<MatchItemVM, string> title) =>
-            AppHarness.Views(AppHarness.RowOf(schedule, rows[id])).OfType<TextView>().Single(t => t.Text == title(rows[id])).PerformClick();
+            AppHarness.Labelled(AppHarness.RowOf(schedule, rows[id]), title(rows[id])).PerformClick();
 
         // A row without a broadcast link does nothing.
         TapButton("504", m => m.TranslationsText);
@@ -201,11 +201,7 @@ public class MatchJobsTests
 
         // A touch on the statistics card's "all stats" text shows the Stats tab.
         var allStats = AppHarness.RowOf(list, live.Items.OfType<StatisticSectionViewModel>().Single()).FindViewById(Resource.Id.FullStatisticTextView);
-        MvxMainThread.Run(() =>
-        {
-            allStats.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, 0, 0));
-            allStats.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, 0, 0));
-        });
+        AppHarness.Touch(allStats);
         Assert.IsType<MatchStatisticsTabViewModel>(match.Tabs[match.SelectedTabIndex]);
         Assert.Equal(match.SelectedTabIndex, app.ScreenOf(match).View.FindViewById<SlidingTabsView>(Resource.Id.slidingTabsView).SelectedIndex);
 
@@ -248,7 +244,7 @@ public class MatchJobsTests
         Assert.Equal(4, lineUps.Items[1].MainPlayersField.Count);
         // A tap on the home team's title in the header strip switches to its side (a long name shows as the abbreviation).
         var header = page.FindViewById(Resource.Id.headerRecyclerView);
-        AppHarness.Tap(AppHarness.Views(header).OfType<TextView>().Single(t => t.Text == "NOR"));
+        AppHarness.Tap(AppHarness.Labelled(header, "NOR"));
         Assert.Equal(0, lineUps.SelectedIndex);
         Assert.Equal("4-4-2", scheme.Text);
         Assert.Equal(new[] { "7", "1" }, lineUps.Items[0].MainPlayers.Select(p => p.Number));

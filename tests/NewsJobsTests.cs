@@ -182,7 +182,7 @@ public class NewsJobsTests
         Assert.Equal(shown, app.Screens.Shown.Count);
 
         // A tap on the comment's author.
-        var author = AppHarness.Views(row).OfType<TextView>().Single(t => t.Text == "mia_north");
+        var author = AppHarness.Labelled(row, "mia_north");
         var profile = await app.Opens<ProfileViewModel>(() => AppHarness.Tap(author));
         Assert.Equal("mia_north", profile.Nickname);
 

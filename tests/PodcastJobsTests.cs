@@ -124,7 +124,7 @@ public class PodcastJobsTests
         // On an episode row: its action menu adds the other episode.
         var row = newEpisodes.Items[1];
         await AppHarness.Until(() => row.ActionData.Items.Count > 0);
-        Touch(NewEpisode(page, 1).FindViewById(Resource.Id.moreImageView));
+        AppHarness.Touch(NewEpisode(page, 1).FindViewById(Resource.Id.moreImageView));
         var sheet = AppHarness.Views(Android.App.Dialog.Showing.Last().Window.DecorView).OfType<MvxRecyclerView>().Single();
         Assert.Equal(new[] { "ДОБАВИТЬ В ИЗБРАННОЕ", "ПЕРЕЙТИ К ПОДКАСТУ", "ПОДЕЛИТЬСЯ" }, FeedSteps.RowTitles(sheet));
         AppHarness.TapRow(sheet, 0);
@@ -149,7 +149,7 @@ public class PodcastJobsTests
         await AppHarness.Until(() => buttons.Items.Count > 0);
 
         // The strip shows the one button, "Selected" (job 22).
-        Touch(((ViewGroup)page.FindViewById(Resource.Id.buttonsLinearLayout)).GetChildAt(0));
+        AppHarness.Touch(((ViewGroup)page.FindViewById(Resource.Id.buttonsLinearLayout)).GetChildAt(0));
         var selected = await app.Shown<MediaSelectedEpisodesViewModel>();
         Assert.True(selected.IsHaveSelectedEpisodes);
         Assert.Equal(new[] { 1, 3, 4 }, selected.SelectedEpisodesItems.Select(e => e.EpisodeId));
@@ -171,7 +171,7 @@ public class PodcastJobsTests
         await using var app = await AppHarness.Start();
         var (_, podcasts) = await PodcastsPage(app);
 
-        Touch(podcasts.FindViewById(Resource.Id.moreTextView));
+        AppHarness.Touch(podcasts.FindViewById(Resource.Id.moreTextView));
         var page = await app.Shown<NewEpisodesViewModel>();
         Assert.Equal(new[] { 4, 2 }, page.Items.Select(e => e.EpisodeId));
         var list = AppHarness.List(app.ScreenOf(page).View, page.Items);
@@ -199,13 +199,6 @@ public class PodcastJobsTests
     /// <summary>The episode page's action button row at the position (favourite, share).</summary>
     private static View EpisodeButton(AppHarness app, MediaEpisodeViewModel episode, int index) =>
         ((ViewGroup)app.ScreenOf(episode).View.FindViewById(Resource.Id.buttons_linear_layout)).GetChildAt(index);
-
-    /// <summary>A touch (down, then up) on a view that handles touches rather than clicks.</summary>
-    private static void Touch(View view) => MvxMainThread.Run(() =>
-    {
-        view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, 0, 0));
-        view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, 0, 0));
-    });
 
     /// <summary>The titles (titleTextView) shown in a part of a page.</summary>
     private static string[] Titles(View part) =>

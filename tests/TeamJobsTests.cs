@@ -232,11 +232,10 @@ public class TeamJobsTests
         var viewer = await app.Opens<PhotoViewerViewModel>(() => AppHarness.Tap(photo));
         await app.Back(viewer);
         // The captions count the person's photos and videos; a tap on one shows them all.
-        Android.Widget.TextView Caption(string text) => AppHarness.Views(view).OfType<Android.Widget.TextView>().Single(t => t.Text == text);
-        viewer = await app.Opens<PhotoViewerViewModel>(() => AppHarness.Tap(Caption("2 photos")));
+        viewer = await app.Opens<PhotoViewerViewModel>(() => AppHarness.Tap(AppHarness.Labelled(view, "2 photos")));
         Assert.Equal($"1 {GlobalResources.Of} 2", app.ScreenOf(viewer).View.FindViewById<Android.Widget.TextView>(Resource.Id.photoviewer_title_text_view).Text);
         await app.Back(viewer);
-        var all = await app.Opens<VideoNewsViewModel>(() => AppHarness.Tap(Caption("1 video")));
+        var all = await app.Opens<VideoNewsViewModel>(() => AppHarness.Tap(AppHarness.Labelled(view, "1 video")));
         var allList = AppHarness.List(app.ScreenOf(all).View, all.Items);
         Assert.Equal(new[] { "Hale: we wanted it more" }, FeedSteps.RowTitles(allList));
         // The video list screen (job 20) plays the row tapped.
