@@ -127,6 +127,9 @@ public sealed class AppHarness : IAsyncDisposable
     /// <summary>A tap on the view, on the main thread.</summary>
     public static void Tap(View view) => MvxMainThread.Run(() => { view.PerformClick(); });
 
+    /// <summary>Types the text into the field (it replaces what the field held), on the main thread.</summary>
+    public static void Type(Android.Widget.EditText field, string text) => MvxMainThread.Run(() => { field.Text = text; });
+
     /// <summary>A touch (down, then up) on a view that handles touches rather than clicks, on the main thread.</summary>
     public static void Touch(View view) => MvxMainThread.Run(() =>
     {

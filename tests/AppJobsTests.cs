@@ -44,8 +44,6 @@ public class AppJobsTests
     private static void Tap(string deeplink) => MvxMainThread.Run(() => Follow(deeplink));
 
     /// <summary>Types the text into the field, on the main thread.</summary>
-    private static void Type(EditText field, string text) => MvxMainThread.Run(() => field.Text = text);
-
     [Fact]
     public async Task Job59_quiz_blocks_incomplete_answers_and_sends_all_three()
     {
@@ -70,7 +68,7 @@ public class AppJobsTests
         AppHarness.TapItem(Answers(), single.Items[2]);
         AppHarness.Tap(next);
         Assert.Equal(("1/3", 0), (screen.FindViewById<TextView>(Resource.Id.CountTextView).Text, pager.CurrentItem));
-        Type(AppHarness.Views(AppHarness.Row(Answers(), 2)).OfType<EditText>().Single(), "The goalkeeper");
+        AppHarness.Type(AppHarness.Views(AppHarness.Row(Answers(), 2)).OfType<EditText>().Single(), "The goalkeeper");
         AppHarness.Tap(next);
 
         var multiple = (QuizMultiSelectListVM)quiz.Pages[1];
@@ -82,7 +80,7 @@ public class AppJobsTests
         Assert.Equal(text.Question, Question());
         AppHarness.Tap(next);
         Assert.True(quiz.LastPage);
-        Type(Page().FindViewById<EditText>(Resource.Id.detailsEditText), "More food stalls");
+        AppHarness.Type(Page().FindViewById<EditText>(Resource.Id.detailsEditText), "More food stalls");
         AppHarness.Tap(next);
         await AppHarness.Until(() => app.Screens.Closed.Contains(quiz));
 
@@ -100,7 +98,7 @@ public class AppJobsTests
         // The query typed into the menu's search row is searched on the keyboard's search key.
         var row = AppHarness.RowOf(app.ScreenOf(menu).View.FindViewById<MvxRecyclerView>(Resource.Id.menu_recycler), MenuRoute.Row(menu, MenuItemType.Search));
         var field = row.FindViewById<EditText>(Resource.Id.search_edit_text);
-        Type(field, "Hale");
+        AppHarness.Type(field, "Hale");
 
         var search = await app.Opens<SearchResultViewModel>(() => MvxMainThread.Run(() => field.OnEditorAction(ImeAction.Search)));
         Assert.Equal("Hale", search.SearchText);
@@ -123,7 +121,7 @@ public class AppJobsTests
             .Select(i => AppHarness.Row(categories, i).FindViewById(Resource.Id.selectedIndicatorView).Visibility == ViewStates.Visible));
         // A query typed into the screen's field is the one searched.
         var query = app.ScreenOf(search).View.FindViewById<EditText>(Resource.Id.searchEditText);
-        Type(query, "Riverside");
+        AppHarness.Type(query, "Riverside");
         Assert.Equal("Riverside", search.SearchText);
         await Searched(() => MvxMainThread.Run(() => query.OnEditorAction(ImeAction.Search)));
         Assert.Equal(7, search.SearchResultItems.Count);

@@ -110,7 +110,7 @@ internal static class FeedSteps
     /// <summary>Types the text into a story screen's comment input and taps the send button beside it.</summary>
     public static void SendComment(View screen, string text)
     {
-        MvxMainThread.Run(() => { AppHarness.Views(screen).OfType<EditText>().Single().Text = text; });
+        AppHarness.Type(AppHarness.Views(screen).OfType<EditText>().Single(), text);
         AppHarness.Tap(AppHarness.Views(screen).OfType<ImageButton>().Single());
     }
 

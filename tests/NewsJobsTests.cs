@@ -127,7 +127,7 @@ public class NewsJobsTests
         Assert.Empty(AppHarness.Logged("alert"));
         FeedSteps.SendComment(screen, "Great news");
         Assert.Equal(new[] { GlobalResources.NeedAuth }, AppHarness.Logged("alert"));
-        MvxMainThread.Run(() => { input.Text = new string('a', 600); });
+        AppHarness.Type(input, new string('a', 600));
         await AppHarness.Until(() => input.Text.Length == 500);
         Assert.Equal(500, input.Text.Length);
 
