@@ -162,7 +162,7 @@ public class MainJobsTests
         // The rows show their items: banner pages, news, Club TV, the live card's stadium buttons, table teams.
         var screen = (MainFragment)app.ScreenOf(main);
         Assert.Equal(main.BannerItems.Select(b => b.Title), 
-            Enumerable.Range(0, 3).Select(i => ((TextView)((Fragment)screen.TopSliderViewPager.LiveItems[i]).View).Text));
+            Enumerable.Range(0, 3).Select(i => FeedSteps.Texts(((Fragment)screen.TopSliderViewPager.LiveItems[i]).View)[0]));
         Assert.Equal(new[] { "Okafor named player of the month", ((NewsItemVm)main.NewsItems[1]).Date }, FeedSteps.Texts(AppHarness.Row(screen.News, 1)));
         Assert.Equal("Okafor's winner from every angle", ((TextView)AppHarness.Row(screen.MeldabexTV, 1)).Text);
         var buttons = AppHarness.Row(screen.MatchSlider, 1).FindViewById<MvxRecyclerView>(Resource.Id.onStadiumButtonsRecyclerView);
@@ -197,6 +197,8 @@ public class MainJobsTests
     {
         var data = AppHarness.Data();
         ((JArray)data["v2/banners/main"]).Add(new JObject { ["Title"] = "Season greetings", ["Links"] = new JArray() });
+        ((JArray)data["v2/banners/main"]).Add(new JObject { ["Title"] = "Match day", ["Links"] = new JArray(
+            new JObject { ["Deeplink"] = "news://id=4" }, new JObject { ["ExternalLink"] = "https://tickets.club.example/" }) });
         await using var app = await AppHarness.Start(data);
         var main = await FeedSteps.Home(app);
         var pager = ((MainFragment)app.ScreenOf(main)).TopSliderViewPager;
@@ -212,6 +214,12 @@ public class MainJobsTests
         await Task.Delay(300);
         Assert.Equal(shown, app.Screens.Shown.Count);
         Assert.Single(AppHarness.Logged("browser"));
+
+        // A banner's links: the first opens its deeplink, the second its web page.
+        var links = AppHarness.List(((Fragment)pager.LiveItems[4]).View, main.BannerItems[4].Items);
+        await app.Back(await app.Opens<NewsContentPageViewModel>(() => AppHarness.TapRow(links, 0)));
+        AppHarness.TapRow(links, 1);
+        Assert.Equal("https://tickets.club.example/", AppHarness.Logged("browser")[1]);
     }
 
     [Fact]
@@ -406,6 +414,10 @@ public class MainJobsTests
         await app.Back(match);
         table = await app.Opens<TablesViewModel>(() => AppHarness.Tap(AllTable(1, "National Cup")));
         Assert.Equal(("1", "cup27"), (table.TeamId, table.TournamentId));
+        // The full table shows the cup's page.
+        var pager = app.ScreenOf(table).View.FindViewById<Meldabex.Droid.Phone.Base.Controls.MvxViewPager>(Resource.Id.viewpager);
+        await AppHarness.Until(() => (pager.SelectedItem as TournamentItemVm)?.Tab == "National Cup");
+        Assert.Same(table.SelectedItem, pager.SelectedItem);
     }
 
     [Fact]

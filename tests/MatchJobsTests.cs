@@ -32,8 +32,11 @@ using Google.Android.Material.Tabs;
 using Meldabex.API.Models;
 using Meldabex.Core.ViewModels;
 using Meldabex.Core.ViewModels.Main;
+using Meldabex.Core.ViewModels.Main.Frames.Tables;
+using Meldabex.Core.ViewModels.Tables.Items;
 using Meldabex.Droid.Phone;
 using Meldabex.Droid.Phone.Base.Controls.SlidingTabs;
+using Meldabex.Droid.Phone.Extensions;
 using Meldabex.Droid.Phone.Views.Matches;
 using MvvmCross.DroidX;
 using MvvmCross.DroidX.RecyclerView;
@@ -144,6 +147,11 @@ public class MatchJobsTests
         await app.Back(tickets);
         TapButton("503", m => m.FreebetText);
         Assert.Contains(DeviceLog.Entries, e => e.Kind == "browser" && e.Text == "https://winline.example/freebet/");
+        // Beside it, the partner's odds (1, X, 2) open the match's odds page.
+        var odds = (ViewGroup)AppHarness.Labelled(AppHarness.RowOf(schedule, rows["503"]), "1.85").Parent;
+        Assert.Equal(new[] { "1", "1.85", "X", "3.40", "2", "4.20" }, FeedSteps.Texts(odds));
+        odds.PerformClick();
+        Assert.Contains(DeviceLog.Entries, e => e.Kind == "browser" && e.Text == "https://winline.example/match/503/");
     }
 
     [Fact]
@@ -204,6 +212,15 @@ public class MatchJobsTests
         AppHarness.Touch(allStats);
         Assert.IsType<MatchStatisticsTabViewModel>(match.Tabs[match.SelectedTabIndex]);
         Assert.Equal(match.SelectedTabIndex, app.ScreenOf(match).View.FindViewById<SlidingTabsView>(Resource.Id.slidingTabsView).SelectedIndex);
+
+        // The standings card: a row per team, the club's own in the primary colour.
+        await AppHarness.Until(() => live.Items.OfType<TableTeamGroupItemVm>().Any());
+        var standings = live.Items.OfType<TableTeamGroupItemVm>().Single();
+        var teamRows = AppHarness.RowOf(list, standings).FindViewById<MvxRecyclerView>(Resource.Id.contentRecyclerView);
+        Assert.Equal(new[] { "1", "Northport City", "16", "36" }, FeedSteps.Texts(AppHarness.Row(teamRows, 0)));
+        var ourRow = standings.Items.Cast<TablesTeamItemVm>().ToList().FindIndex(t => t.IsOurTeam);
+        var ourName = AppHarness.Row(teamRows, ourRow).FindViewById<TextView>(Resource.Id.nameTeamTextView);
+        Assert.Equal(("Meldabex", Resource.Color.colorPrimary.ToColor().ToArgb()), (ourName.Text, ourName.CurrentTextColor));
 
         var article = await app.Opens<NewsContentsPagesViewModel>(() => AppHarness.RowOf(list, news[1]).PerformClick());
         await app.Back(article);

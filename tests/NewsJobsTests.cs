@@ -5,9 +5,11 @@ using Android.Widget;
 using Meldabex.Core.Resources.Global;
 using Meldabex.Core.Services;
 using Meldabex.Core.ViewModels.Cabinet.Profile;
+using Meldabex.Core.ViewModels.Main;
 using Meldabex.Core.ViewModels.Matches.Match;
 using Meldabex.Core.ViewModels.Media;
 using Meldabex.Core.ViewModels.Media.Items;
+using Meldabex.Core.ViewModels.News;
 using Meldabex.Core.ViewModels.News.Items;
 using Meldabex.Core.ViewModels.News.NewsContent;
 using Meldabex.Core.ViewModels.PhotoNews.PhotoNewsContent;
@@ -16,6 +18,7 @@ using Meldabex.Droid.Phone;
 using Meldabex.Droid.Phone.Base.Controls;
 using Meldabex.Droid.Phone.Controls;
 using Meldabex.Droid.Phone.Views.Cabinet.Profile;
+using Meldabex.Droid.Phone.Views.Main;
 using Meldabex.Droid.Phone.Views.News.NewsContent;
 using MvvmCross;
 using MvvmCross.Base;
@@ -73,6 +76,18 @@ public class NewsJobsTests
         Assert.Equal("Match reports", filter.Text);
         Assert.Equal(new[] { "Live: Northport City v Meldabex", "Preview: Meldabex v Eastbrook Athletic",
             "Lindqvist after Riverside: a deserved win", "Report: Meldabex 2-1 Riverside United" }, FeedSteps.RowTitles(list));
+
+        // All news (from home) switches its category by a category row.
+        await FeedSteps.Tab<MainViewModel>(app, TabType.Main);
+        var home = (MainFragment)app.ScreenOf(await FeedSteps.Home(app));
+        var news = await app.Opens<NewsViewModel>(() => home.AllNews.PerformClick());
+        await AppHarness.Until(() => news.Items.Count > 0);
+        var categories = AppHarness.List(app.ScreenOf(news).View, news.Title.Items);
+        Assert.Equal(new[] { "Club news", "Match reports" }, FeedSteps.RowTitles(categories));
+        AppHarness.TapRow(categories, 1);
+        await AppHarness.Until(() => news.Items.Count(i => i is NewsItemVm) == 4);
+        var shown = AppHarness.List(app.ScreenOf(news).View, news.Items);
+        Assert.Equal("Live: Northport City v Meldabex", FeedSteps.Texts(AppHarness.RowOf(shown, news.Items.OfType<NewsItemVm>().First()))[0]);
     }
 
     [Fact]
@@ -103,6 +118,10 @@ public class NewsJobsTests
             () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("news://id=4"));
         await AppHarness.Until(() => linked.HtmlContent != null && !linked.Loading);
         Assert.Equal("Christmas visit to the children's hospital", linked.Title);
+        // The article opened alone shares too.
+        AppHarness.Tap(app.ScreenOf(linked).View.FindViewById(Resource.Id.shareView));
+        await AppHarness.Until(() => AppHarness.Logged("share").Length == 2);
+        Assert.EndsWith("Christmas visit to the children's hospital | https://club.example/news/4/", AppHarness.Logged("share")[1]);
         // Comments load once the article gives their id: no request without it, no false alert.
         Assert.Empty(AppHarness.Logged("alert"));
     }

@@ -78,6 +78,13 @@ public class TeamJobsTests
         Assert.Equal("Premier League", Assert.Single(tables.Items).Tab);
         Assert.Equal("26", tables.Season.SelectedItem.ID);
         Assert.Equal(tables.Items, await TeamRoute.PagesFor(screen, tables.Items));
+
+        // A team row loads the team's seasons and their tournaments.
+        var teams = await TeamRoute.List(screen.View, () => tables.Title.Items);
+        Assert.Equal(new[] { "Youth team" }, FeedSteps.Texts(AppHarness.RowOf(teams, tables.Title.Items[1])));
+        AppHarness.TapItem(teams, tables.Title.Items[1]);
+        await AppHarness.Until(() => tables.Items.FirstOrDefault()?.Tab == "Youth League");
+        Assert.Equal("127", tables.Season.SelectedItem.ID);
     }
 
     [Fact]
@@ -115,6 +122,8 @@ public class TeamJobsTests
     public async Task Job38_person_info_shows_bio_achievements_and_pages_news()
     {
         var data = AppHarness.Data();
+        foreach (var person in data.SelectTokens("$['v2/teams'][*].Players[?(@.Id == '306')]"))
+            person["Photo"] = "https://img.club.example/people/306-cover.jpg";
         var news = (JArray)data["v2/news/0"];
         for (var i = 0; i < 10; i++)
         {
@@ -128,6 +137,15 @@ public class TeamJobsTests
         var info = await StartPage<PersonInfoPageViewModel>(app, hale);
         await AppHarness.Until(() => info.Items.OfType<PersonInfoNewsItemVM>().Any());
         var list = await TeamRoute.List(TeamRoute.PageOf(app, hale, info).View, () => info.Items);
+        // The screen shows the person's name; the page their photos, number, name, role and personal data.
+        AppHarness.Labelled(app.ScreenOf(hale).View, "DANIEL HALE");
+        var page = TeamRoute.PageOf(app, hale, info).View;
+        Assert.Equal(new[] { "https://img.club.example/people/306-cover.jpg", "https://img.club.example/people/306-small.jpg" },
+            AppHarness.Views(page).OfType<Android.Widget.ImageView>().Take(2).Select(i => i.ImageUri?.ToString()));
+        Assert.Equal(new[] { "9", "Daniel Hale", "Forward" }, FeedSteps.Texts(page).Take(3));
+        var personData = AppHarness.List(page, info.PersonData);
+        Assert.Equal(new[] { "Date of birth", "1998-08-17" }, FeedSteps.Texts(AppHarness.Row(personData, 0)));
+        Assert.Equal(new[] { "Weight", "79" }, FeedSteps.Texts(AppHarness.Row(personData, 4)));
 
         Assert.Single(info.Items.OfType<PersonInfoShortStatsItemVM>());
         Assert.Single(info.Items.OfType<PersonInfoBiographyItemVM>());

@@ -82,8 +82,17 @@ namespace Meldabex.Droid.Phone.Base.Controls
             set => CurrentItem = _currentPageIndex = value;
         }
 
-        /// <summary>The view model of the page shown.</summary>
-        public object SelectedItem => Adapter?.GetRawItem(CurrentItem);
+        /// <summary>The view model of the page shown; given one, the pager shows its page.</summary>
+        public object SelectedItem
+        {
+            get => Adapter?.GetRawItem(CurrentItem);
+            set
+            {
+                var position = Adapter?.GetItemVMPosition(value) ?? -1;
+                if (position >= 0)
+                    CurrentPageIndex = position;
+            }
+        }
 
         /// <summary>
         /// Whether the pager drops and disposes its adapter when it leaves the window (the
