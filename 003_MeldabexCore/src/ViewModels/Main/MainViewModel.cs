@@ -334,9 +334,7 @@ namespace Meldabex.Core.ViewModels.Main
 			{
 				if (matchInfo != null)
 				{
-					// The match list itself is requested with OnUnbindCTS.Token, not the passed
-					// token; the match-time request below uses the passed token.
-					var matches = await MatchesApiService.LoadClosestMatches(OnUnbindCTS.Token);
+					var matches = await MatchesApiService.LoadClosestMatches(cancellationToken);
 
 					foreach (var match in matches)
 					{
