@@ -136,10 +136,10 @@ public class TeamJobsTests
         var hale = await OpenPlayer(app, "FORWARDS");
         var info = await StartPage<PersonInfoPageViewModel>(app, hale);
         await AppHarness.Until(() => info.Items.OfType<PersonInfoNewsItemVM>().Any());
-        var list = await TeamRoute.List(TeamRoute.PageOf(app, hale, info).View, () => info.Items);
+        var page = TeamRoute.PageOf(app, hale, info).View;
+        var list = await TeamRoute.List(page, () => info.Items);
         // The screen shows the person's name; the page their photos, number, name, role and personal data.
         AppHarness.Labelled(app.ScreenOf(hale).View, "DANIEL HALE");
-        var page = TeamRoute.PageOf(app, hale, info).View;
         Assert.Equal(new[] { "https://img.club.example/people/306-cover.jpg", "https://img.club.example/people/306-small.jpg" },
             AppHarness.Views(page).OfType<Android.Widget.ImageView>().Take(2).Select(i => i.ImageUri?.ToString()));
         Assert.Equal(new[] { "9", "Daniel Hale", "Forward" }, FeedSteps.Texts(page).Take(3));
