@@ -607,11 +607,11 @@ namespace Meldabex.Core.ViewModels.Menu
             item.Selected = true;
         }
 
-        private async Task StartSession()
+        private async Task StartSession(CancellationToken token)
         {
             try
             {
-                await SessionService.StartByToken(AppSettings.Token, OnUnbindCTS.Token);
+                await SessionService.StartByToken(AppSettings.Token, token);
             }
             catch (ConnectionException ce)
             {
@@ -990,6 +990,7 @@ namespace Meldabex.Core.ViewModels.Menu
         {
             base.Start();
 
+            var token = OnUnbindCTS.Token;
             Task.Run(async () =>
             {
                 await InvokeOnMainThreadAsync(SetupItems);
@@ -998,7 +999,7 @@ namespace Meldabex.Core.ViewModels.Menu
                 _userChangedToken = Messenger.Subscribe<UserChangedMessage>(OnUserChangedMessage);
                 if (!AppSettings.Token.IsNullOrEmtpy())
                 {
-                    await StartSession();
+                    await StartSession(token);
                     await UserService.GetMergedOrders(OnUnbindCTS);
                 }
             });
