@@ -31,7 +31,6 @@ using Meldabex.Droid.Phone.Views.Search;
 using MvvmCross;
 using MvvmCross.Base;
 using MvvmCross.DroidX.RecyclerView;
-using MvvmCross.Commands;
 using Xunit;
 
 namespace Meldabex.Tests;
@@ -43,7 +42,6 @@ public class AppJobsTests
     /// <summary>Follows a link tapped on the screen: on the main thread.</summary>
     private static void Tap(string deeplink) => MvxMainThread.Run(() => Follow(deeplink));
 
-    /// <summary>Types the text into the field, on the main thread.</summary>
     [Fact]
     public async Task Job59_quiz_blocks_incomplete_answers_and_sends_all_three()
     {

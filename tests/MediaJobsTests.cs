@@ -168,7 +168,6 @@ public class MediaJobsTests
 
         var video = await app.Opens<VideoNewsContentViewModel>(() => AppHarness.TapItem(list, tv.Items.OfType<VideoNewsItemVm>().Last()));
         Assert.Equal("Hale: we wanted it more", video.Title);
-
     }
 
     [Fact]
