@@ -1,5 +1,6 @@
 using Android.Widget;
 using Meldabex.Core.Resources.Global;
+using Meldabex.Core.Resources.PhotoNews;
 using Meldabex.Core.Services;
 using Meldabex.Core.ViewModels.Matches;
 using Meldabex.Core.ViewModels.Media;
@@ -98,6 +99,9 @@ public class MediaJobsTests
 
         Assert.Equal(3, gallery.Items.Count);
         var header = GalleryHeader(app);
+        // Its header: category, title and date above the tags and photos, the description and author below.
+        Assert.Equal(new[] { "Matches", "Meldabex 2-1 Riverside United", "18:00, 06 dec 2026", "Meldabex 2-1 Riverside United.", $"{PhotoNewsResources.Author}: Club photographer" },
+            FeedSteps.Texts(header));
         Assert.Same(gallery.Items, header.FindViewById<MvxViewPager>(Resource.Id.viewpager).ItemsSource);
         var tags = header.FindViewById<MvxRecyclerView>(Resource.Id.viewPagerContentRecyclerView);
         Assert.Equal(new[] { "Meldabex", "Tickets" }, gallery.Tags.Select(t => ((TextView)AppHarness.RowOf(tags, t)).Text));
@@ -117,7 +121,7 @@ public class MediaJobsTests
         var linked = await app.Opens<PhotoNewsContentViewModel>(
             () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("photoNews://id=101"));
         await AppHarness.Until(() => linked.Items?.Count == 3);
-        Assert.Equal("Meldabex 3-0 Westfield Town", linked.Title);
+        Assert.Equal("Meldabex 3-0 Westfield Town", FeedSteps.Texts(GalleryHeader(app))[1]);
     }
 
     [Fact]

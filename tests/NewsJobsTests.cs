@@ -3,6 +3,7 @@ using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
 using Meldabex.Core.Resources.Global;
+using Meldabex.Core.Resources.News;
 using Meldabex.Core.Services;
 using Meldabex.Core.ViewModels.Cabinet.Profile;
 using Meldabex.Core.ViewModels.Main;
@@ -101,7 +102,9 @@ public class NewsJobsTests
         Assert.Equal(1, pages.CurrentPage);
 
         var page = await ShowPage(app, pages, 1);
-        Assert.Equal("Hale signs a new contract until 2029", page.Title);
+        // Above the body: the category, title, date with author, and the photo's author.
+        Assert.Equal(new[] { "Club news", "Hale signs a new contract until 2029", $"10:00, 13 dec 2026\n{NewsResources.Author}: Club press office", "Club photographer" },
+            FeedSteps.Texts(TeamRoute.PageOf(app, pages, page).View));
         Assert.Contains("<p>", page.HtmlContent);
 
         // The last page asks for more articles of the category.
@@ -117,7 +120,8 @@ public class NewsJobsTests
         var linked = await app.Opens<NewsContentPageViewModel>(
             () => Mvx.IoCProvider.Resolve<IDeeplinkNavigationVmService>().NavigateTo("news://id=4"));
         await AppHarness.Until(() => linked.HtmlContent != null && !linked.Loading);
-        Assert.Equal("Christmas visit to the children's hospital", linked.Title);
+        Assert.Equal(new[] { "Club news", "Christmas visit to the children's hospital", $"10:00, 11 Dec 2026\n{NewsResources.Author}: Club press office", "Club photographer" },
+            FeedSteps.Texts(app.ScreenOf(linked).View));
         // The article opened alone shares too.
         AppHarness.Tap(app.ScreenOf(linked).View.FindViewById(Resource.Id.shareView));
         await AppHarness.Until(() => AppHarness.Logged("share").Length == 2);
