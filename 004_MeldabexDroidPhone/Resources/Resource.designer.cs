@@ -724,6 +724,7 @@ namespace Meldabex.Droid.Phone
             public const int item_photonews_tag = 0x7f0bcc00;
             public const int item_person_data = 0x7f0bcc01;
             public const int item_banner_link = 0x7f0bcc02;
+            public const int fragment_news_detail_header = 0x7f0bcc03;
             public const int layout_item_match_button = 0x7f0b401d;
             public const int layout_item_media_podcasts_button = 0x7f0b401e;
             public const int layout_item_media_podcasts_new_episode = 0x7f0b401f;
