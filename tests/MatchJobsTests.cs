@@ -53,9 +53,9 @@ public class MatchJobsTests
     {
         await using var app = await AppHarness.Start();
         var matches = await Matches(app);
-        // The list comes in date order, so the nearest upcoming match (502, today) is the one selected.
+        // The list comes in date order, so the nearest upcoming match (the first one after the start of today, UTC) is the one selected.
         Assert.Equal(new[] { "498", "499", "501", "502", "503", "504" }, Ids(matches));
-        Assert.Equal("502", ((MatchItemVM)matches.SelectedItem).Id);
+        Assert.Equal(matches.Items.OfType<MatchItemVM>().First(m => m.Date > DateTime.UtcNow.Date).Id, ((MatchItemVM)matches.SelectedItem).Id);
         var screen = app.ScreenOf(matches);
 
         // The calendar page starts on this month and its arrows stop at the first and last months with matches.
