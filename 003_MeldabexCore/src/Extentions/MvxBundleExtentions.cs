@@ -29,11 +29,11 @@ namespace Meldabex.Core.Extentions
                     var val = MvxSingleton<IMvxSingletonCache>.Instance.Parser.ReadValue(value, property.PropertyType, property.Name);
 
                     // Decimals are reparsed with the current culture. A value that fails to parse
-                    // becomes 0 and does not throw.
+                    // keeps the parser's result and does not throw.
                     if (property.PropertyType.Equals(typeof(decimal)))
                     {
-                        Decimal.TryParse(value, out decimal result);
-                        val = result;
+                        if (Decimal.TryParse(value, out decimal result))
+                            val = result;
                     }
 
                     property.SetValue(instance, val);
