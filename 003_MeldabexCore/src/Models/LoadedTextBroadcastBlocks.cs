@@ -14,7 +14,7 @@ namespace Meldabex.Core.Models
         /// </summary>
         /// <returns>Модель</returns>
         public static LoadedTextBroadcastBlocks Empty()
-            => new LoadedTextBroadcastBlocks { InGameTextBroadcastBlocks = Enumerable.Empty<EventItemViewModel>(), BeforeTextBroadcastBlocks = Enumerable.Empty<EventItemViewModel>() };
+            => new LoadedTextBroadcastBlocks { InGameTextBroadcastBlocks = Enumerable.Empty<EventItemViewModel>(), BeforeTextBroadcastBlocks = Enumerable.Empty<EventItemViewModel>(), AfterTextBroadcastBlocks = Enumerable.Empty<EventItemViewModel>() };
 
         /// <summary>
         /// Блоки трансляций матчей во время матча
