@@ -6,6 +6,7 @@ using MvvmCross.Logging;
 using Meldabex.API.Models.Analytic;
 using Meldabex.Core.Models;
 using System.Threading;
+using System.Globalization;
 
 namespace Meldabex.Core.Services.Analytics
 {
@@ -30,8 +31,8 @@ namespace Meldabex.Core.Services.Analytics
                 {
                     return;
                 }
-                // Latitude and longitude use culture-sensitive ToString, so under ru-RU 59.93 is
-                // sent as "59,93". The timestamp is in UTC seconds.
+                // Latitude and longitude are formatted with the invariant culture, so 59.93 is
+                // sent as "59.93" under any device culture. The timestamp is in UTC seconds.
                 var request = new AnalyticInteractionsModel
                 {
                     Interactions = new AnalyticInteractions
@@ -41,8 +42,8 @@ namespace Meldabex.Core.Services.Analytics
                         Id = DeviceService?.Token,
                         LocOrigin = GetDeviceOS(),
                         DeviceFt = GetGetDevicePlatform(),
-                        Latitude = latitude.ToString(),
-                        Longitude = longitude.ToString()
+                        Latitude = latitude.ToString(CultureInfo.InvariantCulture),
+                        Longitude = longitude.ToString(CultureInfo.InvariantCulture)
                     }
                 };
 
