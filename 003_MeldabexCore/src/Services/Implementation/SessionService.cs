@@ -108,15 +108,20 @@ namespace Meldabex.Core.Services.Implementation
 
             try
             {
-                await LoadUserV2(cancellationToken);
+                UserV2 = await UserService.LoadUserV2(cancellationToken);
             }
-            catch (Exception)
+            catch (ConnectionBase.Exceptions.ConnectionException e) when (e.Reason == RequestCancelReason.None)
             {
-                // Clearing the token here sets it to null, while Finish uses an empty string. Both
-                // make Alive false.
+                // The server refused the token. Clearing the token here sets it to null, while
+                // Finish uses an empty string. Both make Alive false.
                 Token = null;
                 ConnectionService.Headers.Remove(AUTHORIZATION_HEADER);
                 return false;
+            }
+            catch (Exception ex)
+            {
+                // No answer (offline, timeout, cancelled): the token is kept.
+                Mvx.Resolve<IMvxLog>().ErrorException("Fail load user data: ", ex);
             }
 
             return true;
