@@ -147,6 +147,7 @@ namespace Meldabex.Core.ViewModels.AnimatedLaunchScreen
         {
             if (_deeplinkToken != null)
             {
+                _deeplinkToken.Dispose();
                 _deeplinkToken = null;
             }
 
