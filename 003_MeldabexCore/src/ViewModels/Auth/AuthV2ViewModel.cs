@@ -214,9 +214,14 @@ namespace Meldabex.Core.ViewModels.Auth
                         break;
                 }
             }
+            catch (ConnectionBase.Exceptions.ConnectionException ce)
+            {
+                OnConnectionException(ce);
+            }
             catch (Exception e)
             {
                 Microsoft.AppCenter.Crashes.Crashes.TrackError(e);
+                UserDialogs.Alert(Resources.Global.GlobalResources.ErrorWithRepeat);
             }
 
         }
