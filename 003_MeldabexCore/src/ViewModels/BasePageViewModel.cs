@@ -234,7 +234,8 @@ namespace Meldabex.Core.ViewModels
         protected virtual void SaveStateToBundle(IMvxBundle bundle)
         {
             if (SaveBundle != null)
-                bundle.Write(new MvxBundle(SaveBundle.Data));
+                foreach (var entry in SaveBundle.Data)
+                    bundle.Data[entry.Key] = entry.Value;
         }
 
         #endregion
