@@ -179,8 +179,8 @@ namespace Meldabex.Core.ViewModels.Cabinet.Activities
                     }
                     else
                     {
-                        // Clear runs on the calling thread, unlike the replacement above.
-                        Items.Clear();
+                        // Clear runs on the main thread, like the replacement above.
+                        InvokeOnMainThread(() => Items.Clear());
                         IsEmpty = true;
                     }
                 }
