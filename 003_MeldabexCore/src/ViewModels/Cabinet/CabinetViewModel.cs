@@ -111,15 +111,14 @@ namespace Meldabex.Core.ViewModels.Cabinet
         }
 
         /// <summary>
-        /// An unknown id leaves item null, and the PageType check below dereferences it before the
-        /// null check further down.
+        /// An unknown id leaves item null, and then no page is selected.
         /// </summary>
         private void SelectPage(string id)
         {
             var item = Pages.FirstOrDefault(p => p.Id == id);
             // The logout tab logs out and goes to the menu. It does not return, so the code below
             // still makes it the selected page.
-            if (item.PageType == CabinetPage.CabinetPageType.Logout)
+            if (item?.PageType == CabinetPage.CabinetPageType.Logout)
             {
                 if (item.ViewModel is UserMenuItemVM vm)
                 {
