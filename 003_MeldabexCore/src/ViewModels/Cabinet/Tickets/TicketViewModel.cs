@@ -166,7 +166,7 @@ namespace Meldabex.Core.ViewModels.Cabinet.Tickets
                 {
                     DownloadModel = new DownloadModel
                     {
-                        Link = $"https://tickets.example/local/no_overload/external/pdf.php/local/no_overload/external/pdf.php?ORDER_ID={orderModel.OrderNum}&eca_code=",
+                        Link = $"https://tickets.example/local/no_overload/external/pdf.php?ORDER_ID={orderModel.OrderNum}&eca_code=",
                         Title = CabinetResources.DownloadReservation
                     };
                 }
