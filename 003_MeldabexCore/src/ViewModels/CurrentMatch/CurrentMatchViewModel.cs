@@ -41,7 +41,8 @@ namespace Meldabex.Core.ViewModels.CurrentMatch
                 (_broadcastCommand = new MvxCommand(() =>
             {
                 Close(this);
-                ShowViewModel<MatchViewModel>(new MatchBundle(NavigationType.DoublePush, _matchModel.Id));
+                if (BroadcastAvailable && _matchModel != null)
+                    ShowViewModel<MatchViewModel>(new MatchBundle(NavigationType.DoublePush, _matchModel.Id));
             }));
 
         public IMvxCommand ShowDetailsCommand =>
