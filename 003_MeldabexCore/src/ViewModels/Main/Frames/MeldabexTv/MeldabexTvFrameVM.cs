@@ -94,7 +94,7 @@ namespace Meldabex.Core.ViewModels.Main.Frames.MeldabexTv
 
         private void OnSelectionChanged(MeldabexTvItemVm item)
         {
-            // item must not be null; a null focused video reaching here via OnReviewMatch throws.
+            // item must not be null; OnReviewMatch does not pass a null focused video.
             NavigationService.Navigate<VideoNewsContentViewModel>(new VideoNewsContentBundle(item.Model.Id));
         }
 
@@ -102,6 +102,8 @@ namespace Meldabex.Core.ViewModels.Main.Frames.MeldabexTv
         private void OnReviewMatch()
         {
             // Match review opens the video currently in focus.
+            if (FocusedVideo == null)
+                return;
             OnSelectionChanged(FocusedVideo);
         }
         #endregion
