@@ -66,9 +66,9 @@ namespace Meldabex.Core.ViewModels.Main.Frames.Tables
                 if (!teamsResultList.Contains(team)) teamsResultList.Add(team);
                 if (!teamsResultList.Contains(opposingTeam)) teamsResultList.Add(opposingTeam);
 
-                // Reached only when the top four did not fill the list, i.e. the group has fewer
-                // than four teams.
-                if (teamsResultList.Count < MinTeamsAmount)
+                // Pads a list the top teams did not fill, only from a group that has that many
+                // teams; a group of fewer than four shows them all.
+                if (teamsResultList.Count < MinTeamsAmount && model.Teams.Count >= FirstLiderTeamsAmount)
                 {
                     var thirdPlaceTeam = model.Teams[FirstLiderTeamsAmount - 1];
                     teamsResultList.Add(thirdPlaceTeam);
