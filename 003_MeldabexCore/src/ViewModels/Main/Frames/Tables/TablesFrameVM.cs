@@ -66,11 +66,11 @@ namespace Meldabex.Core.ViewModels.Main.Frames.Tables
 
         private async Task SetupItems(List<Tournament> model, string teamId, string seasonId, string championshipId)
         {
-            // Requires a non-empty list, since First is called on the result; an empty list throws
-            // here.
+            // An empty list leaves Items empty, so no tables are shown.
             var initialItems = model.Select(t => SetupItem(t, teamId, seasonId)).ToList();
             Items = new MvxObservableCollection<TableTournamentItemVm>();
-            // The first item is shown at once while the others load, then added again with the
+            if (initialItems.Count == 0) return;
+            // The first item is shown at once while the others load, then replaced in place with the
             // merged tabs once loading finishes.
             Items.Add(initialItems.First());
 
@@ -105,7 +105,7 @@ namespace Meldabex.Core.ViewModels.Main.Frames.Tables
                 // Falls back to the first tab when no competition matches championshipId.
                 var selectedTTTab = target.Items.FirstOrDefault(x => x.IsSelected) ?? target.Items[0];
                 target.SelectedItem = selectedTTTab;
-                Items.Add(target);
+                Items[0] = target;
                 SelectedItem = Items[0];
             }
         }
