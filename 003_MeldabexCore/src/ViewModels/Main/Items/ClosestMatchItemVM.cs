@@ -220,7 +220,7 @@ namespace Meldabex.Core.ViewModels.Main.Items
         }
 
         /// <summary>
-        /// Callers of HasButtons rely on this being non-null. Raising HasButtons here keeps the
+        /// HasButtons treats a null list as empty. Raising HasButtons here keeps the
         /// derived flag in step with every assignment.
         /// </summary>
         public List<ClosestMatchButtonItemVm> Buttons
@@ -232,7 +232,7 @@ namespace Meldabex.Core.ViewModels.Main.Items
                 RaisePropertyChanged(() => HasButtons);
             }
         }
-        public bool HasButtons => Buttons.Any();
+        public bool HasButtons => Buttons?.Any() ?? false;
 
         public string TicketsButtonTitle
         {
@@ -252,6 +252,7 @@ namespace Meldabex.Core.ViewModels.Main.Items
                 ticketButtonModel = value;
                 TicketsButtonTitle = ticketButtonModel?.Name;
                 TicketsButtonVisible = ticketButtonModel != null;
+                TicketsButtonCmd.RaiseCanExecuteChanged();
             }
         }
 
