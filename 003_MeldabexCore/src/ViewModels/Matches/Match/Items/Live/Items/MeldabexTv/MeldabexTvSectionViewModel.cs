@@ -68,9 +68,9 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Items.Live.Items.MeldabexTv
 
         /// <summary>
         /// Opens whichever video is focused; with an empty carousel FocusedVideo is null and
-        /// item.Id below would throw.
+        /// nothing is opened.
         /// </summary>
-        private Task ShowReviewAsync() => SelectItemAsync(FocusedVideo);
+        private Task ShowReviewAsync() => FocusedVideo == null ? Task.CompletedTask : SelectItemAsync(FocusedVideo);
         /// <summary>
         /// Pushes the video content screen keyed by the video Id.
         /// </summary>
