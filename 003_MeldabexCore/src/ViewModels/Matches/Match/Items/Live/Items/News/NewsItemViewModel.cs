@@ -25,7 +25,7 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Items.Live.Items.News
             ShareCommand = new MvxCommand(Share);
         }
 
-        public string WebUrl { get; }
+        public string WebUrl => Model.WebUrl;
         public string Title => Model.Title;
         public string Description => Model.Description;
         public string PreviewPhotoUrl => Model.PreviewPhotoUrl;
@@ -34,7 +34,7 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Items.Live.Items.News
         private void Share()
         {
             // The share sheet is requested without awaiting; the returned task is discarded.
-            Xamarin.Essentials.Share.RequestAsync(new ShareTextRequest());
+            Xamarin.Essentials.Share.RequestAsync(new ShareTextRequest { Text = Description, Title = Title, Uri = WebUrl });
         }
     }
 }
