@@ -75,9 +75,9 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Pages.Info.Items
             IsOurTeamHomeMatch = model.IsOurTeamHomeMatch;
 
             // Keeps the first three characters of the upper-cased name, so "Arsenal" becomes
-            // "ARS"; a name shorter than three characters makes Substring throw.
-            HomeTeamName = model.HomeTeam.Name.ToUpperInvariant().Substring(0, 3);
-            OnTheRoadTeamName = model.OnTheRoadTeam.Name.ToUpperInvariant().Substring(0, 3);
+            // "ARS"; a name shorter than three characters is kept whole.
+            HomeTeamName = new string(model.HomeTeam.Name.ToUpperInvariant().Take(3).ToArray());
+            OnTheRoadTeamName = new string(model.OnTheRoadTeam.Name.ToUpperInvariant().Take(3).ToArray());
             FinalEvent = finalEvent;
             // The standings link is offered only while the match is live.
             TableCommandAvailable = model.Status == MatchStatus.Live;
