@@ -196,7 +196,8 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Pages.Info {
             }
 
             // The whole list is replaced in one step, so expanded info rows are dropped on each
-            // reload while the expanded flag keeps its value.
+            // reload and the expanded flag is reset to match.
+            _expanded = false;
             Items.SwitchTo(dataSource);
 
             Loading = false;
@@ -324,13 +325,13 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Pages.Info {
                         Model.Status = MatchStatus.Live;
 
                     await LoadContent();
-
-                    if (Model.Status == MatchStatus.Live)
-                        StartUpdateTimer();
                 } catch (ConnectionException e) {
                     OnConnectionException(e);
                 } catch (Exception e) {
                     OnException(e);
+                } finally {
+                    if (Model?.Status == MatchStatus.Live && OnUnbindCTS?.IsCancellationRequested == false)
+                        StartUpdateTimer();
                 }
             });
         }
