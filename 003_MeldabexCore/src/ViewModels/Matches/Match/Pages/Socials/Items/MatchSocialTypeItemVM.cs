@@ -18,6 +18,7 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Pages.Socials.Items
     {
         const int ADS_FREQUENCY = 5;
         int _lastAdsPosition    = 0;
+        int _loadedCount        = 0;
 
         internal API.Models.Match Model { get; }
 
@@ -83,6 +84,7 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Pages.Socials.Items
         {
             // Clearing first makes the next request start from offset zero.
             Items.Clear();
+            _loadedCount = 0;
             return LoadContent();
         }
 
@@ -92,8 +94,8 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Pages.Socials.Items
             {
                 try
                 {
-                    // The offset is the current number of items in the feed.
-                    var contents = await ApiService.LoadSocials(Model.Id, Type, Items.Count, COUNT);
+                    // The offset is the number of posts loaded so far, banners not counted.
+                    var contents = await ApiService.LoadSocials(Model.Id, Type, _loadedCount, COUNT);
                     // A short page ends paging: 7 posts where 10 were asked for means there is
                     // nothing more. An empty or null result ends it as well.
                     CanLoadMore = contents.IsNullOrEmpty() || contents.Count < COUNT ? false : true;
@@ -110,6 +112,7 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Pages.Socials.Items
 
 	                // New posts are appended at the end, after what is already loaded.
 	                Items.AddRange(posts);
+	                _loadedCount += contents.Count;
                 }
                 catch (ConnectionBase.Exceptions.ConnectionException ex)
                 {
