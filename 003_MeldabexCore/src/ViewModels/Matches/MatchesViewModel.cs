@@ -114,7 +114,7 @@ namespace Meldabex.Core.ViewModels.Matches
                 // The calendar bounds are widened to whole months. For example, dates 14 March and
                 // 9 May give MinDate 1 March and MaxDate 31 May. The DateTime here has no kind, so
                 // it takes the local offset.
-                if (value != null)
+                if (value != null && value.Any())
                 {
                     DateTimeOffset minDate = value.Min(t => t.Date);
                     MinDate = new DateTimeOffset(new DateTime(minDate.Year, minDate.Month, 1));
@@ -570,7 +570,19 @@ namespace Meldabex.Core.ViewModels.Matches
             Task.Run(async () =>
             {
                 Loading = true;
-                await LoadSeasonsAndMatchesContent();
+                try
+                {
+                    await LoadSeasonsAndMatchesContent();
+                }
+                catch (OperationCanceledException) { }
+                catch (ConnectionException ex)
+                {
+                    OnConnectionException(ex);
+                }
+                catch (Exception e)
+                {
+                    OnException(e);
+                }
                 Loading = false;
             });
         }
