@@ -175,6 +175,11 @@ namespace Meldabex.Core.ViewModels.Media.Items
                         _offset += news.Count;
                     });
                 }
+                else
+                {
+                    CanLoadMore = false;
+                    InvokeOnMainThread(() => Items.Clear());
+                }
             }
             catch (ConnectionException e)
             {
