@@ -135,7 +135,9 @@ namespace Meldabex.Core.ViewModels.Media.Items.Podcasts
         /// Episode must already be loaded; before that, or after a failed load, it is null.
         /// </summary>
         private Task ShowAllEpisodesAsync()
-            => NavigationService.Navigate<MediaPodcastViewModel, MediaPodcastViewModelParameter>(new MediaPodcastViewModelParameter(Episode.PodcastId));
+            => Episode == null
+                ? Task.CompletedTask
+                : NavigationService.Navigate<MediaPodcastViewModel, MediaPodcastViewModelParameter>(new MediaPodcastViewModelParameter(Episode.PodcastId));
 
         /// <summary>
         /// Every action ends with a fresh server check, so the button shows the server's answer
@@ -143,18 +145,33 @@ namespace Meldabex.Core.ViewModels.Media.Items.Podcasts
         /// </summary>
         private async Task ButtonClickAsync(TypeEpisodeButtonEnum typeEpisodeButton)
         {
-            switch (typeEpisodeButton)
+            try
             {
-                case TypeEpisodeButtonEnum.AddToSelected:
-                    await podcastsManager.AddToSelectedListAsync(episodeId, OnUnbindCTS.Token);
-                    break;
-                case TypeEpisodeButtonEnum.DeleteFromSelected:
-                    await podcastsManager.RemoveFromSelectedListAsync(episodeId, OnUnbindCTS.Token);
-                    break;
-                case TypeEpisodeButtonEnum.Share:
-                    // Share needs Episode loaded for its link.
-                    await Share.RequestAsync(new ShareTextRequest { Text = Episode.ShareLink, Title = Resources.Global.GlobalResources.FC_Meldabex });
-                    break;
+                switch (typeEpisodeButton)
+                {
+                    case TypeEpisodeButtonEnum.AddToSelected:
+                        await podcastsManager.AddToSelectedListAsync(episodeId, OnUnbindCTS.Token);
+                        break;
+                    case TypeEpisodeButtonEnum.DeleteFromSelected:
+                        await podcastsManager.RemoveFromSelectedListAsync(episodeId, OnUnbindCTS.Token);
+                        break;
+                    case TypeEpisodeButtonEnum.Share:
+                        // Share needs Episode loaded for its link.
+                        if (Episode == null)
+                        {
+                            break;
+                        }
+                        await Share.RequestAsync(new ShareTextRequest { Text = Episode.ShareLink, Title = Resources.Global.GlobalResources.FC_Meldabex });
+                        break;
+                }
+            }
+            catch (ConnectionBase.Exceptions.ConnectionException ex)
+            {
+                this.OnConnectionException(ex);
+            }
+            catch (Exception ex)
+            {
+                this.OnException(ex);
             }
 
             await CheckButtons();
