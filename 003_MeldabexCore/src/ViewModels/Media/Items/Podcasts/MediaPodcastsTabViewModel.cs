@@ -75,9 +75,10 @@ namespace Meldabex.Core.ViewModels.Media.Items.Podcasts
             // podcasts section.
             await LoadCategoriesAsync().ConfigureAwait(false);
 
-            // Throws if no item is selected, e.g. when category loading failed or returned
+            // Skipped if no item is selected, e.g. when category loading failed or returned
             // nothing.
-            _meldabexPodcastsSection.CategoryId = Filter.SelectedItem.Id;
+            if (Filter.SelectedItem != null)
+                _meldabexPodcastsSection.CategoryId = Filter.SelectedItem.Id;
 
             await ReloadContent().ConfigureAwait(false);
             
