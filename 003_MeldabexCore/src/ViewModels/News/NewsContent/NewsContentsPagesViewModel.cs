@@ -170,13 +170,13 @@ namespace Meldabex.Core.ViewModels.News.NewsContent
                         var dataSource = new ObservableCollection<NewsContentPageViewModel>(Items);
                         var index = Items.Count - 1;
                         news
-                        .Where(x => x.Type == NewsType.Text)
+                        .Where(x => x.Type == NewsType.Text && Models.All(m => m.ID != x.ID))
                         .ForEach(x =>
                         {
                             dataSource.Add(SetupItem(x, ++index));
                         });
                         Items = dataSource;
-                        _offset = Items.Count;
+                        _offset += news.Count;
                     }
                     else
                     {
