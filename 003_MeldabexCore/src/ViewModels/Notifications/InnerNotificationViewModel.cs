@@ -84,9 +84,6 @@ namespace Meldabex.Core.ViewModels.Notifications
                 Loading = true;
             }
             
-            // A reload always starts again from the first page.
-            _offset = 0;
-
             try
             {
                 // Cancels any load still running before a new token is created, so an older
@@ -98,7 +95,9 @@ namespace Meldabex.Core.ViewModels.Notifications
 
                 OnUnbindCTS = new CancellationTokenSource();
 
-                var notifications = await _dataProvider(_offset, COUNT, OnUnbindCTS.Token);
+                // A reload always starts again from the first page.
+                var notifications = await _dataProvider(0, COUNT, OnUnbindCTS.Token);
+                _offset = 0;
 
                 // Cleared here and again on the main thread; when the result is empty, only this
                 // clear removes the old items.
