@@ -92,7 +92,9 @@ namespace Meldabex.Core.ViewModels.Notifications
             // has not already reported.
             if (this.HasRead == false && _didNotifyOnAppear == false && _notifyTimer == null)
             {
-                _notifyTimer = new Timer(AppearanceTimerCallback, null, 1000, Timeout.Infinite);
+                var timer = new Timer(AppearanceTimerCallback);
+                _notifyTimer = timer;
+                timer.Change(1000, Timeout.Infinite);
             }
         }
 
@@ -105,10 +107,10 @@ namespace Meldabex.Core.ViewModels.Notifications
 
             // Leaving the screen before the second has passed cancels the report, so a row that
             // only scrolled past stays unread.
-            if (_notifyTimer != null)
+            var timer = Interlocked.Exchange(ref _notifyTimer, null);
+            if (timer != null)
             {
-                _notifyTimer.Dispose();
-                _notifyTimer = null;
+                timer.Dispose();
             }
         }
 
@@ -116,10 +118,10 @@ namespace Meldabex.Core.ViewModels.Notifications
         {
             // Checks the field so a timer that was already stopped does nothing; the field is
             // cleared before the report is sent.
-            if (_notifyTimer != null)
+            var timer = (Timer)state;
+            if (Interlocked.CompareExchange(ref _notifyTimer, null, timer) == timer)
             {
-                _notifyTimer.Dispose();
-                _notifyTimer = null;
+                timer.Dispose();
 
                 Task.Run(() =>
                 {
