@@ -177,12 +177,18 @@ namespace Meldabex.Core.ViewModels.PhotoNews.PhotoNewsContent
                 var model = await ApiService.LoadPhotoNewsFullContent(_newsID, OnUnbindCTS.Token);
                 InvokeOnMainThread(() =>
                 {
+                    if (model == null)
+                    {
+                        return;
+                    }
                     // The year is dropped for dates in the current UTC year: 14:05, 03 mar for
                     // this year, 14:05, 03 mar 2020 for an older one.
                     PublicationDate = model.PublicationDate.Year == DateTimeOffset.UtcNow.Year
                         ? model.PublicationDate.ToString("HH:mm, dd MMM").ToLowerInvariant()
                         : model.PublicationDate.ToString("HH:mm, dd MMM yyyy").ToLowerInvariant();
+                    RaisePropertyChanged(() => PublicationDate);
                     WebUrl = model.WebUrl;
+                    RaisePropertyChanged(() => WebUrl);
                     CategoryName = model.CategoryName;
                     // Title and CategoryName have private setters with no notification, so the
                     // change is raised by hand.
