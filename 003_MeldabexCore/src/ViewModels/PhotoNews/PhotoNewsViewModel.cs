@@ -115,6 +115,11 @@ namespace Meldabex.Core.ViewModels.PhotoNews
                         _offset += news.Count;
                     });
                 }
+                else
+                {
+                    CanLoadMore = false;
+                    InvokeOnMainThread(() => Items.Clear());
+                }
             }
             catch (ConnectionBase.Exceptions.ConnectionException ex)
             {
