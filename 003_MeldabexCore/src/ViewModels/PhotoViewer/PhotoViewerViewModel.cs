@@ -81,6 +81,10 @@ namespace Meldabex.Core.ViewModels.PhotoViewer
             {
                 Items = new List<PhotoItemVM>(parameters.Images.Select(SetupItem));
             }
+            else
+            {
+                Items = new List<PhotoItemVM>();
+            }
 
             SelectedIndex = parameters.SelectedIndex;
             Description = parameters.Description;
