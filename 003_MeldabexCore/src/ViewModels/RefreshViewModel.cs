@@ -81,17 +81,22 @@ namespace Meldabex.Core.ViewModels
                 return;
 
             Reloading = true;
-            var reloadTask = ReloadContent();
-            if (reloadTask != null)
-                await reloadTask;
-            // Not in a finally block, so if ReloadContent throws, Reloading stays true and later
-            // reloads are skipped.
-            Reloading = false;
+            try
+            {
+                var reloadTask = ReloadContent();
+                if (reloadTask != null)
+                    await reloadTask;
+            }
+            finally
+            {
+                // Cleared in a finally block so a failed reload does not block later reloads.
+                Reloading = false;
+            }
         }
 
         /// <summary>
-        /// async void: exceptions from LoadMoreContent are not observed by the command, and
-        /// LoadingMore then stays true.
+        /// async void: exceptions from LoadMoreContent are not observed by the command, so they
+        /// are caught here and LoadingMore is cleared.
         /// </summary>
         private async void OnMoreExecute()
         {
@@ -99,10 +104,21 @@ namespace Meldabex.Core.ViewModels
                 return;
 
             LoadingMore = true;
-            var loadMoreTask = LoadMoreContent();
-            if (loadMoreTask != null)
-                await loadMoreTask;
-            LoadingMore = false;
+            try
+            {
+                var loadMoreTask = LoadMoreContent();
+                if (loadMoreTask != null)
+                    await loadMoreTask;
+            }
+            catch (Exception ex)
+            {
+                // A failed page load leaves the list as it was; the user may try again.
+                OnException(ex);
+            }
+            finally
+            {
+                LoadingMore = false;
+            }
         }
 
         #endregion
