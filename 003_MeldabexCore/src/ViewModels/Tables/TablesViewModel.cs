@@ -213,6 +213,11 @@ namespace Meldabex.Core.ViewModels.Tables
                         SelectedItem = dataSource.First();
                     }
                 }
+                else
+                {
+                    Items = new MvxObservableCollection<TournamentItemVm>();
+                    SelectedItem = null;
+                }
             }
             catch (ConnectionBase.Exceptions.ConnectionException e)
             {
