@@ -99,10 +99,14 @@ namespace Meldabex.Core.ViewModels.Team.Person.Pages
                 // after Init.
                 Dictionary<string, List<PersonStatsParameter>> statistics = await _apiService.LoadPlayerStatistics(Seasons.SelectedItem.ID, Model.Id);
 
-                // An empty result keeps the previous season's groups on screen.
+                // An empty result clears the previous season's groups from the screen.
                 if (!statistics.IsNullOrEmpty())
                 {
                     Items = new MvxObservableCollection<PersonStatsGroupItemVM>(statistics.Select(x => SetupItem(x)));
+                }
+                else
+                {
+                    Items = new MvxObservableCollection<PersonStatsGroupItemVM>();
                 }
             }
             catch (ConnectionException ex)
