@@ -61,7 +61,7 @@ namespace Meldabex.Core.ViewModels.Web
             {
                 var w = MvvmCross.Mvx.Resolve<ISessionService>();
 
-                if (w.Alive)
+                if (w.Alive && IsTrustedUrl(_delayedUrl))
                 {
                     var token = await AuthService.GetOneTimeToken(w.Token, OnUnbindCTS.Token);
                     if (!string.IsNullOrEmpty(token))
@@ -86,6 +86,18 @@ namespace Meldabex.Core.ViewModels.Web
             }
 
             Close(this);
+        }
+
+        private static bool IsTrustedUrl(string url)
+        {
+            // The club's own domain (club.example from profile.club.example), whose hosts the app
+            // itself sends tokens to: the profile, tickets and shop.
+            var club = new System.Uri(ApiSettings.ProfileHost).Host;
+            club = club.Substring(club.IndexOf('.') + 1);
+            if (!System.Uri.TryCreate(url, System.UriKind.Absolute, out var target))
+                return false;
+            return string.Equals(target.Host, club, System.StringComparison.OrdinalIgnoreCase)
+                || target.Host.EndsWith("." + club, System.StringComparison.OrdinalIgnoreCase);
         }
     }
 }
