@@ -38,7 +38,7 @@ public class GroupingPagingMvxRecyclerAdapter<T> : PagingMvxRecyclerAdapter wher
     /// <summary>
     /// Visible row count is source rows plus one row per header.
     /// </summary>
-    public override int ItemCount => base.ItemCount + _headersAndPositions?.Count ?? 0;
+    public override int ItemCount => base.ItemCount + (_headersAndPositions?.Count ?? 0);
 
     public override IEnumerable ItemsSource
     {
@@ -83,6 +83,13 @@ public class GroupingPagingMvxRecyclerAdapter<T> : PagingMvxRecyclerAdapter wher
         OnCollectionChaged();
         base.OnItemsSourceCollectionChanged(sender, e);
     }
+
+    /// <summary>
+    /// Headers are rebuilt on every change and a new page may bring its own headers, so a source
+    /// range maps to no fixed run of rows: the whole list is refreshed.
+    /// </summary>
+    public override void NotifyDataSetChanged(NotifyCollectionChangedEventArgs e)
+        => base.NotifyDataSetChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
 
     /// <summary>
     /// A source position of -1 maps to the end of the list, one past the last visible row.
