@@ -242,7 +242,7 @@ namespace Meldabex.Droid.Phone.Adapters.NestedViewModelGroupingAdapter
             var sectionCount = _headersPostions?.Any() == true ?
                                _headersPostions.Last() + 1 : 0;
 
-            return (sectionCount + _innerItems?.LastOrDefault()?.Count()) ?? 0;
+            return sectionCount + (_innerItems?.LastOrDefault()?.Count() ?? 0);
         }
 
         /// <summary>
