@@ -248,8 +248,7 @@ namespace Meldabex.Droid.Phone.Adapters.ViewHolders.Event
 
         private void SetBackground()
         {
-            // EightyMeterGoal has no case here, so it keeps whatever background the recycled view
-            // last had. The overlay code below still styles it like a goal.
+            // EightyMeterGoal is styled like a goal here, as the overlay code below also does.
             switch (ViewModel.EventType)
             {
                 case EventType.YellowCard:
@@ -293,6 +292,7 @@ namespace Meldabex.Droid.Phone.Adapters.ViewHolders.Event
                     SetDefaultCardBackground();
                     break;
                 case EventType.Goal:
+                case EventType.EightyMeterGoal:
                 case EventType.Offside:
                 case EventType.PenaltyMissed:
                 case EventType.VAR:
@@ -447,6 +447,7 @@ namespace Meldabex.Droid.Phone.Adapters.ViewHolders.Event
                         ViewModel.IsOurTeam ? 2131034187.ToColor() : AColor.Black);
                     break;
                 case EventType.Goal:
+                case EventType.EightyMeterGoal:
                 case EventType.PenaltyMissed:
                 case EventType.OwnGoal:
                     centerImageView.SetImageResource(2131165446);
