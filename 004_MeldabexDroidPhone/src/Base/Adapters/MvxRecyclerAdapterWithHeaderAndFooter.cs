@@ -183,9 +183,7 @@ namespace Meldabex.Droid.Phone.Base.Adapters
                     case NotifyCollectionChangedAction.Move:
                         for (int i = 0; i < e.NewItems.Count; i++)
                         {
-                            var oldItem = e.OldItems[i];
-                            var newItem = e.NewItems[i];
-                            NotifyItemMoved(this.GetViewPosition(oldItem), this.GetViewPosition(newItem));
+                            NotifyItemMoved(this.GetViewPosition(e.OldStartingIndex + i), this.GetViewPosition(e.NewStartingIndex + i));
                         }
 
                         break;
