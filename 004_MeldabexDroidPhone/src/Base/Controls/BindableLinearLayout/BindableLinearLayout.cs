@@ -172,6 +172,11 @@ namespace Meldabex.Droid.Phone.Base.Controls.BindableLinearLayout
             if (IsFixedSize)
             {
                 child.LayoutParameters = new LayoutParams((int)child.LayoutParameters.Width, (int)child.LayoutParameters.Height, 1.0f / Adapter.Count);
+                for (var i = 0; i < ChildCount; i++)
+                {
+                    if (GetChildAt(i).LayoutParameters is LayoutParams existing)
+                        existing.Weight = 1.0f / Adapter.Count;
+                }
             }
             base.AddView(child, index);
         }
@@ -180,7 +185,7 @@ namespace Meldabex.Droid.Phone.Base.Controls.BindableLinearLayout
         {
             for (var i = 0; i < count; i++)
             {
-                RemoveViewAt(removalIndex + i);
+                RemoveViewAt(removalIndex);
             }
         }
 
