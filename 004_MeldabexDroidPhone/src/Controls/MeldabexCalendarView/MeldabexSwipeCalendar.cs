@@ -98,7 +98,9 @@ namespace Meldabex.Droid.Phone.Controls.MeldabexCalendarView
                     // the new range. The jump is not animated.
                     viewPager.Post(() =>
                     {
+                        firstSelectNearestMatch = true;
                         viewPager.SetCurrentItem(targetPageNumber, false);
+                        firstSelectNearestMatch = false;
                     });
                 }
             }
@@ -153,7 +155,7 @@ namespace Meldabex.Droid.Phone.Controls.MeldabexCalendarView
             }
         }
 
-        private bool firstSelectNearestMatch = true;
+        private bool firstSelectNearestMatch = false;
 
         private void Initialize(Context context)
         {
@@ -189,8 +191,8 @@ namespace Meldabex.Droid.Phone.Controls.MeldabexCalendarView
         private void OnPageChanged(int obj)
         {
             currentMonthDate = CalendarPageNumberToDate(obj);
-            // The first page change is treated as an initial positioning and is not reported to
-            // the host.
+            // Page changes made by SetCurrentPageIfNeeded are treated as positioning and are not
+            // reported to the host.
             if (firstSelectNearestMatch)
             {
                 firstSelectNearestMatch = false;
@@ -283,6 +285,7 @@ namespace Meldabex.Droid.Phone.Controls.MeldabexCalendarView
             // Assigning the adapter again makes the pager discard and rebuild its pages for the
             // new Count and FirstMonthDate.
             viewPager.Adapter = adapter;
+            SetCurrentPageIfNeeded(currentMonthDate);
 
             UpdateViewPagerHeight();
         }
