@@ -14,7 +14,7 @@ namespace Meldabex.Droid.Phone.Converters
         protected override ViewStates Convert(string value, Type targetType, object parameter, CultureInfo culture)
         {
             var param = parameter as string;
-            if (!value.ToLower().Equals(param.ToLower()))
+            if (!string.Equals(value?.ToLower(), param?.ToLower()))
             {
                 return ViewStates.Visible;
             }
