@@ -125,7 +125,8 @@ namespace Meldabex.Droid.Phone
         public void OnActivityDestroyed(Activity activity)
         {
             // Every destroy, including rotation, is reported as termination.
-            _topActivity = null;
+            if (_topActivity != null && _topActivity.TryGetTarget(out var current) && current == activity)
+                _topActivity = null;
 
             Log.Error($"{Application.Context.PackageName}:{GetType().FullName}", "OnActivityDestroyed");
 
