@@ -296,12 +296,16 @@ namespace Meldabex.Droid.Phone.Presenter
             }
             if (PresentedFragment != null)
             {
-                OnHidingFragment(fragment);
+                OnHidingFragment(PresentedFragment);
                 // A modal shown over the current screen leaves the current fragment attached, so
                 // it is paused by hand to mimic it losing focus.
                 if (PresentModalOverCurrent && IsModal(fragment))
                 {
                     PresentedFragment.OnPause();
+                }
+                else
+                {
+                    _transaction.Detach(PresentedFragment);
                 }
             }
             OnPresentingFragment(fragment);
