@@ -210,6 +210,11 @@ namespace Meldabex.Droid.Phone.Views.Cabinet
                 fragment.ViewModel = vm;
             }
 
+            if (fragment is SettingsFragment settingsFragment)
+            {
+                settingsFragment.GetCroppedImage = GetCroppedImageDelegate;
+            }
+
             // Custom animations apply only to operations added after this call: the detach and
             // attach below, but not the add above.
             trans.SetCustomAnimations(Resource.Animation.fade_in, Resource.Animation.fade_out);
