@@ -101,11 +101,19 @@ namespace Meldabex.Droid.Phone.Views.Cabinet
         {
             // The page URL is first resolved to the PDF URL. ACTION_VIEW then hands it to whatever
             // app handles that URL.
-            url = await CabinetV2ViewModel.GetPdfUrl(url);
-            var intent = new Intent(Intent.ActionView);
-            var uri = Android.Net.Uri.Parse(url);
-            intent.SetData(uri);
-            this.StartActivity(intent);
+            try
+            {
+                url = await CabinetV2ViewModel.GetPdfUrl(url);
+                if (!IsAdded)
+                    return;
+                var intent = new Intent(Intent.ActionView);
+                var uri = Android.Net.Uri.Parse(url);
+                intent.SetData(uri);
+                this.StartActivity(intent);
+            }
+            catch (ActivityNotFoundException)
+            {
+            }
         }
 
         private void WebViewClinetLoading(bool loading)
