@@ -302,6 +302,11 @@ namespace Meldabex.Droid.Phone.Views.Discount
                 _mapFragment.MapClicked += OnMapClicked;
                 _mapFragment.OnMapCreated += OnMapCreated;
 
+                if (DiscountVM is not null)
+                {
+                    DiscountVM.PropertyChanged += DiscountVM_PropertyChanged;
+                }
+
                 // CommitNow so the map fragment is attached before the card state is set below.
                 ChildFragmentManager.BeginTransaction().Replace(Resource.Id.discount_fragment_container_map, _mapFragment).CommitNow();
 
