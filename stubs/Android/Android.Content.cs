@@ -42,6 +42,14 @@ namespace Android.Content
         public virtual void StartActivity(Intent intent) => ActivityLauncher.Start(this, intent, null);
     }
 
+    /// <summary>What StartActivity throws on a device when no app handles the intent.</summary>
+    public class ActivityNotFoundException : Java.Lang.Throwable
+    {
+        public ActivityNotFoundException(string message) : base(message)
+        {
+        }
+    }
+
     public partial class ContextWrapper : Context
     {
         public ContextWrapper()

@@ -58,7 +58,14 @@ namespace Meldabex.Droid.Phone.Views.StadiumServices
             Android.Net.Uri marketUri = Android.Net.Uri.Parse(url);
             marketIntent.SetData(marketUri);
             // StartActivity throws if no app can handle the intent.
-            StartActivity(marketIntent);
+            try
+            {
+                StartActivity(marketIntent);
+            }
+            catch (ActivityNotFoundException)
+            {
+                // No installed app can open this link; nothing to hand it to.
+            }
         }
     }
 }
