@@ -121,7 +121,7 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Match.CompositionTab
             if (ViewModel is null)
                 return;
 
-            numberBackgroundView.SetBackgroundColor(isOurTeamPlayer ? Resource.Color.white.ToColor() : Color.White);
+            numberBackgroundView.SetBackgroundColor(isOurTeamPlayer ? Resource.Color.meldabexMainColor.ToColor() : Color.White);
             eventsLinearLayout.Visibility = ViewModel.EventsGroups.Any() ? ViewStates.Visible : ViewStates.Gone;
             numberTextView.SetTextColor(isOurTeamPlayer ? Color.White : Resource.Color.gray_darker.ToColor());
             (playerImageView.Parent as View).Visibility = ViewModel.IsOurTeamPlayer.ToVisibility();
@@ -138,6 +138,7 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Match.CompositionTab
 
             // Role icon wins over the goal icon; only one special icon is shown, and the goal
             // count badge only when there are two or more goals.
+            specialEventCountContainer.Visibility = ViewStates.Gone;
             if (ViewModel.HasRoleIcon)
                 specialIconImageView.ImageUrl = ViewModel.RoleIcon;
             else if (ViewModel.HasGoalEvent)
@@ -161,9 +162,9 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Match.CompositionTab
             // their left margin is reset to 0.
             if (ViewModel.HasReplacementEvent is false)
             {
-                // The cast assumes the events layout still sits in a RelativeLayout; after
-                // AttachEventsToRightSide has moved it, its parameters are ConstraintLayout ones.
-                var clp = (RelativeLayout.LayoutParams)eventsLinearLayout.LayoutParameters;
+                // The events layout may sit in a RelativeLayout or, after AttachEventsToRightSide
+                // has moved it, in the ConstraintLayout root; both use margin parameters.
+                var clp = (ViewGroup.MarginLayoutParams)eventsLinearLayout.LayoutParameters;
                 clp.LeftMargin = 0;
                 eventsLinearLayout.LayoutParameters = clp;
                 eventsLinearLayout.RequestLayout();
