@@ -58,12 +58,13 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Match.CompositionTab
             roleIconImageView.SetRoundedCorners(7.DpToPx());
             roleIconImageView.SetBackgroundColor(Color.White);
 
-            // Returning false leaves the touch unconsumed, so ShowCommand runs on each touch event
-            // reaching this listener, not once per tap.
+            // The touch is consumed so the release arrives here; ShowCommand runs once, on release.
+            // A scroll taken over by the parent ends in a cancel and runs nothing.
             backgroundView.SetOnTouchListener(new ViewOnTouchListener((v, e) =>
             {
-                ViewModel?.ShowCommand?.Execute();
-                return false;
+                if (e.ActionMasked == MotionEventActions.Up)
+                    ViewModel?.ShowCommand?.Execute();
+                return true;
             }));
         }
 
