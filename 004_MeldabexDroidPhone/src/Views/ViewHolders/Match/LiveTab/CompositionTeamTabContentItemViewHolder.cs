@@ -32,8 +32,7 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Match.LiveTab
 
         public CompositionTeamTabContentItemViewHolder(View view, IMvxAndroidBindingContext context) : base(view, context)
         {
-            // Players are filled in once, on the first non-null data context, and are not
-            // refreshed for later contexts.
+            // Players are filled in on every non-null data context.
             BindingContext.DataContextChanged += BindingContext_DataContextChanged;
         }
 
@@ -77,7 +76,7 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Match.LiveTab
 
         private void BindingContext_DataContextChanged(object sender, EventArgs e)
         {
-            if (isInitialized || ViewModel == null) return;
+            if (ViewModel == null) return;
 
             isInitialized = true;
 
