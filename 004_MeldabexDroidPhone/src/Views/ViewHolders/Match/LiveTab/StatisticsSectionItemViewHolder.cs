@@ -56,12 +56,15 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Match.LiveTab
             contentRecyclerView.ItemTemplateSelector = new TemplateSelector()
                 .AddElement<StatisticGroupItemViewModel, StatisticGroupItemViewHolder>(Resource.Layout.item_statistic_group);
 
-            // Fires on every touch event, not just a tap, so one gesture can run the command
-            // several times; returning false leaves the event to the view.
+            // Runs the command only when the touch is released; the touch is consumed so the
+            // release arrives here.
             fullStatisticTextView.SetOnTouchListener(new ViewOnTouchListener((v, e) =>
             {
-                ViewModel?.OpenAllStatisticCommand?.Execute();
-                return false;
+                if (e.Action == MotionEventActions.Up)
+                {
+                    ViewModel?.OpenAllStatisticCommand?.Execute();
+                }
+                return true;
             }));
         }
 
