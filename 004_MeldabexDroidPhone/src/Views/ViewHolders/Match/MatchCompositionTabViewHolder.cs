@@ -209,6 +209,7 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Match
 					break;
 				case MotionEventActions.Cancel:
 					_currentlyTouching = false;
+					lastX = 0;
 					needToDeterminantScrollingDirection = true;
 					break;
 				case MotionEventActions.Up:
@@ -241,8 +242,9 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Match
 			_currentlyTouching = false;
 			_canScrollParentHorizontally = false;
 
-			// Runs before the null check, so a null ViewModel throws here.
-			SelectedIndex = ViewModel.SelectedIndex;
+			// Applied only once a view model is bound.
+			if (ViewModel != null)
+				SelectedIndex = ViewModel.SelectedIndex;
 
 			if (_isInitialized)
 				return;
