@@ -104,13 +104,18 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Match.StatisticsTab
         #region Private methods
 
         /// <summary>
-        /// When the value is NoChanges or there is no view model, this returns early and leaves the
-        /// arrow and colours as they were. A recycled holder can therefore keep the previous row's
-        /// arrow.
+        /// When the value is NoChanges or there is no view model, this clears the arrow, sets the
+        /// title colour and returns early.
         /// </summary>
         private void UpdatePlaceImageView()
         {
-            if (ViewModel?.PreviousPlace == PreviousPlaceType.NoChanges || ViewModel == null) return;
+            if (ViewModel?.PreviousPlace == PreviousPlaceType.NoChanges || ViewModel == null)
+            {
+                positionImageView.SetImageDrawable(null);
+                positionTitleTextView.SetTextColor(
+                    ViewModel?.IsOurTeam == true ? OurTeamPositionTextColor : OtherTeamPositiontextColor);
+                return;
+            }
 
             // Any value other than Up gets the down arrow.
             var resourceId = ViewModel.PreviousPlace == PreviousPlaceType.Up
