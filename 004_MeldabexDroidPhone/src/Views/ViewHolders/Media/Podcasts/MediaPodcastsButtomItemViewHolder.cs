@@ -37,11 +37,11 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Media.Podcasts
             iconImageView = view.FindViewById<ImageView>(Resource.Id.iconImageView);
             titleTextView = view.FindViewById<TextView>(Resource.Id.titleTextView);
 
-            // Consumes every touch and runs ClickCommand on each event, so one tap can fire it
-            // more than once.
+            // Consumes every touch and runs ClickCommand once, when the finger is lifted.
             ItemView.SetOnTouchListener(new Listeners.ViewOnTouchListener((v, e) =>
             {
-                ViewModel?.ClickCommand?.Execute(null);
+                if (e?.Action == MotionEventActions.Up)
+                    ViewModel?.ClickCommand?.Execute(null);
                 return true;
             }));
         }
