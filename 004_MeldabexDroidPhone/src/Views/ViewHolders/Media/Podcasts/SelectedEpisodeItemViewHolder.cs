@@ -43,11 +43,11 @@ public class SelectedEpisodeItemViewHolder : CardViewHolder<EpisodeItemViewModel
 
         episodeImageView.SetRoundedCorners(8.DpToPx());
         view.FindViewById<View>(2131296581).SetRoundedCorners(2.DpToPx());
-        // The touch is consumed and the sheet opens on the first touch event, not on a completed
-        // click.
+        // The touch is consumed and the sheet opens when the finger is lifted.
         moreImageView.SetOnTouchListener(new ViewOnTouchListener((v, e) =>
         {
-            ShowContextMenu();
+            if (e.Action == MotionEventActions.Up)
+                ShowContextMenu();
             return true;
         }));
     }
@@ -62,8 +62,8 @@ public class SelectedEpisodeItemViewHolder : CardViewHolder<EpisodeItemViewModel
     }
 
     /// <summary>
-    /// The sheet is created and bound to ActionData only on the first call; later calls just show
-    /// it again.
+    /// The sheet is created only on the first call; every call binds it to the current ActionData
+    /// and shows it.
     /// </summary>
     private void ShowContextMenu()
     {
@@ -75,9 +75,9 @@ public class SelectedEpisodeItemViewHolder : CardViewHolder<EpisodeItemViewModel
             bottomActionSheetView.ItemTemplateSelector = new TemplateSelector()
                     .AddElement<EpisodeButtonItemViewModel, EpisodeButtonItemViewHolder>(Resource.Layout.layout_item_match_button);
 
-            bottomActionSheetView.DataContext = ViewModel.ActionData;
         }
 
+        bottomActionSheetView.DataContext = ViewModel.ActionData;
         bottomActionSheetView.Show();
     }
 
