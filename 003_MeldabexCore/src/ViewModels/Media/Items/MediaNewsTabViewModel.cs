@@ -124,9 +124,10 @@ namespace Meldabex.Core.ViewModels.Media.Items
                 }
                 else
                 {
-                    // An empty reply marks the tab empty but keeps the items already shown and the
-                    // current CanLoadMore.
+                    // An empty reply marks the tab empty and clears the items already shown.
                     IsEmpty = true;
+                    CanLoadMore = false;
+                    Items.Clear();
                 }
                 
             }
