@@ -131,8 +131,10 @@ namespace Meldabex.Core.ViewModels.News
                 }
                 else
                 {
-                    // An empty first page shows the empty state instead of clearing Items.
+                    // An empty first page shows the empty state and clears Items.
                     IsEmpty = true;
+                    CanLoadMore = false;
+                    Items = new MvxObservableCollection<IAdFoxViewModel>();
                 }
             }
             catch (ConnectionException e)
