@@ -129,8 +129,8 @@ namespace Meldabex.Core.ViewModels.VideoNews
 
                     InvokeOnMainThread(() =>
                     {
-                        // Items is cleared only after new data arrives, so a failed or empty
-                        // reload keeps the old list on screen.
+                        // Items is cleared only after new data arrives, so a failed reload keeps
+                        // the old list on screen.
                         Items.Clear();
 
                         var items = news.Select(SetupItem).ToList();
@@ -142,6 +142,11 @@ namespace Meldabex.Core.ViewModels.VideoNews
                         // page never shift the next request.
                         _offset += news.Count;
                     });
+                }
+                else
+                {
+                    CanLoadMore = false;
+                    InvokeOnMainThread(() => Items.Clear());
                 }
             }
             catch (ConnectionException ex)
