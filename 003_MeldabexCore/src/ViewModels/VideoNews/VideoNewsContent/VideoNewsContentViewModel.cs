@@ -192,7 +192,12 @@ namespace Meldabex.Core.ViewModels.VideoNews.VideoNewsContent
                 // is set last, once the rest is filled.
                 InvokeOnMainThread(() =>
                 {
+                    if (model == null)
+                    {
+                        return;
+                    }
                     PublicationDate = model.PublicationDate.Year == DateTimeOffset.UtcNow.Year ? model.PublicationDate.ToString("HH:mm, dd MMM").ToLowerInvariant() : model.PublicationDate.ToString("HH:mm, dd MMM yyyy").ToLowerInvariant();
+                    RaisePropertyChanged(() => PublicationDate);
 
                     CategoryName = model.CategoryName;
                     RaisePropertyChanged(() => CategoryName);
