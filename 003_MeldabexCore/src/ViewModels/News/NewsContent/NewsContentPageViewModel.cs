@@ -165,6 +165,10 @@ namespace Meldabex.Core.ViewModels.News.NewsContent
                 var model = await ApiService.LoadNewsFullContent(_newsID, OnUnbindCTS.Token);
                 InvokeOnMainThread(() =>
                 {
+                    if (model == null)
+                    {
+                        return;
+                    }
                     // Title, date and other header properties have private setters without
                     // notification, so their changes are raised by hand.
                     PublicationDate = model.PublicationDate.ToString("HH:mm, dd MMM yyyy");
