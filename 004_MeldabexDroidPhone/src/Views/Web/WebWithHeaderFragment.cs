@@ -74,7 +74,14 @@ namespace Meldabex.Droid.Phone.Views.Web
         {
             var intent = new Intent(Intent.ActionView);
             intent.SetData(Android.Net.Uri.Parse(url));
-            StartActivity(intent);
+            try
+            {
+                StartActivity(intent);
+            }
+            catch (ActivityNotFoundException)
+            {
+                // No installed app can open this link; nothing to hand it to.
+            }
         }
     }
 }
