@@ -46,11 +46,12 @@ public class MediaPodcastsNewEpisodeItemViewHolder : CardViewHolder<EpisodeItemV
 
         photoImageView.SetRoundedCorners(12.DpToPx());
         view.FindViewById<View>(2131296581).SetRoundedCorners(2.DpToPx());
-        // Returning true consumes the touch, so the sheet opens on the first touch event and the
-        // row never sees it.
+        // Returning true consumes the touch, so the row never sees it; the sheet opens when the
+        // finger is lifted.
         moreImageView.SetOnTouchListener(new ViewOnTouchListener((v, e) =>
         {
-            Show();
+            if (e.Action == MotionEventActions.Up)
+                Show();
             return true;
         }));
     }
