@@ -48,10 +48,11 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Media.Podcasts
             view.FindViewById<View>(2131296581).SetRoundedCorners(SystemExtentionMethods.DpToPx(2));
 
             // Returns true so the touch is consumed and never reaches the row's ShowCommand click;
-            // Show runs on every touch event, not just once per tap.
+            // Show runs once per tap, when the finger is lifted.
             moreImageView.SetOnTouchListener(new Listeners.ViewOnTouchListener((v, e) =>
             {
-                Show();
+                if (e.Action == MotionEventActions.Up)
+                    Show();
 
                 return true;
             }));
