@@ -121,11 +121,11 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Media
         }
 
         /// <summary>
-        /// Returns false so the touch is not consumed; the command may run for each touch event of
-        /// one gesture.
+        /// Returns true so the touch is consumed; the command runs once, when the finger is lifted.
         /// </summary>
         bool OnMoreTextViewTouch(View v, MotionEvent e)
         {
+            if (e.Action == MotionEventActions.Up)
             (ViewModel.Items[1]
 
             as Core.ViewModels.Media.Items.Podcasts.NewEpisodesSection.NewEpisodesSectionViewModel)
@@ -134,7 +134,7 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Media
             ?.OpenMoreNewEpisodesCommand?.Execute();
 
 
-            return false;
+            return true;
         }
 
 
