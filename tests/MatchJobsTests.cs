@@ -107,6 +107,20 @@ public class MatchJobsTests
     }
 
     [Fact]
+    public async Task Job28_a_team_with_no_matches_in_the_season_shows_an_empty_schedule()
+    {
+        var data = AppHarness.Data();
+        ((Newtonsoft.Json.Linq.JArray)data["v2/matches"]).Single(m => (string)m["Id"] == "601").Remove();
+        await using var app = await AppHarness.Start(data);
+        var matches = await Matches(app);
+        var teams = AppHarness.List(app.ScreenOf(matches).View, matches.Title.Items);
+        AppHarness.Tap(AppHarness.RowOf(teams, matches.Title.Items[1]));
+        await AppHarness.Until(() => matches.Season.SelectedItem?.ID == "127" && !Ids(matches).Any() && !matches.Loading);
+        Assert.Empty(Ids(matches));
+        Assert.Null(matches.SelectedItem);
+    }
+
+    [Fact]
     public async Task Job29_calendar_subscription_opens_the_ical_feed()
     {
         await using var app = await AppHarness.Start();

@@ -92,6 +92,18 @@ public class MediaJobsTests
     }
 
     [Fact]
+    public async Task Job17_a_category_with_no_galleries_shows_none()
+    {
+        var data = AppHarness.Data();
+        ((Newtonsoft.Json.Linq.JArray)data["v2/media/photo"]).Where(g => (string)g["categoryId"] == "2").ToList().ForEach(g => g.Remove());
+        await using var app = await AppHarness.Start(data);
+        var photos = await Photos(app);
+        AppHarness.TapItem(PhotosList(app, Resource.Id.photonews_categories_recycler_view), photos.Title.Items[1]);
+        await AppHarness.Until(() => !photos.Items.OfType<PhotoNewsItemVm>().Any());
+        Assert.Empty(photos.Items.OfType<PhotoNewsItemVm>());
+    }
+
+    [Fact]
     public async Task Job18_a_gallery_shows_its_photos_follows_its_tags_takes_comments_and_opens_by_deeplink()
     {
         await using var app = await AppHarness.Start();

@@ -111,6 +111,8 @@ public class NewsJobsTests
         await ShowPage(app, pages, 7);
         await AppHarness.Until(() => pages.Items.Count > 8);
         Assert.Equal(new[] { "Academy trials in January", "Club TV launches a weekly show" }, pages.Items.TakeLast(2).Select(p => p.Title));
+        // No article comes twice: the next articles start after those the list had loaded.
+        Assert.Equal(pages.Items.Count, pages.Items.Select(p => p.Title).Distinct().Count());
 
         await ShowPage(app, pages, 0);
         AppHarness.Tap(app.ScreenOf(pages).View.FindViewById(Resource.Id.shareView));
