@@ -8,10 +8,10 @@ namespace Meldabex.Core.Extentions
 				/// Relies on the match-center positions being contiguous from OverflowPost to
 				/// PendingPlayerstat, inclusive.
 				/// </summary>
-				public static bool IsFromMatchCenter(this AFBannerPosition dateTimeOffset)
+				public static bool IsFromMatchCenter(this AFBannerPosition position)
 					{
-						return (int) dateTimeOffset >= (int) AFBannerPosition.OverflowPost &&
-						       (int) dateTimeOffset <= (int) AFBannerPosition.PendingPlayerstat;
+						return (int) position >= (int) AFBannerPosition.OverflowPost &&
+						       (int) position <= (int) AFBannerPosition.PendingPlayerstat;
 					}
 			}
 	}

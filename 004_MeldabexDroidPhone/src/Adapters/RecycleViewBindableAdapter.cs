@@ -68,12 +68,12 @@ public class RecycleViewBindableAdapter : MvxRecyclerAdapter
 
         // Each nested holder adds its visible child count to the pool limit for this view type, so
         // the shared pool can hold enough children for every such holder made.
-        if(vh is INestedCardViewHolder nievedHolder)
+        if(vh is INestedCardViewHolder nestedHolder)
         {
             maxRecycledViewsCount.TryGetValue(viewType, out int count);
-            maxRecycledViewsCount[viewType] = count + nievedHolder.RecycledViewsVisibleCount;
+            maxRecycledViewsCount[viewType] = count + nestedHolder.RecycledViewsVisibleCount;
             ViewPool.SetMaxRecycledViews(viewType, maxRecycledViewsCount[viewType]);
-            nievedHolder.SetRecycledViewPool(ViewPool);
+            nestedHolder.SetRecycledViewPool(ViewPool);
         }
 
         return vh;

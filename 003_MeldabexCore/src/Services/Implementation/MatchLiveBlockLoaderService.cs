@@ -136,9 +136,9 @@ namespace Meldabex.Core.Services.Implementation
             var groupTitle = statsGroup?.CategoryName;
             var matchStatistics = statsGroup.Parameters.Select(item => new StatisticItemViewModel(item)).ToArray();
 
-            var groups = new StatisticGroupItemViewModel(groupTitle, matchStatistics);
+            var group = new StatisticGroupItemViewModel(groupTitle, matchStatistics);
 
-            return new StatisticSectionViewModel(new[] { groups }, onAllStatisticTap, true);
+            return new StatisticSectionViewModel(new[] { group }, onAllStatisticTap, true);
         }
 
         private IEnumerable<BaseViewModel> SelectNewsItemViewModels(

@@ -20,7 +20,7 @@ namespace Meldabex.Droid.Phone.Services.Implementation
 {
     public class FacebookService : Object, GraphRequest.IGraphJSONObjectCallback, GraphRequest.ICallback, IFacebookCallback
     {
-        private TaskCompletionSource<string> cts;
+        private TaskCompletionSource<string> tcs;
         private FBTracker traker;
 
         static FacebookService instance;
@@ -40,20 +40,20 @@ namespace Meldabex.Droid.Phone.Services.Implementation
 
         public Task<string> Login()
         {
-            var ts = new[] { "public_profile", "email"};
+            var permissions = new[] { "public_profile", "email"};
             // Each call replaces the pending task, so only the latest caller is completed.
-            cts = new TaskCompletionSource<string>();
-            var ifaceBook = AccessToken.CurrentAccessToken;
+            tcs = new TaskCompletionSource<string>();
+            var accessToken = AccessToken.CurrentAccessToken;
             // An unexpired token skips the login dialog and goes straight to the Graph request.
-            if (ifaceBook != null && ifaceBook.IsExpired == false)
+            if (accessToken != null && accessToken.IsExpired == false)
             {
-                LoadFacebookFields(ifaceBook);
-                return cts.Task;
+                LoadFacebookFields(accessToken);
+                return tcs.Task;
             }
 
-            LoginManager.Instance.LogInWithReadPermissions(CurrentActivity, ts);
+            LoginManager.Instance.LogInWithReadPermissions(CurrentActivity, permissions);
 
-            return cts.Task;
+            return tcs.Task;
         }
 
         /// <summary>
@@ -70,30 +70,30 @@ namespace Meldabex.Droid.Phone.Services.Implementation
             // A missing response body or token is reported as cancellation, not as a failure.
             if (response?.JSONObject == null || AccessToken.CurrentAccessToken?.Token == null)
             {
-                cts?.TrySetException(new OperationCanceledException());
+                tcs?.TrySetException(new OperationCanceledException());
                 return;
             }
 
             // The caller receives the access token string, not the fetched profile fields.
-            cts.TrySetResult(AccessToken.CurrentAccessToken.Token);
+            tcs.TrySetResult(AccessToken.CurrentAccessToken.Token);
         }
 
         private void Traker_OnProfileChanged(Profile oldProfile, Profile currentProfile)
         {
             traker.StopTracking();
-            cts?.TrySetResult(AccessToken.CurrentAccessToken.Token);
+            tcs?.TrySetResult(AccessToken.CurrentAccessToken.Token);
         }
 
         public void OnCancel()
         {
             traker?.StopTracking();
-            cts?.TrySetException(new OperationCanceledException());
+            tcs?.TrySetException(new OperationCanceledException());
         }
 
         public void OnError(FacebookException p0)
         {
             traker?.StopTracking();
-            cts?.TrySetException(new Exception(p0.Message));
+            tcs?.TrySetException(new Exception(p0.Message));
         }
 
         public void OnSuccess(Object result)

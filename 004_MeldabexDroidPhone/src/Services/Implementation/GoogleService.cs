@@ -25,13 +25,13 @@ namespace Meldabex.Droid.Phone.Services.Implementation
             }
         }
 
-        TaskCompletionSource<string> cts;
+        TaskCompletionSource<string> tcs;
 
         public Task<string> Login()
         {
             // Each call replaces the pending source, so a task from an earlier unfinished Login
             // never completes.
-            cts = new TaskCompletionSource<string>();
+            tcs = new TaskCompletionSource<string>();
 
             var signInOptions
                 = new GoogleSignInOptions
@@ -47,7 +47,7 @@ namespace Meldabex.Droid.Phone.Services.Implementation
             // must pass the account to OnCompleted.
             activity.StartActivityForResult(signInIntent, 101);
 
-            return cts.Task;
+            return tcs.Task;
         }
         public void OnCompleted(GoogleSignInAccount account)
         {
@@ -55,11 +55,11 @@ namespace Meldabex.Droid.Phone.Services.Implementation
             {
                 // A missing account or code reaches the caller as a cancellation; a repeated
                 // completion is ignored.
-                cts?.TrySetException(new OperationCanceledException());
+                tcs?.TrySetException(new OperationCanceledException());
                 return;
             }
 
-            cts.TrySetResult(account.ServerAuthCode);
+            tcs.TrySetResult(account.ServerAuthCode);
         }
     }
 }

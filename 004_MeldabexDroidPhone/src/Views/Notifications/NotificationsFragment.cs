@@ -127,13 +127,13 @@ namespace Meldabex.Droid.Phone.Views.Notifications
             viewOverlay = view.FindViewById(S.fragment_onMatch_overlay);
             viewOverlayTopSpace = view.FindViewById(S.fragment_onMatch_overlayTopSpace);
             viewOverlayTopSpace.Click += (sender, e) => HidePicker();
-            view.FindViewById<Button>(S.layout_actionSheetPicker_cancel).Click += (sendess, e) => HidePicker();
-            view.FindViewById<Button>(S.layout_actionSheetPicker_showLink).Click += (sendess, e) =>
+            view.FindViewById<Button>(S.layout_actionSheetPicker_cancel).Click += (sender, e) => HidePicker();
+            view.FindViewById<Button>(S.layout_actionSheetPicker_showLink).Click += (sender, e) =>
             {
                 ViewModel?.OpenLinkCommand?.Execute(_selectedNotification);
                 HidePicker();
             };
-            view.FindViewById<Button>(S.layout_actionSheetPicker_copyLink).Click += (sendess, e) =>
+            view.FindViewById<Button>(S.layout_actionSheetPicker_copyLink).Click += (sender, e) =>
             {
                 ViewModel?.CopyLinkCommand?.Execute(_selectedNotification);
                 HidePicker();

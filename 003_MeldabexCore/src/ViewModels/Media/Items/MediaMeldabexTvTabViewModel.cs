@@ -42,7 +42,7 @@ namespace Meldabex.Core.ViewModels.Media.Items
                 
             Items = new MvxObservableCollection<IAdFoxViewModel>();
              
-            SelectionChangedCommand = new MvxCommand<IAdFoxViewModel>(SelectionChangeAsync);
+            SelectionChangedCommand = new MvxCommand<IAdFoxViewModel>(OnSelectionChanged);
         }
 
         public IMvxCommand SelectionChangedCommand { get; }
@@ -203,7 +203,7 @@ namespace Meldabex.Core.ViewModels.Media.Items
             return new VideoNewsItemVm(model);
         }
         
-        private void SelectionChangeAsync(IAdFoxViewModel model)
+        private void OnSelectionChanged(IAdFoxViewModel model)
         {
             if (model is VideoNewsItemVm itemModel)
             {

@@ -46,7 +46,7 @@ namespace Meldabex.Core.ViewModels.Media.Items
             Items = new MvxObservableCollection<IAdFoxViewModel>();
             EmptyText = NewsResources.NoData;
             
-            SelectionChangedCommand = new MvxCommand<IAdFoxViewModel>(SelectionChangeAsync);
+            SelectionChangedCommand = new MvxCommand<IAdFoxViewModel>(OnSelectionChanged);
         }
         
         public ICommand SelectionChangedCommand { get; }
@@ -153,7 +153,7 @@ namespace Meldabex.Core.ViewModels.Media.Items
             return new NewsItemVm(model);
         }
         
-        private void SelectionChangeAsync(IAdFoxViewModel model)
+        private void OnSelectionChanged(IAdFoxViewModel model)
         {
             if (model is NewsItemVm itemModel)
             {

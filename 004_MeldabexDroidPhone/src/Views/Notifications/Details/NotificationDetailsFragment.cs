@@ -34,14 +34,14 @@ namespace Meldabex.Droid.Phone.Views.Notifications.Details
             viewOverlayTopSpace = view.FindViewById(S.fragment_onMatch_overlayTopSpace);
             viewOverlayTopSpace.Click += (sender, e) => HidePicker();
             view.FindViewById<ImageButton>(S.fragment_news_details_more).Click += (sender, e) => ShowPicker();
-            view.FindViewById<Button>(S.layout_actionSheetPicker_cancel).Click += (sendess, e) => HidePicker();
-            view.FindViewById<Button>(S.layout_actionSheetPicker_showLink).Click += (sendess, e) =>
+            view.FindViewById<Button>(S.layout_actionSheetPicker_cancel).Click += (sender, e) => HidePicker();
+            view.FindViewById<Button>(S.layout_actionSheetPicker_showLink).Click += (sender, e) =>
             {
                 // No parameter is passed; the command gets no notification from this screen.
                 ViewModel?.OpenLinkCommand?.Execute();
                 HidePicker();
             };
-            view.FindViewById<Button>(S.layout_actionSheetPicker_copyLink).Click += (sendess, e) =>
+            view.FindViewById<Button>(S.layout_actionSheetPicker_copyLink).Click += (sender, e) =>
             {
                 ViewModel?.CopyLinkCommand?.Execute();
                 HidePicker();

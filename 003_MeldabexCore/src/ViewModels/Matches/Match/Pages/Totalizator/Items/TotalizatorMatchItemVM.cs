@@ -37,12 +37,12 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Pages.Totalizator.Items
                 _homeTeamScore = value;
                 RaisePropertyChanged(() => HomeTeamScore);
 
-                if (int.TryParse(value, out int gs))
+                if (int.TryParse(value, out int goals))
                 {
                     // A new Score holds only the home team here; the other side stays null until
                     // it is entered.
-                    if (Model.Score != null) Model.Score.HomeTeam = new ScoreTeam { Goals = gs };
-                    else Model.Score = new Score { HomeTeam = new ScoreTeam { Goals = gs } };
+                    if (Model.Score != null) Model.Score.HomeTeam = new ScoreTeam { Goals = goals };
+                    else Model.Score = new Score { HomeTeam = new ScoreTeam { Goals = goals } };
                 }
                 else if (Model.Score != null) Model.Score.HomeTeam = null;
 
@@ -57,10 +57,10 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Pages.Totalizator.Items
                 _onTheRoadTeamScore = value;
                 RaisePropertyChanged(() => OnTheRoadTeamScore);
 
-                if (int.TryParse(value, out int gs))
+                if (int.TryParse(value, out int goals))
                 {
-                    if (Model.Score != null) Model.Score.OnTheRoadTeam = new ScoreTeam { Goals = gs };
-                    else Model.Score = new Score { OnTheRoadTeam = new ScoreTeam { Goals = gs } };
+                    if (Model.Score != null) Model.Score.OnTheRoadTeam = new ScoreTeam { Goals = goals };
+                    else Model.Score = new Score { OnTheRoadTeam = new ScoreTeam { Goals = goals } };
                 }
                 else if (Model.Score != null) Model.Score.OnTheRoadTeam = null;
 

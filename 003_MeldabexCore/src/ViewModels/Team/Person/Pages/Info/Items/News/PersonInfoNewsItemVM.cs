@@ -26,8 +26,8 @@ namespace Meldabex.Core.ViewModels.Team.Person.Pages.Info.Items.News
     {
         public IMvxCommand SelectionChangedCommand => _selectionChangedCommand ??
                 (_selectionChangedCommand = new MvxCommand<NewsItemVm>(OnItemSelected));
-        public IMvxCommand NewsCommand => _newCcommand ??
-                (_newCcommand = new MvxCommand(OnNewsCommandExecute));
+        public IMvxCommand NewsCommand => _newsCommand ??
+                (_newsCommand = new MvxCommand(OnNewsCommandExecute));
 
         public PersonInfoType Type => PersonInfoType.News;
         public string Title => TeamResources.PersonNews;
@@ -39,7 +39,7 @@ namespace Meldabex.Core.ViewModels.Team.Person.Pages.Info.Items.News
         public ITeamsService ApiService => _apiService ?? (_apiService = Mvx.Resolve<ITeamsService>());
 
         private IMvxCommand _selectionChangedCommand;
-        private IMvxCommand _newCcommand;
+        private IMvxCommand _newsCommand;
         private MvxObservableCollection<NewsItemVm> _items;
         private ITeamsService _apiService;
         private int _offset;
