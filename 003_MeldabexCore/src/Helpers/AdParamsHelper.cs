@@ -20,7 +20,7 @@ namespace Meldabex.Core.Helpers
 				/// </summary>
 				public static Dictionary<string, string> CreateDefaultParameters(string adfP1)
 					{
-						var parameters = new Dictionary<string, string> {
+						return new Dictionary<string, string> {
 							{"adf_ownerid", "ADFOX_OWNER_ID"},
 							{"adf_p1", adfP1},
 							{"adf_p2", "fhmc"},
@@ -34,7 +34,6 @@ namespace Meldabex.Core.Helpers
 							{"adf_puid1", ""},
 							{"adf_puid2", ""}
 						};
-						return parameters;
 					}
 
 				public static void AppendTrafficIfNeeded(Dictionary<string, string> parameters, AFBannerPosition position, bool isHeightTraffic = false)

@@ -43,7 +43,6 @@ public class RefreshRecyclerAdapter : PagingMvxRecyclerAdapter
     {
         var context = new MvxAndroidBindingContext(group.Context, BindingContext?.LayoutInflaterHolder);
         var view = InflateViewForHolder(group, viewResource, context);
-        var holder = (MvxRecyclerViewHolder)Activator.CreateInstance(TypeByResourceTemplateSelector.GetItemViewHolderTypeByResource(viewResource), view, context)!;
-        return holder;
+        return (MvxRecyclerViewHolder)Activator.CreateInstance(TypeByResourceTemplateSelector.GetItemViewHolderTypeByResource(viewResource), view, context)!;
     }
 }

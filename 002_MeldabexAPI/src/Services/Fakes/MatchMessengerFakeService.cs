@@ -74,16 +74,14 @@ namespace Meldabex.API.Services.Fakes
             // shares one list.
             if (lastCommentID == null)
             {
-                var itemsNull = messages.Take(count).ToList();
-                return itemsNull;
+                return messages.Take(count).ToList();
             }
             var item = messages.FirstOrDefault(t => t.Id == lastCommentID);
             if (item != null)
             {
                 // Returns the comments after the given one, which are older. If it is the last
                 // comment, the result is an empty list, not null.
-                var items = messages.Skip(messages.IndexOf(item) + 1).Take(count).ToList();
-                return items;
+                return messages.Skip(messages.IndexOf(item) + 1).Take(count).ToList();
             }
             // An Id that is not in the list gives null rather than an empty list.
             return null;
@@ -97,8 +95,7 @@ namespace Meldabex.API.Services.Fakes
             {
                 // Returns every comment above the given one, newest first. If it is already at the
                 // top, the result is empty.
-                var items = messages.Take(messages.IndexOf(item)).ToList();
-                return items;
+                return messages.Take(messages.IndexOf(item)).ToList();
             }
             return null;
         }

@@ -84,9 +84,7 @@ namespace Meldabex.Core.Managers.Podcasts
 				public async Task<List<Episode>> LoadSelectedEpisodesAsync(CancellationToken cancellationToken)
 					{
 						// Callers always get a list, empty rather than null.
-						var selectedEpisodes = await _podcastsService.LoadSelectedEpisodesAsync(cancellationToken) ?? new List<Episode>();
-
-						return selectedEpisodes;
+						return await _podcastsService.LoadSelectedEpisodesAsync(cancellationToken) ?? new List<Episode>();
 					}
 			}
 	}

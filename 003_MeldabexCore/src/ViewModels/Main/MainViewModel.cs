@@ -532,11 +532,7 @@ namespace Meldabex.Core.ViewModels.Main
 				var data = await NewsApiService.LoadNewsInCategory(null, default, NEWS_COUNT, cancellationToken);
 				if (!data.IsNullOrEmpty ())
 				{
-					var modelItems = data
-						.Select(SetupNewsItem)
-						.ToList();
-
-					NewsItems = modelItems;
+					NewsItems = data.Select(SetupNewsItem).ToList();
 				}
 			}
 			catch (ConnectionException ex)
@@ -556,10 +552,7 @@ namespace Meldabex.Core.ViewModels.Main
 				var data = await TvApiService.GetMainVideos(cancellationToken);
 				if (!data.IsNullOrEmpty ())
 				{
-					var modelItems = data
-						.Select(SetupVideoItem)
-						.ToList();
-					MeldabexTv.Items =  modelItems;
+					MeldabexTv.Items = data.Select(SetupVideoItem).ToList();
 				}
 			}
 			catch (ConnectionException ex)

@@ -194,9 +194,7 @@ namespace Meldabex.Core.ViewModels.Notifications
 
         private IAdFoxViewModel SetupItem(Notification model)
         {
-            var item = new NotificationItemViewModel(model, this._trackItemsAppearance);
-
-            return item;
+            return new NotificationItemViewModel(model, this._trackItemsAppearance);
 
         }
 

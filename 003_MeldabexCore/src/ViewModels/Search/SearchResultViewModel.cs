@@ -225,8 +225,7 @@ namespace Meldabex.Core.ViewModels.Search
 
             SearchResultItems.AddRange(result);
 
-            var needLoadMore = result.Length >= ResultLoadCount;
-            CanLoadMore = needLoadMore;
+            CanLoadMore = result.Length >= ResultLoadCount;
         }
 
         /// <summary>

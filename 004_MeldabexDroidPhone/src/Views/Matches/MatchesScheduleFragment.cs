@@ -30,8 +30,7 @@ namespace Meldabex.Droid.Phone.Views.Matches
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             this.EnsureBindingContextIsSet(inflater);
-            var view = this.BindingInflate(Resource.Layout.item_matches_schedule, null);
-            return view;
+            return this.BindingInflate(Resource.Layout.item_matches_schedule, null);
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

@@ -246,8 +246,7 @@ namespace Meldabex.Core.ViewModels.Cabinet.Activities
 
         ActivitiesItemViewModel SetupItem(UserActivity model)
         {
-            ActivitiesItemViewModel item = new ActivitiesItemViewModel(model);
-            return item;
+            return new ActivitiesItemViewModel(model);
         }
 
         /// <summary>

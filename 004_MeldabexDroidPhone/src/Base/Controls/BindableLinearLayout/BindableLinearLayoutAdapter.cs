@@ -81,11 +81,7 @@ namespace Meldabex.Droid.Phone.Base.Controls.BindableLinearLayout
 
             // The holder type must derive from MvxRecyclerViewHolder and take (View,
             // IMvxAndroidBindingContext). If it does not derive from it, the cast gives null.
-            var viewHolder =
-                Activator.CreateInstance(ItemTemplateSelector.GetItemViewHolderType(viewType), view, ctx) as
-                    MvxRecyclerViewHolder;
-
-            return viewHolder;
+            return Activator.CreateInstance(ItemTemplateSelector.GetItemViewHolderType(viewType), view, ctx) as MvxRecyclerViewHolder;
         }
     }
 }

@@ -85,8 +85,7 @@ namespace Vallelor.Droid.Services.Notification
         {
             if (webUrl.IsNullOrEmpty()) return false;
             
-            var isWebUrl = Uri.IsWellFormedUriString(webUrl, UriKind.Absolute);
-            return isWebUrl;
+            return Uri.IsWellFormedUriString(webUrl, UriKind.Absolute);
         }
 
         [Obsolete]

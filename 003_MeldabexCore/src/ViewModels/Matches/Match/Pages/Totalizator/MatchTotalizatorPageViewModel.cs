@@ -131,8 +131,7 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Pages.Totalizator
 
         TotalizatorMatchItemVM SetupItem(API.Models.Match model)
         {
-            var item = new TotalizatorMatchItemVM(model);
-            return item;
+            return new TotalizatorMatchItemVM(model);
         }
 
         void OnSelectionChangedExecute(TotalizatorMatchItemVM item)

@@ -103,8 +103,7 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Pages.Teams.VotePlayers
 
         VotePlayerItemVM SetupItem(TeamPlayer player)
         {
-            var item = new VotePlayerItemVM(player, Editable);
-            return item;
+            return new VotePlayerItemVM(player, Editable);
         }
 
         /// <summary>
