@@ -162,7 +162,7 @@ public class MatchJobsTests
         TapButton("503", m => m.FreebetText);
         Assert.Contains(DeviceLog.Entries, e => e.Kind == "browser" && e.Text == "https://winline.example/freebet/");
         // Beside it, the partner's odds (1, X, 2) open the match's odds page.
-        var odds = (ViewGroup)AppHarness.Labelled(AppHarness.RowOf(schedule, rows["503"]), "1.85").Parent;
+        var odds = AppHarness.Labelled(AppHarness.RowOf(schedule, rows["503"]), "1.85").Parent;
         Assert.Equal(new[] { "1", "1.85", "X", "3.40", "2", "4.20" }, FeedSteps.Texts(odds));
         odds.PerformClick();
         Assert.Contains(DeviceLog.Entries, e => e.Kind == "browser" && e.Text == "https://winline.example/match/503/");

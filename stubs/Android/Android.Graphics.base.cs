@@ -374,7 +374,7 @@ namespace Android.Graphics
     public partial class Bitmap
     {
         /// <summary>A bitmap of a size, with no encoded data.</summary>
-        public Bitmap(int width, int height) : this((byte[])null)
+        public Bitmap(int width, int height) : this(null)
         {
             Width = width;
             Height = height;

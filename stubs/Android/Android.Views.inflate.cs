@@ -159,7 +159,7 @@ namespace Android.Views
                 return null;
             var name = value.Split('/').Last();
             var field = ResourceType(assembly, "Id")?.GetField(name, BindingFlags.Public | BindingFlags.Static);
-            return field != null && field.IsLiteral ? (int)field.GetRawConstantValue() : (int?)null;
+            return field != null && field.IsLiteral ? (int)field.GetRawConstantValue() : null;
         }
 
         /// <summary>

@@ -9,6 +9,6 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
     {
         /// <summary>Gives the fragment a binding context over its view model, inflating through inflater, when it has none.</summary>
         public static void EnsureBindingContextIsSet(this MvxFragment fragment, LayoutInflater inflater)
-            => MvxFragmentExtensions.EnsureBindingContextIsSet((IMvxFragmentView)fragment, inflater);
+            => MvxFragmentExtensions.EnsureBindingContextIsSet(fragment, inflater);
     }
 }

@@ -54,7 +54,7 @@ namespace Meldabex.Core.Extentions
         /// </summary>
         public static object ReadAs(this IMvxBundle bundle, Type type)
         {
-            return (object) Read(bundle.Data, type);
+            return Read(bundle.Data, type);
         }
     }
 }

@@ -99,7 +99,7 @@ public partial class PagingMvxRecyclerAdapter
     {
         if (holder is NoDataViewHolder noDataHolder)
         {
-            noDataHolder.DataContext = ((IMvxBindingContext)BindingContext).DataContext;
+            noDataHolder.DataContext = BindingContext.DataContext;
             return;
         }
 

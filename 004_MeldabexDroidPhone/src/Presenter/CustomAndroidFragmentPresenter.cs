@@ -499,7 +499,7 @@ namespace Meldabex.Droid.Phone.Presenter
             string strippedName = this.GetStrippedName(viewModelType);
             if (!this._fragmentLookup.ContainsKey(strippedName))
             {
-                fragmentType = (Type)null;
+                fragmentType = null;
                 return false;
             }
             fragmentType = this._fragmentLookup[strippedName];
@@ -658,7 +658,7 @@ namespace Meldabex.Droid.Phone.Presenter
                 if (fragmentToShow == null)
                 {
                     var fragmentView = Activator.CreateInstance(fragmentType) as IMvxFragmentView;
-                    fragmentView.ViewModel = viewModelToShow as IMvxViewModel;
+                    fragmentView.ViewModel = viewModelToShow;
                     fragmentToShow = fragmentView as MvxFragment;
                     isNewFragment = true;
                 }

@@ -210,11 +210,11 @@ namespace Meldabex.Droid.Phone.Base.Adapters
             // Header and footer bind to the adapter's own DataContext, not to an item.
             if (UseHeader && holder is HeaderViewHolder)
             {
-                ((HeaderViewHolder) holder).DataContext = ((IMvxBindingContext) BindingContext).DataContext;
+                ((HeaderViewHolder) holder).DataContext = BindingContext.DataContext;
             }
             else if (UseFooter && holder is FooterViewHolder)
             {
-                ((FooterViewHolder) holder).DataContext = ((IMvxBindingContext) BindingContext).DataContext;
+                ((FooterViewHolder) holder).DataContext = BindingContext.DataContext;
             }
             else if (ItemViewHolderBinder == null)
             {

@@ -136,7 +136,7 @@ public class MvxEventSourceMapFragment : SupportMapFragment, IMvxEventSourceFrag
         }
         catch
         {
-            CreateCalled.Raise(this, (Bundle)null);
+            CreateCalled.Raise(this, null);
         }
     }
 

@@ -13,9 +13,8 @@ namespace Meldabex.Droid.Phone.Services.Implementation
     {
         public void SendEvent(string eventId)
         {
-            // The cast selects the dictionary overload; a null dictionary logs the event without
-            // parameters.
-            SendEvent(eventId, (IDictionary)null);
+            // A null dictionary logs the event without parameters.
+            SendEvent(eventId, null);
         }
 
         public void SendEvent(string eventId, string paramName, string value)

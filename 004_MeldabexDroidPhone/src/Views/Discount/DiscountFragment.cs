@@ -108,13 +108,13 @@ namespace Meldabex.Droid.Phone.Views.Discount
                     if (layoutId == Resource.Layout.screen_discount_list)
                     {
                         //Pager не поддерживает рекуклинг. Сэтапаем адаптер один раз, дальше только методом биндов.
-                        createdFragment.View.FindViewById<MvvmCross.DroidX.RecyclerView.MvxRecyclerView>(Resource.Id.discount_list_recycler_view).Adapter = new PagingMvxRecyclerAdapter(((MvvmCross.Binding.BindingContext.IMvxBindingContextOwner)createdFragment).BindingContext, ViewModel, -1, Resource.Layout.busy_indicator_view, false);
+                        createdFragment.View.FindViewById<MvvmCross.DroidX.RecyclerView.MvxRecyclerView>(Resource.Id.discount_list_recycler_view).Adapter = new PagingMvxRecyclerAdapter(createdFragment.BindingContext, ViewModel, -1, Resource.Layout.busy_indicator_view, false);
                     }
                 }
 
             };
             tabLayout.SetupWithViewPager(viewPager);
-            (Activity as Activity).Window.SetSoftInputMode(SoftInput.AdjustResize);
+            Activity.Window.SetSoftInputMode(SoftInput.AdjustResize);
          }
 
         public override void OnDestroyView()

@@ -62,7 +62,7 @@ namespace Meldabex.Droid.Phone.Views.Notifications
                     recycler.SetLayoutManager(layoutManager);
                     // The model is chosen by the created fragment's layout id, so this check and
                     // TemplateSelector must keep using the same layout resources.
-                    recycler.Adapter = new NotificationsPagingMvxRecyclerAdapter(createdFragment.BindingContext, (createdFragment as Base.Controls.MvxViewPagerFragment).LayoutId == Resource.Layout.fragment_notifications_list ? (this.ViewModel as NotificationsViewModel).ActiveModel : (this.ViewModel as NotificationsViewModel).ArchiveModel);
+                    recycler.Adapter = new NotificationsPagingMvxRecyclerAdapter(createdFragment.BindingContext, (createdFragment as Base.Controls.MvxViewPagerFragment).LayoutId == Resource.Layout.fragment_notifications_list ? ViewModel.ActiveModel : ViewModel.ArchiveModel);
                     // View.ScrollChange exists only from API 23 (M). Older devices run the same
                     // logic through a scroll listener in OnScrollChange, so keep both paths in
                     // step.

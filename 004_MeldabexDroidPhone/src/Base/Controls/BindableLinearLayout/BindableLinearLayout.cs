@@ -43,11 +43,11 @@ namespace Meldabex.Droid.Phone.Base.Controls.BindableLinearLayout
         [MvxSetToNullAfterBinding]
         public IEnumerable ItemsSource
         {
-            get => (this.Adapter as IMvxAdapter)?.ItemsSource;
+            get => this.Adapter?.ItemsSource;
             set
             {
                 if (this.Adapter != null && value != null)
-                    (this.Adapter as IMvxAdapter).ItemsSource = value;
+                    this.Adapter.ItemsSource = value;
             }
         }
 
@@ -171,7 +171,7 @@ namespace Meldabex.Droid.Phone.Base.Controls.BindableLinearLayout
         {
             if (IsFixedSize)
             {
-                child.LayoutParameters = new LayoutParams((int)child.LayoutParameters.Width, (int)child.LayoutParameters.Height, 1.0f / Adapter.Count);
+                child.LayoutParameters = new LayoutParams(child.LayoutParameters.Width, child.LayoutParameters.Height, 1.0f / Adapter.Count);
                 for (var i = 0; i < ChildCount; i++)
                 {
                     if (GetChildAt(i).LayoutParameters is LayoutParams existing)

@@ -449,7 +449,7 @@ namespace Meldabex.Droid.Phone.Base.Controls.SlidingTabs
 				ItemClick = new MvxCommand<MvxRecyclerViewHolder>(holder =>
 				{
 					_isClick = true;
-					SelectedIndex = ((MvxRecyclerViewHolder)holder).LayoutPosition;
+					SelectedIndex = holder.LayoutPosition;
 					_isClick = false;
 				});
 			}

@@ -54,7 +54,7 @@ public class GoalItemViewHolder : CardViewHolder<MatchGoalItemViewModel>
     /// </summary>
     private void SetBias(bool value)
     {
-        View frameLayout = (View)((View)timeTextView.Parent as LinearLayout);
+        View frameLayout = (View)timeTextView.Parent as LinearLayout;
         // A bias of 0 pins the block to the start constraint and 1 pins it to the end; for
         // example, home gives 0 (left) and away gives 1 (right).
         float bias = value ? 0f : 1f;

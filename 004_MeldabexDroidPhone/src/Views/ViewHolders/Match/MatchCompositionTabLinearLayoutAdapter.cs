@@ -85,7 +85,7 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Match
 			// Index is range-checked against the created holders, which are assumed to follow item
 			// order.
 			if (SelectedIndex >= 0 && SelectedIndex < list.Count)
-				((IMatchBottomTab)list[SelectedIndex])?.ScrollToTop();
+				list[SelectedIndex]?.ScrollToTop();
 		}
 	}
 }

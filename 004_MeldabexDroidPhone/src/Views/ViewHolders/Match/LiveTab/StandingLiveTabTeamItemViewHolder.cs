@@ -96,7 +96,7 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Match.LiveTab
       topDivider.Visibility = ViewModel.ShowTopDivider.ToVisibility(useInvisible: false);
       // Rows with a divider get 14dp of top spacing, those without 5dp.
       var contentMarginTop = ViewModel.ShowTopDivider ? 14.DpToPx() : 5.DpToPx();
-      ((ViewGroup.MarginLayoutParams)(teamLogoBackgroundView.LayoutParameters as ConstraintLayout.LayoutParams)).TopMargin = contentMarginTop;
+      (teamLogoBackgroundView.LayoutParameters as ConstraintLayout.LayoutParams).TopMargin = contentMarginTop;
     }
     #endregion
   }
