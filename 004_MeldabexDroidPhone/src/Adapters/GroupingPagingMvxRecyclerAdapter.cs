@@ -56,7 +56,7 @@ public class GroupingPagingMvxRecyclerAdapter<T> : PagingMvxRecyclerAdapter wher
         IMvxBindingContext bindingContext,
         RefreshViewModel vm,
         int groupTitleLayout = 2131493087
-    ) : base(bindingContext, vm, -1, isTablet: false)
+    ) : base(bindingContext, vm, HeaderLayoutNotUsed, isTablet: false)
     {
         _groupTitleLayout = groupTitleLayout;
         _groupingDelegate = groupingDelegate;

@@ -16,7 +16,7 @@ public partial class PagingMvxRecyclerAdapter : MvxRecyclerAdapterWithHeaderAndF
 
     public int LoadMoreOffset { get; set; } = 1;
 
-    public PagingMvxRecyclerAdapter(IMvxBindingContext bindingContext, RefreshViewModel vm, int headerLayout = -1, int footerLayout = 2131492896, bool isTablet = false, int noDataTemplateId = -1) : base(bindingContext, headerLayout, footerLayout, isTablet)
+    public PagingMvxRecyclerAdapter(IMvxBindingContext bindingContext, RefreshViewModel vm, int headerLayout = HeaderLayoutNotUsed, int footerLayout = 2131492896, bool isTablet = false, int noDataTemplateId = -1) : base(bindingContext, headerLayout, footerLayout, isTablet)
     {
         _vm = vm;
         InitNoDataRow(noDataTemplateId);

@@ -30,7 +30,7 @@ public class RefreshRecyclerAdapter : PagingMvxRecyclerAdapter
             ?? throw new ArgumentException("ItemTemplateSelector must be ITypeByResourceTemplateSelector"));
     }
 
-    public RefreshRecyclerAdapter(IMvxBindingContext context, RefreshViewModel viewModel, int headerLayout = -1, int footerLayout = 2131492896, int noDataTemplateId = -1) : base(context, viewModel, headerLayout, footerLayout, false, noDataTemplateId)
+    public RefreshRecyclerAdapter(IMvxBindingContext context, RefreshViewModel viewModel, int headerLayout = HeaderLayoutNotUsed, int footerLayout = 2131492896, int noDataTemplateId = -1) : base(context, viewModel, headerLayout, footerLayout, false, noDataTemplateId)
     {
         ItemViewHolderCreator = ViewHolderCreator;
     }

@@ -26,7 +26,7 @@ namespace Meldabex.Core.ViewModels.VideoNews
     public class VideoNewsViewModel : RefreshViewModel
     {
         /// <summary>
-        /// Not read anywhere in this file; banner spacing comes from the InsertBanners arguments.
+        /// Spacing of the Media2 banners; passed to InsertBanners as adsFrequency.
         /// </summary>
         private const int ADS_FREQUENCY = 5;
 
@@ -135,7 +135,7 @@ namespace Meldabex.Core.ViewModels.VideoNews
 
                         var items = news.Select(SetupItem).ToList();
                         items.InsertBanners(Items, AFBannerPosition.Media, 2, Items.Count + items.Count);
-                        items.InsertBanners(Items, AFBannerPosition.Media2, 7, 5);
+                        items.InsertBanners(Items, AFBannerPosition.Media2, 7, ADS_FREQUENCY);
                         Items.AddRange(items);
 
                         // The offset moves only by the news count, so banners inserted into the
@@ -219,7 +219,7 @@ namespace Meldabex.Core.ViewModels.VideoNews
 
                     var items = news.Select(SetupItem).ToList();
                     items.InsertBanners(Items, AFBannerPosition.Media, 2, Items.Count + items.Count);
-                    items.InsertBanners(Items, AFBannerPosition.Media2, 7, 5);
+                    items.InsertBanners(Items, AFBannerPosition.Media2, 7, ADS_FREQUENCY);
 
                     InvokeOnMainThread(() =>
                     {

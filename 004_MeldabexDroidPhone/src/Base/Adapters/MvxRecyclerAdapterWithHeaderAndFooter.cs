@@ -81,15 +81,15 @@ namespace Meldabex.Droid.Phone.Base.Adapters
         /// -1 means no header or no footer, and the properties are left unset.
         /// </summary>
         public MvxRecyclerAdapterWithHeaderAndFooter(IMvxBindingContext bindingContext,
-            int headerLayout = -1, 
-            int footerLayout = -1,
+            int headerLayout = HeaderLayoutNotUsed, 
+            int footerLayout = FooterLayoutNotUsed,
             bool isTablet=false,
             bool useFooter = true) : this(bindingContext)
         {
-            if (headerLayout > -1)
+            if (headerLayout > HeaderLayoutNotUsed)
                 HeaderLayout = headerLayout;
 
-            if (footerLayout > -1)
+            if (footerLayout > FooterLayoutNotUsed)
                 FooterLayout = footerLayout;
 
             // useFooter false keeps the footer off even when a footer layout is given.

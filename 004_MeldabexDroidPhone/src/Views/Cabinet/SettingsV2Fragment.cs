@@ -37,7 +37,7 @@ namespace Meldabex.Droid.Phone.Views.Cabinet
 
             // The header is shown even with no items, so the language card stays reachable when
             // the notification list is empty.
-            recyclerView.Adapter = new MvxRecyclerAdapterWithHeaderAndFooter(BindingContext, Resource.Layout.item_settings_header, -1, false)
+            recyclerView.Adapter = new MvxRecyclerAdapterWithHeaderAndFooter(BindingContext, Resource.Layout.item_settings_header, MvxRecyclerAdapterWithHeaderAndFooter.FooterLayoutNotUsed, false)
             {
                 ShowHeaderWhenEmpty = true,
                 TuneHeaderView = (headerView) =>

@@ -25,7 +25,7 @@ public class CommentMvxRecyclerAdapter : PagingMvxRecyclerAdapter
     /// </summary>
     private int _screenWight;
 
-    public CommentMvxRecyclerAdapter(IMvxBindingContext bindingContext, RefreshViewModel vm, int headerLayout = -1, int footerLayout = Resource.Layout.loadmore_footer)
+    public CommentMvxRecyclerAdapter(IMvxBindingContext bindingContext, RefreshViewModel vm, int headerLayout = HeaderLayoutNotUsed, int footerLayout = Resource.Layout.loadmore_footer)
         : base(bindingContext, vm, headerLayout, footerLayout)
     {
         ItemViewHolderCreator = CommentsViewHolderCreator;

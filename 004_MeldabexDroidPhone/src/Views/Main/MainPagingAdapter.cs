@@ -19,7 +19,7 @@ namespace Meldabex.Droid.Phone.Views.Main
         private FragmentManager _fm;
         private bool _isTablet;
 
-        public MainPagingAdapter(Context context, FragmentManager fm, IMvxBindingContext bindingContext, RefreshViewModel vm, int headerLayout = -1, int footerLayout = Resource.Layout.busy_indicator_view, bool isTablet = false) : base(bindingContext, vm, headerLayout, footerLayout, isTablet)
+        public MainPagingAdapter(Context context, FragmentManager fm, IMvxBindingContext bindingContext, RefreshViewModel vm, int headerLayout = HeaderLayoutNotUsed, int footerLayout = Resource.Layout.busy_indicator_view, bool isTablet = false) : base(bindingContext, vm, headerLayout, footerLayout, isTablet)
         {
             _context = context;
             _fm = fm;

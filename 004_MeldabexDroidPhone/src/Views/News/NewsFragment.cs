@@ -29,7 +29,7 @@ namespace Meldabex.Droid.Phone.Views.News
             base.OnViewCreated(view, savedInstanceState);
 
             _recycler = view.FindViewById<MvxRecyclerView>(S.fragment_recycler);
-            _recycler.Adapter = new Adapters.PagingMvxRecyclerAdapter(BindingContext, ViewModel, -1, Resource.Layout.view_more_item, false);
+            _recycler.Adapter = new Adapters.PagingMvxRecyclerAdapter(BindingContext, ViewModel, Adapters.PagingMvxRecyclerAdapter.HeaderLayoutNotUsed, Resource.Layout.view_more_item, false);
             // News rows and the ad banners mixed among them.
             _recycler.ItemTemplateSelector = new Adapters.AdFoxTemplateSelector { BaseItemId = Resource.Layout.item_news };
         }

@@ -291,7 +291,7 @@ namespace Meldabex.Droid.Phone.Views.Notifications
     /// </summary>
     public class NotificationsPagingMvxRecyclerAdapter : PagingMvxRecyclerAdapter
     {
-        public NotificationsPagingMvxRecyclerAdapter(IMvxBindingContext bindingContext, Core.ViewModels.RefreshViewModel vm, int headerLayout = -1, int footerLayout = Resource.Layout.view_more_item)
+        public NotificationsPagingMvxRecyclerAdapter(IMvxBindingContext bindingContext, Core.ViewModels.RefreshViewModel vm, int headerLayout = HeaderLayoutNotUsed, int footerLayout = Resource.Layout.view_more_item)
             : base(bindingContext, vm, headerLayout, footerLayout, false)
         {
         }

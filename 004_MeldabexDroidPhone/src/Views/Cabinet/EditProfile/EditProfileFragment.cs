@@ -51,7 +51,7 @@ namespace Meldabex.Droid.Phone.Views.Cabinet.EditProfile
 				SetTextInputType(ViewModel.DataType, view.FindViewById<ValidateTextInputEditText>(Resource.Id.detailsEditText));
 			editDataView.Visibility = isFamilyMemberEdit.ToInvertedVisibility();
 			recycler.Visibility = isFamilyMemberEdit.ToVisibility();
-			recycler.Adapter = new MvxRecyclerAdapterWithHeaderAndFooter(BindingContext, -1, Resource.Layout.family_spinner_dialog, false);
+			recycler.Adapter = new MvxRecyclerAdapterWithHeaderAndFooter(BindingContext, MvxRecyclerAdapterWithHeaderAndFooter.HeaderLayoutNotUsed, Resource.Layout.family_spinner_dialog, false);
 		}
 
 		void SetTextInputType(PersonalDataTypes dataType, ValidateTextInputEditText validateTextInputEditText)

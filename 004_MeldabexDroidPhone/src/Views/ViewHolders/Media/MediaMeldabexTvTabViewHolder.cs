@@ -50,7 +50,7 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Media
             base.OnAttachedToWindow();
 
 
-            contentRecyclerView.Adapter = new Adapters.RefreshRecyclerAdapter(BindingContext, ViewModel, -1, 2131492896);
+            contentRecyclerView.Adapter = new Adapters.RefreshRecyclerAdapter(BindingContext, ViewModel, Adapters.RefreshRecyclerAdapter.HeaderLayoutNotUsed, 2131492896);
 
             contentRecyclerView.ItemTemplateSelector = new Adapters.TemplateSelectors.TypeByResourceTemplateSelector()
                 .AddElement<Core.ViewModels.VideoNews.Items.VideoNewsItemVm, MeldabexTV.MediaMeldabexTvVideoItemViewHolder>(Resource.Layout.item_media_meldabex_tv_video)
