@@ -19,7 +19,7 @@ using static Meldabex.Core.ViewModels.Frames.ScoreFrame;
 
 namespace Meldabex.Tests;
 
-/// <summary>004's value converters and combiners, through Convert as a binding calls them.</summary>
+/// <summary>Meldabex.Droid.Phone's value converters and combiners, through Convert as a binding calls them.</summary>
 public class ConverterTests
 {
     private static object Convert(IMvxValueConverter converter, object value, object parameter = null)

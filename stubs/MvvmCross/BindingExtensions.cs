@@ -1,5 +1,5 @@
 // Stand-in for MvvmCross (not served here): written from this app's callers.
-// 003 (which references only this core stand-in) calls GetPosition from MvvmCross.Binding.Extensions.
+// Meldabex.Core (which references only this core stand-in) calls GetPosition from MvvmCross.Binding.Extensions.
 using System.Collections;
 
 namespace MvvmCross.Binding.Extensions

@@ -1,4 +1,4 @@
-// Stand-in for the app's backend (the hosts in 002's ApiSettings): a document store served over HTTP on 127.0.0.1.
+// Stand-in for the app's backend (the hosts in Meldabex.API's ApiSettings): a document store served over HTTP on 127.0.0.1.
 using System.Globalization;
 using System.Net;
 using Newtonsoft.Json;
