@@ -901,8 +901,10 @@ namespace Meldabex.Core.ViewModels.Menu
                 _tokentCheckMatchAvailability?.Cancel();
                 _tokentCheckMatchAvailability =
                     new CancellationTokenSource();
+                // Taken now: ViewDestroy sets the source to null while a check may be running.
+                var token = _tokentCheckMatchAvailability.Token;
 
-                var availability = await OnMatchService.CheckMatchAvailability(_tokentCheckMatchAvailability.Token);
+                var availability = await OnMatchService.CheckMatchAvailability(token);
                 if (availability.IsStadiumServicesAvailable)
                 {
                     if (!SessionService.Alive)
@@ -912,7 +914,7 @@ namespace Meldabex.Core.ViewModels.Menu
                     else
                     {
                        var closestMatch =
-                            await MatchesService.LoadClosestMatch(_tokentCheckMatchAvailability.Token);
+                            await MatchesService.LoadClosestMatch(token);
 
                        if (closestMatch?.MatchTicketType == MatchTicketType.Online)
                        {
