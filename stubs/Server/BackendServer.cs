@@ -56,6 +56,9 @@ namespace Meldabex.Server
 
         private async Task Handle(HttpContext context)
         {
+            // A remote backend never answers before the app has sent its request and begun to
+            // wait; over loopback an answer can, and the app's await then goes on at once.
+            await Task.Delay(1);
             var request = context.Request;
             var path = NormalizePath(request.Path.Value);
             var query = request.Query.ToDictionary(q => q.Key, q => q.Value.ToString(), StringComparer.OrdinalIgnoreCase);
