@@ -92,18 +92,6 @@ public class GroupingPagingMvxRecyclerAdapter<T> : PagingMvxRecyclerAdapter wher
         => base.NotifyDataSetChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
 
     /// <summary>
-    /// A source position of -1 maps to the end of the list, one past the last visible row.
-    /// </summary>
-    protected override int GetViewPosition(int itemsSourcePosition)
-    {
-        if(itemsSourcePosition == -1)
-        {
-            return ItemCount;
-        }
-        return itemsSourcePosition;
-    }
-
-    /// <summary>
     /// Inflation errors are caught and the holder keeps an empty plain view, so a bad title layout
     /// yields a blank row rather than a crash.
     /// </summary>
@@ -141,20 +129,6 @@ public class GroupingPagingMvxRecyclerAdapter<T> : PagingMvxRecyclerAdapter wher
         }
 
         return position - (_headersAndPositions?.Where(t => t.Value < position).Count() ?? 0);
-    }
-
-    /// <summary>
-    /// Adds the headers placed before the position; with headers at 0 and 4, position 3 maps to 4.
-    /// </summary>
-    protected virtual int GetVisiblePosition(int position)
-    {
-
-        if(_headersAndPositions == null || _headersAndPositions.Count() == 0)
-        {
-            return position;
-        }
-
-        return position + (_headersAndPositions?.Where(t => t.Value < position).Count() ?? 0);
     }
 
     protected virtual void BindSectionTitleHolder(RecyclerView.ViewHolder holder, int position)

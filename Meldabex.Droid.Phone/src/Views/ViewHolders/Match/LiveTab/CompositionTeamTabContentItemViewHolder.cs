@@ -24,7 +24,6 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Match.LiveTab
 
         private BindableLinearLayout mainPlayersRecyclerView;
         private TextView sparePlayersTextView;
-        private bool isInitialized;
 
         #endregion
 
@@ -77,8 +76,6 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Match.LiveTab
         private void BindingContext_DataContextChanged(object sender, EventArgs e)
         {
             if (ViewModel == null) return;
-
-            isInitialized = true;
 
             // Plain assignment, not a binding, so later changes to MainPlayers or SparePlayersText
             // are not shown.
