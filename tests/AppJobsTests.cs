@@ -14,6 +14,7 @@ using Meldabex.Core.ViewModels.Menu.Models;
 using Meldabex.Core.ViewModels.News.NewsContent;
 using Meldabex.Core.ViewModels.Quiz;
 using Meldabex.Core.ViewModels.Quiz.Pages;
+using Meldabex.Core.ViewModels.Media.Items.Podcasts.Items;
 using Meldabex.Core.ViewModels.Search;
 using Meldabex.Core.ViewModels.Team.Person;
 using Meldabex.Core.ViewModels.Web;
@@ -113,7 +114,11 @@ public class AppJobsTests
             Assert.DoesNotContain(before, search.SearchResultItems);
         }
         var categories = app.ScreenOf(search).View.FindViewById<MvxRecyclerView>(Resource.Id.searchCategoriesRecyclerView);
+        var episode = new WeakReference(search.SearchResultItems.OfType<EpisodeItemViewModel>().Single());
         await Searched(() => AppHarness.TapRow(categories, 4));
+        // The replaced episode row is not kept alive by the podcasts manager it listens to.
+        await AppHarness.Until(() => { GC.Collect(); GC.WaitForPendingFinalizers(); return !episode.IsAlive; });
+        Assert.False(episode.IsAlive);
         Assert.Equal(new[] { 5 }, search.SearchCategories.Where(c => c.IsSelected).Select(c => c.Type));
         Assert.Equal(new[] { false, false, false, false, true }, Enumerable.Range(0, 5)
             .Select(i => AppHarness.Row(categories, i).FindViewById(Resource.Id.selectedIndicatorView).Visibility == ViewStates.Visible));

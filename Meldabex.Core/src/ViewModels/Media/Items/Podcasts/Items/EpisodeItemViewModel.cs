@@ -26,6 +26,7 @@ namespace Meldabex.Core.ViewModels.Media.Items.Podcasts.Items
         private readonly Episode episode;
         private readonly IPodcastsManager podcastsManager;
         private readonly bool canGoToPodcast;
+        private readonly UpdateSelectedEpisodesEventHandler updateSelectedEpisodesHandler;
 
         #endregion
 
@@ -36,9 +37,12 @@ namespace Meldabex.Core.ViewModels.Media.Items.Podcasts.Items
             this.episode = episode;
 
             // Each instance subscribes to the shared manager, so a favourite change made anywhere
-            // updates this row's first button.
+            // updates this row's first button. The handler holds the row weakly, so a row that no
+            // list shows any more can be collected and its finalizer unsubscribes.
             podcastsManager = Mvx.IoCProvider.Resolve<IPodcastsManager>();
-            podcastsManager.UpdateSelectedEpisodesEvent += PodcastsManagerUpdateSelectedEpisodesEvent;
+            var row = new WeakReference<EpisodeItemViewModel>(this);
+            updateSelectedEpisodesHandler = (id, typeUpdate) => { if (row.TryGetTarget(out var item)) item.PodcastsManagerUpdateSelectedEpisodesEvent(id, typeUpdate); };
+            podcastsManager.UpdateSelectedEpisodesEvent += updateSelectedEpisodesHandler;
 
 
             this.canGoToPodcast = canGoToPodcast;
@@ -61,12 +65,12 @@ namespace Meldabex.Core.ViewModels.Media.Items.Podcasts.Items
 
         #region desctructor 
         /// <summary>
-        /// The finalizer unsubscribes, but the manager's handler keeps this object reachable, so it
-        /// only runs once the manager itself is gone.
+        /// The finalizer unsubscribes once the row is no longer reachable; the manager's handler
+        /// does not keep it reachable.
         /// </summary>
         ~EpisodeItemViewModel()
         {
-            podcastsManager.UpdateSelectedEpisodesEvent -= PodcastsManagerUpdateSelectedEpisodesEvent;
+            podcastsManager.UpdateSelectedEpisodesEvent -= updateSelectedEpisodesHandler;
         }
         #endregion 
 
