@@ -103,8 +103,8 @@ namespace Meldabex.Core.ViewModels.Comment
                 }
                 _commentsCTS = new CancellationTokenSource();
 
-                // When reloading, the new page is appended to the items already in the list. The
-                // list is only cleared if the reload comes back empty.
+                // When reloading, the first page replaces the items already in the list, and an
+                // empty reload clears it.
                 var lastId = reloading ? string.Empty : CommentsItems.LastOrDefault()?.Model.Id;
 
                 var comments = await CommentsService.LoadComments(ContentId, VMType, lastId, _countPerRequest, _commentsCTS.Token);
@@ -119,6 +119,8 @@ namespace Meldabex.Core.ViewModels.Comment
 
                     InvokeOnMainThread(() =>
                     {
+                        if (reloading)
+                            CommentsItems.Clear();
                         CommentsItems.AddRange(models);
 
                         UpdateCountLabel();
