@@ -257,10 +257,12 @@ namespace Meldabex.Core.ViewModels.Cabinet.EditProfile
         /// </summary>
         private async Task OnSave()
         {
-            // Close does not return here; execution continues into the save below.
-            if (!DataChanged)
+            // An unchanged field closes without a save. An address edit never changes Value, so it
+            // always goes on to the save, which closes the screen once it succeeds.
+            if (!DataChanged && _dataType != PersonalDataTypes.Address)
             {
                 Close(this);
+                return;
             }
 
             Loading = true;
