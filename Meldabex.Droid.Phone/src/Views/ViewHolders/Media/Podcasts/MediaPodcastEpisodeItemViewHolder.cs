@@ -70,7 +70,8 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Media.Podcasts
 
         /// <summary>
         /// The sheet is built lazily on first use and then reused; its DataContext is taken from
-        /// the view model present at that time.
+        /// the view model present at each show, so a holder rebound to another episode shows that
+        /// episode's actions.
         /// </summary>
         private void Show()
         {
@@ -82,12 +83,9 @@ namespace Meldabex.Droid.Phone.Views.ViewHolders.Media.Podcasts
                 bottomActionSheetView.ItemTemplateSelector = new TemplateSelector()
                     .AddElement<Core.ViewModels.Media.Items.Podcasts.Items.EpisodeButtonItemViewModel, EpisodeButtonItemViewHolder>(
                         Resource.Layout.item_bottom_action_sheet_button);
-
-                // When the holder is rebound to another episode, the cached sheet still shows the
-                // first episode's ActionData.
-                bottomActionSheetView.DataContext = ViewModel.ActionData;
             }
 
+            bottomActionSheetView.DataContext = ViewModel.ActionData;
             bottomActionSheetView.Show();
         }
 

@@ -67,8 +67,8 @@ public class MediaPodcastsNewEpisodeItemViewHolder : CardViewHolder<EpisodeItemV
     }
 
     /// <summary>
-    /// The sheet and its DataContext are built only once, so a later change of ViewModel.ActionData
-    /// on a recycled holder is not picked up.
+    /// The sheet is built only once; its DataContext is set at each show, so a recycled holder
+    /// shows its current episode's ActionData.
     /// </summary>
     private void Show()
     {
@@ -80,11 +80,11 @@ public class MediaPodcastsNewEpisodeItemViewHolder : CardViewHolder<EpisodeItemV
             bottomActionSheetView.ItemTemplateSelector = new TemplateSelector()
                     .AddElement<EpisodeButtonItemViewModel, EpisodeButtonItemViewHolder>(Resource.Layout.layout_item_match_button);
 
-            // DataContext must be set after the adapter and template selector so the action items
-            // bind with them in place.
-            bottomActionSheetView.DataContext = ViewModel.ActionData;
         }
 
+        // DataContext must be set after the adapter and template selector so the action items
+        // bind with them in place.
+        bottomActionSheetView.DataContext = ViewModel.ActionData;
         bottomActionSheetView.Show();
     }
 
