@@ -97,8 +97,8 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Pages.Teams.VotePlayers
             catch (ConnectionException cex) { OnConnectionException(cex); }
             catch (Exception ex) { OnException(ex); }
 
-            VoteCommand.RaiseCanExecuteChanged();
             Loading = false;
+            VoteCommand.RaiseCanExecuteChanged();
         }
 
         VotePlayerItemVM SetupItem(TeamPlayer player)
@@ -140,8 +140,8 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Pages.Teams.VotePlayers
             catch (ConnectionException cex) { OnConnectionException(cex); }
             catch (Exception ex) { OnException(ex); }
 
-            VoteCommand.RaiseCanExecuteChanged();
             Loading = false;
+            VoteCommand.RaiseCanExecuteChanged();
         }
 
         protected override void InitFromBundle(IMvxBundle parameters)
