@@ -80,20 +80,22 @@ namespace Meldabex.Core.ViewModels.Matches.Match.Pages.Totalizator
         }
 
         /// <summary>
-        /// Both requests run in parallel; the picker values are added only after they finish, so
-        /// the list holds "-" followed by 0 to 19 (MaxGoals is 20, the loop stops before it).
+        /// The picker values are added before the two requests, which run in parallel, so the
+        /// list holds "-" followed by 0 to 19 (MaxGoals is 20, the loop stops before it) before
+        /// any match can be picked.
         /// </summary>
         async Task LoadContent()
         {
             Loading = true;
-            await Task.WhenAll(LoadRules(), LoadMatches());
 
-            // Goals is a plain List, so the view sees these entries only if it reads the list
-            // after loading ends.
+            // Goals is a plain List that the view reads when the picker opens, which a match row
+            // must be shown for first.
             for (int goals = 0; goals < MaxGoals; goals++)
             {
                 Goals.Add(goals.ToString());
             }
+
+            await Task.WhenAll(LoadRules(), LoadMatches());
 
             Loading = false;
         }
