@@ -149,10 +149,10 @@ public class MvxEventSourceMapFragment : SupportMapFragment, IMvxEventSourceFrag
         switch (e.ActionMasked)
         {
             case MotionEventActions.Down:
-                view.Parent.RequestDisallowInterceptTouchEvent(!_preventParentScrolling);
+                view.Parent.RequestDisallowInterceptTouchEvent(_preventParentScrolling);
                 break;
             case MotionEventActions.Up:
-                view.Parent.RequestDisallowInterceptTouchEvent(_preventParentScrolling);
+                view.Parent.RequestDisallowInterceptTouchEvent(!_preventParentScrolling);
                 break;
         }
 
