@@ -59,13 +59,13 @@ namespace Meldabex.Droid.Phone.Controls
 
         protected override void Dispose(bool disposing)
         {
-            // The click handler is removed only on an explicit dispose, after the base dispose has
-            // run.
-            base.Dispose(disposing);
+            // The click handler is removed only on an explicit dispose, before the base dispose
+            // releases the Java peer that removing it calls into.
             if (disposing)
             {
                 Click -= OnClick;
             }
+            base.Dispose(disposing);
         }
 
         public IMvxBindingContext BindingContext { get; set; }
