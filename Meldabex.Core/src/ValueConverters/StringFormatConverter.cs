@@ -34,8 +34,9 @@ namespace Meldabex.Core.ValueConverters
         }
 
         /// <summary>
-        /// Tries date, then number parsing; digit-only stripping means "1 234,5" becomes 12345 as a
-        /// double, so int and decimal are reached only when the double parse fails.
+        /// Tries date, then number parsing; the number keeps only its digits, minus sign and the
+        /// current culture's decimal separator, so "-1 234,5" becomes -1234.5 as a double where the
+        /// comma is that separator, and int and decimal are reached only when the double parse fails.
         /// </summary>
         public override object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
@@ -45,20 +46,21 @@ namespace Meldabex.Core.ValueConverters
                 return result;
             }
 
+            var number = System.Text.RegularExpressions.Regex.Replace(str, $@"[^\d\-{System.Text.RegularExpressions.Regex.Escape(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator)}]+", "");
             double doubleResult = 0;
-            if (double.TryParse(System.Text.RegularExpressions.Regex.Replace(str, @"\D+", ""), out doubleResult))
+            if (double.TryParse(number, out doubleResult))
             {
                 return doubleResult;
             }
 
             decimal decimalResult = default;
-            if (decimal.TryParse(System.Text.RegularExpressions.Regex.Replace(str, @"\D+", ""), out decimalResult))
+            if (decimal.TryParse(number, out decimalResult))
             {
                 return decimalResult;
             }
 
             int intResult = 0;
-            if (int.TryParse(System.Text.RegularExpressions.Regex.Replace(str, @"\D+", ""), out intResult))
+            if (int.TryParse(number, out intResult))
             {
                 return intResult;
             }
