@@ -120,8 +120,9 @@ namespace Meldabex.Core.ViewModels.Comment
                     InvokeOnMainThread(() =>
                     {
                         if (reloading)
-                            CommentsItems.Clear();
-                        CommentsItems.AddRange(models);
+                            CommentsItems.ReplaceWith(models);
+                        else
+                            CommentsItems.AddRange(models);
 
                         UpdateCountLabel();
                     });

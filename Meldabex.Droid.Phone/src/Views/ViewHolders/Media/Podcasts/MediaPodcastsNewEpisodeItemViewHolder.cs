@@ -79,7 +79,6 @@ public class MediaPodcastsNewEpisodeItemViewHolder : CardViewHolder<EpisodeItemV
             bottomActionSheetView.Adapter = new RecycleViewBindableAdapter(BindingContext);
             bottomActionSheetView.ItemTemplateSelector = new TemplateSelector()
                     .AddElement<EpisodeButtonItemViewModel, EpisodeButtonItemViewHolder>(Resource.Layout.layout_item_match_button);
-
         }
 
         // DataContext must be set after the adapter and template selector so the action items
